@@ -1,0 +1,23 @@
+using DG.Tweening;
+using UnityEngine;
+public class Four_Boss_skillone : MonoBehaviour
+{
+    public float destime = 5;
+    public GameObject skillpre;
+    public float addpower = 400;
+	    void Start()
+    {
+        // Grows to scale 4 over destime seconds, then destroys itself.
+        transform.DOScale(4, destime).OnComplete(()=> {Destroy(this.gameObject);});
+    }
+    private void OnDisable() {
+        // Any disable, including destruction, fires eight projectiles 45° apart, one unit up, each
+        // carrying this object's damage.
+        for(int i = 0; i<8; i++)
+        {
+            GameObject _skill01 = Instantiate(skillpre, this.transform.position +  new Vector3(0, 1, 0), Quaternion.Euler(0, 45 * i, 0));
+            _skill01.GetComponent<Attack_Player>().damage = GetComponent<Attack_Player>().damage;
+            _skill01.GetComponent<Rigidbody>().AddForce(_skill01.transform.forward * addpower);
+        }
+    }
+}

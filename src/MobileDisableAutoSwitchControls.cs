@@ -1,0 +1,10 @@
+#if UNITY_STANDALONE
+
+using UnityEngine;
+
+public class MobileDisableAutoSwitchControls : MonoBehaviour
+{
+   
+}
+
+#endif

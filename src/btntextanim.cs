@@ -1,0 +1,19 @@
+using Febucci.UI;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using TMPro;
+
+/// <summary>
+/// Wraps the label's current text in the {bouneceone} tag, then shows every character.
+/// </summary>
+public class btntextanim : MonoBehaviour, IPointerEnterHandler
+{
+    public TextAnimator_TMP tmpanim;
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+
+        string item = tmpanim.GetComponent<TextMeshProUGUI>().text;
+        tmpanim.GetComponent<TextMeshProUGUI>().text = "{bouneceone}" + item + "{/bouneceone}";
+        tmpanim.ShowAllCharacters(true);
+    }
+}
