@@ -231,28 +231,28 @@ public class ItemManager : MonoBehaviour
                         Xs.buffname = items.Name;
                         // An infinite duration makes this a permanent buff keyed by the item name.
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 신발":
                         Xs.state.speed = 1.5f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 화살":
                         Xs.state.attackcool = 0.9f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 망치":
                         Xs.state.attackscale = 1.05f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 망토":
@@ -312,28 +312,28 @@ public class ItemManager : MonoBehaviour
                         Xs.state.attackdamage = 2f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "도적의 신발":
                         Xs.state.speed = 3f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "궁수의 화살":
                         Xs.state.attackcool = 0.5f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "성기사의 망치":
                         Xs.state.attackscale = 1.2f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "영웅의 망토":
@@ -388,28 +388,28 @@ public class ItemManager : MonoBehaviour
                         Xs.state.attackdamage = 1.5f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "신속한 신발":
                         Xs.state.speed = 2f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "가벼운 화살":
                         Xs.state.attackcool = 0.8f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "묵직한 망치":
                         Xs.state.attackscale = 1.1f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "마법망토":
@@ -497,7 +497,7 @@ public class ItemManager : MonoBehaviour
                         Xs.state.speed = 1.5f;
                         Xs.buffname = items.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
-                        GameManager.Instance.player.buff(bufftime: Xs);
+                        GameManager.Instance.player.buff(xstate: Xs);
                         GameManager.Instance.player.speeding_item = true;
                         break;
 
@@ -669,7 +669,7 @@ public class ItemManager : MonoBehaviour
                         {
                             if (unit.Name == "용병")
                             {
-                                unit.buff(bufftime: unit.GetComponent<Peyote>().Item_buff);
+                                unit.buff(xstate: unit.GetComponent<Peyote>().Item_buff);
                             }
                         }
 
@@ -707,7 +707,7 @@ public class ItemManager : MonoBehaviour
                         {
                             if (unit.Name == "용병")
                             {
-                                unit.buff(bufftime: unit.GetComponent<Peyote>().Item_buff);
+                                unit.buff(xstate: unit.GetComponent<Peyote>().Item_buff);
                             }
                         }
 
@@ -739,12 +739,12 @@ public class ItemManager : MonoBehaviour
                         // strength scales with the number of matching units in nowUnits.
                         foreach (var sj in GameManager.Instance.synergyJobs)
                         {
-                            if (sj.job == Job.저주사 && sj.check)
+                            if (sj.job == Job.저주 && sj.check)
                             {
                                 int Rcount = 0;
                                 foreach (var unitstate in GameManager.Instance.nowUnits)
                                 {
-                                    if (unitstate.Job == Job.저주사)
+                                    if (unitstate.Job == Job.저주)
                                     {
                                         Rcount += 1;
                                     }
@@ -946,7 +946,7 @@ public class ItemManager : MonoBehaviour
                                     }
                                 }
 
-                                plusstate bff = new plusstate();
+                                bff = new plusstate();
                                 bff.state = new state();
                                 // Crit gain is 10 per transcendent for 10 seconds; the same
                                 // plusstate object is passed to the player and to every unit.
@@ -956,7 +956,7 @@ public class ItemManager : MonoBehaviour
                                 GameManager.Instance.player.buff(bff);
                                 foreach (Unit unit in GameManager.Instance.nowunits_Pre)
                                 {
-                                    unit.buff(bufftime: bff);
+                                    unit.buff(plusstate: bff);
                                 }
                             }
                         }
@@ -966,18 +966,18 @@ public class ItemManager : MonoBehaviour
                     case "저승의 룬":
                         foreach (var sj in GameManager.Instance.synergyteams)
                         {
-                            if (sj.team == team.저승세계 && sj.check)
+                            if (sj.team == team.저승 && sj.check)
                             {
                                 float Rcount = 0;
                                 foreach (var unitstate in GameManager.Instance.nowUnits)
                                 {
-                                    if (unitstate.team == team.저승세계)
+                                    if (unitstate.team == team.저승)
                                     {
                                         Rcount += 1;
                                     }
                                 }
 
-                                plusstate bff = new plusstate();
+                                bff = new plusstate();
                                 bff.state = new state();
                                 // Attack scale is set to the raw member count (for example 3),
                                 // added for 5 seconds.
@@ -1295,7 +1295,7 @@ public class ItemManager : MonoBehaviour
                         // A one-second buff with a fixed name, so repeated dashes share that buff
                         // name.
                         Xd.bufftimeMax = 1f;
-                        GameManager.Instance.player.buff(bufftime: Xd);
+                        GameManager.Instance.player.buff(xstate: Xd);
                         break;
                 }
 

@@ -298,7 +298,7 @@ public class Unit : MonoBehaviour
         {
             // Compares the loop variable's own job with Job.초월자, so the buff is granted while the
             // matching synergy entry is checked, whatever this unit's own job is.
-            if (Job.job == Job.초월자 && Job.check)
+            if (Job.job == global::Job.초월자 && Job.check)
             {
                 Xstate xstate = new Xstate();
                 xstate.state = new state();

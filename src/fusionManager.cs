@@ -8,20 +8,6 @@ using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 
 [Serializable]
-public class synergyteam
-{
-    public team team;
-    public bool check = false;
-}
-
-[Serializable]
-public class synergyJob
-{
-    public Job job;
-    public bool check = false;
-}
-
-[Serializable]
 public class bossEX
 {
     public string name;

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Damage of the hero's swing hitboxes (tag "Player_Attack"); monster.OnTriggerEnter reads it.
+public class Damage : MonoBehaviour
+{
+    public float damage;
+}

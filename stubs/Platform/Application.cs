@@ -1,0 +1,67 @@
+// Stand-in for UnityEngine platform state (Application, Screen, Cursor, QualitySettings): plain values tests can read.
+namespace UnityEngine
+{
+    public enum CursorMode { Auto, ForceSoftware }
+    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
+
+    public static class Application
+    {
+        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
+        public static int targetFrameRate = -1;
+        public static bool isPlaying => true;
+        public static void Quit() { Engine.QuitRequested = true; }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
+        public static bool fullScreen
+        {
+            get => fullScreenMode != FullScreenMode.Windowed;
+            set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
+        }
+
+        public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
+        {
+            Screen.width = width; Screen.height = height; fullScreenMode = fullscreenMode;
+        }
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
+        }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible = true;
+        public static CursorLockMode lockState = CursorLockMode.None;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Engine.CursorTexture = texture; }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount = 1;
+    }
+
+    public static partial class Engine
+    {
+        public static bool QuitRequested { get; internal set; }     // Application.Quit was called
+        public static Texture2D CursorTexture { get; internal set; } // last Cursor.SetCursor texture
+
+        public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
+
+        static partial void ResetPlatform()
+        {
+            Application.systemLanguage = SystemLanguage.English;
+            Application.targetFrameRate = -1;
+            QuitRequested = false;
+            Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+            Cursor.visible = true;
+            Cursor.lockState = CursorLockMode.None;
+            CursorTexture = null;
+            QualitySettings.vSyncCount = 1;
+        }
+    }
+}

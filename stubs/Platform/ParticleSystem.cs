@@ -1,0 +1,43 @@
+// Stand-in for UnityEngine.ParticleSystem: play state and the main module's values; nothing is emitted.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        Color _startColor = Color.white;
+        float _simulationSpeed = 1f;
+        bool _playing;
+
+        public bool isPlaying => _playing;
+        public MainModule main => new MainModule(this);
+
+        [System.Obsolete("startColor property is deprecated. Use main.startColor instead.", false)]
+        public Color startColor { get => _startColor; set => _startColor = value; }
+
+        public void Play(bool withChildren = true) { SetPlaying(true, withChildren); }
+        public void Stop(bool withChildren = true) { SetPlaying(false, withChildren); }
+        public void Pause(bool withChildren = true) { SetPlaying(false, withChildren); }
+        public void Clear(bool withChildren = true) { }
+
+        void SetPlaying(bool on, bool withChildren)
+        {
+            if (!withChildren) { _playing = on; return; }
+            foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p._playing = on;
+        }
+
+        // A view on its system, as in Unity: setting a copy's values changes the system.
+        public struct MainModule
+        {
+            readonly ParticleSystem _ps;
+            internal MainModule(ParticleSystem ps) { _ps = ps; }
+            public MinMaxGradient startColor { get => _ps._startColor; set => _ps._startColor = value.color; }
+            public float simulationSpeed { get => _ps._simulationSpeed; set => _ps._simulationSpeed = value; }
+        }
+
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color color) { this.color = color; }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+        }
+    }
+}

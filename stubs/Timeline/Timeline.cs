@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Timeline: a timeline asset holding its tracks; nothing plays.
+using System.Collections.Generic;
+using UnityEngine.Playables;
+
+namespace UnityEngine.Timeline
+{
+    public class TrackAsset : PlayableAsset { }
+    public class AnimationTrack : TrackAsset { }
+
+    public class TimelineAsset : PlayableAsset
+    {
+        List<TrackAsset> _tracks = new List<TrackAsset>();
+        public double fixedDuration;
+        public override double duration => fixedDuration;
+
+        public IEnumerable<TrackAsset> GetOutputTracks() { return _tracks; }
+        public T CreateTrack<T>(string name) where T : TrackAsset, new()
+        {
+            var t = new T { name = name };
+            _tracks.Add(t);
+            return t;
+        }
+    }
+}

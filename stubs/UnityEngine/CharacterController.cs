@@ -1,0 +1,42 @@
+// Stand-in for UnityEngine's CharacterController: Move shifts the object and reports each collider it then touches.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class CharacterController : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public float radius = 0.5f, height = 2f;
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 c = transform.TransformPoint(center), e = new Vector3(radius, height / 2, radius);
+                return new Bounds { min = c - e, max = c + e };
+            }
+        }
+
+        public void Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
+            Bounds b = bounds;
+            foreach (Collider c in Engine.FindAll<Collider>(false).Where(x => x.Live && x != this && !x.isTrigger && x.bounds.Intersects(b)).ToArray())
+                Engine.SendToAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized, point = c.bounds.center });
+        }
+    }
+
+    public class ControllerColliderHit
+    {
+        public CharacterController controller { get; internal set; }
+        public Collider collider { get; internal set; }
+        public Vector3 moveDirection { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+    }
+}
