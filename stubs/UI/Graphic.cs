@@ -19,7 +19,7 @@ namespace UnityEngine.UI
             get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); }
         }
 
-        protected virtual void Awake() { var rt = rectTransform; }
+        protected virtual void Awake() { _ = rectTransform; }
 
         // Without its own material a graphic shares the default one, as in Unity.
         public virtual Material material

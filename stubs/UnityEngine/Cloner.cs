@@ -14,9 +14,11 @@ namespace UnityEngine
 
         internal static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? pose)
         {
-            if (original is ScriptableObject so)
+            if (!(original is GameObject) && !(original is Component) && !ReferenceEquals(original, null))
             {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType());
+                // an asset (ScriptableObject, Material...): a new one with the same fields
+                var so = original;
+                var copy = (Object)Activator.CreateInstance(so.GetType());
                 CopyFields(so, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
                 copy.name = so.name + "(Clone)";
                 return copy;
