@@ -83,8 +83,11 @@ public static class TitleScene
         thisSelectChar solar = Card("Solar", main.charui.transform, false, main.selectbtn);
         luna.otherchar = solar;
         solar.otherchar = luna;
+        // the pick first, then the card's lock, which may take the go button back
         luna.GetComponent<Button>().onClick.AddListener(() => main.selectChar(0));
         solar.GetComponent<Button>().onClick.AddListener(() => main.selectChar(1));
+        luna.GetComponent<Button>().onClick.AddListener(luna.btn);
+        solar.GetComponent<Button>().onClick.AddListener(solar.btn);
         main.lunagrey = Obj("LunaGrey", main.charui.transform, false);
         main.solargrey = Obj("SolarGrey", main.charui.transform, false);
         main.lunaeff = Obj("LunaEff", main.charui.transform, false);
@@ -113,7 +116,6 @@ public static class TitleScene
     {
         GameObject holder = Obj(name + "Holder", parent);
         var card = Btn(name, holder.transform, null).gameObject.AddComponent<thisSelectChar>();
-        card.GetComponent<Button>().onClick.AddListener(card.btn);
         card.thisluna = luna;
         card.Thisparent = holder;
         card.nextbtn = next;

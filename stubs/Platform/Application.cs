@@ -23,9 +23,15 @@ namespace UnityEngine
             set => fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
         }
 
+        // As in Unity, the change applies at the end of the frame: until then the old values read back.
+        internal static (int w, int h, FullScreenMode mode)? pending;
         public static void SetResolution(int width, int height, FullScreenMode fullscreenMode)
         {
-            Screen.width = width; Screen.height = height; fullScreenMode = fullscreenMode;
+            pending = (width, height, fullscreenMode);
+        }
+        internal static void Apply()
+        {
+            if (pending is var (w, h, mode)) { width = w; height = h; fullScreenMode = mode; pending = null; }
         }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -52,12 +58,15 @@ namespace UnityEngine
 
         public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 
+        static partial void ApplyScreen() => Screen.Apply();
+
         static partial void ResetPlatform()
         {
             Application.systemLanguage = SystemLanguage.English;
             Application.targetFrameRate = -1;
             QuitRequested = false;
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
+            Screen.Apply();
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;
             CursorTexture = null;

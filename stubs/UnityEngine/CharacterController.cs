@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's CharacterController: Move shifts the object and reports each collider it then touches.
+// Stand-in for UnityEngine's CharacterController: Move shifts the object, stands it on the ground it sinks into
+// and reports each collider it then touches.
 using System.Linq;
 
 namespace UnityEngine
@@ -24,7 +25,12 @@ namespace UnityEngine
             transform.position += motion;
             velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             Bounds b = bounds;
-            foreach (Collider c in Engine.FindAll<Collider>(false).Where(x => x.Live && x != this && !x.isTrigger && x.bounds.Intersects(b)).ToArray())
+            Collider[] hits = Engine.FindAll<Collider>(false).Where(x => x.Live && x != this && !x.isTrigger && x.bounds.Intersects(b)).ToArray();
+            // Grounded when moving down onto a collider whose top is below the middle; it stands on that top.
+            float ground = hits.Where(c => c.bounds.max.y < b.center.y).Select(c => c.bounds.max.y).DefaultIfEmpty(float.NegativeInfinity).Max();
+            isGrounded = motion.y <= 0 && ground > float.NegativeInfinity;
+            if (isGrounded) transform.position += new Vector3(0, ground - b.min.y, 0);
+            foreach (Collider c in hits)
                 Engine.SendToAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized, point = c.bounds.center });
         }
     }

@@ -100,6 +100,27 @@ namespace UnityEngine
             }
         }
 
+        // Unity's serializer leaves no serialized list, array, string or [Serializable] object null on a new script.
+        internal static void InitSerialized(object o, int depth = 0)
+        {
+            if (depth > 7) return;
+            for (Type t = o.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.IsInitOnly || f.GetValue(o) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object v = Activator.CreateInstance(ft);
+                        f.SetValue(o, v);
+                        InitSerialized(v, depth + 1);
+                    }
+                }
+        }
+
         static bool Serialized(FieldInfo f)
         {
             if (f.IsNotSerialized || f.IsLiteral) return false;

@@ -29,6 +29,7 @@ namespace UnityEngine
         static partial void ResetTweens();
         static partial void ResetPlatform();
         static partial void UpdateTweens();
+        static partial void ApplyScreen();
 
         internal class InvokeCall { public MonoBehaviour target; public string method; public float at, repeat; }
 
@@ -218,6 +219,7 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
+            ApplyScreen();
             foreach (var d in delayed.ToArray())
                 if (d.at <= Time.time) { delayed.Remove(d); if (!pending.Contains(d.obj)) pending.Add(d.obj); }
             while (pending.Count > 0)

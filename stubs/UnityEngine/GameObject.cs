@@ -57,6 +57,7 @@ namespace UnityEngine
             }
             var c = (Component)Activator.CreateInstance(t);
             c.go = this;
+            Cloner.InitSerialized(c);
             components.Add(c);
             if (activeInHierarchy) Engine.Awaken(c);
             return c;

@@ -53,6 +53,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type t)
         {
             var so = (ScriptableObject)Activator.CreateInstance(t);
+            Cloner.InitSerialized(so);
             so.name = t.Name;
             Engine.Message(so, "Awake");
             Engine.Message(so, "OnEnable");

@@ -1,0 +1,224 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The in-game scene ("Ingame") as the editor would hold it, built in code: the real managers joined as the game joins
+// them, every other inspector link a blank placeholder. Tests build it, then set what their job needs.
+public static partial class World
+{
+    public static Transform Root;
+    public static GameManager Game;
+    public static Player Hero;
+    public static storemanager Store;
+    public static Unit_Board Board;
+    public static ItemManager Items;
+    public static UnitManager Units;
+    public static RiskManager Risks;
+    public static EscManager Esc;
+    public static TutorialManager Tutorial;
+
+    // An object under the scene root (or a parent), inactive until the scene starts.
+    public static GameObject Obj(string name, Transform parent = null, bool active = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.SetActive(active);
+        go.transform.SetParent(parent ?? Root, false);
+        return go;
+    }
+
+    public static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
+
+    // Gives a GameObject n children, each with an Image (the usual slot/icon layout).
+    public static GameObject Children(GameObject go, int n, bool active = true)
+    {
+        for (int i = go.transform.childCount; i < n; i++) Obj(go.name + i, go.transform, active).AddComponent<Image>();
+        return go;
+    }
+
+    // Fills every empty inspector link of a script with a blank placeholder: panels start closed, components and art
+    // are fresh and blank. Links to the game's own scripts are left for the builder to join.
+    public static void Wire(Component c)
+    {
+        for (Type t = c.GetType(); t != null && t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                Type ft = f.FieldType;
+                if (ft == typeof(TMP_Text)) ft = typeof(TextMeshProUGUI);
+                else if (ft.IsAbstract && ft.IsAssignableFrom(typeof(Image))) ft = typeof(Image);
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) || ft.IsAbstract || ft.Assembly != typeof(GameObject).Assembly) continue;
+                if ((UnityEngine.Object)f.GetValue(c) != null) continue;
+                if (ft == typeof(GameObject)) f.SetValue(c, Obj(f.Name, c.transform, false));
+                else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(c, Obj(f.Name, c.transform).transform);
+                else if (typeof(Component).IsAssignableFrom(ft)) f.SetValue(c, Obj(f.Name, c.transform).AddComponent(ft));
+                else if (ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(c, Activator.CreateInstance(ft));
+            }
+    }
+
+    // A script on its own object, inactive until the scene wakes, its links wired.
+    public static T Script<T>(string name, Transform parent = null) where T : Component
+    {
+        var s = Obj(name, parent ?? Root, false).AddComponent<T>();
+        return s;
+    }
+
+    public static T Panel<T>(string name, Transform parent = null) where T : Component
+    {
+        T s = Script<T>(name, parent);
+        Wire(s);
+        return s;
+    }
+
+    // A row of cards, each its own object with an Image and the script, under one parent (under a holder).
+    public static List<T> Row<T>(string name, int n, Transform parent) where T : Component
+    {
+        var row = Obj(name, Obj(name + "Holder", parent).transform).transform;
+        return Enumerable.Range(0, n).Select(i =>
+        {
+            GameObject go = Obj(name + i, row);
+            go.AddComponent<Image>();
+            go.AddComponent<Button>();
+            T t = go.AddComponent<T>();
+            Wire(t);
+            return t;
+        }).ToList();
+    }
+
+    // The unit table: 30 units, 20 always offered (common, rare, legendary) and 10 boss-rush ones (bosses).
+    public static List<Unitstate> UnitTable()
+    {
+        var teams = (team[])Enum.GetValues(typeof(team));
+        var jobs = (Job[])Enum.GetValues(typeof(Job));
+        return Enumerable.Range(0, 30).Select(i => new Unitstate
+        {
+            name = "unit" + i,
+            rare = i >= 20 ? rare.보스 : i < 10 ? rare.일반 : i < 16 ? rare.희귀 : rare.전설,
+            team = teams[i % teams.Length],
+            Job = jobs[i % jobs.Length],
+            img = new Sprite(),
+            attackpower = 10, attackspeed = 1, mana = 100, criper = 0, cridamage = 1.5f, dis = 5,
+        }).ToList();
+    }
+
+    // The item sheet: a few items of each rarity (the shop's fallback "작은 고기" among them), none with an effect.
+    public static readonly string[][] ItemRows =
+    {
+        new[] { "작은 고기", "Normal", "None" }, new[] { "n1", "Normal", "None" }, new[] { "n2", "Normal", "None" }, new[] { "n3", "Normal", "None" },
+        new[] { "r1", "Rare", "None" }, new[] { "r2", "Rare", "None" }, new[] { "r3", "Rare", "None" },
+        new[] { "u1", "Unique", "None" }, new[] { "u2", "Unique", "None" }, new[] { "l1", "Legendary", "None" }, new[] { "l2", "Legendary", "None" },
+    };
+
+    // The curse sheet: nine curses a tier, three tiers.
+    public static readonly string[] RiskNames = new[] { "증식 저주", "체력 저주", "가속 저주", "시간의 저주", "연기의 저주", "저속 저주", "중력장의 저주", "빈곤의 저주", "마나의 저주" }
+        .SelectMany(n => new[] { 1, 2, 3 }.Select(lv => (n, lv))).OrderBy(x => x.lv).Select(x => x.n + " Lv" + x.lv).ToArray();
+
+    // Builds the scene with its managers wired; nothing has woken yet until Start() is called.
+    public static GameManager Build(int stage = 0, int charcount = 0)
+    {
+        Root = new GameObject("Ingame", typeof(RectTransform), typeof(Canvas)).transform;
+        if (StartManager.Instance == null) new GameObject("StartManager", typeof(StartManager));
+        if (charmanager.Instance == null) new GameObject("charmanager", typeof(charmanager));
+        StartManager.Instance.stage = stage;
+        charmanager.Instance.charcount = charcount;
+        Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
+        var cam = Obj("Main Camera", Root, false);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        Wire(cam.AddComponent<CameraManager>());
+
+        Esc = Script<EscManager>("EscManager");
+        Wire(Esc);
+
+        Game = Script<GameManager>("GameManager");
+        Game.Maps = Enumerable.Range(0, 10).Select(i => Obj("Map" + i)).ToList();
+        Game.waveDate = ScriptableObject.CreateInstance<WaveData>();
+        Game.mobdata = ScriptableObject.CreateInstance<mobdata>();
+        Wire(Game);
+
+        Units = Script<UnitManager>("UnitManager");
+        Units.unitdata = ScriptableObject.CreateInstance<Unitdata>();
+        Units.Unitystate = UnitTable();
+        Wire(Units);
+        Items = Script<ItemManager>("ItemManager");
+        Items.ItemData = ScriptableObject.CreateInstance<ItemData>();
+        Items.ItemData.Sheet1 = ItemRows.Select(r => new ItemData.Row { Name = r[0], Ex = r[0] + "_ex", Rare = r[1], situation = r[2] }).ToList();
+        Items.items = ItemRows.Select(r => new item { icon = new Sprite() }).ToList();
+        Wire(Items);
+        Risks = Script<RiskManager>("RiskManager");
+        Risks.riskso = ScriptableObject.CreateInstance<RiskSO>();
+        Risks.riskso.Sheet1 = RiskNames.Select(n => new RiskSO.Row { Name = n, Ex = n + "_ex" }).ToList();
+        Risks.Risks = RiskNames.Select(n => new Risk { img = new Sprite() }).ToList();
+        Wire(Risks);
+        Tutorial = Panel<TutorialManager>("TutorialManager");
+        PlayerPrefs.SetInt("Tutorial", 1);
+
+        Hero = Script<Player>("Player");
+        Hero.tag = "Player";
+        Hero.gameObject.AddComponent<AudioSource>();
+        Hero.gameObject.AddComponent<Rigidbody>();
+        Hero.gameObject.AddComponent<BoxCollider>();
+        Wire(Hero);
+        Children(Hero.Qskillui_icon.gameObject, 1);
+        Children(Hero.Mskillui_icon.gameObject, 1);
+        Children(Hero.LunaWeapons, 11, false);
+        Children(Hero.solWeapons, 11, false);
+        Hero.Solar_Qskillpre.AddComponent<AudioSource>();
+        Game.player = Hero;
+
+        Board = Script<Unit_Board>("Unit_Board");
+        Wire(Board);
+        Board.unitUIs = Row<unitUI>("Inven", 100, Board.invencon.transform);
+        foreach (unitUI u in Board.unitUIs) { u.inven = true; u.transform.SetParent(Board.invencon.transform, false); }
+        Board.equnitUIs = Row<unitUI>("Slot", 75, Board.transform);
+        foreach (unitUI u in Board.equnitUIs) u.thisboard_IN = true;
+        Children(Board.ingame_pos, 75);
+        Children(Children(Board.unis_borad, 1).transform.GetChild(0).gameObject, 1);
+        Game.inven = Board.gameObject;
+        Store = Script<storemanager>("storemanager");
+        Store.unit_Board = Board;
+        Store.gameManager = Game;
+        Wire(Store);
+        Game.storemanager = Store;
+        Store.Exui = Board.Exui = Panel<exui>("Exui", Obj("ExuiHolder", Root, false).transform);
+        Store.fusionManager = Panel<fusionManager>("fusionManager");
+        Store.unit_storeui = Row<unit_storeui>("UnitCard", 5, Store.transform);
+        Store.artifactUIs = Row<ArtifactUI>("ItemCard", 3, Store.transform);
+        Store.Riskuis = Row<RiskUI>("RiskCard", 3, Store.transform).ToArray();
+        for (int i = 0; i < 3; i++)
+        {
+            RiskUI r = Store.Riskuis[i];
+            r.lv = i;
+            r.artifactUI_Risks = Row<ArtifactUI_Risk>("Reward", 3, r.transform).ToArray();
+            foreach (ArtifactUI_Risk a in r.artifactUI_Risks) Children(a.gameObject, 3);
+        }
+        Store.items = new List<storemanager.Weightedrare>
+        {
+            new storemanager.Weightedrare { rare = rare.일반, weight = 60 },
+            new storemanager.Weightedrare { rare = rare.희귀, weight = 30 },
+            new storemanager.Weightedrare { rare = rare.전설, weight = 10 },
+        };
+        Children(Store.stagecheckui, 5);
+        foreach (Transform wave in Store.stagecheckui.transform) Children(wave.gameObject, 2, false);
+
+        Game.buildingGet = Panel<BuildingManager>("BuildingManager");
+        Game.castleSC = Panel<castle>("castle");
+        Game.castleSC.gameObject.SetActive(true);
+        Game.unitget = Panel<Unitget>("Unitget");
+        Game.SelectRiskUI = Panel<RiskUI>("SelectRiskUI");
+        Game.timer = Panel<UnscaledTimer>("timer");
+        Game.stateon = Panel<stateOn>("stateon");
+        return Game;
+    }
+
+    // Wakes the scene as a load does: every manager's object turns on, then one frame runs Start.
+    public static void Start()
+    {
+        foreach (var s in new Component[] { Esc, Game, Units, Items, Risks, Tutorial, Hero, Store, Camera.main ?? Root.Find("Main Camera").GetComponent<Camera>() })
+            if (s != null) s.gameObject.SetActive(true);
+        Engine.Step();
+    }
+}
