@@ -20,7 +20,8 @@ public class BuildingManager : MonoBehaviour
         Instance = this;
     }
 
-    // Realbuy's confirm: spends a point, turns the chosen building on, then the run goes on to the shop.
+    // Realbuy's confirm: spends a point and turns the chosen building on. The panel stays open while points are
+    // left to spend (none: nomoney); its own close button (volumeOn, storeOM_Invoke) goes on to the shop.
     public void realbuy()
     {
         BudilingUI building = btn.GetComponent<BudilingUI>();
@@ -28,8 +29,9 @@ public class BuildingManager : MonoBehaviour
         building.powerup = true;
         building.powerongreen.SetActive(true);
         building.thispre.SetActive(true);
+        // The buildings that grow from this one can be bought from now on (white when the panel next opens).
+        foreach (GameObject child in building.childs)
+            child.GetComponent<BudilingUI>().btnins = true;
         Realbuy.SetActive(false);
-        gameObject.SetActive(false);
-        GameManager.Instance.storeOM_Invoke();
     }
 }

@@ -15,6 +15,7 @@ public class Level
     public Transform telport;
     // Shows the next button.
     public bool btn;
+    // Turned off, then on, when the tutorial moves on to this step.
     public GameObject[] offobj;
     public GameObject[] onobj;
 }

@@ -18,7 +18,8 @@ public class TutorialAttackpre : MonoBehaviour
             // advance happen only once.
             if (Input.GetKeyDown(KeyCode.Space)|| Input.GetKeyDown(KeyCode.Keypad0))
             {
-                StartCoroutine(GameManager.Instance.player.dashstart(GameManager.Instance.player.transform.forward.normalized));
+                // The dash runs on the player: this target is destroyed below, which would stop it mid-dash.
+                GameManager.Instance.player.StartCoroutine(GameManager.Instance.player.dashstart(GameManager.Instance.player.transform.forward.normalized));
                 Time.timeScale = 1;
                 // The current level's prefab is destroyed before NextLevel advances the index.
                 Destroy(TutorialManager.Instance.level[TutorialManager.Instance.levelCount].pre);

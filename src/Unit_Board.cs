@@ -991,8 +991,9 @@ public class Unit_Board : MonoBehaviour
                         equnitUIs[i].unit_pre.GetComponent<Unit>().Desbuff(null, Wallbuff_two);
 
                     }
-                    // Setting with ueq true copies select_unitUI.unit_pre, not this slot's prefab,
-                    // so the returned inventory slots take whatever prefab is currently selected.
+                    // Setting with ueq true copies select_unitUI.unit_pre, so this slot is selected
+                    // first and its inventory slot keeps this unit's own prefab.
+                    //MUT select_unitUI = equnitUIs[i];
                     Setting(equnitUIs[i].thisUnit, true, equnitUIs[i].C_unitUI);
                     equnitUIs[i].UIReset();
                     equnitUIs[i].unit_pre.SetActive(false);

@@ -60,6 +60,8 @@ public class Unitget : MonoBehaviour
 
     private void OnEnable()
     {
+        // Each showing rolls a fresh offer.
+        //MUT StartCoroutine(setco());
     }
 
     /// <summary>

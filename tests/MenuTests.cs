@@ -172,4 +172,124 @@ public class MenuTests : EngineTest
         Assert.InRange(canvas.childCount - 1, 1, 3);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void MusicChangesFadeOutAndInOnUnscaledTime()
+    {
+        Mainmanager main = TitleTests.Title();
+        AudioSource bgm = main.sound.bgmSource;
+        var clip = new AudioClip();
+        Time.timeScale = 0; // the shop's pause
+        main.sound.ChangeBGM(clip, 1f);
+        Engine.Run(0.5f);
+        Assert.InRange(bgm.volume, 0.1f, 0.9f); // fading out while time is stopped
+        Assert.NotSame(clip, bgm.clip);
+        Engine.Run(1f);
+        Assert.True(bgm.isPlaying && bgm.clip == clip && bgm.volume < 1f);
+        Engine.Run(1f);
+        Assert.Equal(1f, bgm.volume);
+
+        main.sound.SoundZero();
+        Engine.Run(1.1f);
+        Assert.Equal(0f, bgm.volume);
+    }
+
+    // In game with the shop closed: the pause menu alone decides the time.
+    static GameManager Playing()
+    {
+        World.Build();
+        World.Start();
+        World.Store.gameObject.SetActive(false);
+        Time.timeScale = 1;
+        return World.Game;
+    }
+
+    static void Escape(KeyCode key = KeyCode.Escape)
+    {
+        Engine.Press(key);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void EscapePausesInGameAndClosingReselectsAControl()
+    {
+        GameManager game = Playing();
+        Button next = TitleScene.Btn("Next", World.Root, null);
+        next.gameObject.AddComponent<AnyKeyThisSelect>();
+
+        Escape();
+        Assert.True(World.Esc.Escui.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Escape(KeyCode.JoystickButton7);
+        Assert.False(World.Esc.Escui.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Same(next.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ClosingThePauseMenuKeepsTimeStoppedUnderAnOpenScreen()
+    {
+        GameManager game = Playing();
+        foreach (GameObject screen in new[] { World.Store.gameObject, World.Store.Unit_board, game.riskui, game.GameoverUI, game.Tuto_boss })
+        {
+            screen.SetActive(true);
+            Escape();
+            Escape();
+            Assert.False(World.Esc.Escui.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+            screen.SetActive(false);
+        }
+        World.Tutorial.levelCount = 2; // the tutorial's second step holds time too
+        Escape();
+        Escape();
+        Assert.Equal(0f, Time.timeScale);
+        World.Tutorial.levelCount = 0;
+        Escape();
+        Escape();
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void EscapeWithTheInventoryOpenPressesItsWayOut()
+    {
+        GameManager game = Playing();
+        Unit_Board board = World.Board;
+        string pressed = null;
+        board.Store_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "store"; game.inven.SetActive(false); });
+        board.Game_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "game"; game.inven.SetActive(false); });
+
+        Escape(KeyCode.I);
+        Assert.True(game.inven.activeSelf && board.Game_Go.activeSelf);
+        Escape();
+        Assert.Equal("game", pressed);
+        Assert.False(World.Esc.Escui.activeSelf);
+
+        World.Store.gameObject.SetActive(true);
+        game.inven.SetActive(true);
+        Escape();
+        Assert.Equal("store", pressed);
+        Assert.False(game.inven.activeSelf || World.Esc.Escui.activeSelf);
+    }
+
+    [Fact]
+    public void EscapeSkipsASeenCutsceneAndNeverPausesOne()
+    {
+        World.Build();
+        World.Waves();
+        World.Start();
+        PlayerPrefs.SetInt("Stage0", 1);
+        GameManager game = World.Game;
+        game.wavecheck(); // the first wave's button (the risk panel's)
+        Engine.Step();
+        Assert.True(game.cutstart && game.skipbtn.activeSelf && game.cut[0].activeSelf);
+
+        Escape();
+        Assert.False(game.skipbtn.activeSelf || game.cut[0].activeSelf || World.Esc.Escui.activeSelf);
+
+        game.cutstart = true; // a first viewing: no skip button
+        Escape();
+        Assert.False(World.Esc.Escui.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

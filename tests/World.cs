@@ -201,6 +201,8 @@ public static partial class World
             new storemanager.Weightedrare { rare = rare.희귀, weight = 30 },
             new storemanager.Weightedrare { rare = rare.전설, weight = 10 },
         };
+        Store.Unit_board = Board.gameObject;
+        Store.stagecheckui.AddComponent<Image>();
         Children(Store.stagecheckui, 5);
         foreach (Transform wave in Store.stagecheckui.transform) Children(wave.gameObject, 2, false);
 

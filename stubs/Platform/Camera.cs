@@ -8,12 +8,18 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public int cullingMask = -1;
 
+        // Every camera made, oldest first: main looks among these rather than through the whole scene (scripts call it
+        // each frame).
+        static readonly System.Collections.Generic.List<Camera> made = new System.Collections.Generic.List<Camera>();
+        public Camera() { made.Add(this); }
+
         // The first active, enabled camera tagged "MainCamera".
         public static Camera main
         {
             get
             {
-                foreach (var c in Object.FindObjectsOfType<Camera>())
+                made.RemoveAll(c => c.destroyed);
+                foreach (var c in made)
                     if (c.isActiveAndEnabled && c.CompareTag("MainCamera")) return c;
                 return null;
             }

@@ -48,6 +48,7 @@ namespace UnityEngine
 
             root.asset = false;
             root.active = src.active;
+            Engine.version++;
             if (root.activeInHierarchy) Engine.ActivationChanged(root, true);
             return (Object)map[original];
         }
@@ -131,6 +132,9 @@ namespace UnityEngine
 
         static object Value(object v, Dictionary<object, object> map)
         {
+            // An inspector listener (UnityEvent) on a script inside the cloned hierarchy calls the clone's script, as Unity's does.
+            if (v is Delegate del && del.Target is Object owner && map.TryGetValue(owner, out object clone))
+                return Delegate.CreateDelegate(del.GetType(), clone, del.Method);
             if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum || v is Delegate) return v;
             if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
             if (v.GetType().IsValueType) return v;

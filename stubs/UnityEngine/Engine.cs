@@ -40,12 +40,14 @@ namespace UnityEngine
         {
             var go = new GameObject(name);
             go.asset = true;
+            version++;
             return go;
         }
 
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
+            version++;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); delayed.Clear(); pending.Clear(); scenes.Clear(); Exceptions.Clear();
             sceneToLoad = null; fixedAccum = 0;
             SceneManagement.SceneManager.active = new SceneManagement.Scene { name = "" };
@@ -101,12 +103,25 @@ namespace UnityEngine
             EndOfFrame();
         }
 
-        static IEnumerable<T> Live<T>() where T : Component
+        // Bumped by every change of objects, components or activity; the list of live components is rebuilt after one.
+        internal static int version;
+        static int cacheVersion = -1;
+        static Component[] liveCache;
+
+        internal static IEnumerable<T> Live<T>() where T : Component
         {
-            foreach (GameObject g in objects.ToArray())
-                if (g.activeInHierarchy)
-                    foreach (Component c in g.components.ToArray())
-                        if (c is T t && !c.destroyed) yield return t;
+            if (cacheVersion != version)
+            {
+                var list = new List<Component>();
+                foreach (GameObject g in objects)
+                    if (g.activeInHierarchy) list.AddRange(g.components);
+                liveCache = list.ToArray();
+                cacheVersion = version;
+            }
+            Component[] snapshot = liveCache;
+            int v = version;
+            foreach (Component c in snapshot)
+                if (c is T t && !c.destroyed && (v == version || c.go.activeInHierarchy)) yield return t;
         }
 
         static void Broadcast(string method)
@@ -118,9 +133,15 @@ namespace UnityEngine
         internal static IEnumerable<T> FindAll<T>(bool includeInactive) where T : Object
         {
             var list = new List<T>();
+            if (!includeInactive)
+            {
+                if (typeof(T).IsAssignableFrom(typeof(GameObject))) list.AddRange(objects.Where(g => g.activeInHierarchy).OfType<T>());
+                list.AddRange(Live<Component>().OfType<T>());
+                return list;
+            }
             foreach (GameObject g in objects.ToArray())
             {
-                if (g.destroyed || g.transform.root.gameObject.asset || (!includeInactive && !g.activeInHierarchy)) continue;
+                if (g.destroyed || g.transform.root.gameObject.asset) continue;
                 if (g is T tg) list.Add(tg);
                 foreach (Component c in g.components) if (c is T t && !c.destroyed) list.Add(t);
             }
@@ -170,6 +191,7 @@ namespace UnityEngine
         // Sends Awake/OnEnable or OnDisable down a tree whose activeInHierarchy changed.
         internal static void ActivationChanged(GameObject g, bool now)
         {
+            version++;
             foreach (Component c in g.components.ToArray())
             {
                 if (now) Awaken(c);
@@ -192,6 +214,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
+            version++;
             if (o is GameObject g)
             {
                 if (g.activeInHierarchy) ActivationChanged(g, false);

@@ -24,18 +24,20 @@ namespace UnityEngine
             tf.go = this;
             components.Add(tf);
             Engine.objects.Add(this);
+            Engine.version++;
             foreach (Type c in types) if (!typeof(Transform).IsAssignableFrom(c)) AddComponent(c);
         }
 
         public Transform transform => tf;
         public GameObject gameObject => this;
         public bool activeSelf => active;
-        public bool activeInHierarchy => !destroyed && active && (tf.parent == null ? !asset : tf.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && active && (tf.parentTf is null ? !asset : tf.parentTf.go.activeInHierarchy);
         public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
             if (active == value) return;
+            Engine.version++;
             bool was = activeInHierarchy;
             active = value;
             bool now = activeInHierarchy;
@@ -45,6 +47,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
         {
+            Engine.version++;
             if (typeof(Transform).IsAssignableFrom(t))
             {
                 // a RectTransform replaces the plain Transform

@@ -171,11 +171,9 @@ namespace UnityEngine
         // One fixed step: bodies move, then overlapping pairs get Enter/Stay/Exit.
         internal static void Simulate(float dt)
         {
-            foreach (GameObject g in Engine.objects.ToArray())
-                if (g.activeInHierarchy)
-                    foreach (Rigidbody rb in g.GetComponents<Rigidbody>()) rb.Move(dt);
+            foreach (Rigidbody rb in Engine.Live<Rigidbody>().ToArray()) rb.Move(dt);
 
-            Collider[] all = Engine.FindAll<Collider>(false).Where(c => c.Live).ToArray();
+            Collider[] all = Engine.Live<Collider>().Where(c => c.Live).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var boxes = all.Select(c => c.bounds).ToArray();
             for (int i = 0; i < all.Length; i++)

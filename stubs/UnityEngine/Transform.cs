@@ -58,6 +58,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == this) return;
+            Engine.version++;
             Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
             bool was = gameObject.activeInHierarchy;
             parentTf?.children.Remove(this);

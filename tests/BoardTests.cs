@@ -1,0 +1,382 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The unit board: placing, unequipping, selling, gem purchases, moving, details and sorting, the unit offer, fusion and
+// the synergy tooltips.
+public class BoardTests : EngineTest
+{
+    static Unit_Board B => World.Board;
+
+    // The shop open, then the board opened from it.
+    static void Board()
+    {
+        World.OpenShop();
+        B.gameObject.SetActive(true);
+        Engine.Step();
+    }
+
+    // A unit of the table put into the inventory (as a purchase does).
+    static unitUI Give(int row, int lv = 0)
+    {
+        Unitstate u = World.Units.Unitystate[row].DeepCopy();
+        u.Lv = lv;
+        return B.Setting(u);
+    }
+
+    static void Click(Component c) => Assert.True(Engine.Click(c.GetComponent<Button>()));
+
+    // Picks an inventory unit, presses "place", then clicks the board slot.
+    static unitUI Place(unitUI inv, int slot)
+    {
+        Click(inv);
+        Click(B.Exui.EQBtn.transform);
+        Click(B.equnitUIs[slot]);
+        return B.equnitUIs[slot];
+    }
+
+    [Fact]
+    public void PlacingAUnitSpawnsItAtItsSlotCountsItAndChecksSynergies()
+    {
+        Board();
+        unitUI inv = Give(3);
+        Click(inv);
+        Assert.True(B.Exui.transform.parent.gameObject.activeSelf);
+        Click(B.Exui.EQBtn.transform);
+        Assert.True(B.Eqstart);
+        unitUI slot = B.equnitUIs[7];
+        Click(slot);
+
+        Unit unit = slot.unit_pre.GetComponent<Unit>();
+        Assert.True(unit.gameObject.activeSelf);
+        Assert.Equal(B.ingame_pos.transform.GetChild(7).position, unit.transform.position);
+        Assert.Equal("unit3", unit.US.name);
+        Assert.NotNull(unit.manabar);
+        Assert.Equal(1, B.UnitCount);
+        Assert.Contains(slot.thisUnit, World.Game.nowUnits);
+        Assert.Contains(unit, World.Game.nowunits_Pre);
+        Assert.Equal(string.Empty, inv.thisUnit.name);
+        Assert.Same(slot, slot.C_unitUI.C_unitUI);
+        Assert.False(B.Eqstart);
+        Assert.True(World.Game.OtherworldUI.transform.parent.gameObject.activeSelf);   // unit3's team shows on the bar
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ATakenSlotSwapsAndAFullBoardRefuses()
+    {
+        Board();
+        unitUI slot = Place(Give(1), 0);
+        GameObject first = slot.unit_pre;
+        unitUI inv = Give(2);
+        Place(inv, 0);
+        Assert.Equal("unit2", slot.thisUnit.name);
+        Assert.Equal("unit1", inv.thisUnit.name);   // the swapped-out unit is back in the picked slot, its body hidden
+        Assert.Same(first, inv.unit_pre);
+        Assert.False(first.activeSelf);
+        Assert.Equal(1, B.UnitCount);
+
+        Place(inv, 1);   // placed again, the same body comes back
+        Assert.Same(first, B.equnitUIs[1].unit_pre);
+        Assert.True(first.activeSelf);
+
+        B.UnitCount_Max = 2;
+        Place(Give(4), 2);
+        Assert.True(B.FullUnit.activeSelf);
+        Assert.Equal(string.Empty, B.equnitUIs[2].thisUnit.name);
+        Assert.Equal(2, B.UnitCount);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void UnequippedUnitsGoBackToTheInventoryWithTheirBodies()
+    {
+        Board();
+        unitUI a = Place(Give(1), 0), b = Place(Give(2), 1), c = Place(Give(3), 2);
+        GameObject bodyA = a.unit_pre, bodyB = b.unit_pre;
+        Click(a);   // the details of a placed unit
+        Assert.True(B.Exui.UN_eq.activeSelf);
+        Click(B.Exui.UN_eq.transform);
+        unitUI back = B.unitUIs.First(u => u.thisUnit.name == "unit1");
+        Assert.Same(bodyA, back.unit_pre);
+        Assert.False(bodyA.activeSelf);
+        Assert.Equal(2, B.UnitCount);
+        Assert.DoesNotContain(bodyA.GetComponent<Unit>(), World.Game.nowunits_Pre);
+
+        Click(c);   // selected before all go back
+        B.AllUEQ();
+        Assert.Equal(0, B.UnitCount);
+        Assert.Empty(World.Game.nowUnits);
+        Assert.All(B.equnitUIs, s => Assert.Equal(string.Empty, s.thisUnit.name));
+        Assert.Same(bodyB, B.unitUIs.First(u => u.thisUnit.name == "unit2").unit_pre);
+        Assert.False(bodyB.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void SellingPaysByRarityAndRemovesTheUnit()
+    {
+        Board();
+        unitUI placed = Place(Give(0), 0);
+        GameObject body = placed.unit_pre;
+        Click(placed);
+        Assert.Equal("판매300G", B.sellgold.text);
+        B.Sell();
+        Engine.Step();
+        Assert.Equal(300, World.Game.Gold);
+        Assert.True(body == null);
+        Assert.Equal(0, B.UnitCount);
+        Assert.Empty(World.Game.nowUnits);
+
+        foreach (var (row, gold) in new[] { (10, 1500), (16, 3000), (20, 10000) })
+        {
+            unitUI inv = Give(row);
+            Click(inv);
+            float before = World.Game.Gold;
+            B.Sell();
+            Assert.Equal(before + gold, World.Game.Gold);
+            Assert.Equal(string.Empty, inv.thisUnit.name);
+            Assert.Null(inv.C_unitUI);
+        }
+        World.Game.twosa = true;   // one sale at 5000
+        Click(Give(0));
+        B.Sell();
+        Click(Give(0));
+        B.Sell();
+        Assert.Equal(300 + 1500 + 3000 + 10000 + 5000 + 300, World.Game.Gold);
+
+        Place(Give(5), 3);
+        Give(6);
+        B.AllSell();
+        Assert.Equal(0, B.UnitCount);
+        Assert.All(B.unitUIs.Concat(B.equnitUIs), s => Assert.Equal(string.Empty, s.thisUnit.name));
+        Assert.Equal(20100, World.Game.Gold);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void GemsBuyASlotOrALockedRow()
+    {
+        Board();
+        B.UnitPlus();
+        Assert.True(B.NomoneyUI.activeSelf);
+        World.Game.JamSet(4);
+        B.UnitPlus();
+        Assert.True(Engine.Click(B.realbuyui.GetComponentInChildren<Button>()));
+        Assert.Equal(16, B.UnitCount_Max);
+        Assert.Equal(3, World.Game.Jam);
+
+        Assert.False(Engine.Click(B.equnitUIs[30].GetComponent<Button>()));
+        Click(B.lock_1.transform);
+        Engine.Click(B.realbuyui.GetComponentInChildren<Button>());
+        Assert.False(B.lock_1.activeSelf);
+        Assert.Equal(19, B.UnitCount_Max);
+        Assert.Equal(0, World.Game.Jam);
+        Assert.True(B.equnitUIs[30].GetComponent<Button>().interactable);
+        Assert.False(B.equnitUIs[50].GetComponent<Button>().interactable);
+
+        B.NomoneyUI.SetActive(false);
+        Click(B.lock_2.transform);
+        Assert.True(B.NomoneyUI.activeSelf);
+        Assert.True(B.lock_2.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Holds the pointer on a slot past the long-press time, then releases it over another.
+    static void Drag(unitUI from, unitUI to)
+    {
+        Engine.PointerDown(from.gameObject);
+        Engine.Run(0.3f);
+        Engine.SetMouse(to.transform.position);
+        Engine.SetMouseButton(0, true);
+        Engine.Step();
+        Engine.SetMouseButton(0, false);
+        Engine.Step();
+    }
+
+    [Fact]
+    public void ALongPressDragsAPlacedUnitToAnotherSlotButNotOntoALockedRow()
+    {
+        Board();
+        World.Hero.attackcool = -1;   // the hero's swing is not ready (the shop stops its timer)
+        unitUI a = Place(Give(1), 0), b = Place(Give(2), 1);
+        GameObject bodyA = a.unit_pre, bodyB = b.unit_pre;
+        Drag(a, B.equnitUIs[2]);
+        Assert.False(B.dragStart);
+        Assert.Equal(string.Empty, a.thisUnit.name);
+        Assert.Equal("unit1", B.equnitUIs[2].thisUnit.name);
+        Assert.Equal(B.equnitUIs[2].spawnpos, bodyA.transform.position);
+
+        Drag(B.equnitUIs[2], b);   // onto a taken slot: they swap
+        Assert.Equal("unit1", b.thisUnit.name);
+        Assert.Equal("unit2", B.equnitUIs[2].thisUnit.name);
+        Assert.Same(bodyB, B.equnitUIs[2].unit_pre);
+        Assert.Equal(b.spawnpos, bodyA.transform.position);
+        Assert.Equal(2, World.Game.nowUnits.Count);
+
+        Drag(b, B.equnitUIs[31]);   // under the lock
+        Assert.Equal("unit1", b.thisUnit.name);
+        Assert.Equal(string.Empty, B.equnitUIs[31].thisUnit.name);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void DetailsShowTheUnitAndTheInventorySortsByRarityNameAndLevel()
+    {
+        Board();
+        Give(3); Give(17); Give(2, 1); Give(11); Give(2, 2);
+        unitUI inv = B.unitUIs.First(u => u.thisUnit.name == "unit11");
+        Click(inv);
+        Assert.Equal("unit11", B.Exui.Name.text);
+        Assert.True(B.Exui.EQBtn.activeSelf);
+        Assert.False(B.Exui.UN_eq.activeSelf);
+        Assert.Equal("판매1500G", B.sellgold.text);
+
+        B.invenarray();
+        var order = Enumerable.Range(0, 6).Select(i => B.invencon.transform.GetChild(i).GetComponent<unitUI>().thisUnit).ToList();
+        Assert.Equal(new[] { "unit17", "unit11", "unit2", "unit2", "unit3", "" }, order.Select(u => u.name));
+        Assert.Equal(2, order[2].Lv);
+
+        B.Selectui_fusion();
+        Assert.True(B.fusion.activeSelf);
+        Assert.False(B.unis_borad.activeSelf);
+        B.Selectui_UnitUI();
+        Assert.True(B.unis_borad.activeSelf && B.Units_win.activeSelf);
+        Assert.False(B.fusion.activeSelf || B.itemUI.activeSelf || B.Synge.activeSelf);
+        B.TuBtn();
+        Assert.True(B.selectbtn_G.activeSelf);
+        B.buybtn();
+        Assert.True(B.selectbtn_U.activeSelf);
+        Assert.False(B.selectbtn_G.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void TheUnitOfferRollsDistinctRareUnitsAndThePickGoesToPlacement()
+    {
+        World.OpenShop();
+        Unitget get = World.Game.unitget;
+        get.gameObject.SetActive(true);
+        Engine.Run(0.1f);
+        Assert.All(get.UUU, c => Assert.Equal(rare.희귀, c.thisunit.rare));
+        Assert.Equal(3, get.UUU.Select(c => c.thisunit.name).Distinct().Count());
+        Assert.False(get.selectbtn.interactable);
+
+        Click(get.UUU[1]);
+        Assert.True(get.UUU[1].selecteff.activeSelf);
+        Click(get.UUU[2]);
+        Assert.False(get.UUU[1].selecteff.activeSelf);
+        Click(get.selectbtn);
+        Assert.False(get.gameObject.activeSelf);
+        Assert.Equal(get.UUU[2].thisunit.name, B.unitUIs[0].thisUnit.name);
+        Assert.True(B.gameObject.activeSelf);
+        Assert.True(B.Eqstart);
+        Assert.Same(B.unitUIs[0], B.select_unitUI);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    static unitUI Twin(unitUI inv) => inv.C_unitUI;
+
+    [Fact]
+    public void FusingThreeLikeUnitsKeepsTheStrongestOneLevelUp()
+    {
+        Board();
+        unitUI a = Give(2), b = Place(Give(2), 4), c = Give(2);
+        Unit body = b.unit_pre.GetComponent<Unit>();
+        body.Default_state.attackdamage = 20;
+        body.Statesetting();
+        fusionManager fm = World.Store.fusionManager;
+        B.Selectui_fusion();
+        Engine.Step();
+        foreach (unitUI u in new[] { a, b, c }) Click(Twin(u));
+        Assert.True(fm.fusionbtn.interactable);
+        Assert.True(fm.before.activeSelf);
+        Assert.Equal("40", fm.beforeattack.text);   // 10 at the next level
+
+        Click(fm.fusionbtn);
+        Assert.Equal(1, b.thisUnit.Lv);   // the placed one was strongest
+        Assert.Equal(1, body.US.Lv);
+        Assert.Equal(80, body.Now_state.attackdamage);
+        Assert.Equal(string.Empty, a.thisUnit.name);
+        Assert.Equal(string.Empty, c.thisUnit.name);
+        Assert.Equal("unit2", fm.powerupunit.thisUnit.name);
+        Assert.Null(fm.unitUI_one.thisUnit);
+        Assert.False(fm.fusionbtn.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void FusionRefusesUnlikeOrTopLevelUnitsAndGivesAPickBack()
+    {
+        Board();
+        fusionManager fm = World.Store.fusionManager;
+        B.Selectui_fusion();
+        Engine.Step();
+        unitUI a = Give(2), b = Give(2), c = Give(3);
+        foreach (unitUI u in new[] { a, b, c }) Click(Twin(u));
+        Assert.True(fm.notfuone.activeSelf);
+        Assert.False(fm.fusionbtn.interactable);
+
+        Click(fm.unitUI_three);   // give the odd one back
+        Assert.Null(fm.unitUI_three.thisUnit);
+        Assert.False(Twin(c).fusioncheck);
+        Click(Twin(Give(2, 1)));   // same name, another level
+        Assert.True(fm.notfuone.activeSelf);
+
+        B.Selectui_UnitUI();   // leaving the screen gives every pick back
+        Assert.False(Twin(a).fusioncheck);
+        B.Selectui_fusion();
+        foreach (unitUI u in new[] { Give(5, 2), Give(5, 2), Give(5, 2) }) Click(Twin(u));
+        Assert.True(fm.notfutwo.activeSelf);
+        Assert.False(fm.fusionbtn.interactable);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ASynergyBadgeShowsItsTooltipWithOwnedMembersLit()
+    {
+        World.Build();
+        World.Shop();
+        synergyUI badge = World.Badge(true, team.던전);
+        World.Start();
+        Engine.Step(2);
+        World.Game.nowUnits.Add(World.Units.Unitystate[10]);   // unit10: 던전
+        Engine.PointerEnter(badge.gameObject);
+
+        Assert.True(badge.S_UI.activeSelf);
+        Assert.Equal("던전", badge.S_Name.text);
+        Assert.Equal("던전 공격력+ 20%", badge.S_State.text);
+        Assert.Equal(new[] { "unit1", "unit10", "unit19", "unit28" }, badge.S_Char.Where(m => m.activeSelf).Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+        Assert.Equal(Color.white, badge.S_Char[1].transform.GetChild(1).GetComponent<Image>().color);
+        Assert.NotEqual(Color.white, badge.S_Char[0].transform.GetChild(1).GetComponent<Image>().color);
+        Assert.Equal("badge", badge.Icon.sprite.name);
+        Engine.PointerExit(badge.gameObject);
+        Assert.False(badge.S_UI.activeSelf);
+
+        synergyUI job = World.Badge(false, j: Job.상인, store: false);
+        job.thisselectbtn = true;
+        job.gameObject.AddComponent<Button>();
+        Engine.Step();
+        Engine.PointerEnter(job.gameObject);   // only shop and inventory badges open on hover
+        Assert.False(job.S_UI.activeSelf);
+        Click(job);
+        Assert.Equal("상인", job.S_Name.text);
+        Assert.True(job.S_UI.activeSelf);
+        Engine.Deselect();
+        Assert.False(job.S_UI.activeSelf);
+
+        // An inventory slot's team badge shows its unit's team.
+        B.gameObject.SetActive(true);
+        unitUI inv = Give(11);   // 판타지
+        GameObject teamBadge = inv.teamicon.transform.parent.parent.gameObject;
+        synergyUI slotBadge = teamBadge.AddComponent<synergyUI>();
+        (slotBadge.thisinven, slotBadge.thisteam, slotBadge.S_UI, slotBadge.S_Name, slotBadge.S_Ex, slotBadge.S_State, slotBadge.Icon, slotBadge.S_Char) =
+            (true, true, badge.S_UI, badge.S_Name, badge.S_Ex, badge.S_State, badge.Icon, badge.S_Char);
+        Engine.Step();
+        Engine.PointerEnter(teamBadge);
+        Assert.Equal("판타지", badge.S_Name.text);
+        Assert.Equal("unit2", badge.S_Char[0].GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -1,0 +1,174 @@
+using System.Linq;
+using DamageNumbersPro;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The hero: moving, the swing combo, the dash, the skills and weapons, taking hits.
+public class HeroTests : EngineTest
+{
+    readonly ITestOutputHelper output;
+    public HeroTests(ITestOutputHelper output) { this.output = output; }
+    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
+
+    [Fact]
+    public void TheAxesMoveAndTurnTheHeroUnlessTimeStopsOrAHitHoldsHim()
+    {
+        World.Fight();
+        Player hero = World.Hero;
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Run(1);
+        // speed 5 is pulled toward 9: lerp(5, 9, 5/9) = 7.2 a second
+        Assert.InRange(hero.transform.position.x, 6.8f, 7.4f);
+        Assert.InRange(hero.transform.eulerAngles.y, 85, 95);
+        Assert.True(hero.anim.GetBool("Run"));
+
+        Time.timeScale = 0;
+        Vector3 at = hero.transform.position;
+        Engine.Run(0.5f);
+        Assert.Equal(at, hero.transform.position);
+        Time.timeScale = 1;
+        World.Game.cutstart = true;
+        hero.playerrid.velocity = Vector3.zero;
+        Engine.Run(0.3f);
+        Assert.Equal(at, hero.transform.position);
+        World.Game.cutstart = false;
+        hero.hit = true;
+        hero.playerrid.velocity = Vector3.zero;
+        Engine.Run(0.3f);
+        Assert.Equal(at, hero.transform.position);
+        NoErrors();
+    }
+
+    [Fact]
+    public void SpaceDashesOnAChargeThatRefillsAndWeaponSixFiresAfterIt()
+    {
+        World.Fight(weapon: 6);
+        Player hero = World.Hero;
+        hero.weapon_6_pre = World.Shot<attack_enemy>("weapon6");
+        hero.dashtimeMax = 1;
+        Engine.SetAxis("Horizontal", 1);
+        Engine.Press(KeyCode.Space);
+        Engine.Step();
+        Assert.Equal(1, hero.dashcount);
+        Assert.Equal(15, hero.gameObject.layer);
+        Engine.Run(0.2f);
+        Assert.InRange(hero.transform.position.x, 8.5f, 10.5f);   // 3000 force for 0.15 s: 9 m
+        Assert.Equal(11, hero.gameObject.layer);
+        Assert.Equal(10, Object.FindObjectsOfType<attack_enemy>().Single(a => a.name == "weapon6(Clone)").damage);
+        Engine.Run(1);
+        Assert.Equal(2, hero.dashcount);
+        NoErrors();
+    }
+
+    [Fact]
+    public void LunaQDropsAnAreaShotAndRightClickThrowsAShotThatComesBack()
+    {
+        World.Fight(weapon: 10);
+        Player hero = World.Hero;
+        GameObject boom = World.Timed(World.Shot<attack_enemy>("boom", false, 8), 0.2f);
+        hero.Luna_Qskillpre = World.Timed(World.Shot<des>("LunaQ", false, 8), 0.1f, boom);
+        hero.Luna_Mouseskillpre = World.Shot<lunaskill>("LunaM");
+        hero.Luna_Mouseskillpre.AddComponent<attack_enemy>();
+        hero.weapon_10_pre = Engine.NewPrefab("weapon10");
+        monster mob = World.Foe(new Vector3(0, 0, 3), hp: 200, damage: 0);
+        Engine.Run(1.1f);
+        Assert.True(hero.Qskilleff.activeSelf);
+        Engine.Press(KeyCode.Q);
+        Engine.Step(2);
+        Assert.Equal(1, hero.Qskillui.fillAmount, 1);
+        Assert.False(hero.Qskilleff.activeSelf);
+        Assert.NotNull(GameObject.Find("weapon10(Clone)"));
+        Engine.Run(0.3f);
+        Assert.Equal(170, mob.HP);                  // 3 x 10
+        Engine.Press(KeyCode.Mouse1);
+        Engine.Run(0.5f);
+        Assert.Equal(150, mob.HP);                  // 2 x 10
+        Assert.NotNull(Object.FindObjectOfType<lunaskill>());
+        Engine.Run(1.5f);
+        Assert.Null(Object.FindObjectOfType<lunaskill>());   // back at the hero
+        NoErrors();
+    }
+
+    [Fact]
+    public void SolarRightClickStrikesAtTheHeroAndAtEveryUnit()
+    {
+        World.Fight(charcount: 1);
+        Player hero = World.Hero;
+        hero.Solar_Qskillpre_real = World.Timed(World.Shot<attack_enemy>("sunQ", false, 4), 0.2f);
+        hero.Solar_Mskillpre_real = World.Timed(World.Shot<attack_enemy>("sunM", false, 4), 0.2f);
+        World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(20, 0, 0));
+        monster atUnit = World.Foe(new Vector3(21, 0, 0), hp: 100, damage: 0);
+        monster atHero = World.Foe(new Vector3(0, 0, 1.5f), hp: 100, damage: 0);
+        Engine.Run(1.1f);
+        Engine.Press(KeyCode.Mouse1);
+        Engine.Run(0.1f);
+        NoErrors();
+        Assert.Equal(80, atUnit.HP);
+        Assert.Equal(80, atHero.HP);
+        Engine.Press(KeyCode.Q);
+        Engine.Run(0.1f);
+        Assert.Equal(50, atHero.HP);                 // the sun strike: 3 x 10
+        Assert.Equal(3, hero.Solar_Qskillpre.GetComponent<attack_enemy>().damage, 3);   // the sun around him: 0.3 x
+        NoErrors();
+    }
+
+    [Fact]
+    public void HitsTakeHpAShieldBlocksOneWarriorsHalveAReviveSavesOnceThenTheGameIsOver()
+    {
+        World.Fight();
+        Player hero = World.Hero;
+        StartManager.Instance.Start_relive = 2;
+        hero.shild.SetActive(true);
+        World.Foe(new Vector3(0, 0, 0.8f), damage: 30);   // touches the hero: blocked
+        Engine.Run(0.5f);
+        Assert.Equal(100, hero.hp);
+        Assert.Equal("Block!", DamageNumber.Spawned.Last().leftText);
+        Assert.False(hero.shild.activeSelf);
+        Assert.True(hero.No_Hit);
+
+        GameObject shot = World.Shot<Attack_Player>("shot");
+        void Hit(float damage)
+        {
+            Object.Instantiate(shot, hero.transform.position, Quaternion.identity).GetComponent<Attack_Player>().damage = damage;
+            Engine.Run(0.4f);
+        }
+        Hit(40);
+        Assert.Equal(60, hero.hp);
+        Assert.False(hero.No_Hit);
+        World.Game.synergyJobs.Find(j => j.job == Job.전사).check = true;
+        Hit(40);
+        Assert.Equal(40, hero.hp);
+        Hit(100);
+        Assert.Equal(40, hero.hp);                   // revived with 2 x 20% of 100
+        Assert.False(World.Game.GameoverUI.activeSelf);
+        Hit(100);
+        Assert.True(World.Game.GameoverUI.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        NoErrors();
+    }
+
+    [Fact]
+    public void HeldAttackSwingsTheComboAndAHitMobLosesHpThenDies()
+    {
+        World.Fight();
+        monster mob = World.Foe(new Vector3(0, 0, 2), hp: 25, damage: 0);
+        float count = World.Game.Allwavecount = 5;
+        Engine.SetMouseButton(0, true);
+        Engine.Run(0.45f);
+        Assert.Equal(15, mob.HP);
+        Assert.Equal(10, DamageNumber.Spawned.Last().number);
+        Engine.Run(1.1f);                   // swings two and three (the second hitbox): 25 - 30 < 0
+        Assert.True(mob.die);
+        Assert.DoesNotContain(mob.gameObject, World.Game.NowSpawnmobs);
+        Assert.Equal(count - 1, World.Game.Allwavecount);
+        Assert.Equal("dead", mob.tag);
+        Assert.False(mob.transform.GetChild(0).GetChild(0).GetComponent<Rigidbody>().isKinematic);   // the ragdoll falls
+        Engine.Run(0.7f);
+        Assert.Equal(3, World.Hero.anim.GetInteger("attackRansint"));
+        Assert.Equal(0, World.Hero.attackcombocount);   // the fourth swing wraps the combo
+        Engine.Run(1.5f);
+        Assert.True(mob == null);
+        NoErrors();
+    }
+}

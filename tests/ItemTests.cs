@@ -1,0 +1,343 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+public class ItemTests : EngineTest
+{
+    readonly ITestOutputHelper output;
+    public ItemTests(ITestOutputHelper output) { this.output = output; }
+    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
+
+    // The shop scene with this item sheet (Normal items only are drawn unless weights say otherwise).
+    static void Shop(params (string, string, string)[] sheet)
+    {
+        World.Build();
+        World.ItemSheet(sheet);
+        World.ItemParts();
+        World.Shop();
+        World.Start();
+        Engine.Step(2);
+    }
+
+    // A fight (shop closed, time running) with the hero holding these items.
+    static void FightWith(params item[] items)
+    {
+        World.Fight();
+        World.ItemParts();
+        foreach (item i in items) World.Items.GetItem(i);
+    }
+
+    // ---- the item table and getting items ----
+
+    [Fact]
+    public void TheSheetRowsNameTheItemsWithTheirRarityAndSituation()
+    {
+        World.Build();
+        World.ItemSheet(("작은 고기", "Normal", "None"), ("방패", "Rare", "Castle_Hit"), ("레이저포", "Legendary", "WaveStart"));
+        World.Start();
+        item shield = World.Items.items[1];
+        Assert.Equal(new[] { "작은 고기", "방패", "레이저포" }, World.Items.items.Select(i => i.Name));
+        Assert.Equal(("방패_ex", ItemRare.Rare, situation.Castle_Hit), (shield.Ex, shield.Rare, shield.situation));
+        Assert.Equal((ItemRare.Legendary, situation.WaveStart), (World.Items.items[2].Rare, World.Items.items[2].situation));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABoughtItemAppliesItsEffectAndFillsTheFirstInventorySlot()
+    {
+        Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
+        World.Game.castleSC.hpMax = World.Game.castleSC.hp = 1000;
+        World.Game.JamSet(5);
+        ArtifactUI card = World.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        Engine.Click(card.GetComponent<Button>());
+        Engine.Click(World.BuyConfirm);
+
+        Assert.Equal((4000f, 4000f), (World.Game.castleSC.hp, World.Game.castleSC.hpMax));
+        Assert.Equal(3, World.Game.Jam);
+        itemUI slot = World.Items.ItemContent.GetChild(0).GetComponent<itemUI>();
+        Assert.Equal("단단한 벽돌", slot.thisitem.Name);
+        Assert.NotSame(card.thisitem, slot.thisitem);
+        Assert.True(slot.icon.enabled);
+        Assert.Same(card.thisitem.icon, slot.icon.sprite);
+        Assert.True(slot.backrare.gameObject.activeSelf);
+        Assert.Equal(World.Game.ColorHex("#A9A9A9"), slot.backrare.color);
+        itemUI next = World.Items.ItemContent.GetChild(1).GetComponent<itemUI>();
+        Assert.False(next.icon.enabled);
+        Assert.Null(next.thisitem);
+        NoErrors();
+    }
+
+    [Fact]
+    public void StartingItemsAreDrawnByRarityWeightWithoutRepeatsAndTakeEffect()
+    {
+        World.Build();
+        World.ItemSheet(("작은 고기", "Normal", "None"), ("돈뭉치", "Rare", "None"), ("상인의 가계부", "Rare", "Synergy"), ("r3", "Rare", "None"),
+            ("u1", "Unique", "None"));
+        World.ItemParts(normal: 0, rare: 1);
+        StartManager.Instance.Start_art = 3;
+        World.Start();
+        Engine.Step(2);
+
+        Assert.Equal(new[] { "r3", "돈뭉치", "상인의 가계부" }, World.Items.haveitems.Select(i => i.Name).OrderBy(n => n));
+        Assert.Equal(10000, World.Game.Gold);
+        Assert.True(World.Game.Item_Merchant);
+        NoErrors();
+    }
+
+    [Fact]
+    public void PriceItemsChangeTheUnitPricesOnDisplay()
+    {
+        World.Build();
+        World.ItemSheet(("작은 고기", "Normal", "None"), ("세일", "Rare", "None"), ("고급 용병", "Rare", "None"));
+        World.ItemParts(normal: 0, rare: 1);
+        World.Shop();
+        World.Start();
+        Engine.Step(2);
+        float[] prices = World.Store.unit_storeui.Select(c => c.price).ToArray();
+        World.Store.randomGetitem();
+        World.Store.randomGetitem();
+        Assert.Equal(prices.Select(p => p * 1.5f), World.Store.unit_storeui.Select(c => c.price));
+        Assert.Equal((prices[0] * 1.5f).ToString(), World.Store.unit_storeui[0].pricetext.text);
+        Assert.True(World.Store.sale && World.Store.priceUP);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheShopOffersDifferentUnownedItemsAndSmallMeatWhenNoneIsLeft()
+    {
+        Shop(("작은 고기", "Legendary", "None"), ("n1", "Normal", "None"), ("n2", "Normal", "None"), ("n3", "Normal", "None"));
+        Assert.Equal(new[] { "n1", "n2", "n3" }, World.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
+        Assert.Equal(2, World.Store.artifactUIs[0].price);
+        World.Items.GetItem(World.Items.items[1]);
+        World.Game.JamSet(2);
+        World.Store.itemreroll();
+        Assert.Equal(new[] { "n2", "n3", "작은 고기" }, World.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
+        Assert.Equal(5, World.Store.artifactUIs.First(c => c.thisitem.Name == "작은 고기").price);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ARuneAfterTheFirst68ItemsIsOfferedOnlyWithItsSynergy()
+    {
+        FightWith();
+        World.Items.items = Enumerable.Range(0, 68).Select(i => World.Item(i == 0 ? "작은 고기" : "l" + i, situation.None, ItemRare.Legendary))
+            .Append(World.Item("정비의 룬", situation.Skill)).ToList();
+        World.Game.JamSet(4);
+        World.Store.itemreroll();
+        Assert.All(World.Store.artifactUIs, c => Assert.Equal("작은 고기", c.thisitem.Name));
+        foreach (int row in new[] { 3, 10, 17, 24 }) World.Place(World.UnitPre<Unit>("mechanic"), row, new Vector3(row, 0, -10));
+        World.Store.itemreroll();
+        Assert.Contains(World.Store.artifactUIs, c => c.thisitem.Name == "정비의 룬");
+        NoErrors();
+    }
+
+    // ---- items that fire on a situation ----
+
+    [Fact]
+    public void AnAttackItemDoublesTheKnockbackOfTheHerosSwing()
+    {
+        FightWith(World.Item("강화 타격", situation.attack));
+        GameObject prefab = World.Mob();
+        prefab.AddComponent<VelocityOnHit>();
+        monster m = World.Foe(World.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1000, damage: 0, prefab: prefab);
+        Engine.SetMouseButton(0, true);
+        Engine.Run(0.5f);
+        Assert.True(m.HP < 1000);
+        Assert.Equal(40f, m.GetComponent<VelocityOnHit>().velocity.magnitude, 3);   // 1000 × 2 × 0.02 s / mass 1
+        NoErrors();
+    }
+
+    // Keeps the body's velocity right after the monster's own hit message (it runs first: added first).
+    class VelocityOnHit : MonoBehaviour
+    {
+        public Vector3 velocity;
+        void OnTriggerEnter(Collider other) { velocity = GetComponent<Rigidbody>().linearVelocity; }
+    }
+
+    [Fact]
+    public void ASkillRuneShootsHomingCursesWhenItsJobSynergyIsOn()
+    {
+        FightWith(World.Item("저주의 룬", situation.Skill));
+        GameObject shot = World.Shot<attack_enemy>("curse");
+        shot.AddComponent<des>();
+        shot.AddComponent<Player_Addfoce_Homing>();
+        World.Items.curse_skill = shot;
+        World.Hero.Luna_Qskillpre.AddComponent<des>();
+        World.Hero.Tower_sliverha = null;   // no tower built
+        foreach (int row in new[] { 0, 7, 14, 21, 28 }) World.Place(World.UnitPre<Unit>("curser"), row, new Vector3(row - 14, 0, -10));
+        monster m = World.Foe(new Vector3(8, 0, 0), hp: 1000, damage: 0);
+        World.Hero.Luna_Qskill_cool = 100;
+        Engine.Press(KeyCode.Q);
+        Engine.Step(2);
+        var shots = Object.FindObjectsOfType<Player_Addfoce_Homing>();
+        Assert.Equal(5, shots.Length);
+        Assert.All(shots, s => Assert.Same(m.gameObject, s.target));
+        Engine.Run(3f);
+        Assert.True(m.HP < 1000);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APlayerAttackItemSendsASwordWithTheSwing()
+    {
+        GameObject sword = World.Shot<attack_enemy>("sword");
+        FightWith(World.Item("검기 마법", situation.Player_Attack));
+        World.Items.sword_item = sword;
+        Engine.SetMouseButton(0, true);
+        Engine.Run(0.4f);
+        attack_enemy flying = Object.FindObjectsOfType<attack_enemy>().Single(a => a.name.StartsWith("sword"));
+        Assert.Equal(5f, flying.damage);   // half the hero's attack
+        Assert.Equal(40f, flying.GetComponent<Rigidbody>().linearVelocity.magnitude, 3);
+        NoErrors();
+    }
+
+    [Fact]
+    public void APlayerHitItemStrengthensAllUnitsUpToTwentyTimes()
+    {
+        FightWith(World.Item("분노", situation.Player_Hit));
+        GameObject arrow = World.Shot<Attack_Player>("arrow");
+        arrow.GetComponent<Attack_Player>().damage = 1;
+        World.Items.angercount = 19;
+        for (int i = 0; i < 2; i++)
+        {
+            Object.Instantiate(arrow, World.Hero.transform.position, Quaternion.identity);
+            Engine.Run(1.5f);   // past the hit recovery
+        }
+        Assert.Equal(98f, World.Hero.hp);
+        Assert.Equal(20, World.Items.angercount);
+        Assert.Single(World.Game.allUnitstate);
+        Assert.Equal(1f, World.Game.allUnitstate[0].attackdamage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ADashItemHealsTheHero()
+    {
+        FightWith(World.Item("초록 망토", situation.Dash));
+        World.Hero.hp = 50;
+        Engine.Press(KeyCode.Space);
+        Engine.Step(2);
+        Assert.Equal(52f, World.Hero.hp);   // 2% of 100
+        Assert.Equal(1, World.Hero.dashcount);
+        NoErrors();
+    }
+
+    [Fact]
+    public void MobItemsSlowEachSpawnAndMakeTheDeadExplode()
+    {
+        FightWith(World.Item("저주 마법진", situation.enemy_spawn), World.Item("시체 폭탄", situation.enemy_death));
+        monster m = World.Foe(World.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1, damage: 0, speed: 5);
+        Engine.Step();
+        Assert.Equal(4f, m.Now_state.speed);
+        Assert.False(m.deathBoom);
+        Engine.SetMouseButton(0, true);
+        Engine.Run(0.4f);
+        Assert.True(m.die);
+        Assert.True(m.deathBoom);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABuyUnitItemCopiesTheBoughtUnitOnceAndIsUsedUp()
+    {
+        Shop(("작은 고기", "Normal", "None"));
+        World.Items.GetItem(World.Item("복제석", situation.Buy_Unit));
+        World.Game.Goldset(10000);
+        unit_storeui card = World.Store.unit_storeui.First(c => c.price <= 5000);
+        Engine.Click(card.GetComponent<Button>());
+        Engine.Click(World.UnitCardConfirm);
+        Assert.Equal(2, World.Board.unitUIs.Count(u => u.thisUnit.name == card.thisunit.name));
+        Assert.Single(World.Items.haveitems);
+        Engine.Run(0.2f);
+        Assert.Empty(World.Items.haveitems);
+        Assert.Null(World.Items.ItemContent.GetChild(0).GetComponent<itemUI>().thisitem);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AUnitAttackItemCountsEveryUnitAttack()
+    {
+        FightWith(World.Item("간식", situation.Unit_Attack));
+        World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -5));
+        World.Foe(new Vector3(0, 0, -2), hp: 100000, damage: 0);
+        World.Game.snackcount = 499;
+        Engine.Run(1.5f);
+        Assert.InRange(World.Game.snackcount, 0, 3);   // the 500th attack turned it over
+        Assert.Equal(105f, World.Hero.Now_state.hp);
+        NoErrors();
+    }
+
+    [Fact]
+    public void WaveStartItemsFireAtTheStartAndTheNextWaveStopsTheLaserSequence()
+    {
+        World.Build();
+        World.Waves(count: 0);
+        World.ItemParts();
+        World.Game.wave_count = 1;
+        World.Start();
+        Engine.Step(2);
+        World.Items.GetItem(World.Item("초기 자금", situation.WaveStart));
+        World.Items.GetItem(World.Item("레이저포", situation.WaveStart));
+        World.Store.Riskuis[0].SelectRiskUI();
+        Engine.Click(World.Game.NextWavebtn);
+        Engine.Run(4f);
+        Assert.Equal(0, World.Game.Gold);
+        Engine.Run(1f);
+        Assert.Equal(500, World.Game.Gold);
+        Engine.Run(6f);   // the empty wave ends and the shop opens
+        Assert.True(World.Store.gameObject.activeSelf);
+        Assert.True(World.Items.D_light.intensity > 1f);
+        Assert.Equal(1, World.Game.wave_count - 1);
+        World.Store.Riskuis[0].SelectRiskUI();
+        Engine.Click(World.Game.NextWavebtn);
+        Assert.Equal(1f, World.Items.D_light.intensity);
+        Engine.Run(4f);   // the old sequence is gone; the new one starts 4.35 s into the wave
+        Assert.Equal(1f, World.Items.D_light.intensity);
+        NoErrors();
+    }
+
+    // ---- tooltips ----
+
+    [Fact]
+    public void HoveringAnItemShowsItsTooltip()
+    {
+        PlayerPrefs.SetInt("localcount", 2);
+        Engine.AddString("MyTable", "단단한 벽돌", "en", "Hard brick");
+        Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
+        ItemManager im = World.Items;
+        ArtifactUI card = World.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        Engine.PointerEnter(card.gameObject);
+        Assert.True(im.ItemExuiUI.activeSelf);
+        Assert.Equal(("Hard brick", "단단한 벽돌_ex"), (im.itemnametext.text, im.itemextext.text));
+        Assert.Same(card.thisitem.icon, im.itemexicon_s.sprite);
+        Engine.PointerExit(card.gameObject);
+        Assert.False(im.ItemExuiUI.activeSelf);
+
+        World.Items.GetItem(card.thisitem);
+        Transform slot = im.ItemContent.GetChild(0);
+        slot.position = new Vector3(300, 200, 0);
+        Engine.PointerEnter(im.ItemContent.GetChild(1).gameObject);   // an empty slot
+        Assert.False(im.invenItemExuiUI.activeSelf);
+        Engine.PointerEnter(slot.gameObject);
+        Assert.True(im.invenItemExuiUI.activeSelf);
+        Assert.Equal(0f, Vector3.Distance(slot.position, im.invenItemExuiUI.transform.position), 3);
+        Assert.Equal("Hard brick", im.invenitemnametext.text);
+        Engine.PointerExit(slot.gameObject);
+        Assert.False(im.invenItemExuiUI.activeSelf);
+
+        foreach (RiskUI r in new[] { World.Store.Riskuis[0], World.Store.Riskuis[2] })
+        {
+            ArtifactUI_Risk reward = r.artifactUI_Risks[0];
+            reward.transform.position = new Vector3(500, 100, 0);
+            Engine.PointerEnter(reward.gameObject);
+            Assert.True(im.RiskItemExui.activeSelf);
+            Assert.Equal(reward.thisitem.Name + "_ex", im.RiskItemExtext.text);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(r == World.Store.Riskuis[2] ? 483 : 500, 100, 0), im.RiskItemExui.transform.position), 3);
+            Engine.PointerExit(reward.gameObject);
+            Assert.False(im.RiskItemExui.activeSelf);
+        }
+        NoErrors();
+    }
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Xunit.Abstractions;
+
+// The wave loop: start-up, a wave's spawns, the shop after a cleared field, cutscenes and their skip, game over, hotkeys.
+public class WaveTests : EngineTest
+{
+    readonly ITestOutputHelper o;
+    readonly System.IO.StringWriter log = new System.IO.StringWriter();
+    public WaveTests(ITestOutputHelper o) { this.o = o; Console.SetOut(log); }
+
+    static GameManager G => World.Game;
+
+    // No script threw, in the loop or in a tween's callback (DOTween's safe mode only logs those).
+    void NoErrors()
+    {
+        foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
+        o.WriteLine(log.ToString());
+        Assert.Empty(Engine.Exceptions);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    // The scene at a wave, woken with the shop open as the game starts it.
+    static void Scene(int stage = 0, int wave = 0, int count = 3)
+    {
+        World.Build(stage);
+        World.Waves(count);
+        G.wave_count = wave;
+        World.Start();
+    }
+
+    // The field as a wave leaves it: shop closed, time running.
+    static void Field()
+    {
+        World.Store.gameObject.SetActive(false);
+        G.ingameui.SetActive(true);
+        Time.timeScale = 1;
+    }
+
+    [Fact]
+    public void StartupReadsTheStageTheModeAndTheSheets()
+    {
+        World.Build(2);
+        StartManager.Instance.selectweapon = true; // boss rush
+        World.Waves();
+        Engine.AddString("MyTable", "기괴한 문", "zh-Hans", "Weird gate");
+        World.Start();
+
+        Assert.Equal(new[] { 2 }, Enumerable.Range(0, 10).Where(i => G.Maps[i].activeSelf));
+        Assert.Equal(4, G.wave_count);
+        Assert.Equal((30000, 10), (G.Gold, G.Jam));
+        Assert.Equal(("30000G", "10"), (G.goldtext.text, G.Jamtext.text));
+        Assert.Equal(50, G.wavemobcountmax.Count);
+        Assert.Equal(("mob9", 10f, "문"), (G.mobs[9].name, G.mobs[9].hp, G.mobs[9].T_state));
+        Assert.Equal(Enum.GetValues(typeof(Job)).Cast<Job>(), G.synergyJobs.Select(s => s.job));
+        Assert.Equal(Enum.GetValues(typeof(team)).Cast<team>(), G.synergyteams.Select(s => s.team));
+        Assert.Equal("Weird gate", G.StageName.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void NextWaveSpawnsTheRowsMobsOfTheStage()
+    {
+        World.Build(1);
+        World.Waves(count: 5);
+        G.waveDate.Sheet1[7].WaveCount = 2; // stage 1, wave 2: row 5 * 1 + 2
+        for (int i = 0; i < 40; i++) G.mobdata.Sheet1[i].hp = 100 + i;
+        G.wave_count = 2;
+        World.Start();
+
+        Assert.True(Engine.Click(G.Nextwavebtn.GetComponent<Button>()));
+        Assert.False(World.Store.gameObject.activeSelf);
+        Assert.Equal(("Wave : 3", 1f), (G.WaveText.text, Time.timeScale));
+        Engine.Run(9f); // 4.35 s of pan, then one mob every (8 + 0.8) / 2 s
+        Assert.Equal(2, G.NowSpawnmobs.Count);
+        foreach (monster m in G.NowSpawnmobs.Select(g => g.GetComponent<monster>()))
+        {
+            Assert.Contains(m.Default_state.hp, new[] { 104f, 105f, 106f }); // stage 1's three mobs
+            Assert.Equal((targetstate.문, targetstate.플레이어), (m.T_state, m.A_state));
+        }
+        Assert.Equal("2", G.mobcounttext.text);
+        Assert.Contains("open", G.door.triggers);
+        Engine.Run(4.5f);
+        Assert.Equal((3, false), (G.wave_count, G.wavestart));
+        Assert.Equal("close", G.door.lastTrigger);
+        NoErrors();
+    }
+
+    [Fact]
+    public void KillingTheLastMobsOpensTheShop()
+    {
+        Scene(wave: 2);
+        Field();
+        G.mobSpawn(null, G.mobs[0], false);
+        G.mobSpawn(null, G.mobs[1], false);
+        Engine.Run(1.5f);
+        foreach (GameObject m in G.NowSpawnmobs.ToArray()) World.Strike(m.GetComponent<monster>(), 50);
+        Engine.Run(0.5f);
+        Assert.Empty(G.NowSpawnmobs);
+        Engine.Run(3f); // empty for 3 s: the rewards
+        Assert.Equal((1000, 1), (G.Gold, G.Jam));
+        Assert.False(World.Store.gameObject.activeSelf);
+        Engine.Run(3.1f); // then the shop, time stopped
+        Assert.True(World.Store.gameObject.activeSelf);
+        Assert.Equal((0f, false), (Time.timeScale, G.ingameui.activeSelf));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ClearRewardsCountJandiAndAFlawlessWaveAndTheBossWaveClearsTheCurses()
+    {
+        Scene(wave: 4);
+        StartManager.Instance.Start_goodplay = 2;
+        G.jandi = new[] { World.Obj("j0"), World.Obj("j1"), World.Obj("j2", null, false) };
+        G.HP_C = G.spawn_C = G.Fast_C = 0.5f;
+        G.player.No_Hit = true;
+        G.storeOn();
+        Assert.Equal((1200, 3), (G.Gold, G.Jam)); // 1000 + 2 x 100 jandi; 1 + 2 for no hit
+        Assert.Equal((0f, 0f, 0f), (G.HP_C, G.spawn_C, G.Fast_C));
+        Assert.False(G.Riskbtn.activeSelf);
+
+        G.wave_count = 0;
+        G.player.No_Hit = false;
+        G.HP_C = 0.5f;
+        G.storeOn();
+        Assert.Equal((2400, 4), (G.Gold, G.Jam));
+        Assert.Equal(0.5f, G.HP_C); // kept until the boss wave
+        Assert.True(G.Riskbtn.activeSelf); // a curse is picked before a stage's first wave
+        NoErrors();
+    }
+
+    [Fact]
+    public void EscapeSkipsASeenIntroAndStartsTheWave()
+    {
+        PlayerPrefs.SetInt("Stage0", 1);
+        World.Build();
+        World.Waves();
+        World.ItemParts(); // the picked curse's reward items go to the inventory
+        World.Start();
+        Engine.Step();
+        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
+        Assert.True(Engine.Click(G.NextWavebtn));
+        Assert.True(G.cut[0].activeSelf && G.cutstart && G.skipbtn.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        Engine.Press(KeyCode.Escape);
+        Engine.Step();
+        Assert.False(G.cut[0].activeSelf || G.cutstart || G.skipbtn.activeSelf);
+        Assert.Equal(-1, Camera.main.cullingMask);
+        Assert.True(G.door.gameObject.activeSelf);
+        Engine.Run(1f); // the camera turns back, then the wave starts
+        Assert.True(G.ingameui.activeSelf);
+        Assert.Equal("Wave : 1", G.WaveText.text);
+        Assert.Same(World.Store.Riskuis[0], G.SelectRiskUI);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ACutsceneSeenTheFirstTimeCannotBeSkippedAndTheBossCutsKeepsItsMusic()
+    {
+        Scene(wave: 4);
+        Field();
+        G.wavecheck();
+        Assert.True(G.bosscut[0].activeSelf);
+        Assert.False(G.skipbtn.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("Boss0"));
+        Engine.Press(KeyCode.Escape);
+        Engine.Step();
+        Assert.True(G.cutstart); // nothing to skip
+
+        G.bosscut[0].SetActive(false);
+        G.wavecheck(); // seen: skippable
+        Assert.True(G.skipbtn.activeSelf);
+        Assert.True(Engine.Click(G.skipbtn.GetComponent<Button>()));
+        Engine.Run(0.1f);
+        Assert.Same(G.bossBgm[0], World.Sound.bgmSource.clip);
+        Assert.False(G.bosscut[0].activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheHerosDeathEndsTheRunAndRetryReloads()
+    {
+        Engine.RegisterScene("Ingame", () => { });
+        Scene(wave: 1);
+        Field();
+        World.Hero.hp = 5;
+        GameObject blow = World.Obj("blow");
+        blow.AddComponent<Attack_Player>().damage = 50;
+        World.Hitbox(blow, Vector3.zero, Vector3.one * 3);
+        blow.transform.position = World.Hero.transform.position;
+        Engine.Step(3);
+        Assert.True(G.GameoverUI.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+
+        Assert.True(Engine.Click(World.Btn("Retry", G.GameoverUI.transform, G.Retry)));
+        Engine.Step();
+        Assert.Equal(("Ingame", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
+        NoErrors();
+    }
+
+    [Fact]
+    public void InEventModeTheRunEndsOnItsOwnScreenAndGoesToTheTitle()
+    {
+        Engine.RegisterScene("Main", () => { });
+        Scene(wave: 1);
+        StartManager.Instance.eventmod = true;
+        G.GameOver();
+        Assert.True(G.GameoverUI_event.activeSelf);
+        Assert.False(G.GameoverUI.activeSelf);
+        Assert.True(StartManager.Instance.gameovercheck);
+        Assert.True(Engine.Click(World.Btn("Main", G.GameoverUI_event.transform, G.MainGo)));
+        Engine.Step();
+        Assert.Equal(("Main", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
+    }
+
+    [Fact]
+    public void HotkeysOpenTheInventoryAndASecondZeroReloads()
+    {
+        Engine.RegisterScene("Ingame", () => { });
+        Scene(wave: 1);
+        Field();
+        Engine.Press(KeyCode.I);
+        Engine.Step();
+        Assert.True(G.inven.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+
+        Engine.Press(KeyCode.Alpha0);
+        Engine.Step();
+        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Engine.Press(KeyCode.Alpha0);
+        Engine.Step();
+        Assert.Equal(("Ingame", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
+    }
+
+    [Fact]
+    public void PanelButtonsShowAndHideWithTime()
+    {
+        Scene(wave: 1);
+        Field();
+        GameObject panel = World.Obj("panel", null, false);
+        Engine.Click(World.Btn("open", World.Root, () => G.ActivateObjectTimeScaleZero(panel)));
+        Assert.True(panel.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Engine.Click(World.Btn("close", World.Root, () => G.DeactivateObjectTimeScaleOne(panel)));
+        Assert.False(panel.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        World.Store.gameObject.SetActive(true);
+        G.Timestart();
+        Assert.Equal(0f, Time.timeScale); // the shop keeps time stopped
+        World.Store.gameObject.SetActive(false);
+        World.Board.gameObject.SetActive(false);
+        G.Timestart();
+        Assert.Equal(1f, Time.timeScale);
+        G.volume1.weight = 0;
+        G.volumeOn();
+        Assert.Equal(1f, G.volume1.weight);
+    }
+}

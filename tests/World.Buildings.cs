@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// The building panel's parts (offers, Realbuy confirm, the clear screen's close) and the buildings in the map, on top
+// of the wave parts (World.Waves).
+public static partial class World
+{
+    // A button under a parent whose click runs call (the inspector's OnClick).
+    public static Button Btn(string name, Transform parent, UnityEngine.Events.UnityAction call)
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<Image>();
+        Button b = go.AddComponent<Button>();
+        b.onClick.AddListener(call);
+        return b;
+    }
+
+    public static Button RealbuyYes, BuildingNext;
+
+    // The parts the panel flow needs before the scene wakes: the boss clear screen closes on its OK, the Realbuy
+    // confirm runs BuildingManager.realbuy, the panel's Next closes it and opens the shop; no jandi on the map, the
+    // shop's wave gauge.
+    public static void Buildings()
+    {
+        Game.jandi = new GameObject[0];
+        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
+        Btn("OK", Game.Clear_state.transform, () => Game.Clear_state.SetActive(false));
+        RealbuyYes = Btn("Yes", Game.buildingGet.Realbuy.transform, Game.buildingGet.realbuy);
+        BuildingNext = Btn("Next", Game.buildingGet.transform, Game.volumeOn);
+        BuildingNext.onClick.AddListener(Game.storeOM_Invoke);
+        BuildingNext.onClick.AddListener(() => Game.buildingGet.gameObject.SetActive(false));
+    }
+
+    // An offer on the building panel: a button that runs setOn, building thispre when bought.
+    public static BudilingUI Offer(string name, GameObject thispre, bool btnins = true)
+    {
+        GameObject go = Obj(name, Game.buildingGet.transform);
+        go.AddComponent<Image>();
+        Button b = go.AddComponent<Button>();
+        BudilingUI ui = go.AddComponent<BudilingUI>();
+        Wire(ui);
+        ui.btnins = btnins;
+        ui.childs = new System.Collections.Generic.List<GameObject>();
+        ui.thisBuilding = new buildingex { Name = name, Ex = name + "_ex", icon = new Sprite(), thispre = thispre };
+        b.onClick.AddListener(ui.setOn);
+        return ui;
+    }
+
+    // A tower in the map, off until built: a head that turns (its child the barrel), the muzzle and a homing shot.
+    public static Tower Tower(string name, Vector3 pos)
+    {
+        Tower t = Obj(name, Root, false).AddComponent<Tower>();
+        t.transform.position = pos;
+        t.thisname = name;
+        t.thePo = Obj("Head", t.transform);
+        Obj("Barrel", t.thePo.transform);
+        t.Spawnpos = Obj("Muzzle", t.transform);
+        t.Towerpre = Engine.NewPrefab("TowerShot");
+        t.Towerpre.AddComponent<Homing>();
+        return t;
+    }
+
+    // The wall in the map, off until built: the holder (its box the wall's body; the wave start sets it up again) and
+    // the wall that takes the hits (GameManager.Wall_B).
+    public static Wall_Buliding Wall(Vector3 pos, float maxhp)
+    {
+        GameObject building = Obj("WallBuilding", Root, false);
+        GameObject holder = Obj("WallHolder", building.transform);
+        holder.AddComponent<BoxCollider>();
+        holder.transform.position = pos;
+        Wall_Buliding wall = Obj("Wall", holder.transform).AddComponent<Wall_Buliding>();
+        wall.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        wall.hp = wall.Maxhp = maxhp;
+        Game.Wall_B = wall.gameObject;
+        return wall;
+    }
+}

@@ -1,0 +1,216 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The combat parts of the in-game scene: the hero's stats and swing hitboxes, the synergy cooldown panels, mobs of the
+// sheet with a ragdoll limb spawned the game's way, unit prefabs and their placement on the board's ground.
+public static partial class World
+{
+    // Builds the scene for a fight: the hero's swings, the board's prefabs, the synergy panels; wakes it and closes the
+    // shop as a wave start does (time running, wave on, no wall built: the broken wall shown).
+    public static GameManager Fight(int charcount = 0, int weapon = 0)
+    {
+        Build(0, charcount);
+        // The unit sheet as imported: each team's and job's members are the table's rows of it.
+        Units.unitdata.Sheet1 = Units.Unitystate.ConvertAll(u => new Unitdata.Row
+        {
+            name = u.name, Rare = u.rare.ToString(), team = u.team, Job = u.Job, attackpower = u.attackpower, attackspeed = u.attackspeed,
+            mana = u.mana, criper = u.criper, cridamage = u.cridamage, dis = u.dis,
+        });
+        Shop();
+        charmanager.Instance.myweapon = weapon;
+        Children(Game.greenring, 3);
+        Game.castle = Game.castleSC.gameObject;
+        Game.castleSC.hpMax = 1000;
+        Game.castleSC.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Game.castleSC.transform.position = new Vector3(0, 0, -40);
+        Game.wallbreak.SetActive(true);
+        Game.Wall_B = null;
+        Hero.Tower_sliverha = null;   // set by the galaxy tower when built
+        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
+        // The hero's own body; the main camera on its rig, following the hero.
+        Hero.playerrid = Hero.GetComponent<Rigidbody>();
+        Transform cam = Root.Find("Main Camera");
+        if (cam.parent == Root) cam.SetParent(Obj("CameraRig").transform, false);
+        cam.GetComponent<CameraManager>().Player = Hero.gameObject;
+        cam.gameObject.SetActive(true);
+        Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
+        Game.spawnpos.position = new Vector3(0, 0, 40);
+        Children(Game.spawnpos.gameObject, 5);
+        Game.monsterDieAU = new AudioClip[1];
+        SynergyPanels();
+
+        Hero.Default_state = new state { hp = 100, attackdamage = 10, attackcool = 0.5f, speed = 5, cridamage = 150, dashcount_Max = 2, attackscale = 1 };
+        Hero.Luna_Qskill_coolMax = Hero.Solar_Qskill_coolMax = 1;
+        Hero.Luna_Mouseskill_coolMax = Hero.Solar_Mouseskill_coolMax = 0.5f;
+        foreach (ParticleSystem eff in new[] { Hero.lunaoneAtkeff, Hero.solaroneAtkeff }) SwingOne(eff);
+        foreach (ParticleSystem eff in new[] { Hero.lunatwoAtkeff, Hero.solartwoAtkeff }) SwingTwo(eff);
+        foreach (GameObject g in new[] { Hero.dasheff.gameObject, Hero.Solar_Qskillpre }) if (g.GetComponent<AudioSource>() == null) g.AddComponent<AudioSource>();
+        Hero.Solar_Qskillpre.AddComponent<attack_enemy>();
+        Start();
+        Hero.dashcount = 2;
+        Store.gameObject.SetActive(false);
+        Game.ingameui.SetActive(true);
+        Game.wavestart = true;
+        Time.timeScale = 1;
+        return Game;
+    }
+
+    // Swings one and two: the effect's second child is the hitbox turned on for the swing.
+    static void SwingOne(ParticleSystem eff)
+    {
+        eff.gameObject.AddComponent<Animator>();
+        eff.gameObject.AddComponent<AudioSource>();
+        Obj("trail", eff.transform);
+        GameObject box = Obj("box", Obj("hit", eff.transform, false).transform);
+        box.tag = "Player_Attack";
+        box.AddComponent<Damage>();
+        Hitbox(box, new Vector3(0, 0, 1.5f), new Vector3(3, 2, 2));
+    }
+
+    // Swings three and four: the effect's own collider, on for the follow-through.
+    static void SwingTwo(ParticleSystem eff)
+    {
+        eff.tag = "Player_Attack";
+        eff.gameObject.AddComponent<Damage>();
+        eff.gameObject.AddComponent<AudioSource>();
+        Hitbox(eff.gameObject, new Vector3(0, 0, 1.5f), new Vector3(4, 2, 3)).enabled = false;
+    }
+
+    public static BoxCollider Hitbox(GameObject go, Vector3 center, Vector3 size)
+    {
+        BoxCollider c = go.AddComponent<BoxCollider>();
+        c.isTrigger = true;
+        c.center = center;
+        c.size = size;
+        return c;
+    }
+
+    // Each synergy's cooldown panel (GameManager.Update): child 0 holds the ready mark (child 0 > 0), child 1 the fill.
+    static void SynergyPanels()
+    {
+        foreach (string n in new[] { "Curse", "Merchant", "Pulverizer", "Maintenance", "Warrior", "Speed", "Transcendence", "Netherworld",
+                     "Dungeon", "Fantasy", "Otherworld", "Performance", "Trap", "Wilderness", "Knight", "AnomalousPhenomenon" })
+        {
+            var ui = (GameObject)typeof(GameManager).GetField(n + "_S_ui").GetValue(Game);
+            GameObject panel = Obj("panel", ui.transform);
+            Children(Obj("ready", panel.transform), 1, false);
+            Obj("fill", panel.transform).AddComponent<Image>();
+        }
+    }
+
+    // A monster prefab as the mob sheet's prefabs are built: tag Mob, a body, its model first (an Animator, a ragdoll
+    // limb) and its melee hitbox (off between attacks). Any monster script (T) may drive it.
+    public static GameObject Mob(string name = "mob") => Mob<monster>(name).gameObject;
+
+    public static T Mob<T>(string name) where T : monster
+    {
+        GameObject go = Engine.NewPrefab(name);
+        go.tag = "Mob";
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<AudioSource>();
+        GameObject model = new GameObject("model");
+        model.transform.SetParent(go.transform, false);
+        model.AddComponent<Animator>();
+        GameObject limb = new GameObject("Bip001 Spine");
+        limb.transform.SetParent(model.transform, false);
+        limb.AddComponent<Rigidbody>();
+        limb.AddComponent<BoxCollider>();
+        GameObject hitbox = new GameObject("attack");
+        hitbox.SetActive(false);
+        hitbox.transform.SetParent(go.transform, false);
+        Hitbox(hitbox, new Vector3(0, 0, 1), new Vector3(1, 1, 2));
+        hitbox.AddComponent<Attack_Player>();
+        T m = go.AddComponent<T>();
+        m.attackpre = hitbox;
+        return m;
+    }
+
+    // Makes a mob prefab a ranged one: its attack is a shot (a body, a trigger, Attack_Player), aimed with a Longsign
+    // (two marks).
+    public static GameObject Ranged(GameObject mob)
+    {
+        mob.GetComponent<monster>().attackpre = Shot<Attack_Player>(mob.name + "Shot");
+        GameObject sign = new GameObject("Longsign");
+        sign.SetActive(false);
+        sign.transform.SetParent(mob.transform, false);
+        for (int i = 0; i < 2; i++)
+        {
+            var mark = new GameObject("mark" + i);
+            mark.transform.SetParent(sign.transform, false);
+            mark.AddComponent<MeshRenderer>();
+        }
+        return mob;
+    }
+
+    // Spawns a mob of the sheet (GameManager.mobSpawn) with these stats, arrived at pos and free to act.
+    public static monster Foe(Vector3 pos, float hp = 100, float damage = 5, float dis = 1, string T_state = "문", string A_state = "플레이어",
+        float speed = 0, GameObject prefab = null, float cool = 1)
+    {
+        Game.mobSpawn(null, new mobstate { name = "mob", prefab = prefab ?? Mob(), hp = hp, attackdamage = damage, attackcool = cool, dis = dis,
+            scale = 1, speed = speed, T_state = T_state, A_state = A_state }, false);
+        monster m = Game.NowSpawnmobs[Game.NowSpawnmobs.Count - 1].GetComponent<monster>();
+        m.transform.DOKill(true);
+        m.transform.position = pos;
+        return m;
+    }
+
+    // A unit prefab: a body on the ground (tag Unit, a resting body and a trigger), its model with an Animator first.
+    public static T UnitPre<T>(string name) where T : Unit
+    {
+        GameObject go = Engine.NewPrefab(name);
+        go.tag = "Unit";
+        new GameObject("model").transform.SetParent(go.transform, false);
+        go.transform.GetChild(0).gameObject.AddComponent<Animator>();
+        go.AddComponent<Rigidbody>().isKinematic = true;
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        T unit = go.AddComponent<T>();
+        unit.Name = name;
+        return unit;
+    }
+
+    // Places unit `row` of the unit table as a board slot does (unitUI): the prefab (as that unit) at pos with a mana bar
+    // and ring, then the synergies are checked.
+    public static T Place<T>(T prefab, int row, Vector3 pos, int lv = 0) where T : Unit
+    {
+        Unitstate us = Units.Unitystate[row].DeepCopy();
+        us.Lv = lv;
+        GameObject go = Object.Instantiate(prefab.gameObject, pos, Quaternion.Euler(0, 45, 0));
+        T unit = go.GetComponent<T>();
+        unit.Name = us.name;
+        unit.savepos = pos;
+        GameObject bar = Object.Instantiate(Game.manabar, pos, Quaternion.identity);
+        bar.GetComponent<follow>().target = go;
+        unit.manabar = bar.transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>();
+        unit.US = us;
+        GameObject ring = Object.Instantiate(Game.greenring, pos, Quaternion.identity);
+        ring.transform.SetParent(go.transform);
+        unit.greenring = ring;
+        Game.nowUnits.Add(us);
+        Game.nowunits_Pre.Add(unit);
+        Game.SynergyCheck();
+        return unit;
+    }
+
+    // An effect that ends after `time` (des) and then, if given, leaves `then` (e.g. an explosion) with its damage.
+    public static GameObject Timed(GameObject go, float time, GameObject then = null)
+    {
+        des d = go.GetComponent<des>() ?? go.AddComponent<des>();
+        d.startdes = true;
+        d.destime = time;
+        d.despre = then;
+        return go;
+    }
+
+    // A one-shot prefab (projectile, zone or effect) with a trigger and, when it flies, a body.
+    public static GameObject Shot<T>(string name, bool body = true, float size = 1) where T : Component
+    {
+        GameObject go = Engine.NewPrefab(name);
+        if (body) go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        go.GetComponent<BoxCollider>().size = Vector3.one * size;
+        go.AddComponent<T>();
+        return go;
+    }
+}

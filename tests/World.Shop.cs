@@ -1,0 +1,191 @@
+using System.Linq;
+using MoreMountains.Feedbacks;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
+// slots, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
+// joins them. Call World.Shop() after Build, before Start.
+public static partial class World
+{
+    public static GameObject UnitPrefab;
+    public static Button UnitCardConfirm;
+
+    static readonly string[] SynergyIconNames =
+    {
+        "The_afterlife", "Dungeon", "Fantasy", "Otherworld", "Performer", "Trap", "Wilderness", "Knight", "Anomalous_phenomenon",
+        "Curse", "Merchant", "Crusher", "Mechanic", "Warrior", "Speedster", "Transcendence",
+    };
+
+    // The synergy icon bars (board and shop): each icon sits in its own panel, its first child holds the badge sprite
+    // and the child under it the "complete" mark. Safe to call twice.
+    public static void SynergyIcons()
+    {
+        if (Root.Find("SynergyBar") != null) return;
+        var bar = Obj("SynergyBar").transform;
+        var sbar = Obj("S_SynergyBar").transform;
+        foreach (string n in SynergyIconNames)
+            foreach (var (prefix, parent) in new[] { ("", bar), ("S_", sbar) })
+            {
+                var img = (Image)typeof(GameManager).GetField(prefix + n + "UI").GetValue(Game);
+                img.transform.SetParent(Obj(prefix + n + "Panel", parent).transform, false);
+                Children(Children(img.gameObject, 1).transform.GetChild(0).gameObject, 1);
+                img.transform.GetChild(0).GetComponent<Image>().sprite = new Sprite { name = n };
+            }
+    }
+
+    // A unit slot's team and job badges: badge > frame > icon (iconSet shows or hides the badge).
+    static void Badges(unitUI slot)
+    {
+        foreach (Image icon in new[] { slot.teamicon, slot.jobicon })
+        {
+            var badge = Obj(icon.name + "Badge", slot.transform);
+            if (slot.inven) badge.AddComponent<InvensynergyUI>();
+            icon.transform.SetParent(Obj("frame", badge.transform).transform, false);
+        }
+    }
+
+    // The scene with its shop parts, woken, the shop open and rolled.
+    public static void OpenShop()
+    {
+        Build();
+        Shop();
+        Start();
+        Engine.Step(2);
+    }
+
+    // A synergy badge (team or job) with the tooltip it opens: the panel's name, bonus and ability texts, its icon and
+    // eight member slots (name text, portrait).
+    public static synergyUI Badge(bool isTeam, team t = default, Job j = default, bool store = true)
+    {
+        synergyUI b = Obj("Badge", Store.transform).AddComponent<synergyUI>();
+        b.thisteam = isTeam; b.team = t; b.job = j; b.thisstore = store;
+        Obj("icon", b.transform).AddComponent<Image>().sprite = new Sprite { name = "badge" };
+        Children(b.transform.GetChild(0).gameObject, 1);
+        b.S_UI = Obj("Tooltip", Store.transform, false);
+        b.S_Name = Obj("name", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
+        b.S_Ex = Obj("ex", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
+        b.S_State = Obj("state", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
+        b.Icon = Obj("icon", b.S_UI.transform).AddComponent<Image>();
+        b.S_Char = Enumerable.Range(0, 8).Select(i =>
+        {
+            GameObject member = Obj("member" + i, b.S_UI.transform);
+            member.AddComponent<Image>();
+            Obj("name", member.transform).AddComponent<TMPro.TextMeshProUGUI>();
+            Obj("portrait", member.transform).AddComponent<Image>();
+            return member;
+        }).ToArray();
+        return b;
+    }
+
+    public static void Shop()
+    {
+        SynergyIcons();
+        // The unit sheet as imported: UnitManager copies it onto the table and lists each team's and job's members.
+        Units.unitdata.Sheet1 = Units.Unitystate.ConvertAll(u => new Unitdata.Row
+        {
+            name = u.name, Rare = u.rare.ToString(), team = u.team, Job = u.Job, attackpower = u.attackpower, attackspeed = u.attackspeed,
+            mana = u.mana, criper = u.criper, cridamage = u.cridamage, dis = u.dis,
+        });
+        Store.Unit_board = Board.gameObject;
+        Game.uieff.FeedbacksList.Add(new MMF_Scale());
+        Game.uitwo.FeedbacksList.Add(new MMF_Image());
+        Children(Hero.Dash_manager, 3);
+        foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
+        if (SoundManager.Instance == null) new GameObject("SoundManager", typeof(SoundManager), typeof(AudioSource));
+
+        // The fusion screen: an inventory copy of 100 slots and the three picks plus the result slot.
+        fusionManager fm = Store.fusionManager;
+        foreach (unitUI u in Row<unitUI>("FuInven", 100, fm.unituip.transform)) { u.inven = true; u.transform.SetParent(fm.unituip.transform, false); }
+        // The rows' holders leave the grids, so that a grid's children are its slots only.
+        foreach (Transform grid in new[] { fm.unituip.transform, Board.invencon.transform })
+            foreach (Transform holder in grid.Cast<Transform>().Where(t => t.GetComponent<unitUI>() == null).ToList())
+                holder.SetParent(Root, false);
+        fm.unitUI_one = Row<unitUI>("FuPick", 1, fm.transform)[0];
+        fm.unitUI_two = Row<unitUI>("FuPick", 1, fm.transform)[0];
+        fm.unitUI_three = Row<unitUI>("FuPick", 1, fm.transform)[0];
+        fm.powerupunit = Row<unitUI>("FuResult", 1, fm.transform)[0];
+        fm.fusion_part = Enumerable.Range(0, 3).Select(i => Obj("part" + i, fm.transform, false)).ToArray();
+        fm.fueff.AddComponent<Image>();
+        foreach (unitUI u in Board.unitUIs.Concat(Board.equnitUIs).Concat(fm.unituip.GetComponentsInChildren<unitUI>(true))
+                     .Concat(new[] { fm.unitUI_one, fm.unitUI_two, fm.unitUI_three, fm.powerupunit }))
+        {
+            Badges(u);
+            u.unit_pre = null;   // no unit body until one is placed
+        }
+
+        // One unit prefab for every unit: a body with its model; its mana bar and green ring are separate prefabs.
+        UnitPrefab = Engine.NewPrefab("unit");
+        new GameObject("model").transform.SetParent(UnitPrefab.transform, false);
+        UnitPrefab.transform.GetChild(0).gameObject.AddComponent<Animator>();
+        Unit unit = UnitPrefab.AddComponent<Unit>();
+        unit.Default_state.attackcool = 1;
+        foreach (Unitstate u in Units.Unitystate) u.prefab_unit = UnitPrefab;
+        Game.manabar = Engine.NewPrefab("manabar");
+        var bars = new GameObject("canvas");
+        bars.transform.SetParent(Game.manabar.transform, false);
+        follow bar = Game.manabar.AddComponent<follow>();
+        bar.thismanabar = true;
+        Children(Children(bars, 1).transform.GetChild(0).gameObject, 2);
+        (bar.bronz, bar.silver, bar.gold) = (Obj("bronz", bars.transform), Obj("silver", bars.transform), Obj("gold", bars.transform));
+        Game.greenring = Children(Engine.NewPrefab("greenring"), 3);   // one ring a level
+        Game.fainting_star = Engine.NewPrefab("star");
+
+        // The unit preview: one model a unit under RawIcon, three stars.
+        exui ex = Board.Exui;
+        ex.gameObject.SetActive(true);
+        ex.RawIcon.SetActive(true);
+        ex.RawIcon.AddComponent<AutoRotate>();
+        foreach (Unitstate u in Units.Unitystate) Obj(u.name, ex.RawIcon.transform, false);
+        Children(ex.star, 3);
+
+        // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it.
+        foreach (unit_storeui card in Store.unit_storeui) card.GetComponent<Button>().onClick.AddListener(Store.buy);
+        UnitCardConfirm = Store.RealBuy.transform.Find("Yes")?.GetComponent<Button>();
+        if (UnitCardConfirm == null)
+        {
+            UnitCardConfirm = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
+            UnitCardConfirm.onClick.AddListener(Store.realbuy);
+            UnitCardConfirm.onClick.AddListener(() => Store.RealBuy.SetActive(false));
+        }
+
+        // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9 and 10-14 sit under the "Lock" covers
+        // (bought with gems) until unlocked; the canvas raycaster finds the slot under a dragged unit.
+        Board.fusion = fm.gameObject;
+        Board.invencon.SetActive(true);
+        fm.unituip.SetActive(true);
+        Board.graphicRaycaster = Root.gameObject.AddComponent<GraphicRaycaster>();
+        for (int i = 0; i < Board.equnitUIs.Count; i++)
+        {
+            Board.ingame_pos.transform.GetChild(i).position = new Vector3(i % 5 * 2, 0, i / 5 * 2);
+            unitUI slot = Board.equnitUIs[i];
+            slot.transform.position = new Vector3(i % 5 * 110, -(i / 5) * 110, 0);
+            slot.GetComponent<Button>().interactable = i < 25;
+        }
+        foreach (var (cover, row) in new[] { (Board.lock_1, 7), (Board.lock_2, 12) })
+        {
+            cover.name = "Lock";
+            cover.SetActive(true);
+            cover.transform.position = new Vector3(220, -row * 110, 0);
+            ((RectTransform)cover.transform).sizeDelta = new Vector2(550, 550);
+            cover.AddComponent<Image>();
+            cover.AddComponent<Button>().onClick.AddListener(Board.Ullock);
+        }
+        foreach (unitUI slot in Board.unitUIs.Concat(Board.equnitUIs)) slot.GetComponent<Button>().onClick.AddListener(slot.selectthis);
+        ex.EQBtn.AddComponent<Button>().onClick.AddListener(Board.eqbtn);
+        ex.UN_eq.AddComponent<Button>().onClick.AddListener(Board.UnEQ);
+        Obj("Yes", Board.realbuyui.transform).AddComponent<Button>().onClick.AddListener(Board.RealBuy);
+
+        // The fusion screen: its inventory slots pick, the picks give back, the button fuses.
+        foreach (unitUI slot in fm.unituip.GetComponentsInChildren<unitUI>(true)) slot.GetComponent<Button>().onClick.AddListener(fm.fusionSet);
+        foreach (unitUI pick in new[] { fm.unitUI_one, fm.unitUI_two, fm.unitUI_three }) pick.GetComponent<Button>().onClick.AddListener(fm.fusionUeq);
+        fm.fusionbtn.onClick.AddListener(fm.fusionGo);
+        fm.fusionbtn.interactable = false;
+
+        // The unit offer: three cards to pick from and the button that takes the pick.
+        Unitget get = Game.unitget;
+        get.UUU = Row<Unitgetunitui>("Offer", 3, get.transform).ToArray();
+        foreach (Unitgetunitui card in get.UUU) card.GetComponent<Button>().onClick.AddListener(get.selectunit);
+        get.selectbtn.onClick.AddListener(get.selectgo);
+    }
+}

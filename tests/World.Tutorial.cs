@@ -1,0 +1,121 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The tutorial's part of the in-game scene: its 17 steps (level[]) with the targets each step shows, and the buttons
+// it drives, as the inspector joins them. Steps: 0 walk to a sphere, 1 knock shots into three cannons, 2 dash at a
+// target, 3 skills, 4 a dummy's shot, 5 castle, 6 place a unit, 7 board, 8 synergies, 9 items, 10 fusion, 11 unit
+// shop, 12 reroll, 13 item shop, 14 curses, 15 waves, 16 the end.
+public static partial class World
+{
+    // The steps that hold the hero in place (all but walking, dashing and dodging).
+    public static readonly int[] HeldSteps = { 1, 3, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
+    public static GameObject TuSphere, TuDash, TuDummy, TuShot;
+    public static TutorialShpere[] TuCannons;
+    public static Transform TuCannonPoint, TuDummyPoint;
+    // The fusion help's three pages and the board tab that shows the board hint.
+    public static Button[] TuFusionPages;
+    public static Button TuBoardTab;
+
+    // Builds the board's parts (World.Shop) and the steps, and turns the tutorial on (after Build, before Start).
+    public static void TutorialSteps()
+    {
+        Shop();
+        TutorialManager t = Tutorial;
+        PlayerPrefs.SetInt("Tutorial", 0);
+        // The shop's wave gauge, read when the shop's deferred stage() runs at normal time.
+        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
+        // The hero's inspector links and stats: his own body, a walking speed, skills on a cooldown, the dash's sound.
+        Hero.playerrid = Hero.GetComponent<Rigidbody>();
+        // The main camera sits on a rig that CameraManager moves after the hero.
+        Transform cam = Root.Find("Main Camera");
+        if (cam != null)
+        {
+            cam.SetParent(Obj("CameraRig").transform, false);
+            cam.gameObject.SetActive(true);
+        }
+        Hero.Default_state.speed = 5;
+        Hero.Luna_Qskill_coolMax = Hero.Luna_Mouseskill_coolMax = 5;
+        if (Hero.dasheff.GetComponent<AudioSource>() == null) Hero.dasheff.gameObject.AddComponent<AudioSource>();
+
+        // Each step hides the one before it (unless that one's target destroyed it).
+        t.level = new Level[17];
+        for (int i = 0; i < 17; i++)
+            t.level[i] = new Level
+            {
+                pre = Obj("Step" + i, Root, false),
+                Name = "tu_name" + i,
+                Ex = "tu_ex" + i,
+                stop = HeldSteps.Contains(i),
+                btn = i >= 5 && i != 6 && i != 10,
+                offobj = i == 0 || i == 2 || i == 3 ? new GameObject[0] : new[] { t.level[i - 1].pre },
+                onobj = new GameObject[0],
+            };
+
+        // 0: a sphere ahead of the hero.
+        TuSphere = Obj("Sphere", t.level[0].pre.transform);
+        TuSphere.transform.position = new Vector3(0, 0, 6);
+        TuSphere.AddComponent<SphereCollider>().isTrigger = true;
+        TuSphere.AddComponent<TutorialShpere>();
+
+        // 1: a tutorial unit (fixed 1 s attacks) and three cannons, the hero placed before them.
+        GameObject unitStep = t.level[1].pre;
+        Obj("model", unitStep.transform).AddComponent<Animator>();
+        Unit u = unitStep.AddComponent<Unit>();
+        u.thistucan = true;
+        u.Fainting_Star = Obj("star", unitStep.transform, false);
+        TuCannons = Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject c = Obj("Cannon" + i, unitStep.transform);
+            c.transform.position = new Vector3(i * 10 - 10, 0, 30);
+            c.AddComponent<BoxCollider>().isTrigger = true;
+            var s = c.AddComponent<TutorialShpere>();
+            s.thiscannon = true;
+            return s;
+        }).ToArray();
+        TuCannonPoint = t.level[1].telport = Obj("CannonPoint").transform;
+        TuCannonPoint.position = new Vector3(0, 0, 20);
+
+        // 2: a target to dash at, back toward the start.
+        TuDash = Obj("DashTarget", t.level[2].pre.transform);
+        TuDash.transform.position = new Vector3(0, 0, 12);
+        TuDash.AddComponent<TutorialAttackpre>();
+
+        // 3: Q and right click.
+        Obj("Skills", t.level[3].pre.transform).AddComponent<tutorialSkill>();
+
+        // 4: a dummy that fires one sphere at the hero, the hero placed before it; the step ends when it reaches him.
+        TuShot = Engine.NewPrefab("TuShot");
+        TuShot.AddComponent<Rigidbody>();
+        TuShot.AddComponent<SphereCollider>().isTrigger = true;
+        TuShot.AddComponent<TutorialShpere>();
+        TuDummy = Obj("Dummy", t.level[4].pre.transform);
+        TuDummy.transform.position = new Vector3(3, 0, 0);
+        TuDummy.AddComponent<Tutorialmob>().attackpre = TuShot;
+        TuDummyPoint = t.level[4].telport = Obj("DummyPoint").transform;
+
+        // 6: the board opens with the unit dealt; 11: the board closes and the shop opens.
+        t.level[6].onobj = new[] { Game.inven };
+        t.level[11].onobj = new[] { Store.gameObject };
+        t.invento = Game.inven;
+
+        // The next button (selected for pads) moves on at once; the go button is the shop's first-wave button, which
+        // opens the curse cards.
+        t.btn.AddComponent<AnyKeyThisSelect>();
+        t.btn.AddComponent<Button>().onClick.AddListener(t.btnnextlevel);
+        t.Game_Go = Game.Riskbtn.AddComponent<Button>();
+        t.Game_Go.onClick.AddListener(() => Game.ActivateObject(Game.riskui));
+        // The board's item tab and the shop's item tab.
+        t.itembtn.onClick.AddListener(Board.Selectui_itemUI);
+        t.itembtn_store.onClick.AddListener(() => Game.ActivateObject(Store.itemUI));
+        TuBoardTab = Obj("BoardTab", Board.transform).AddComponent<Button>();
+        TuBoardTab.onClick.AddListener(Board.Selectui_UnitUI);
+        TuBoardTab.onClick.AddListener(t.unitboradTu);
+        TuFusionPages = Enumerable.Range(0, 3).Select(i =>
+        {
+            Button b = Obj("FusionPage" + i, Board.fusion.transform).AddComponent<Button>();
+            b.onClick.AddListener(() => t.tufusion(i));
+            return b;
+        }).ToArray();
+    }
+}

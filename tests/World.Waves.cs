@@ -1,0 +1,113 @@
+using System.Linq;
+using Unity.Cinemachine;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+// The wave parts of the in-game scene: the wave and mob sheets with their prefabs, the spawn points, each stage's door
+// and cutscenes, the camera rig, the music player, the boss bar and the buttons that start a wave or skip a cutscene.
+public static partial class World
+{
+    public static SoundManager Sound;
+    public static GameObject MobPrefab, BossPrefab;
+
+    // Fills the wave parts; `count` mobs a wave (each stage's first four rows; its fifth, the boss wave, has one), mobs
+    // with `hp`, bosses with `bossHp`.
+    public static void Waves(int count = 3, float hp = 10, float bossHp = 100)
+    {
+        Game.waveDate.Sheet1 = Enumerable.Range(0, 50).Select(i => new WaveData.Row { WaveCount = i % 5 == 4 ? 1 : count }).ToList();
+        // Four mobs a stage: three to pick from, then the boss (mobs[4 * stage + 3]).
+        Game.mobdata.Sheet1 = Enumerable.Range(0, 40).Select(i => new mobdata.Row
+        {
+            name = "mob" + i, hp = i % 4 == 3 ? bossHp : hp, attackcool = 1, attackdamage = 5, speed = 3, dis = 1, scale = 1,
+            T_state = i % 4 == 3 ? "플레이어" : "문", A_state = "플레이어",
+        }).ToList();
+        MobPrefab = Mob("mob");
+        BossPrefab = BossMob<Boss>("boss").gameObject;
+        Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab : MobPrefab }).ToList();
+        Game.monsterDieAU = new[] { new AudioClip() };
+        Game.castle = Game.castleSC.gameObject;
+        Game.Wall_B = null; // no wall building stands
+        Hero.Default_state.hp = 1000; // a hero who lives through a wave's touches
+        Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
+
+        Game.spawnpos = Obj("spawnpos", Obj("Spawn").transform, true).transform;
+        Game.spawnpos.position = new Vector3(0, 0, 40);
+        for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(i * 4 - 8, 0, 30);
+
+        // Each stage's door stands in its map.
+        Game.doors = Enumerable.Range(0, 10).Select(i => { var d = Obj("door" + i, Game.Maps[i].transform); d.AddComponent<Animator>(); Children(d, 2); return d; }).ToList();
+        Game.door = Game.doors[StartManager.Instance.stage].GetComponent<Animator>();
+        Game.cut = Enumerable.Range(0, 10).Select(i => Obj("cut" + i, null, false)).ToList();
+        Game.bosscut = Enumerable.Range(0, 10).Select(i => Obj("bosscut" + i, null, false)).ToList();
+        Game.bossdeathcut = Enumerable.Range(0, 10).Select(i => Obj("bossdeathcut" + i, null, false)).ToList();
+        Game.bossBgm = Enumerable.Range(0, 10).Select(i => new AudioClip()).ToArray();
+        Game.vcam.gameObject.AddComponent<CinemachineBrain>().enabled = false;
+        Game.cutvolum.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+
+        // The main camera sits on a rig that CameraManager moves.
+        Transform cam = Root.Find("Main Camera");
+        cam.SetParent(Obj("CameraRig").transform, false);
+        cam.gameObject.SetActive(true);
+        var cm = cam.GetComponent<CameraManager>();
+        cm.Player = Hero.gameObject;
+        cm.startpos.position = new Vector3(0, 45, 20);
+        cm.endpos.position = new Vector3(0, 45, 30);
+
+        Add<SteamAchievements>("SteamAchievements");
+        Sound = Add<SoundManager>("SoundManager");
+        Sound.bgmSource = Sound.gameObject.AddComponent<AudioSource>();
+
+        // The boss bar: a back bar, then the front bar.
+        var bossbar = Obj("BossHP", Game.ingameui.transform, false);
+        Obj("back", bossbar.transform).AddComponent<Image>();
+        Game.HPbar_Boss = Obj("bar", bossbar.transform).AddComponent<Image>();
+
+        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
+        // The HUD's wave marks: one a wave, each with a mark a hero.
+        Game.stagecheckui.AddComponent<Image>();
+        foreach (Transform wave in Children(Game.stagecheckui, 5).transform) Children(wave.gameObject, 2, false);
+
+        // Dash icons (three, each with fill images) refilled when the shop opens.
+        Children(Hero.Dash_manager, 3);
+        foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
+
+        // Next wave (the shop's and the risk panel's), risk cards and skip buttons, as the inspector joins them.
+        var next = Obj("Nextwavebtn", Store.transform).AddComponent<Button>();
+        next.gameObject.AddComponent<Image>();
+        next.onClick.AddListener(Game.wavecheck);
+        Game.Nextwavebtn = next.gameObject;
+        Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
+        Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
+        foreach (RiskUI r in Store.Riskuis) r.GetComponent<Button>().onClick.AddListener(r.SelectRiskUI);
+        var skip = Obj("skipbtn", Root, false).AddComponent<Button>();
+        skip.onClick.AddListener(Game.skipcut);
+        Game.skipbtn = Esc.skipbtn = skip.gameObject;
+    }
+
+    // A swing of the hero's that lands on the monster on the next physics step (tag Player_Attack, a Damage).
+    public static GameObject Strike(monster m, float damage)
+    {
+        GameObject box = Obj("swing");
+        box.tag = "Player_Attack";
+        box.AddComponent<Damage>().damage = damage;
+        Hitbox(box, Vector3.zero, Vector3.one * 3);
+        box.transform.position = m.transform.position;
+        Object.Destroy(box, 0.1f);
+        return box;
+    }
+
+    // A boss prefab (World.Mob) with its sign and range ring; the stage boss's script (T) drives its skills.
+    public static T BossMob<T>(string name) where T : Boss
+    {
+        T b = Mob<T>(name);
+        b.Name = name;
+        b.ach_name = name + "_ach";
+        new GameObject("Sign").transform.SetParent(b.transform, false);
+        var dis = new GameObject("dis");
+        dis.transform.SetParent(b.transform, false);
+        dis.AddComponent<ParticleSystem>();
+        return b;
+    }
+}
