@@ -993,7 +993,7 @@ public class Unit_Board : MonoBehaviour
                     }
                     // Setting with ueq true copies select_unitUI.unit_pre, so this slot is selected
                     // first and its inventory slot keeps this unit's own prefab.
-                    //MUT select_unitUI = equnitUIs[i];
+                    select_unitUI = equnitUIs[i];
                     Setting(equnitUIs[i].thisUnit, true, equnitUIs[i].C_unitUI);
                     equnitUIs[i].UIReset();
                     equnitUIs[i].unit_pre.SetActive(false);

@@ -61,7 +61,7 @@ public class Unitget : MonoBehaviour
     private void OnEnable()
     {
         // Each showing rolls a fresh offer.
-        //MUT StartCoroutine(setco());
+        StartCoroutine(setco());
     }
 
     /// <summary>

@@ -249,6 +249,11 @@ public class BoardTests : EngineTest
         B.buybtn();
         Assert.True(B.selectbtn_U.activeSelf);
         Assert.False(B.selectbtn_G.activeSelf);
+        GameObject menu = World.Children(World.Obj("Menu", B.transform), 3, false);   // a button opening its third child
+        menu.AddComponent<Button>().onClick.AddListener(B.Btn);
+        Click(menu.transform);
+        Assert.True(menu.transform.GetChild(2).gameObject.activeSelf);
+        Assert.False(B.selectbtn_U.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 

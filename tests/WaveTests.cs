@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
+using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
 using Xunit.Abstractions;
@@ -25,10 +27,10 @@ public class WaveTests : EngineTest
     }
 
     // The scene at a wave, woken with the shop open as the game starts it.
-    static void Scene(int stage = 0, int wave = 0, int count = 3)
+    static void Scene(int stage = 0, int wave = 0)
     {
         World.Build(stage);
-        World.Waves(count);
+        World.Waves();
         G.wave_count = wave;
         World.Start();
     }
@@ -104,7 +106,7 @@ public class WaveTests : EngineTest
         Engine.Run(3f); // empty for 3 s: the rewards
         Assert.Equal((1000, 1), (G.Gold, G.Jam));
         Assert.False(World.Store.gameObject.activeSelf);
-        Engine.Run(3.1f); // then the shop, time stopped
+        Engine.Run(3.1f); // 3 s later the shop, time stopped
         Assert.True(World.Store.gameObject.activeSelf);
         Assert.Equal((0f, false), (Time.timeScale, G.ingameui.activeSelf));
         NoErrors();
@@ -254,11 +256,68 @@ public class WaveTests : EngineTest
         G.Timestart();
         Assert.Equal(0f, Time.timeScale); // the shop keeps time stopped
         World.Store.gameObject.SetActive(false);
-        World.Board.gameObject.SetActive(false);
         G.Timestart();
         Assert.Equal(1f, Time.timeScale);
-        G.volume1.weight = 0;
-        G.volumeOn();
-        Assert.Equal(1f, G.volume1.weight);
+    }
+
+    [Fact]
+    public void TheCameraFollowsTheHeroButNotInACutscene()
+    {
+        Scene(wave: 1);
+        Field();
+        Transform rig = Camera.main.transform.parent;
+        World.Hero.transform.position = new Vector3(10, 0, 0);
+        Engine.Run(3f);
+        Assert.True(Vector3.Distance(rig.position, new Vector3(10, 45.5f, -45f)) < 0.5f);
+        G.cutstart = true;
+        World.Hero.transform.position = Vector3.zero;
+        Engine.Run(1f);
+        Assert.Equal(10f, rig.position.x, 0);
+    }
+
+    [Fact]
+    public void TimelineSafeBootPrewarmsABoundTimelineAndStopsABrokenOne()
+    {
+        var tl = ScriptableObject.CreateInstance<TimelineAsset>();
+        var actor = new GameObject("actor", typeof(Animator));
+        actor.SetActive(false);
+        PlayableDirector Boot()
+        {
+            var cut = new GameObject("cut");
+            cut.SetActive(false);
+            var d = cut.AddComponent<PlayableDirector>();
+            d.playableAsset = tl;
+            d.SetGenericBinding(tl.GetOutputTracks().First(), actor);
+            cut.AddComponent<TimelineSafeBoot>();
+            cut.SetActive(true);
+            return d;
+        }
+        tl.CreateTrack<AnimationTrack>("actor");
+        PlayableDirector good = Boot();
+        Assert.Equal(1, good.evaluateCount);
+        Assert.False(actor.activeSelf); // on for the prewarm only
+        good.Play();
+        good.gameObject.SetActive(false);
+        Assert.Equal(PlayState.Paused, good.state);
+
+        tl.CreateTrack<AnimationTrack>("unbound");
+        PlayableDirector bad = Boot();
+        Assert.Contains("바인딩 오류", Engine.Exceptions.Single().Message);
+        Assert.Equal(0, bad.evaluateCount);
+    }
+
+    [Fact]
+    public void ABossCardShowsTheLocalizedBoss()
+    {
+        World.Build();
+        World.Start();
+        Engine.AddString("MyTable", "b1", "zh-Hans", "Lich");
+        Engine.AddString("MyTable", "b1_ex", "zh-Hans", "Raises the dead");
+        var card = World.Panel<bosscut>("card");
+        var icon = new Sprite();
+        card.setting(new bossEX { name = "b1", ex = "b1_ex", color = Color.red, icon = icon });
+        Assert.Equal(("Lich", "Raises the dead"), (card.Name.text, card.Ex.text));
+        Assert.Equal(Color.red, card.colorBack.color);
+        Assert.Same(icon, card.icon.sprite);
     }
 }

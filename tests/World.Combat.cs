@@ -34,6 +34,12 @@ public static partial class World
         if (cam.parent == Root) cam.SetParent(Obj("CameraRig").transform, false);
         cam.GetComponent<CameraManager>().Player = Hero.gameObject;
         cam.gameObject.SetActive(true);
+        Hero.mainCamera = cam.GetComponent<Camera>();
+        Engine.SetMouse(new Vector3(960, 1000, 0));   // the cursor ahead of the hero: swings face +z
+        // The mana bar's rank badges.
+        follow bar = Game.manabar.GetComponent<follow>();
+        Wire(bar);
+        bar.target = null;
         Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
         Game.spawnpos.position = new Vector3(0, 0, 40);
         Children(Game.spawnpos.gameObject, 5);

@@ -149,8 +149,8 @@ public static partial class World
             UnitCardConfirm.onClick.AddListener(() => Store.RealBuy.SetActive(false));
         }
 
-        // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9 and 10-14 sit under the "Lock" covers
-        // (bought with gems) until unlocked; the canvas raycaster finds the slot under a dragged unit.
+        // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9
+        // and 10-14 sit under the "Lock" covers (bought with gems); the canvas raycaster finds the slot under a drag.
         Board.fusion = fm.gameObject;
         Board.invencon.SetActive(true);
         fm.unituip.SetActive(true);

@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+using Xunit.Abstractions;
+
+// The boss wave: combos of the stage bosses' skills, the distance pattern, the HP bar, Ten_Boss's second phase, the
+// boss's death that advances the stage, and the clears (boss rush, event mode, last stage).
+public class BossTests : EngineTest
+{
+    readonly ITestOutputHelper o;
+    readonly System.IO.StringWriter log = new System.IO.StringWriter();
+    public BossTests(ITestOutputHelper o) { this.o = o; Console.SetOut(log); }
+
+    static GameManager G => World.Game;
+
+    void NoErrors()
+    {
+        foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
+        o.WriteLine(log.ToString());
+        Assert.Empty(Engine.Exceptions);
+        Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
+    // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.
+    static T StageBoss<T>(params int[] combos) where T : Boss
+    {
+        T b = World.BossMob<T>(typeof(T).Name);
+        b.transform.GetChild(0).gameObject.AddComponent<AudioSource>();
+        string[] skills = { "skillone", "skilltwo", "skillthree", "skillfour" };
+        b.bossskills = skills.Select((s, i) =>
+        {
+            var k = new Bossskill { name = "skill" + i, fowardelay = 0.05f, backdelay = 0.05f, SKillevent = new UnityEvent() };
+            k.SKillevent.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), b, typeof(T).GetMethod(s)));
+            return k;
+        }).ToArray();
+        b.bosscombos = combos.Select(n => new bossCombo { bossskills = Enumerable.Range(0, n).Select(_ => new Bossskill()).ToList(), dis = 100 }).ToArray();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (f.FieldType == typeof(Animator)) f.SetValue(b, Part("model2", b.transform).AddComponent<Animator>());
+            if (f.FieldType != typeof(GameObject)) continue;
+            GameObject p = Part(f.Name, b.transform);
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<Player_Addfoce_Homing>();
+            if (f.Name == "skillonepre" || f.Name.StartsWith("skilltwopre_t") || f.Name == "skilltwopre") // shots that drop hits
+                p.AddComponent<Three_Boss_one>().skillonepre = Part("drop", p.transform);
+            f.SetValue(b, p);
+        }
+        return b;
+    }
+
+    // An inactive part: a hitbox, its first child a hitbox with particles (and particles under it).
+    static GameObject Part(string name, Transform parent)
+    {
+        GameObject p = World.Obj(name, parent, false);
+        p.AddComponent<Attack_Player>();
+        GameObject c = World.Obj("c", p.transform);
+        c.AddComponent<Attack_Player>();
+        c.AddComponent<ParticleSystem>();
+        World.Obj("cc", c.transform).AddComponent<ParticleSystem>();
+        return p;
+    }
+
+    // The scene at a stage's boss wave; the boss's prefab and attack cooldown when given.
+    static void Scene(int stage = 0, GameObject boss = null, float cool = 1)
+    {
+        World.Build(stage);
+        World.Waves();
+        if (boss != null) G.mobs[4 * stage + 3].prefab = boss;
+        G.mobdata.Sheet1[4 * stage + 3].attackcool = cool;
+        G.wave_count = 4;
+        World.Start();
+    }
+
+    // The boss wave as its cutscene's end starts it (WaveStart), until the boss stands on the field.
+    static Boss BossWave()
+    {
+        PlayerPrefs.SetInt("Tutorial_boss", 1); // its tutorial seen
+        World.Store.gameObject.SetActive(false);
+        G.WaveStart();
+        Engine.Run(4.5f);
+        return G.NowSpawnmobs.Single().GetComponent<Boss>();
+    }
+
+    static IEnumerable<string> Skills(Boss b) => b.anim.triggers.Where(t => t.StartsWith("skill"));
+
+    static int Clones(string name) => UnityEngine.Object.FindObjectsOfType<Transform>(true).Count(t => t.name == name + "(Clone)");
+
+    [Fact]
+    public void ABossRunsAReadyComboInRangeThroughItsStageSkills()
+    {
+        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        pre.bosscombos[1].cooltime_Max = pre.bosscombos[2].cooltime_Max = 99; // only combo 0 (skills 3, 0) is ready
+        Scene(1, pre.gameObject, 0.5f);
+        Two_Boss boss = (Two_Boss)BossWave();
+        Engine.Run(2f);
+        Assert.Equal(new[] { "skill3", "skill0" }, Skills(boss).Take(2));
+        Assert.Equal(3, Clones("skillfourpre")); // skillfour's three shots
+        Assert.Equal(10, Clones("skillonepre")); // skillone's ten
+        Assert.True(boss.Dash.activeSelf);
+        Assert.DoesNotContain("skill1", Skills(boss)); // the combos on cooldown wait
+        NoErrors();
+    }
+
+    [Fact]
+    public void AShortAttackComboWinsAndACombosCooldownRestartsAfterIt()
+    {
+        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        pre.bosscombos[0].dis = 1; // out of range
+        pre.bosscombos[1].shortAttack = true;
+        pre.bosscombos[2].cooltime_Max = 5;
+        Scene(1, pre.gameObject, 0.3f);
+        Two_Boss boss = (Two_Boss)BossWave();
+        boss.bosscombos[2].cooltime = 5; // ready too
+        Engine.Run(1.6f);
+        Assert.Equal(new[] { "skill1", "skill1" }, Skills(boss).Take(2));
+        Assert.DoesNotContain("skill3", Skills(boss));
+        Assert.True(boss.bosscombos[1].cooltime < 0.5f);
+        Assert.True(boss.bosscombos[2].cooltime > 5);
+    }
+
+    [Fact]
+    public void ABossPunishesAHeroWhoKeepsAway()
+    {
+        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
+        Scene(1, pre.gameObject);
+        Two_Boss boss = (Two_Boss)BossWave();
+        boss.Default_state.speed = 0;
+        boss.Statesetting();
+        Engine.Run(4.5f); // 3 s, then every 0.5 s: eight rings round the far hero
+        Assert.Equal(8, Clones("P_patton"));
+        World.Hero.transform.position = boss.transform.position;
+        int rings = Clones("P_patton");
+        Engine.Run(2f);
+        Assert.Equal(rings, Clones("P_patton"));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheBossBarNamesTheBossAndFollowsItsHp()
+    {
+        Scene();
+        Engine.AddString("MyTable", "boss", "zh-Hans", "The boss");
+        Boss boss = BossWave();
+        Assert.True(G.HPbar_Boss.transform.parent.gameObject.activeSelf);
+        Assert.Equal("The boss", G.bossname.text);
+        World.Strike(boss, 50);
+        Engine.Run(2f);
+        Assert.Equal(0.5f, G.HPbar_Boss.fillAmount, 2);
+        NoErrors();
+    }
+
+    [Theory]
+    [InlineData(typeof(Three_Boss), new[] { 4, 2, 6 })]
+    [InlineData(typeof(Four_Boss), new[] { 2, 5, 3 })]
+    [InlineData(typeof(Five_Boss), new[] { 2, 2, 1 })]
+    [InlineData(typeof(eight_Boss), new[] { 3, 2, 3 })]
+    [InlineData(typeof(Ten_Boss), new[] { 3, 2, 3 })]
+    public void EachStageBossRunsAllItsSkills(Type type, int[] combos)
+    {
+        var pre = (Boss)typeof(BossTests).GetMethod(nameof(StageBoss), BindingFlags.NonPublic | BindingFlags.Static)
+            .MakeGenericMethod(type).Invoke(null, new object[] { combos });
+        Scene(2, pre.gameObject, 0.1f);
+        Boss boss = BossWave();
+        Engine.Run(6f);
+        NoErrors();
+        Assert.Equal(new[] { "skill0", "skill1", "skill2", "skill3" }, Skills(boss).Distinct().OrderBy(t => t));
+    }
+
+    [Fact]
+    public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
+    {
+        Ten_Boss pre = StageBoss<Ten_Boss>(3, 3, 3);
+        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
+        pre.lastboss = true;
+        Scene(9, pre.gameObject);
+        Ten_Boss boss = (Ten_Boss)BossWave();
+        World.Strike(boss, 1000);
+        Engine.Run(0.2f);
+        Assert.True(boss.twopage && boss.twopageing && boss.Mujua);
+        Assert.False(boss.die);
+        Assert.False(G.bossdeathcut[9].activeSelf);
+        Engine.Run(1.5f);
+        Assert.True(boss.anim_twopage.gameObject.activeSelf);
+        Assert.Equal(boss.Now_state.hp, boss.HP);
+        Engine.Run(3f); // the black hole closes
+        Assert.False(boss.twopageing || boss.Mujua);
+
+        World.Strike(boss, 1000);
+        Engine.Run(0.2f);
+        Assert.True(boss.die);
+        Assert.True(G.GameClearUI.activeSelf && G.bossdeathcut[9].activeSelf);
+        Assert.Contains("Ten_Boss_ach", SteamAchievements.Instance.Unlocked);
+        G.bossCutdeathEnd(); // past the last stage: the clear screen
+        Assert.True(G.ClearUI.activeSelf);
+        Assert.False(G.bossdeathcut[9].activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABossDeathAdvancesTheStageAndPays()
+    {
+        Scene();
+        Boss boss = BossWave();
+        Assert.Equal((1, 0), (G.stageCount, G.wave_count));
+        World.Strike(boss, 1000);
+        Engine.Run(0.2f);
+        Assert.True(G.bossdeathcut[0].activeSelf && G.cutstart && G.bossKill);
+        Assert.False(G.HPbar_Boss.transform.parent.gameObject.activeSelf);
+        Assert.Equal((4000, 3), (G.Gold, G.Jam));
+        Assert.Contains("boss_ach", SteamAchievements.Instance.Unlocked);
+        Assert.Equal(4, StartManager.Instance.playpoint); // first kill of this boss, first clear of the stage
+        Assert.Equal((1, 1), (PlayerPrefs.GetInt("boss"), PlayerPrefs.GetInt("boss1")));
+
+        G.bossCutdeathEnd(); // the death cutscene's end
+        Assert.Equal(new[] { 1 }, Enumerable.Range(0, 10).Where(i => G.Maps[i].activeSelf));
+        Assert.False(G.doors[0].activeSelf || G.cutstart);
+        Assert.Equal((5000, 4), (G.Gold, G.Jam)); // and the wave's 1000 and 1
+        Assert.True(G.Clear_state.activeSelf && G.buildingGet.gameObject.activeSelf);
+        Assert.Equal((2, 1), (G.plusPoint, G.buildingGet.buildingPoint));
+        Assert.False(G.bossKill);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ABossAlreadyBeatenPaysNoPointsAgainAndItsDeathCutCanBeSkipped()
+    {
+        Scene();
+        PlayerPrefs.SetInt("boss", 1);
+        PlayerPrefs.SetInt("Bossdeath1", 1);
+        World.Strike(BossWave(), 1000);
+        Engine.Run(0.2f);
+        Assert.Equal(2, StartManager.Instance.playpoint); // only the stage's first clear
+        Assert.True(G.skipbtn.activeSelf);
+        Engine.Press(KeyCode.Escape);
+        Engine.Step();
+        Assert.False(G.bossdeathcut[0].activeSelf);
+        Assert.True(G.Maps[1].activeSelf && G.Clear_state.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void BossRushGivesEachBossFixedHpAndEndsOnItsClearScreen()
+    {
+        World.Build(3);
+        StartManager.Instance.selectweapon = true;
+        World.Waves();
+        World.Start();
+        Boss boss = BossWave();
+        Assert.Equal(80000f, boss.HP);
+        World.Strike(boss, 100000);
+        Engine.Run(0.2f);
+        Assert.Equal(1, PlayerPrefs.GetInt("bossrush3"));
+        G.bossCutdeathEnd();
+        Assert.True(G.bossrushclearui.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        NoErrors();
+    }
+
+    [Fact]
+    public void EventModeStopsTheRunTimerOnItsClearScreen()
+    {
+        Scene();
+        StartManager.Instance.eventmod = true;
+        G.timer.gameObject.SetActive(true);
+        World.Strike(BossWave(), 1000);
+        Engine.Run(0.2f);
+        G.bossCutdeathEnd();
+        Assert.True(G.bossrushclearui_event.activeSelf);
+        float time = StartManager.Instance.savetime;
+        Assert.True(time > 4);
+        Time.timeScale = 0;
+        Engine.Run(1f);
+        Assert.Equal(time, StartManager.Instance.savetime);
+        Engine.Press(KeyCode.Alpha0);
+        Engine.Step();
+        Assert.True(G.bossrushclearui_Button.activeSelf);
+    }
+}
