@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// A curse field: mobs inside it get its xstate (a slow). The gravity risk's field (this_Gravit_C)
-// holds the hero instead.
+// A curse field. The gravity risk's field (this_Gravit_C, GameManager.Gravite) holds the hero: while he stays
+// inside he gets its xstate (speed times gravit_C), which lapses shortly after he leaves.
 public class curseP : MonoBehaviour
 {
     public bool this_Gravit_C;
@@ -9,14 +9,7 @@ public class curseP : MonoBehaviour
 
     void OnTriggerStay(Collider other)
     {
-        if (this_Gravit_C)
-        {
-            if (other.CompareTag("Player") && other.GetComponent<Player>() != null)
-                other.GetComponent<Player>().buff(xstate: xstate);
-        }
-        else if (other.CompareTag("Mob") && other.GetComponent<monster>() != null)
-        {
-            other.GetComponent<monster>().buff(null, xstate);
-        }
+        if (this_Gravit_C && other.CompareTag("Player") && other.GetComponent<Player>() != null)
+            other.GetComponent<Player>().buff(xstate: xstate);
     }
 }

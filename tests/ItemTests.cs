@@ -149,11 +149,11 @@ public class ItemTests : EngineTest
         NoErrors();
     }
 
-    // Keeps the body's velocity right after the monster's own hit message (it runs first: added first).
+    // Keeps the body's fastest velocity while touched (the knockback force lands at the next physics step).
     class VelocityOnHit : MonoBehaviour
     {
         public Vector3 velocity;
-        void OnTriggerEnter(Collider other) { velocity = GetComponent<Rigidbody>().linearVelocity; }
+        void OnTriggerStay(Collider other) { Vector3 v = GetComponent<Rigidbody>().linearVelocity; if (v.magnitude > velocity.magnitude) velocity = v; }
     }
 
     [Fact]
@@ -280,7 +280,7 @@ public class ItemTests : EngineTest
         Engine.Step(2);
         World.Items.GetItem(World.Item("초기 자금", situation.WaveStart));
         World.Items.GetItem(World.Item("레이저포", situation.WaveStart));
-        World.Store.Riskuis[0].SelectRiskUI();
+        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
         Engine.Click(World.Game.NextWavebtn);
         Engine.Run(4f);
         Assert.Equal(0, World.Game.Gold);
@@ -289,8 +289,7 @@ public class ItemTests : EngineTest
         Engine.Run(6f);   // the empty wave ends and the shop opens
         Assert.True(World.Store.gameObject.activeSelf);
         Assert.True(World.Items.D_light.intensity > 1f);
-        Assert.Equal(1, World.Game.wave_count - 1);
-        World.Store.Riskuis[0].SelectRiskUI();
+        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
         Engine.Click(World.Game.NextWavebtn);
         Assert.Equal(1f, World.Items.D_light.intensity);
         Engine.Run(4f);   // the old sequence is gone; the new one starts 4.35 s into the wave

@@ -86,6 +86,7 @@ public class SampleTests : EngineTest
 
         push.canPush = true;
         cc.Move(new Vector3(0.1f, 0, 0));
+        Engine.Step(2);   // the impulse lands at the next physics step
         Assert.Equal(1.1f, crate.velocity.x, 3);
         Assert.Equal(Vector3.zero, wall.velocity);
         Assert.Equal(Vector3.zero, pinned.velocity);

@@ -145,7 +145,7 @@ public static partial class World
         {
             var mark = new GameObject("mark" + i);
             mark.transform.SetParent(sign.transform, false);
-            mark.AddComponent<MeshRenderer>();
+            mark.AddComponent<MeshRenderer>().sharedMaterial = new Material();
         }
         return mob;
     }

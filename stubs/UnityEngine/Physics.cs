@@ -83,6 +83,8 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
+        // Forces wait for the next physics step, as in Unity: a velocity set meanwhile does not cancel them.
+        Vector3 pending;
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
         public void AddForce(Vector3 f, ForceMode mode)
         {
@@ -90,10 +92,10 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             switch (mode)
             {
-                case ForceMode.Force: linearVelocity += f * (dt / mass); break;
-                case ForceMode.Acceleration: linearVelocity += f * dt; break;
-                case ForceMode.Impulse: linearVelocity += f / mass; break;
-                default: linearVelocity += f; break;
+                case ForceMode.Force: pending += f * (dt / mass); break;
+                case ForceMode.Acceleration: pending += f * dt; break;
+                case ForceMode.Impulse: pending += f / mass; break;
+                default: pending += f; break;
             }
         }
         public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
@@ -104,6 +106,8 @@ namespace UnityEngine
         internal void Move(float dt)
         {
             if (isKinematic) return;
+            linearVelocity += pending;
+            pending = Vector3.zero;
             Vector3 v = linearVelocity;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
