@@ -5,25 +5,12 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
-using Xunit.Abstractions;
 
 // The boss wave: combos of the stage bosses' skills, the distance pattern, the HP bar, Ten_Boss's second phase, the
 // boss's death that advances the stage, and the clears (boss rush, event mode, last stage).
 public class BossTests : EngineTest
 {
-    readonly ITestOutputHelper o;
-    readonly System.IO.StringWriter log = new System.IO.StringWriter();
-    public BossTests(ITestOutputHelper o) { this.o = o; Console.SetOut(log); }
-
     static GameManager G => World.Game;
-
-    void NoErrors()
-    {
-        foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
-        o.WriteLine(log.ToString());
-        Assert.Empty(Engine.Exceptions);
-        Assert.DoesNotContain("Exception", log.ToString());
-    }
 
     // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
     // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.

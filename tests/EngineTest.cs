@@ -10,4 +10,10 @@ public abstract class EngineTest
     {
         Engine.Reset();
     }
+
+    // No script threw (in a message, a coroutine or a tween's callback) since the test began.
+    protected static void NoErrors()
+    {
+        Assert.True(Engine.Exceptions.Count == 0, string.Join("\n\n", Engine.Exceptions));
+    }
 }

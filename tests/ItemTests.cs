@@ -2,14 +2,9 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class ItemTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public ItemTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     // The shop scene with this item sheet (Normal items only are drawn unless weights say otherwise).
     static void Shop(params (string, string, string)[] sheet)
     {

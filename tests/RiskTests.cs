@@ -2,14 +2,9 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class RiskTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public RiskTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     static readonly (string, string, string)[] Sheet = new[] { "작은 고기", "n1", "n2", "n3", "n4", "n5", "n6", "n7", "n8", "n9" }
         .Select(n => (n, "Normal", "None")).Append(("r1", "Rare", "None")).ToArray();
 

@@ -6,25 +6,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Timeline;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 // The wave loop: start-up, a wave's spawns, the shop after a cleared field, cutscenes and their skip, game over, hotkeys.
 public class WaveTests : EngineTest
 {
-    readonly ITestOutputHelper o;
-    readonly System.IO.StringWriter log = new System.IO.StringWriter();
-    public WaveTests(ITestOutputHelper o) { this.o = o; Console.SetOut(log); }
-
     static GameManager G => World.Game;
-
-    // No script threw, in the loop or in a tween's callback (DOTween's safe mode only logs those).
-    void NoErrors()
-    {
-        foreach (var e in Engine.Exceptions) o.WriteLine(e.ToString());
-        o.WriteLine(log.ToString());
-        Assert.Empty(Engine.Exceptions);
-        Assert.DoesNotContain("Exception", log.ToString());
-    }
 
     // The scene at a wave, woken with the shop open as the game starts it.
     static void Scene(int stage = 0, int wave = 0)

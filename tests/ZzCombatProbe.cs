@@ -13,14 +13,8 @@ public class ZzCombatProbe : EngineTest
     public void Probe()
     {
         World.Fight();
-        World.Units.Unitystate[0].mana = 30;
-        MerryGold pre = World.UnitPre<MerryGold>("merry");
-        pre.attackpre = World.Shot<Homing>("note");
-        pre.skillpre = World.Shot<Homing>("bignote");
-        var t = World.Place(pre, 0, new Vector3(3, 0, 0));
-        monster mob = World.Foe(new Vector3(5, 0, 0), damage: 0);
-        int n = 0;
-        for (int i = 0; i < 400; i++) { Engine.Step(); while (n < DamageNumber.Spawned.Count) { output.WriteLine(Time.time + " " + DamageNumber.Spawned[n].number + " mana " + t.mana + "/" + t.Now_state.mana + " on " + t.skillOn); n++; } }
+        monster mob = World.Foe(new Vector3(0, 0, 6), damage: 7, dis: 1.5f, T_state: "플레이어", speed: 3, cool: 0.5f);
+        for (int i = 0; i < 45; i++) { Engine.Step(5); output.WriteLine(Time.time + " " + mob.transform.position + " " + mob.transform.eulerAngles + " stop " + mob.stop + " sp " + mob.attack_speed + " hb " + mob.attackpre.activeSelf + " " + mob.anim.lastTrigger + " hero " + World.Hero.hp + " " + World.Hero.transform.position); }
         foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString());
     }
 }

@@ -76,6 +76,7 @@ namespace DG.Tweening
             catch (Exception e)
             {
                 Debug.LogWarning("DOTween safe mode: tween killed after an error: " + e.Message);
+                Engine.Exceptions.Add(e);
                 DoKill();
                 return false;
             }
@@ -148,7 +149,7 @@ namespace DG.Tweening
         {
             if (callback == null) return;
             try { callback(); }
-            catch (Exception e) { Debug.LogWarning("DOTween safe mode: error in a tween callback: " + e); }
+            catch (Exception e) { Debug.LogWarning("DOTween safe mode: error in a tween callback: " + e); Engine.Exceptions.Add(e); }
         }
 
         // One frame: called by Engine after LateUpdate.

@@ -1,0 +1,256 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Monsters: chasing by their target kind, melee and ranged attacks, halts and rescue, the damage rules, deaths and the
+// special monsters and boss skill objects.
+public class MonsterTests : EngineTest
+{
+    readonly ITestOutputHelper output;
+    public MonsterTests(ITestOutputHelper output) { this.output = output; }
+    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
+
+    // A hit on a mob: a hitbox (attack_enemy) dropped on it for two frames.
+    static void Drop(monster m, float damage)
+    {
+        GameObject hit = World.Hitbox(new GameObject("hit"), Vector3.zero, Vector3.one * 0.5f).gameObject;
+        hit.transform.position = m.transform.position;
+        hit.AddComponent<attack_enemy>().damage = damage;
+        Engine.Step(2);
+        Object.Destroy(hit);
+        Engine.Step();
+    }
+
+    static GameObject Child(GameObject parent, string name, bool active = false)
+    {
+        var go = new GameObject(name);
+        go.SetActive(active);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    [Fact]
+    public void AMobChasesTheHeroAndStrikesHimInMelee()
+    {
+        World.Fight();
+        monster mob = World.Foe(new Vector3(0, 0, 6), damage: 7, T_state: "플레이어", speed: 3, cool: 0.5f);
+        mob.GetComponent<BoxCollider>().size = Vector3.one * 0.8f;   // halts 1 m off: bodies apart, the blow reaches
+        Engine.Run(1);
+        Assert.InRange(mob.transform.position.z, 2.7f, 3.3f);
+        Assert.True(mob.anim.GetBool("Run"));
+        Engine.Run(2.7f);                               // halted at 1 m, it strikes 1.5 s later
+        Assert.Equal(93, World.Hero.hp);
+        Assert.Equal("Attack", mob.anim.lastTrigger);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ARangedMobSignalsThenShootsAtTheHero()
+    {
+        World.Fight();
+        monster mob = World.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: World.Ranged(World.Mob()), cool: 0.5f);
+        Engine.Run(1.6f);
+        Assert.True(mob.thisLongAttack);
+        Assert.True(mob.longsign.activeSelf);
+        Engine.Run(1.6f);                               // the shot flies 4 m/s
+        Assert.Equal(92, World.Hero.hp);
+        NoErrors();
+    }
+
+    [Fact]
+    public void UnitHuntersWalkToAUnitStopsZonesHaltMobsAndAMobStuckOnAWallIsSentToTheDoor()
+    {
+        World.Fight();
+        Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0));
+        monster hunter = World.Foe(new Vector3(0, 0, 10), A_state: "유닛", T_state: "유닛", speed: 3);
+        monster walker = World.Foe(new Vector3(20, 0, 20), speed: 3);                      // heads -135 degrees
+        World.Hitbox(new GameObject("stop") { tag = "stops" }, Vector3.zero, Vector3.one * 2).transform.position = new Vector3(18, 0, 18);
+        monster stuck = World.Foe(new Vector3(-20, 0, 0));
+        new GameObject("wall") { tag = "Wall" }.AddComponent<BoxCollider>().transform.position = stuck.transform.position;
+        World.Game.door.transform.position = new Vector3(0, 0, 30);
+        Engine.Run(2);
+        Assert.InRange(Vector3.Distance(hunter.transform.position, unit.transform.position), 7, 9);   // 14.1 - 6
+        Assert.True(walker.stop);
+        Assert.False(walker.anim.GetBool("Run"));
+        Assert.InRange(walker.transform.position.x, 18, 20);
+        Engine.Run(3.2f);
+        Assert.Equal(new Vector3(0, 0, 30), stuck.transform.position);
+        NoErrors();
+    }
+
+    [Fact]
+    public void HitsFollowTheDamageRules()
+    {
+        World.Fight();
+        GameManager game = World.Game;
+        game.synergyteams.Find(t => t.team == team.이계인).check = true;
+        monster plain = World.Foe(new Vector3(0, 0, 1.5f)), weak = World.Foe(new Vector3(10, 0, 0)), ghost = World.Foe(new Vector3(20, 0, 0));
+        monster dazed = World.Foe(new Vector3(30, 0, 0));
+        weak.Weakness_Attack = weak.Weakness_Attack_two = true;
+        ghost.Mujua = true;
+        Engine.Step();
+        dazed.faintingStart(5);
+        Drop(weak, 10);
+        Drop(ghost, 10);
+        Drop(dazed, 10);
+        Assert.Equal(100 - 14.4f, weak.HP, 3);          // x 1.2 x 1.2
+        Assert.Equal(100, ghost.HP);                    // invincible
+        Assert.Equal(80, dazed.HP);                     // stunned, with the otherworld synergy: x 2
+        game.secretly_alterOn = true;
+        Drop(weak, 10);
+        Drop(weak, 10);
+        Assert.Equal(100 - 14.4f * 2 - 14.4f * 1.3f, weak.HP, 3);   // the first hit after it: x 1.3 once
+        World.Hero.Default_state.criper = 100;
+        World.Hero.Statesetting();
+        Engine.SetMouseButton(0, true);
+        Engine.Run(0.45f);
+        Assert.Equal(100 - 10 * 1.3f * 1.5f, plain.HP, 3);          // the hero's crit: cridamage 150%
+        NoErrors();
+    }
+
+    [Fact]
+    public void StunsKeepTheLongerOneShieldedMobsIgnoreThemAndSlowsExpire()
+    {
+        World.Fight();
+        World.Game.NewItem_Curse = true;
+        monster mob = World.Foe(new Vector3(0, 0, 10), speed: 4), shielded = World.Foe(new Vector3(10, 0, 0));
+        shielded.thisnotfating = true;
+        Engine.Step();
+        mob.faintingStart(2);
+        shielded.faintingStart(2);
+        Assert.False(shielded.fainting);
+        Engine.Run(1);
+        mob.faintingStart(0.5f);                        // 1 s left: kept
+        Engine.Run(0.7f);
+        Assert.True(mob.fainting);
+        mob.faintingStart(3);                           // replaces
+        Engine.Run(2.5f);
+        Assert.True(mob.fainting);
+        Engine.Run(0.6f);
+        Assert.False(mob.fainting);
+        GameObject curse = World.Hitbox(new GameObject("curse"), Vector3.zero, Vector3.one).gameObject;
+        curse.transform.position = mob.transform.position;
+        curse.AddComponent<attack_enemy>().newcurse = true;
+        Engine.Step(2);
+        Assert.Equal(2, mob.Now_state.speed, 3);        // slowed x 0.5 for 5 s
+        Object.Destroy(curse);
+        Engine.Run(5.1f);
+        Assert.Equal(4, mob.Now_state.speed, 3);
+        NoErrors();
+    }
+
+    [Fact]
+    public void DeathsPayTheirRewardsAndBombersAndGhoulsExplode()
+    {
+        World.Fight();
+        GameManager game = World.Game;
+        game.deathBoompre = World.Timed(World.Shot<attack_enemy>("boom", false, 4), 0.1f);
+        game.secretly_alterOn_three = game.BrokenNeckWoman = true;
+        Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -10));
+        monster bomber = World.Foe(new Vector3(10, 0, 0), hp: 5), ghoul = World.Foe(new Vector3(-10, 0, 0), hp: 5);
+        monster byBomber = World.Foe(new Vector3(11.2f, 0, 0)), byGhoul = World.Foe(new Vector3(-11.2f, 0, 0));
+        bomber.deathBoom = ghoul.ghoul = true;
+        int gold = game.Gold;
+        Engine.Step();
+        Drop(ghoul, 10);
+        Assert.True(ghoul == null);                     // gone at once
+        Assert.Equal(gold + 5 + 300, game.Gold);
+        Assert.Equal(90, byGhoul.HP);                   // its blast: the hero's attack
+        Drop(bomber, 10);
+        Assert.Equal(gold + 5 + 300 + 5, game.Gold);
+        Assert.Equal(10, unit.mana);                    // 5% of 100 a death
+        Engine.Run(2.1f);
+        Assert.True(bomber == null);
+        Assert.Equal(98, byBomber.HP);                  // its blast: 20% of the hero's attack
+        NoErrors();
+    }
+
+    [Fact]
+    public void TenthStageMobsEnrageIceMobsDropIceAndClubbersSignalTheirBlow()
+    {
+        World.Fight();
+        Ten_mobone ten = World.Mob<Ten_mobone>("ten");
+        ten.buffs = new Xstate { buffname = "rage", bufftimeMax = float.PositiveInfinity, state = new state { speed = 2 } };
+        four_mob1 ice = World.Mob<four_mob1>("ice");
+        ice.ice = World.Shot<des>("iceshard", false);
+        one_mob1 club = World.Mob<one_mob1>("club");
+        club.attack_pre = club.attackpre;
+        club.sign = Child(club.gameObject, "sign");
+        monster rager = World.Foe(new Vector3(20, 0, 0), speed: 1, prefab: ten.gameObject);
+        World.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: ice.gameObject);
+        one_mob1 clubber = (one_mob1)World.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: club.gameObject, cool: 0.5f);
+        Drop(rager, 60);
+        Assert.Equal(2, rager.Now_state.speed, 3);
+        Assert.Equal(5, rager.anim.GetFloat("Speed"));
+        Engine.Run(1.7f);
+        Assert.True(clubber.sign.activeSelf);
+        Assert.Equal(100, World.Hero.hp);
+        Engine.Run(1);
+        Assert.Equal(91, World.Hero.hp);
+        Assert.False(clubber.sign.activeSelf);
+        var shards = Object.FindObjectsOfType<des>().Where(d => d.name == "iceshard(Clone)").ToArray();
+        Assert.Equal(3, shards.Length);                 // at 0, 1.2 and 2.4 s
+        Assert.All(shards, d => Assert.Equal(6, d.icedamage));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ZonesBuffOrShieldMobsInsideAndALungerDashesIntoTheHero()
+    {
+        World.Fight();
+        var zone = World.Hitbox(new GameObject("zone"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
+        zone.xstate = new Xstate { buffname = "haste", bufftimeMax = 0.2f, state = new state { speed = 3 } };
+        zone.transform.position = new Vector3(20, 0, 0);
+        var six = World.Hitbox(new GameObject("six"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
+        six.thissix = true;
+        six.transform.position = new Vector3(-20, 0, 0);
+        monster hasted = World.Foe(new Vector3(20, 0, 0), speed: 1), guarded = World.Foe(new Vector3(-20, 0, 0));
+        three_mob3 lunge = World.Mob<three_mob3>("lunge");
+        lunge.Dash = Child(lunge.gameObject, "dash");
+        three_mob3 lunger = (three_mob3)World.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: World.Ranged(lunge.gameObject), cool: 0.5f);
+        Engine.Run(0.1f);
+        Assert.Equal(3, hasted.Now_state.speed, 3);
+        Assert.True(guarded.thisnotfating);
+        Assert.True(guarded.shildeff.activeSelf);
+        guarded.transform.position = new Vector3(-30, 0, 0);
+        Engine.Run(0.5f);
+        Assert.False(guarded.thisnotfating);
+        Engine.Run(1.5f);                               // attacks at 1.5 s: a 0.3 s sign, then the lunge
+        Assert.True(lunger.Dash.activeSelf);
+        Assert.Equal(88, World.Hero.hp);
+        NoErrors();
+    }
+
+    [Fact]
+    public void BossSkillObjectsRainUntilNoMobIsLeftAndBurstIntoShots()
+    {
+        World.Fight();
+        GameObject shot = World.Shot<Attack_Player>("shot");
+        var rain = new GameObject("rain").AddComponent<Three_Boss_one>();
+        rain.skillonepre = World.Timed(World.Shot<Attack_Player>("drop", false), 0.05f);
+        rain.damage = 3;
+        rain.transform.position = new Vector3(20, 0, 0);
+        var burst = World.Shot<Attack_Player>("burst", false);
+        burst.GetComponent<Attack_Player>().damage = 6;
+        burst.AddComponent<Four_Boss_skillone>().skillpre = shot;
+        burst.GetComponent<Four_Boss_skillone>().destime = 0.5f;
+        Object.Instantiate(burst, new Vector3(0, 0, 3), Quaternion.identity);
+        var shard = new GameObject("shard").AddComponent<Ten_Boss_skill_4>();
+        shard.ten_boss_skill_4des = World.Shot<Attack_Player>("piece");
+        shard.thistwopage = true;
+        shard.transform.position = new Vector3(-20, 0, 0);
+        monster mob = World.Foe(new Vector3(40, 0, 0), hp: 10);
+        Engine.Run(0.3f);
+        Assert.True(GameObject.Find("drop(Clone)") != null);
+        Engine.Run(0.6f);                               // the burst grows for 0.5 s, then eight shots fly out
+        Assert.Equal(8, Object.FindObjectsOfType<Attack_Player>().Count(a => a.name == "shot(Clone)" && a.damage == 6));
+        Assert.Equal(94, World.Hero.hp);
+        Object.Destroy(shard.gameObject);
+        Drop(mob, 10);
+        Engine.Step();
+        Assert.True(rain == null);
+        Assert.Equal(8, Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "piece(Clone)" && r.velocity.magnitude > 11));
+        NoErrors();
+    }
+}
