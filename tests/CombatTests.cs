@@ -1,15 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Pickups and zones, towers, the wall and the curse field, the pet and the followers.
 public class CombatTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public CombatTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     static GameObject Coin(string name, bool jam = false)
     {
         GameObject go = World.Shot<Gold>(name, false);
@@ -22,7 +17,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void CoinsWaitASecondThenHomeInAndPayOnTouchAndAShopkeepersSkillDropsOne()
+    public void CoinsHomeInAndPayAndAShopkeeperDropsOne()
     {
         World.Fight();
         GameManager game = World.Game;
@@ -48,7 +43,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void ManaZonesFillUnitsAndAPipeWrenchStunsAndPushesAMob()
+    public void ManaZonesAndAPipeWrench()
     {
         World.Fight();
         Unit a = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0)), b = World.Place(World.UnitPre<Unit>("u"), 1, new Vector3(20, 0, 0));
@@ -77,7 +72,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void TowersShootTheNearestMobInRangeByTheirKind()
+    public void TowersShootByTheirKind()
     {
         World.Fight();
         Tower dark = World.Tower("어둠의 첨탑", new Vector3(0, 0, -5));
@@ -102,7 +97,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void TheWallTakesEnemyHitsUntilItFallsAndShocksMobsWhenTheHeroSwingsIfElectric()
+    public void TheWallFallsToHitsAndShocksOnSwings()
     {
         World.Fight();
         Wall_Buliding wall = World.Wall(new Vector3(0, 0, -10), 50);
@@ -127,7 +122,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void TheGravityCurseDropsFieldsOnTheHeroThatSlowHimWhileInside()
+    public void GravityFieldsSlowTheHeroInside()
     {
         World.Fight();
         World.Game.gravit_C = 0.5f;
@@ -142,7 +137,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void ThePetFollowsAndShootsAndFollowersTrackTheirTargets()
+    public void ThePetAndFollowers()
     {
         World.Fight();
         GameObject pet = Engine.NewPrefab("pet");
@@ -182,7 +177,7 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
-    public void DragonsAnswerTheHerosSwingsAndTheConquerorHisDash()
+    public void DragonsAnswerSwingsAndTheConquerorDashes()
     {
         World.Fight();
         Conqueror c = World.UnitPre<Conqueror>("conqueror");

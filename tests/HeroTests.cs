@@ -2,17 +2,12 @@ using System.Linq;
 using DamageNumbersPro;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // The hero: moving, the swing combo, the dash, the skills and weapons, taking hits.
 public class HeroTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public HeroTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     [Fact]
-    public void TheAxesMoveAndTurnTheHeroUnlessTimeStopsOrAHitHoldsHim()
+    public void AxesMoveAndTurnTheHeroUnlessHeld()
     {
         World.Fight();
         Player hero = World.Hero;
@@ -41,7 +36,7 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
-    public void SpaceDashesOnAChargeThatRefillsAndWeaponSixFiresAfterIt()
+    public void SpaceDashesOnARefillingChargeAndWeaponSixFires()
     {
         World.Fight(weapon: 6);
         Player hero = World.Hero;
@@ -62,7 +57,7 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
-    public void LunaQDropsAnAreaShotAndRightClickThrowsAShotThatComesBack()
+    public void LunaSkillsAnAreaShotAndAReturningThrow()
     {
         World.Fight(weapon: 10);
         Player hero = World.Hero;
@@ -91,7 +86,7 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
-    public void SolarRightClickStrikesAtTheHeroAndAtEveryUnit()
+    public void SolarSkillsStrikeAtTheHeroAndEveryUnit()
     {
         World.Fight(charcount: 1);
         Player hero = World.Hero;
@@ -114,7 +109,7 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
-    public void HitsTakeHpAShieldBlocksOneWarriorsHalveAReviveSavesOnceThenTheGameIsOver()
+    public void HitsShieldWarriorsReviveThenGameOver()
     {
         World.Fight();
         Player hero = World.Hero;
@@ -149,7 +144,7 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
-    public void HeldAttackSwingsTheComboAndAHitMobLosesHpThenDies()
+    public void HeldAttackSwingsTheComboThatHurtsAndKillsAMob()
     {
         World.Fight();
         monster mob = World.Foe(new Vector3(0, 0, 2), hp: 25, damage: 0);
@@ -169,6 +164,11 @@ public class HeroTests : EngineTest
         Assert.Equal(0, World.Hero.attackcombocount);   // the fourth swing wraps the combo
         Engine.Run(1.5f);
         Assert.True(mob == null);
+        Engine.SetMouseButton(0, false);
+        Engine.Run(1);
+        Engine.SetAxis("RightStickHorizontal", 1);      // the right stick swings toward itself
+        Engine.Run(0.3f);
+        Assert.Equal(90, World.Hero.transform.eulerAngles.y, 1);
         NoErrors();
     }
 }

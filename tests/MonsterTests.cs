@@ -1,16 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Monsters: chasing by their target kind, melee and ranged attacks, halts and rescue, the damage rules, deaths and the
 // special monsters and boss skill objects.
 public class MonsterTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public MonsterTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     // A hit on a mob: a hitbox (attack_enemy) dropped on it for two frames.
     static void Drop(monster m, float damage)
     {
@@ -31,7 +26,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void AMobChasesTheHeroAndStrikesHimInMelee()
+    public void AMobChasesAndStrikesTheHero()
     {
         World.Fight();
         monster mob = World.Foe(new Vector3(0, 0, 6), damage: 7, T_state: "플레이어", speed: 3, cool: 0.5f);
@@ -46,7 +41,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void ARangedMobSignalsThenShootsAtTheHero()
+    public void ARangedMobSignalsThenShoots()
     {
         World.Fight();
         monster mob = World.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: World.Ranged(World.Mob()), cool: 0.5f);
@@ -59,7 +54,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void UnitHuntersWalkToAUnitStopsZonesHaltMobsAndAMobStuckOnAWallIsSentToTheDoor()
+    public void HuntersStopsZonesAndStuckRescue()
     {
         World.Fight();
         Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0));
@@ -80,7 +75,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void HitsFollowTheDamageRules()
+    public void DamageRules()
     {
         World.Fight();
         GameManager game = World.Game;
@@ -110,7 +105,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void StunsKeepTheLongerOneShieldedMobsIgnoreThemAndSlowsExpire()
+    public void StunsShieldsAndSlows()
     {
         World.Fight();
         World.Game.NewItem_Curse = true;
@@ -141,7 +136,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void DeathsPayTheirRewardsAndBombersAndGhoulsExplode()
+    public void DeathsRewardAndExplode()
     {
         World.Fight();
         GameManager game = World.Game;
@@ -167,7 +162,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void TenthStageMobsEnrageIceMobsDropIceAndClubbersSignalTheirBlow()
+    public void EnrageIceAndSignalledBlows()
     {
         World.Fight();
         Ten_mobone ten = World.Mob<Ten_mobone>("ten");
@@ -196,7 +191,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void ZonesBuffOrShieldMobsInsideAndALungerDashesIntoTheHero()
+    public void ZonesBuffOrShieldAndALunge()
     {
         World.Fight();
         var zone = World.Hitbox(new GameObject("zone"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
@@ -223,7 +218,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void BossSkillObjectsRainUntilNoMobIsLeftAndBurstIntoShots()
+    public void BossSkillObjectsRainAndBurst()
     {
         World.Fight();
         GameObject shot = World.Shot<Attack_Player>("shot");
@@ -251,6 +246,39 @@ public class MonsterTests : EngineTest
         Engine.Step();
         Assert.True(rain == null);
         Assert.Equal(8, Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "piece(Clone)" && r.velocity.magnitude > 11));
+        NoErrors();
+    }
+
+    [Fact]
+    public void MobsStrikeTheCastleToGameOver()
+    {
+        World.Fight();
+        World.Foe(new Vector3(0, 0, -39), damage: 600, cool: 0.5f);   // the castle stands at z -40
+        Engine.Run(1.7f);
+        Assert.Equal(400, World.Game.castleSC.hp);
+        Assert.False(World.Game.GameoverUI.activeSelf);
+        Engine.Run(1);
+        Assert.True(World.Game.GameoverUI.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void StayHitboxesHurtEachSecond()
+    {
+        World.Fight();
+        monster mob = World.Foe(new Vector3(0, 0, 10));
+        GameObject pool = World.Hitbox(new GameObject("pool"), Vector3.zero, Vector3.one).gameObject;
+        pool.transform.position = mob.transform.position;
+        attack_enemy a = pool.AddComponent<attack_enemy>();
+        a.damage = 10;
+        a.staydamage = true;
+        a.knockback = false;
+        Engine.Run(2.1f);
+        Assert.Equal(70, mob.HP);                       // at 0, 1 and 2 s
+        pool.transform.position += new Vector3(0, 1000, 0);   // as des lifts a spent stay hitbox
+        Engine.Run(2);
+        Assert.Equal(70, mob.HP);
+        Assert.Empty(mob.runningCoroutine);
         NoErrors();
     }
 }

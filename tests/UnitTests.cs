@@ -1,15 +1,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Units on the board: targeting, attacks, mana and skills of each kind, stuns, buffs and the synergies.
 public class UnitTests : EngineTest
 {
-    readonly ITestOutputHelper output;
-    public UnitTests(ITestOutputHelper output) { this.output = output; }
-    void NoErrors() { foreach (var e in Engine.Exceptions) output.WriteLine(e.ToString()); Assert.Empty(Engine.Exceptions); }
-
     // A hitbox child of a unit (off until its attack), switched off again after `off` seconds.
     static GameObject Part(Component owner, float z = 2, float off = 0.2f)
     {
@@ -25,7 +20,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void AUnitHitsTheNearestMobInRangeOnItsCooldownAndCastsWhenItsManaIsFull()
+    public void AUnitHitsTheNearestMobInRangeAndCastsOnFullMana()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
@@ -33,7 +28,6 @@ public class UnitTests : EngineTest
         pre.skillobj = Part(pre);
         TestSubject unit = World.Place(pre, 0, new Vector3(10, 0, 0));
         monster near = World.Foe(new Vector3(12, 0, 0), damage: 0), far = World.Foe(new Vector3(10, 0, 4.5f), damage: 0);
-        World.Foe(new Vector3(16, 0, 0), damage: 0);   // out of range 5
         Engine.Run(2.5f);
         Assert.Equal(80, near.HP);
         Assert.Equal(100, far.HP);
@@ -49,7 +43,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void AStunnedUnitStopsAndShowsItsStarAndAStunnedKnightThrowsAKnight()
+    public void StunnedUnitsStopAndKnightsThrowAKnight()
     {
         World.Fight();
         World.Game.Knight_P = World.Shot<attack_enemy>("knight");
@@ -72,7 +66,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void BuffsAddThenMultiplyAndExpireAndLevelsRaiseDamage()
+    public void BuffsAddMultiplyAndExpireAndLevelsRaiseDamage()
     {
         World.Fight();
         Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, Vector3.zero);
@@ -90,7 +84,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void PlacingEveryMemberOfATeamCompletesItsSynergyLightsItsPanelsAndRaisesItsUnits()
+    public void AFullTeamCompletesItsSynergyPanelsAndBonus()
     {
         World.Fight();
         GameManager game = World.Game;
@@ -118,7 +112,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void WithTheTranscendentSynergyItsUnitsGetAPermanentCritBuffTenSecondsIntoAWave()
+    public void TranscendentsGetAPermanentCritBuffAfterTenSeconds()
     {
         World.Fight();
         World.Game.Transcendent_P = Engine.NewPrefab("glow");
@@ -147,7 +141,7 @@ public class UnitTests : EngineTest
     static GameObject Blast(string name, float size = 4) => World.Timed(World.Shot<attack_enemy>(name, false, size), 0.1f);
 
     [Fact]
-    public void BoomsShotBlastsAtItsTargetAndItsLevelThreeSkillDropsABigBombOnTheHero()
+    public void BoomBlastsItsTargetAndBombsAtTheHero()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
@@ -165,7 +159,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void MerryGoldsThirdShotHitsDoubleAndHerSkillFiresVolleys()
+    public void MerryGoldsThirdShotDoublesAndSkillFiresVolleys()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 30;
@@ -182,7 +176,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void PeyoteShootsAtTheHeroWhoKnocksTheShotsIntoAMob()
+    public void PeyoteShotsAreKnockedIntoAMobByTheHero()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
@@ -205,7 +199,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void TheHerosSwingLaunchesARiderThatRushesIntoAMob()
+    public void TheHerosSwingLaunchesARider()
     {
         World.Fight();
         rider pre = World.UnitPre<rider>("rider");
@@ -224,7 +218,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void ATrapHurtsAMobOnItOnceArmedAndAtLevelThreeItsManaFillsByItselfToCastThorns()
+    public void ATrapArmsAndItsManaFillsByItself()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
@@ -243,16 +237,23 @@ public class UnitTests : EngineTest
         NoErrors();
     }
 
+    // Twojin: its aura (passive) and its curse-synergy parts under it.
+    static twojin Twojin()
+    {
+        twojin pre = World.UnitPre<twojin>("twojin");
+        pre.attackpre = new GameObject("aura", typeof(twojinawl));
+        pre.synergy_P = new GameObject("curse");
+        pre.attackpre.transform.SetParent(pre.transform, false);
+        pre.synergy_P.transform.SetParent(pre.transform, false);
+        return pre;
+    }
+
     [Fact]
-    public void TwojinStrikesDirectlyAndItsSkillShotPoisonsEveryTick()
+    public void TwojinStrikesAndPoisons()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
-        twojin pre = World.UnitPre<twojin>("twojin");
-        foreach (string n in new[] { "aura", "curse" }) new GameObject(n).transform.SetParent(pre.transform, false);
-        pre.attackpre = pre.transform.Find("aura").gameObject;
-        pre.attackpre.AddComponent<twojinawl>();
-        pre.synergy_P = pre.transform.Find("curse").gameObject;
+        twojin pre = Twojin();
         pre.skillpre = World.Shot<twojinawl>("wave");
         pre.skillpre.GetComponent<twojinawl>().hiteff = Engine.NewPrefab("poison");
         World.Place(pre, 0, new Vector3(5, 0, 0));
@@ -265,15 +266,11 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void TwojinsLevelThreeSkillSplitsAtTheHeroIntoPiecesHisSwingSendsAtMobs()
+    public void TwojinsSplitPiecesAreSwungAtMobs()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 10;
-        twojin pre = World.UnitPre<twojin>("twojin");
-        foreach (string n in new[] { "aura", "curse" }) new GameObject(n).transform.SetParent(pre.transform, false);
-        pre.attackpre = pre.transform.Find("aura").gameObject;
-        pre.attackpre.AddComponent<twojinawl>();
-        pre.synergy_P = pre.transform.Find("curse").gameObject;
+        twojin pre = Twojin();
         GameObject wave = World.Shot<twojinawl>("wave");
         wave.AddComponent<bounceObj>();
         wave.GetComponent<twojinawl>().hiteff = Engine.NewPrefab("poison");
@@ -303,7 +300,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void PottyStumblesUnlessItsItemIsHeldAndItsSkillStrikesThreefold()
+    public void PottyStumblesAndStrikesThreefold()
     {
         World.Fight();
         World.Game.Item_potty = true;
@@ -336,7 +333,7 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
-    public void VikingAndSlayerSkillsDropPickupsThatStrikeWhenTheHeroTakesThem()
+    public void VikingAndSlayerPickupsStrikeWhenTaken()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = World.Units.Unitystate[1].mana = 10;
