@@ -23,7 +23,6 @@ public static partial class World
     public static void Buildings()
     {
         Game.jandi = new GameObject[0];
-        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
         Btn("OK", Game.Clear_state.transform, () => Game.Clear_state.SetActive(false));
         RealbuyYes = Btn("Yes", Game.buildingGet.Realbuy.transform, Game.buildingGet.realbuy);
         BuildingNext = Btn("Next", Game.buildingGet.transform, Game.volumeOn);

@@ -11,47 +11,20 @@ public static partial class World
     public static GameManager Fight(int charcount = 0, int weapon = 0)
     {
         Build(0, charcount);
-        // The unit sheet as imported: each team's and job's members are the table's rows of it.
-        Units.unitdata.Sheet1 = Units.Unitystate.ConvertAll(u => new Unitdata.Row
-        {
-            name = u.name, Rare = u.rare.ToString(), team = u.team, Job = u.Job, attackpower = u.attackpower, attackspeed = u.attackspeed,
-            mana = u.mana, criper = u.criper, cridamage = u.cridamage, dis = u.dis,
-        });
         Shop();
         charmanager.Instance.myweapon = weapon;
         Children(Game.greenring, 3);
-        Game.castle = Game.castleSC.gameObject;
-        Game.castleSC.hpMax = 1000;
-        Game.castleSC.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        Game.castleSC.transform.position = new Vector3(0, 0, -40);
-        Game.wallbreak.SetActive(true);
-        Game.Wall_B = null;
-        Hero.Tower_sliverha = null;   // set by the galaxy tower when built
-        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
-        // The hero's own body; the main camera on its rig, following the hero.
-        Hero.playerrid = Hero.GetComponent<Rigidbody>();
-        Transform cam = Root.Find("Main Camera");
-        if (cam.parent == Root) cam.SetParent(Obj("CameraRig").transform, false);
-        cam.GetComponent<CameraManager>().Player = Hero.gameObject;
-        cam.gameObject.SetActive(true);
-        Hero.mainCamera = cam.GetComponent<Camera>();
         Engine.SetMouse(new Vector3(960, 1000, 0));   // the cursor ahead of the hero: swings face +z
         // The mana bar's rank badges.
         follow bar = Game.manabar.GetComponent<follow>();
         Wire(bar);
         bar.target = null;
-        Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
         Game.spawnpos.position = new Vector3(0, 0, 40);
         Children(Game.spawnpos.gameObject, 5);
-        Game.monsterDieAU = new AudioClip[1];
         SynergyPanels();
 
-        Hero.Default_state = new state { hp = 100, attackdamage = 10, attackcool = 0.5f, speed = 5, cridamage = 150, dashcount_Max = 2, attackscale = 1 };
-        Hero.Luna_Qskill_coolMax = Hero.Solar_Qskill_coolMax = 1;
-        Hero.Luna_Mouseskill_coolMax = Hero.Solar_Mouseskill_coolMax = 0.5f;
         foreach (ParticleSystem eff in new[] { Hero.lunaoneAtkeff, Hero.solaroneAtkeff }) SwingOne(eff);
         foreach (ParticleSystem eff in new[] { Hero.lunatwoAtkeff, Hero.solartwoAtkeff }) SwingTwo(eff);
-        foreach (GameObject g in new[] { Hero.dasheff.gameObject, Hero.Solar_Qskillpre }) if (g.GetComponent<AudioSource>() == null) g.AddComponent<AudioSource>();
         Hero.Solar_Qskillpre.AddComponent<attack_enemy>();
         Start();
         Hero.dashcount = 2;

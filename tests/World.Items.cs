@@ -56,6 +56,5 @@ public static partial class World
         }
         foreach (ArtifactUI_Risk reward in Store.Riskuis[Store.Riskuis.Length - 1].artifactUI_Risks) reward.right = true;
         if (Game.NextWavebtn.GetComponent<AnyKeyThisSelect>() == null) Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
-        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
     }
 }

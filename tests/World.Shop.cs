@@ -81,17 +81,8 @@ public static partial class World
     public static void Shop()
     {
         SynergyIcons();
-        // The unit sheet as imported: UnitManager copies it onto the table and lists each team's and job's members.
-        Units.unitdata.Sheet1 = Units.Unitystate.ConvertAll(u => new Unitdata.Row
-        {
-            name = u.name, Rare = u.rare.ToString(), team = u.team, Job = u.Job, attackpower = u.attackpower, attackspeed = u.attackspeed,
-            mana = u.mana, criper = u.criper, cridamage = u.cridamage, dis = u.dis,
-        });
-        Store.Unit_board = Board.gameObject;
         Game.uieff.FeedbacksList.Add(new MMF_Scale());
         Game.uitwo.FeedbacksList.Add(new MMF_Image());
-        Children(Hero.Dash_manager, 3);
-        foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
         if (SoundManager.Instance == null) new GameObject("SoundManager", typeof(SoundManager), typeof(AudioSource));
 
         // The fusion screen: an inventory copy of 100 slots and the three picks plus the result slot.

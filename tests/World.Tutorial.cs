@@ -23,20 +23,8 @@ public static partial class World
         Shop();
         TutorialManager t = Tutorial;
         PlayerPrefs.SetInt("Tutorial", 0);
-        // The shop's wave gauge, read when the shop's deferred stage() runs at normal time.
-        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
-        // The hero's inspector links and stats: his own body, a walking speed, skills on a cooldown, the dash's sound.
-        Hero.playerrid = Hero.GetComponent<Rigidbody>();
-        // The main camera sits on a rig that CameraManager moves after the hero.
-        Transform cam = Root.Find("Main Camera");
-        if (cam != null)
-        {
-            cam.SetParent(Obj("CameraRig").transform, false);
-            cam.gameObject.SetActive(true);
-        }
-        Hero.Default_state.speed = 5;
+        // Skills on a longer cooldown.
         Hero.Luna_Qskill_coolMax = Hero.Luna_Mouseskill_coolMax = 5;
-        if (Hero.dasheff.GetComponent<AudioSource>() == null) Hero.dasheff.gameObject.AddComponent<AudioSource>();
 
         // Each step hides the one before it (unless that one's target destroyed it).
         t.level = new Level[17];

@@ -26,11 +26,7 @@ public static partial class World
         MobPrefab = Mob("mob");
         BossPrefab = BossMob<Boss>("boss").gameObject;
         Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab : MobPrefab }).ToList();
-        Game.monsterDieAU = new[] { new AudioClip() };
-        Game.castle = Game.castleSC.gameObject;
-        Game.Wall_B = null; // no wall building stands
         Hero.Default_state.hp = 1000; // a hero who lives through a wave's touches
-        Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
 
         Game.spawnpos = Obj("spawnpos", Obj("Spawn").transform, true).transform;
         Game.spawnpos.position = new Vector3(0, 0, 40);
@@ -46,14 +42,8 @@ public static partial class World
         Game.vcam.gameObject.AddComponent<CinemachineBrain>().enabled = false;
         Game.cutvolum.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
 
-        // The main camera sits on a rig that CameraManager moves.
-        Transform cam = Root.Find("Main Camera");
-        cam.SetParent(Obj("CameraRig").transform, false);
-        cam.gameObject.SetActive(true);
-        var cm = cam.GetComponent<CameraManager>();
-        cm.Player = Hero.gameObject;
-        cm.startpos.position = new Vector3(0, 45, 20);
-        cm.endpos.position = new Vector3(0, 45, 30);
+        Cam.startpos.position = new Vector3(0, 45, 20);
+        Cam.endpos.position = new Vector3(0, 45, 30);
 
         Add<SteamAchievements>("SteamAchievements");
         Sound = Add<SoundManager>("SoundManager");
@@ -64,14 +54,9 @@ public static partial class World
         Obj("back", bossbar.transform).AddComponent<Image>();
         Game.HPbar_Boss = Obj("bar", bossbar.transform).AddComponent<Image>();
 
-        if (Store.stagecheckui.GetComponent<Image>() == null) Store.stagecheckui.AddComponent<Image>();
         // The HUD's wave marks: one a wave, each with a mark a hero.
         Game.stagecheckui.AddComponent<Image>();
         foreach (Transform wave in Children(Game.stagecheckui, 5).transform) Children(wave.gameObject, 2, false);
-
-        // Dash icons (three, each with fill images) refilled when the shop opens.
-        Children(Hero.Dash_manager, 3);
-        foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
 
         // Next wave (the shop's and the risk panel's), risk cards and skip buttons, as the inspector joins them.
         var next = Obj("Nextwavebtn", Store.transform).AddComponent<Button>();

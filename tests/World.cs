@@ -20,6 +20,7 @@ public static partial class World
     public static RiskManager Risks;
     public static EscManager Esc;
     public static TutorialManager Tutorial;
+    public static CameraManager Cam;
 
     // An object under the scene root (or a parent), inactive until the scene starts.
     public static GameObject Obj(string name, Transform parent = null, bool active = true)
@@ -125,10 +126,12 @@ public static partial class World
         StartManager.Instance.stage = stage;
         charmanager.Instance.charcount = charcount;
         Add<UnityEngine.EventSystems.EventSystem>("EventSystem");
-        var cam = Obj("Main Camera", Root, false);
+        // The main camera sits on a rig that CameraManager moves after the hero.
+        var cam = Obj("Main Camera", Obj("CameraRig").transform, false);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
-        Wire(cam.AddComponent<CameraManager>());
+        Cam = cam.AddComponent<CameraManager>();
+        Wire(Cam);
 
         Esc = Script<EscManager>("EscManager");
         Wire(Esc);
@@ -166,7 +169,6 @@ public static partial class World
         Children(Hero.Mskillui_icon.gameObject, 1);
         Children(Hero.LunaWeapons, 11, false);
         Children(Hero.solWeapons, 11, false);
-        Hero.Solar_Qskillpre.AddComponent<AudioSource>();
         Game.player = Hero;
 
         Board = Script<Unit_Board>("Unit_Board");
@@ -213,13 +215,41 @@ public static partial class World
         Game.SelectRiskUI = Panel<RiskUI>("SelectRiskUI");
         Game.timer = Panel<UnscaledTimer>("timer");
         Game.stateon = Panel<stateOn>("stateon");
+
+        // The unit sheet as imported: each team's and job's members are the table's rows of it.
+        Units.unitdata.Sheet1 = Units.Unitystate.ConvertAll(u => new Unitdata.Row
+        {
+            name = u.name, Rare = u.rare.ToString(), team = u.team, Job = u.Job, attackpower = u.attackpower, attackspeed = u.attackspeed,
+            mana = u.mana, criper = u.criper, cridamage = u.cridamage, dis = u.dis,
+        });
+        // The castle the mobs go for; no wall or tower built yet (the broken wall shown).
+        Game.castle = Game.castleSC.gameObject;
+        Game.castleSC.hpMax = 1000;
+        Game.castleSC.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Game.castleSC.transform.position = new Vector3(0, 0, -40);
+        Game.wallbreak.SetActive(true);
+        Game.Wall_B = null;
+        Hero.Tower_sliverha = null;
+        Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
+        Game.monsterDieAU = new[] { new AudioClip() };
+        // The hero's own body, camera, stats and sounds.
+        Hero.playerrid = Hero.GetComponent<Rigidbody>();
+        Hero.mainCamera = cam.GetComponent<Camera>();
+        Cam.Player = Hero.gameObject;
+        Hero.Default_state = new state { hp = 100, attackdamage = 10, attackcool = 0.5f, speed = 5, cridamage = 150, dashcount_Max = 2, attackscale = 1 };
+        Hero.Luna_Qskill_coolMax = Hero.Solar_Qskill_coolMax = 1;
+        Hero.Luna_Mouseskill_coolMax = Hero.Solar_Mouseskill_coolMax = 0.5f;
+        foreach (GameObject g in new[] { Hero.dasheff.gameObject, Hero.Solar_Qskillpre }) if (g.GetComponent<AudioSource>() == null) g.AddComponent<AudioSource>();
+        // The dash charges' icons.
+        Children(Hero.Dash_manager, 3);
+        foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
         return Game;
     }
 
     // Wakes the scene as a load does: every manager's object turns on, then one frame runs Start.
     public static void Start()
     {
-        foreach (var s in new Component[] { Esc, Game, Units, Items, Risks, Tutorial, Hero, Store, Camera.main ?? Root.Find("Main Camera").GetComponent<Camera>() })
+        foreach (var s in new Component[] { Esc, Game, Units, Items, Risks, Tutorial, Hero, Store, Cam })
             if (s != null) s.gameObject.SetActive(true);
         Engine.Step();
     }
