@@ -153,18 +153,22 @@ public class BuildingTests : EngineTest
     }
 
     [Fact]
-    public void TheHeroTakesNoHitWhileThePanelIsOpen()
+    public void TheHeroNeitherMovesNorTakesHitsWhileThePanelIsOpen()
     {
         Scene();
         World.Start();
         BossCleared();
         float hp = World.Hero.hp;
+        Vector3 at = World.Hero.transform.position;
         Attack_Player hit = World.Obj("Hit").AddComponent<Attack_Player>();
         hit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         hit.damage = 5;
         hit.transform.position = World.Hero.transform.position;
+        Engine.SetAxis("Horizontal", 1);
         Engine.Run(0.1f);
+        Engine.SetAxis("Horizontal", 0);
         Assert.Equal(hp, World.Hero.hp);
+        Assert.Equal(at, World.Hero.transform.position);
 
         Engine.Click(World.BuildingNext);
         Wave();
