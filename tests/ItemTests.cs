@@ -51,6 +51,7 @@ public class ItemTests : EngineTest
 
         Assert.Equal((4000f, 4000f), (World.Game.castleSC.hp, World.Game.castleSC.hpMax));
         Assert.Equal(3, World.Game.Jam);
+        Assert.False(card.gameObject.activeSelf);
         itemUI slot = World.Items.ItemContent.GetChild(0).GetComponent<itemUI>();
         Assert.Equal("단단한 벽돌", slot.thisitem.Name);
         Assert.NotSame(card.thisitem, slot.thisitem);

@@ -146,26 +146,6 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
-    public void BuyingAnItemPaysGemsAndTheItemIsTheHeros()
-    {
-        World.Build();
-        World.ItemParts();
-        World.Shop();
-        World.Start();
-        Engine.Step(2);
-        World.Game.JamSet(5);
-        ArtifactUI card = World.Store.artifactUIs[1];
-        Assert.True(Engine.Click(card.GetComponent<Button>()));
-        Assert.True(Engine.Click(World.BuyConfirm));
-
-        Assert.Equal(5 - card.price, World.Game.Jam);
-        Assert.Contains(World.Items.haveitems, i => i.Name == card.thisitem.Name);
-        Assert.False(card.gameObject.activeSelf);
-        Assert.Empty(World.Board.unitUIs.Where(u => u.thisUnit.name != string.Empty));
-        Assert.Empty(Engine.Exceptions);
-    }
-
-    [Fact]
     public void RerollsRollTheRowAgainForGoldOrGems()
     {
         World.OpenShop();
