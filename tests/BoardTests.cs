@@ -25,8 +25,6 @@ public class BoardTests : EngineTest
         return B.Setting(u);
     }
 
-    static void Click(Component c) => Assert.True(Engine.Click(c.GetComponent<Button>()));
-
     // Picks an inventory unit, presses "place", then clicks the board slot.
     static unitUI Place(unitUI inv, int slot)
     {
@@ -192,6 +190,7 @@ public class BoardTests : EngineTest
         Engine.SetMouseButton(0, true);
         Engine.Step();
         Engine.SetMouseButton(0, false);
+        Engine.PointerUp(from.gameObject);
         Engine.Step();
     }
 
@@ -202,7 +201,10 @@ public class BoardTests : EngineTest
         World.Hero.attackcool = -1;   // the hero's swing is not ready (the shop stops its timer)
         unitUI a = Place(Give(1), 0), b = Place(Give(2), 1);
         GameObject bodyA = a.unit_pre, bodyB = b.unit_pre;
+        AudioSource click = SoundManager.Instance.GetComponent<AudioSource>();
+        click.clip = new AudioClip();
         Drag(a, B.equnitUIs[2]);
+        Assert.True(click.isPlaying);   // the release clicks
         Assert.False(B.dragStart);
         Assert.Equal(string.Empty, a.thisUnit.name);
         Assert.Equal("unit1", B.equnitUIs[2].thisUnit.name);

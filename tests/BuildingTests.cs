@@ -13,17 +13,10 @@ public class BuildingTests : EngineTest
         World.Buildings();
     }
 
-    // A wave runs (the shop closed, time going), as the next-wave button leaves it.
-    static void Wave()
-    {
-        World.Store.gameObject.SetActive(false);
-        Time.timeScale = 1;
-    }
-
     // The boss wave ends: the point is granted and the building panel shows once the clear screen is closed.
     static BuildingManager BossCleared()
     {
-        Wave();
+        World.Field();
         World.Game.bossKill = true;
         World.Game.storeOn();
         Engine.Click(World.Game.Clear_state.GetComponentInChildren<Button>());
@@ -58,7 +51,7 @@ public class BuildingTests : EngineTest
         Assert.True(World.Store.gameObject.activeSelf);
 
         // The next wave: a mob in range takes the tower's shot (twice the hero's attack).
-        Wave();
+        World.Field();
         World.Hero.Now_state.attackdamage = 10;
         monster mob = World.Foe(new Vector3(5, 0, 5), hp: 100);
         Engine.Run(2);
@@ -142,7 +135,7 @@ public class BuildingTests : EngineTest
         Assert.False(World.Game.wallbreak.activeSelf);
         Engine.Click(World.BuildingNext);
 
-        Wave();
+        World.Field();
         World.Foe(new Vector3(20, 0, 0.8f), damage: 20, cool: 0.5f);
         Engine.Run(4);
         Assert.Equal(-10, wall.hp);
@@ -171,7 +164,7 @@ public class BuildingTests : EngineTest
         Assert.Equal(at, World.Hero.transform.position);
 
         Engine.Click(World.BuildingNext);
-        Wave();
+        World.Field();
         hit.gameObject.SetActive(false);
         Engine.Run(0.1f);
         hit.gameObject.SetActive(true);

@@ -77,9 +77,9 @@ public class CombatTests : EngineTest
         World.Fight();
         Tower dark = World.Tower("어둠의 첨탑", new Vector3(0, 0, -5));
         Tower dragon = World.Tower("고룡의 첨탑", new Vector3(30, 0, 0));
-        dragon.Towerpre = World.Timed(World.Shot<attack_enemy>("fire", false, 2), 0.1f);
+        dragon.Towerpre = World.Blast("fire", 2);
         Tower galaxy = World.Tower("은하의 첨탑", new Vector3(-30, 0, 0));
-        galaxy.towerboom = World.Timed(World.Shot<attack_enemy>("nova", false, 6), 0.1f);
+        galaxy.towerboom = World.Blast("nova", 6);
         World.Hero.Luna_Qskillpre = Engine.NewPrefab("q").AddComponent<des>().gameObject;
         foreach (Tower t in new[] { dark, dragon, galaxy }) t.gameObject.SetActive(true);
         monster near = World.Foe(new Vector3(0, 0, 5), damage: 0), far = World.Foe(new Vector3(0, 0, 12), damage: 0);
@@ -101,7 +101,7 @@ public class CombatTests : EngineTest
     {
         World.Fight();
         Wall_Buliding wall = World.Wall(new Vector3(0, 0, -10), 50);
-        wall.elepre = World.Timed(World.Shot<attack_enemy>("spark", false, 4), 0.1f);
+        wall.elepre = World.Blast("spark");
         wall.transform.parent.parent.gameObject.SetActive(true);
         Assert.False(World.Game.wallbreak.activeSelf);
         monster mob = World.Foe(new Vector3(0, 0, -11), damage: 0);
@@ -181,11 +181,11 @@ public class CombatTests : EngineTest
     {
         World.Fight();
         Conqueror c = World.UnitPre<Conqueror>("conqueror");
-        c.skillpre = World.Timed(World.Shot<attack_enemy>("stomp", false), 0.2f);
+        c.skillpre = World.Blast("stomp", 1, 0.2f);
         SkullDragon sk = World.UnitPre<SkullDragon>("skull");
         sk.attackpre = World.Shot<Homing>("skullshot");
         ShadowDragon sh = World.UnitPre<ShadowDragon>("shadow");
-        sh.skillpre = World.Timed(World.Shot<attack_enemy>("shade", false), 0.2f);
+        sh.skillpre = World.Blast("shade", 1, 0.2f);
         World.Place(c, 0, new Vector3(-20, 0, 0));
         sk = World.Place(sk, 1, new Vector3(3, 0, 3));
         World.Place(sh, 2, new Vector3(20, 0, 0));

@@ -1,4 +1,6 @@
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Tests share the engine's static state: they run one at a time, each on a fresh engine.
@@ -16,4 +18,11 @@ public abstract class EngineTest
     {
         Assert.True(Engine.Exceptions.Count == 0, string.Join("\n\n", Engine.Exceptions));
     }
+
+    // Clicks the object's button as a user; it must be clickable.
+    protected static void Click(Component c) => Assert.True(Engine.Click(c.GetComponent<Button>()));
+
+    // Sets a private inspector link of a script.
+    protected static void Wire(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 }

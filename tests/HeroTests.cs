@@ -61,7 +61,7 @@ public class HeroTests : EngineTest
     {
         World.Fight(weapon: 10);
         Player hero = World.Hero;
-        GameObject boom = World.Timed(World.Shot<attack_enemy>("boom", false, 8), 0.2f);
+        GameObject boom = World.Blast("boom", 8, 0.2f);
         hero.Luna_Qskillpre = World.Timed(World.Shot<des>("LunaQ", false, 8), 0.1f, boom);
         hero.Luna_Mouseskillpre = World.Shot<lunaskill>("LunaM");
         hero.Luna_Mouseskillpre.AddComponent<attack_enemy>();
@@ -90,8 +90,8 @@ public class HeroTests : EngineTest
     {
         World.Fight(charcount: 1);
         Player hero = World.Hero;
-        hero.Solar_Qskillpre_real = World.Timed(World.Shot<attack_enemy>("sunQ", false, 4), 0.2f);
-        hero.Solar_Mskillpre_real = World.Timed(World.Shot<attack_enemy>("sunM", false, 4), 0.2f);
+        hero.Solar_Qskillpre_real = World.Blast("sunQ", 4, 0.2f);
+        hero.Solar_Mskillpre_real = World.Blast("sunM", 4, 0.2f);
         World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(20, 0, 0));
         monster atUnit = World.Foe(new Vector3(21, 0, 0), hp: 100, damage: 0);
         monster atHero = World.Foe(new Vector3(0, 0, 1.5f), hp: 100, damage: 0);

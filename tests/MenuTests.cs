@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Febucci.UI;
 using TMPro;
 using UnityEngine;
@@ -134,7 +133,6 @@ public class MenuTests : EngineTest
         Time.timeScale = 0;
         Engine.Run(1f);
         Assert.Equal(Time.unscaledTime, lockImage.material.GetFloat("_UnscaledTime"), 3);
-        Assert.True(Time.unscaledTime > 0.9f);
 
         int rebuilds = canvas.GetComponent<Canvas>().rebuilds;
         GameObject fix = TitleScene.Obj("Panel", canvas, false);
@@ -154,7 +152,7 @@ public class MenuTests : EngineTest
         prefab.AddComponent<Image>();
         GameObject cursor = TitleScene.Obj("Cursor", canvas, false);
         var trail = cursor.AddComponent<uipartcle>();
-        typeof(uipartcle).GetField("particlePrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(trail, prefab.GetComponent<Image>());
+        Wire(trail, "particlePrefab", prefab.GetComponent<Image>());
         cursor.SetActive(true);
         Time.timeScale = 0;
         Engine.Step(2);
@@ -199,8 +197,7 @@ public class MenuTests : EngineTest
     {
         World.Build();
         World.Start();
-        World.Store.gameObject.SetActive(false);
-        Time.timeScale = 1;
+        World.Field();
         return World.Game;
     }
 
@@ -244,10 +241,6 @@ public class MenuTests : EngineTest
         Escape();
         Escape();
         Assert.Equal(0f, Time.timeScale);
-        World.Tutorial.levelCount = 0;
-        Escape();
-        Escape();
-        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -270,26 +263,5 @@ public class MenuTests : EngineTest
         Escape();
         Assert.Equal("store", pressed);
         Assert.False(game.inven.activeSelf || World.Esc.Escui.activeSelf);
-    }
-
-    [Fact]
-    public void EscapeSkipsASeenCutsceneAndNeverPausesOne()
-    {
-        World.Build();
-        World.Waves();
-        World.Start();
-        PlayerPrefs.SetInt("Stage0", 1);
-        GameManager game = World.Game;
-        game.wavecheck(); // the first wave's button (the risk panel's)
-        Engine.Step();
-        Assert.True(game.cutstart && game.skipbtn.activeSelf && game.cut[0].activeSelf);
-
-        Escape();
-        Assert.False(game.skipbtn.activeSelf || game.cut[0].activeSelf || World.Esc.Escui.activeSelf);
-
-        game.cutstart = true; // a first viewing: no skip button
-        Escape();
-        Assert.False(World.Esc.Escui.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -17,14 +17,6 @@ public class MonsterTests : EngineTest
         Engine.Step();
     }
 
-    static GameObject Child(GameObject parent, string name, bool active = false)
-    {
-        var go = new GameObject(name);
-        go.SetActive(active);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
     [Fact]
     public void AMobChasesAndStrikesTheHero()
     {
@@ -140,7 +132,7 @@ public class MonsterTests : EngineTest
     {
         World.Fight();
         GameManager game = World.Game;
-        game.deathBoompre = World.Timed(World.Shot<attack_enemy>("boom", false, 4), 0.1f);
+        game.deathBoompre = World.Blast("boom");
         game.secretly_alterOn_three = game.BrokenNeckWoman = true;
         Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -10));
         monster bomber = World.Foe(new Vector3(10, 0, 0), hp: 5), ghoul = World.Foe(new Vector3(-10, 0, 0), hp: 5);
@@ -171,7 +163,7 @@ public class MonsterTests : EngineTest
         ice.ice = World.Shot<des>("iceshard", false);
         one_mob1 club = World.Mob<one_mob1>("club");
         club.attack_pre = club.attackpre;
-        club.sign = Child(club.gameObject, "sign");
+        club.sign = World.Obj("sign", club.transform, false);
         monster rager = World.Foe(new Vector3(20, 0, 0), speed: 1, prefab: ten.gameObject);
         World.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: ice.gameObject);
         one_mob1 clubber = (one_mob1)World.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: club.gameObject, cool: 0.5f);
@@ -202,7 +194,7 @@ public class MonsterTests : EngineTest
         six.transform.position = new Vector3(-20, 0, 0);
         monster hasted = World.Foe(new Vector3(20, 0, 0), speed: 1), guarded = World.Foe(new Vector3(-20, 0, 0));
         three_mob3 lunge = World.Mob<three_mob3>("lunge");
-        lunge.Dash = Child(lunge.gameObject, "dash");
+        lunge.Dash = World.Obj("dash", lunge.transform, false);
         three_mob3 lunger = (three_mob3)World.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: World.Ranged(lunge.gameObject), cool: 0.5f);
         Engine.Run(0.1f);
         Assert.Equal(3, hasted.Now_state.speed, 3);

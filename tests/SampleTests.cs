@@ -7,9 +7,6 @@ using Xunit;
 // Camera rigs, the character demo controller, samples and small helpers, each on the few objects a scene gives it.
 public class SampleTests : EngineTest
 {
-    static void Wire(object target, string field, object value) =>
-        target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(target, value);
-
     // Records the trigger and collision messages its object gets.
     class Hits : MonoBehaviour
     {

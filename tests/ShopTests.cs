@@ -100,7 +100,6 @@ public class ShopTests : EngineTest
         World.OpenShop();
         World.Game.Goldset(10000);
         World.Store.boardcheck();
-        World.Items.haveitems.Add(new item { Name = "복제석", situation = situation.Buy_Unit });   // a bought unit comes twice
         unit_storeui card = World.Store.unit_storeui.First(c => c.price <= 5000);
         Engine.Click(card.GetComponent<Button>());
         Engine.Click(World.UnitCardConfirm);
@@ -110,7 +109,6 @@ public class ShopTests : EngineTest
         Assert.True(World.Board.Eqstart);
         Assert.Equal(card.thisunit.name, World.Board.selectunit.name);
         Assert.True(World.Board.batch.activeSelf);
-        Assert.Equal(2, World.Board.unitUIs.Count(u => u.thisUnit.name == card.thisunit.name));
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -238,4 +238,18 @@ public class TitleTests : EngineTest
         Assert.False(main.storyui_R.activeSelf || main.skipbtn_R.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AGamepadHidesThePointerAndTheKeyboardShowsIt()
+    {
+        TitleScene.Build();
+        Engine.ConnectGamepad(true);
+        Engine.Press(KeyCode.JoystickButton0);
+        Engine.Step();
+        Assert.False(Cursor.visible);
+        Engine.ConnectGamepad(false);
+        Engine.Press(KeyCode.Space);
+        Engine.Step();
+        Assert.True(Cursor.visible);
+    }
 }

@@ -25,15 +25,11 @@ public class TutorialTests : EngineTest
             if (!Engine.Click(T.btn.GetComponent<Button>())) T.btnnextlevel();
     }
 
-    static void Click(Component c) => Assert.True(Engine.Click(c.GetComponent<Button>()));
-
     [Fact]
     public void StartShowsTheFirstStepAndHoldsTheGameBack()
     {
         Engine.AddString("MyTable", "tu_name0", "zh-Hans", "走");
-        World.Build();
-        World.TutorialSteps();
-        World.Start();
+        Begin();
 
         Assert.True(T.gameObject.activeSelf && T.tutorialUI.activeSelf);
         Assert.True(World.Esc.nowTuto);

@@ -8,9 +8,7 @@ public class UnitTests : EngineTest
     // A hitbox child of a unit (off until its attack), switched off again after `off` seconds.
     static GameObject Part(Component owner, float z = 2, float off = 0.2f)
     {
-        var go = new GameObject("part");
-        go.SetActive(false);
-        go.transform.SetParent(owner.transform, false);
+        GameObject go = World.Obj("part", owner.transform, false);
         World.Hitbox(go, new Vector3(0, 0, z), Vector3.one);
         go.AddComponent<attack_enemy>().knockback = false;
         des d = go.AddComponent<des>();
@@ -138,17 +136,15 @@ public class UnitTests : EngineTest
         return go;
     }
 
-    static GameObject Blast(string name, float size = 4) => World.Timed(World.Shot<attack_enemy>(name, false, size), 0.1f);
-
     [Fact]
     public void BoomBlastsItsTargetAndBombsAtTheHero()
     {
         World.Fight();
         World.Units.Unitystate[0].mana = 20;
         Boom pre = World.UnitPre<Boom>("boom");
-        pre.attackpre = Homer("boomshot", Blast("blast", 1));
+        pre.attackpre = Homer("boomshot", World.Blast("blast", 1));
         pre.skillpre_three = World.Shot<des>("bomb", false);
-        pre.skillpre_three.GetComponent<des>().despre = Blast("bigblast");
+        pre.skillpre_three.GetComponent<des>().despre = World.Blast("bigblast");
         World.Place(pre, 0, new Vector3(3, 0, 0), 2);
         monster mob = World.Foe(new Vector3(0, 0, 1.5f), hp: 5000, damage: 0);
         Engine.Run(2.5f);
@@ -204,9 +200,8 @@ public class UnitTests : EngineTest
         World.Fight();
         rider pre = World.UnitPre<rider>("rider");
         pre.GetComponent<Rigidbody>().isKinematic = false;
-        foreach (string n in new[] { "rusheff", "skillpre" }) { var g = new GameObject(n); g.transform.SetParent(pre.transform, false); g.SetActive(false); }
-        pre.rusheff = pre.transform.Find("rusheff").gameObject;
-        pre.skillpre = pre.transform.Find("skillpre").gameObject;
+        pre.rusheff = World.Obj("rusheff", pre.transform, false);
+        pre.skillpre = World.Obj("skillpre", pre.transform, false);
         rider unit = World.Place(pre, 0, new Vector3(0, 0, 2));
         monster mob = World.Foe(new Vector3(3, 0, 10), damage: 0);
         mob.GetComponent<BoxCollider>().size = new Vector3(6, 2, 4);
@@ -227,7 +222,7 @@ public class UnitTests : EngineTest
         pre.GetComponent<Collider>().enabled = false;
         pre.synergy_P = new GameObject("curse");
         pre.synergy_P.transform.SetParent(pre.transform, false);
-        pre.skillpre = Blast("thorns", 2);
+        pre.skillpre = World.Blast("thorns", 2);
         World.Place(pre, 0, new Vector3(5, 0, 0), 2);
         monster mob = World.Foe(new Vector3(5, 0, 0), hp: 200, damage: 0);
         Engine.Run(1.5f);
@@ -307,7 +302,7 @@ public class UnitTests : EngineTest
         World.Units.Unitystate[0].mana = 20;
         Potty pre = World.UnitPre<Potty>("potty");
         pre.attackpre = Part(pre);
-        pre.skillpre = Blast("slam", 6);
+        pre.skillpre = World.Blast("slam", 6);
         World.Place(pre, 0, new Vector3(5, 0, 0));
         monster mob = World.Foe(new Vector3(7, 0, 0), damage: 0);
         Engine.Run(3.3f);
@@ -339,7 +334,7 @@ public class UnitTests : EngineTest
         World.Units.Unitystate[0].mana = World.Units.Unitystate[1].mana = 10;
         hal viking = World.UnitPre<hal>("viking");
         viking.attackpre = Part(viking, 0);
-        GameObject hammer = World.Timed(World.Shot<attack_enemy>("hammer", false), 0.2f);
+        GameObject hammer = World.Blast("hammer", 1, 0.2f);
         hammer.GetComponent<BoxCollider>().center = new Vector3(0, 0, 4);
         hammer.GetComponent<BoxCollider>().size = new Vector3(2, 2, 4);
         viking.passivepre = Pickup("axe", hammer);

@@ -21,14 +21,6 @@ public class WaveTests : EngineTest
         World.Start();
     }
 
-    // The field as a wave leaves it: shop closed, time running.
-    static void Field()
-    {
-        World.Store.gameObject.SetActive(false);
-        G.ingameui.SetActive(true);
-        Time.timeScale = 1;
-    }
-
     [Fact]
     public void StartupReadsTheStageTheModeAndTheSheets()
     {
@@ -82,7 +74,7 @@ public class WaveTests : EngineTest
     public void KillingTheLastMobsOpensTheShop()
     {
         Scene(wave: 2);
-        Field();
+        World.Field();
         G.mobSpawn(null, G.mobs[0], false);
         G.mobSpawn(null, G.mobs[1], false);
         Engine.Run(1.5f);
@@ -137,7 +129,7 @@ public class WaveTests : EngineTest
 
         Engine.Press(KeyCode.Escape);
         Engine.Step();
-        Assert.False(G.cut[0].activeSelf || G.cutstart || G.skipbtn.activeSelf);
+        Assert.False(G.cut[0].activeSelf || G.cutstart || G.skipbtn.activeSelf || World.Esc.Escui.activeSelf);
         Assert.Equal(-1, Camera.main.cullingMask);
         Assert.True(G.door.gameObject.activeSelf);
         Engine.Run(1f); // the camera turns back, then the wave starts
@@ -151,14 +143,14 @@ public class WaveTests : EngineTest
     public void ACutsceneSeenTheFirstTimeCannotBeSkippedAndTheBossCutsKeepsItsMusic()
     {
         Scene(wave: 4);
-        Field();
+        World.Field();
         G.wavecheck();
         Assert.True(G.bosscut[0].activeSelf);
         Assert.False(G.skipbtn.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Boss0"));
         Engine.Press(KeyCode.Escape);
         Engine.Step();
-        Assert.True(G.cutstart); // nothing to skip
+        Assert.True(G.cutstart && !World.Esc.Escui.activeSelf); // nothing to skip, no pause
 
         G.bosscut[0].SetActive(false);
         G.wavecheck(); // seen: skippable
@@ -175,7 +167,7 @@ public class WaveTests : EngineTest
     {
         Engine.RegisterScene("Ingame", () => { });
         Scene(wave: 1);
-        Field();
+        World.Field();
         World.Hero.hp = 5;
         GameObject blow = World.Obj("blow");
         blow.AddComponent<Attack_Player>().damage = 50;
@@ -211,7 +203,7 @@ public class WaveTests : EngineTest
     {
         Engine.RegisterScene("Ingame", () => { });
         Scene(wave: 1);
-        Field();
+        World.Field();
         Engine.Press(KeyCode.I);
         Engine.Step();
         Assert.True(G.inven.activeSelf);
@@ -229,7 +221,7 @@ public class WaveTests : EngineTest
     public void PanelButtonsShowAndHideWithTime()
     {
         Scene(wave: 1);
-        Field();
+        World.Field();
         GameObject panel = World.Obj("panel", null, false);
         Engine.Click(World.Btn("open", World.Root, () => G.ActivateObjectTimeScaleZero(panel)));
         Assert.True(panel.activeSelf);
@@ -250,7 +242,7 @@ public class WaveTests : EngineTest
     public void TheCameraFollowsTheHeroButNotInACutscene()
     {
         Scene(wave: 1);
-        Field();
+        World.Field();
         Transform rig = Camera.main.transform.parent;
         World.Hero.transform.position = new Vector3(10, 0, 0);
         Engine.Run(3f);

@@ -8,10 +8,8 @@ public static partial class World
     // A button under a parent whose click runs call (the inspector's OnClick).
     public static Button Btn(string name, Transform parent, UnityEngine.Events.UnityAction call)
     {
-        GameObject go = Obj(name, parent);
-        go.AddComponent<Image>();
-        Button b = go.AddComponent<Button>();
-        b.onClick.AddListener(call);
+        Button b = TitleScene.Btn(name, parent, call);
+        b.gameObject.AddComponent<Image>();
         return b;
     }
 
@@ -33,10 +31,8 @@ public static partial class World
     // An offer on the building panel: a button that runs setOn, building thispre when bought.
     public static BudilingUI Offer(string name, GameObject thispre, bool btnins = true)
     {
-        GameObject go = Obj(name, Game.buildingGet.transform);
-        go.AddComponent<Image>();
-        Button b = go.AddComponent<Button>();
-        BudilingUI ui = go.AddComponent<BudilingUI>();
+        Button b = Btn(name, Game.buildingGet.transform, null);
+        BudilingUI ui = b.gameObject.AddComponent<BudilingUI>();
         Wire(ui);
         ui.btnins = btnins;
         ui.childs = new System.Collections.Generic.List<GameObject>();

@@ -28,10 +28,8 @@ public static partial class World
         Hero.Solar_Qskillpre.AddComponent<attack_enemy>();
         Start();
         Hero.dashcount = 2;
-        Store.gameObject.SetActive(false);
-        Game.ingameui.SetActive(true);
+        Field();
         Game.wavestart = true;
-        Time.timeScale = 1;
         return Game;
     }
 
@@ -181,6 +179,9 @@ public static partial class World
         d.despre = then;
         return go;
     }
+
+    // A blast prefab: a still attack_enemy trigger of `size` that ends after `time`.
+    public static GameObject Blast(string name, float size = 4, float time = 0.1f) => Timed(Shot<attack_enemy>(name, false, size), time);
 
     // A one-shot prefab (projectile, zone or effect) with a trigger and, when it flies, a body.
     public static GameObject Shot<T>(string name, bool body = true, float size = 1) where T : Component

@@ -33,13 +33,7 @@ public static partial class World
         Store.itemsrare = new[] { normal, rare, unique, legendary }.Select((w, i) =>
             new storemanager.itemWeightedrare { rare = (ItemRare)i, weight = w }).ToList();
         foreach (ArtifactUI card in Store.artifactUIs) card.GetComponent<Button>().onClick.AddListener(Store.itembuy);
-        BuyConfirm = Store.RealBuy.transform.Find("Yes")?.GetComponent<Button>();
-        if (BuyConfirm == null)
-        {
-            BuyConfirm = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
-            BuyConfirm.onClick.AddListener(Store.realbuy);
-            BuyConfirm.onClick.AddListener(() => Store.RealBuy.SetActive(false));
-        }
+        BuyConfirm = StoreConfirm();
         if (Store.item_lockuiimg.GetComponentInParent<AnyKeyThisSelect>() == null)
         {
             Store.item_lockuiimg.transform.SetParent(Obj("ItemLock", Store.transform).transform, false);

@@ -78,6 +78,17 @@ public static partial class World
         return b;
     }
 
+    // The shop's purchase dialog's confirm button (made once): it buys and closes the dialog.
+    public static Button StoreConfirm()
+    {
+        Button yes = Store.RealBuy.transform.Find("Yes")?.GetComponent<Button>();
+        if (yes != null) return yes;
+        yes = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
+        yes.onClick.AddListener(Store.realbuy);
+        yes.onClick.AddListener(() => Store.RealBuy.SetActive(false));
+        return yes;
+    }
+
     public static void Shop()
     {
         SynergyIcons();
@@ -132,13 +143,7 @@ public static partial class World
 
         // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it.
         foreach (unit_storeui card in Store.unit_storeui) card.GetComponent<Button>().onClick.AddListener(Store.buy);
-        UnitCardConfirm = Store.RealBuy.transform.Find("Yes")?.GetComponent<Button>();
-        if (UnitCardConfirm == null)
-        {
-            UnitCardConfirm = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
-            UnitCardConfirm.onClick.AddListener(Store.realbuy);
-            UnitCardConfirm.onClick.AddListener(() => Store.RealBuy.SetActive(false));
-        }
+        UnitCardConfirm = StoreConfirm();
 
         // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9
         // and 10-14 sit under the "Lock" covers (bought with gems); the canvas raycaster finds the slot under a drag.

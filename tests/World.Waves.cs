@@ -54,21 +54,24 @@ public static partial class World
         Obj("back", bossbar.transform).AddComponent<Image>();
         Game.HPbar_Boss = Obj("bar", bossbar.transform).AddComponent<Image>();
 
-        // The HUD's wave marks: one a wave, each with a mark a hero.
-        Game.stagecheckui.AddComponent<Image>();
-        foreach (Transform wave in Children(Game.stagecheckui, 5).transform) Children(wave.gameObject, 2, false);
+        WaveMarks(Game.stagecheckui);   // the HUD's
 
         // Next wave (the shop's and the risk panel's), risk cards and skip buttons, as the inspector joins them.
-        var next = Obj("Nextwavebtn", Store.transform).AddComponent<Button>();
-        next.gameObject.AddComponent<Image>();
-        next.onClick.AddListener(Game.wavecheck);
-        Game.Nextwavebtn = next.gameObject;
+        Game.Nextwavebtn = Btn("Nextwavebtn", Store.transform, Game.wavecheck).gameObject;
         Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
         Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
         foreach (RiskUI r in Store.Riskuis) r.GetComponent<Button>().onClick.AddListener(r.SelectRiskUI);
         var skip = Obj("skipbtn", Root, false).AddComponent<Button>();
         skip.onClick.AddListener(Game.skipcut);
         Game.skipbtn = Esc.skipbtn = skip.gameObject;
+    }
+
+    // The field as a wave leaves it: the shop closed, the HUD on, time running.
+    public static void Field()
+    {
+        Store.gameObject.SetActive(false);
+        Game.ingameui.SetActive(true);
+        Time.timeScale = 1;
     }
 
     // A swing of the hero's that lands on the monster on the next physics step (tag Player_Attack, a Damage).

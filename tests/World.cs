@@ -60,12 +60,8 @@ public static partial class World
             }
     }
 
-    // A script on its own object, inactive until the scene wakes, its links wired.
-    public static T Script<T>(string name, Transform parent = null) where T : Component
-    {
-        var s = Obj(name, parent ?? Root, false).AddComponent<T>();
-        return s;
-    }
+    // A script on its own object, inactive until the scene wakes (Panel: its links wired).
+    public static T Script<T>(string name, Transform parent = null) where T : Component => Obj(name, parent, false).AddComponent<T>();
 
     public static T Panel<T>(string name, Transform parent = null) where T : Component
     {
@@ -117,6 +113,13 @@ public static partial class World
     public static readonly string[] RiskNames = new[] { "증식 저주", "체력 저주", "가속 저주", "시간의 저주", "연기의 저주", "저속 저주", "중력장의 저주", "빈곤의 저주", "마나의 저주" }
         .SelectMany(n => new[] { 1, 2, 3 }.Select(lv => (n, lv))).OrderBy(x => x.lv).Select(x => x.n + " Lv" + x.lv).ToArray();
 
+    // A wave gauge: one mark a wave, each with a mark a hero.
+    public static void WaveMarks(GameObject gauge)
+    {
+        gauge.AddComponent<Image>();
+        foreach (Transform wave in Children(gauge, 5).transform) Children(wave.gameObject, 2, false);
+    }
+
     // Builds the scene with its managers wired; nothing has woken yet until Start() is called.
     public static GameManager Build(int stage = 0, int charcount = 0)
     {
@@ -133,8 +136,7 @@ public static partial class World
         Cam = cam.AddComponent<CameraManager>();
         Wire(Cam);
 
-        Esc = Script<EscManager>("EscManager");
-        Wire(Esc);
+        Esc = Panel<EscManager>("EscManager");
 
         Game = Script<GameManager>("GameManager");
         Game.Maps = Enumerable.Range(0, 10).Select(i => Obj("Map" + i)).ToList();
@@ -171,8 +173,7 @@ public static partial class World
         Children(Hero.solWeapons, 11, false);
         Game.player = Hero;
 
-        Board = Script<Unit_Board>("Unit_Board");
-        Wire(Board);
+        Board = Panel<Unit_Board>("Unit_Board");
         Board.unitUIs = Row<unitUI>("Inven", 100, Board.invencon.transform);
         foreach (unitUI u in Board.unitUIs) { u.inven = true; u.transform.SetParent(Board.invencon.transform, false); }
         Board.equnitUIs = Row<unitUI>("Slot", 75, Board.transform);
@@ -204,9 +205,7 @@ public static partial class World
             new storemanager.Weightedrare { rare = rare.전설, weight = 10 },
         };
         Store.Unit_board = Board.gameObject;
-        Store.stagecheckui.AddComponent<Image>();
-        Children(Store.stagecheckui, 5);
-        foreach (Transform wave in Store.stagecheckui.transform) Children(wave.gameObject, 2, false);
+        WaveMarks(Store.stagecheckui);
 
         Game.buildingGet = Panel<BuildingManager>("BuildingManager");
         Game.castleSC = Panel<castle>("castle");

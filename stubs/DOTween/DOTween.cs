@@ -28,7 +28,7 @@ namespace DG.Tweening
         internal float duration, delay, elapsed; // elapsed counts the delay too
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1, loopsDone;
-        internal bool independentUpdate, autoKill = true, active = true, playing = true, started, completed;
+        internal bool independentUpdate, active = true, playing = true, started, completed;
         internal Action startup;       // captures the start values (after the delay)
         internal Action<float> apply;  // sets the value for an eased position 0..1
 
@@ -61,7 +61,7 @@ namespace DG.Tweening
             int total = loops < 0 ? loopsDone + 1 : loops;
             while (loopsDone < total) { loopsDone++; DOTween.Fire(onStepComplete); }
             DOTween.Fire(onComplete);
-            if (autoKill) DoKill();
+            DoKill();
         }
 
         // Safe mode: a failing getter/setter kills the tween with a warning.
@@ -118,13 +118,6 @@ namespace DG.Tweening
             foreach (var t in tweens.ToArray())
                 if (t.active && targetOrId != null && Equals(t.target, targetOrId)) { t.Kill(complete); n++; }
             return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = tweens.ToArray();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
         }
 
         public static void SetTweensCapacity(int tweenersCapacity, int sequencesCapacity) { }
@@ -185,7 +178,6 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
@@ -204,8 +196,6 @@ namespace DG.Tweening
             if (t != null && t.active && !t.completed) t.Finish();
         }
 
-        public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active && !t.completed) t.playing = true; return t; }
 
         // Back to the start values and plays again (a killed tween cannot restart).
         public static void Restart(this Tween t, bool includeDelay = true)
@@ -226,7 +216,5 @@ namespace UnityEngine
     {
         static partial void UpdateTweens() => DG.Tweening.DOTween.Update();
         static partial void ResetTweens() => DG.Tweening.DOTween.Clear();
-
-        public static int ActiveTweenCount => DG.Tweening.DOTween.tweens.Count;
     }
 }

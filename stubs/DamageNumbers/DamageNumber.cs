@@ -10,15 +10,12 @@ namespace DamageNumbersPro
         public static readonly List<DamageNumber> Spawned = new List<DamageNumber>();
 
         public float lifetime = 2f;
-        public bool enableNumber = true;
         public float number;
-        public bool enableLeftText;
         public string leftText = "";
 
         public DamageNumber Spawn(Vector3 newPosition, float newNumber)
         {
             var d = Spawn(newPosition);
-            d.enableNumber = true;
             d.number = newNumber;
             return d;
         }
@@ -26,8 +23,6 @@ namespace DamageNumbersPro
         public DamageNumber Spawn(Vector3 newPosition, string newLeftText)
         {
             var d = Spawn(newPosition);
-            d.enableNumber = false;
-            d.enableLeftText = true;
             d.leftText = newLeftText;
             return d;
         }

@@ -6,8 +6,6 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void OnEnable() { }
-        protected virtual void OnDisable() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
@@ -25,10 +23,9 @@ namespace UnityEngine.EventSystems
         }
 
         public GameObject currentSelectedGameObject { get { return selected; } }
-        public bool alreadySelecting { get { return selecting; } }
 
-        protected override void OnEnable() { systems.Add(this); }
-        protected override void OnDisable() { systems.Remove(this); }
+        void OnEnable() { systems.Add(this); }
+        void OnDisable() { systems.Remove(this); }
 
         public void UpdateModules() { }
 

@@ -21,9 +21,7 @@ namespace MoreMountains.Feedbacks
     public class MMF_Player : MonoBehaviour
     {
         public List<MMF_Feedback> FeedbacksList = new List<MMF_Feedback>();
-        public bool IsPlaying { get; protected set; }
 
-        // Plain state: playing only marks the player as played.
-        public virtual void PlayFeedbacks() { IsPlaying = true; }
+        public virtual void PlayFeedbacks() { }
     }
 }

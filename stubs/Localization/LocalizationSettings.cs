@@ -25,7 +25,7 @@ namespace UnityEngine.Localization.Settings
             if (locale == null) return null;
             string id = tableReference + "\n" + locale.Identifier.Code;
             StringTable t;
-            if (!tables.TryGetValue(id, out t)) tables[id] = t = new StringTable(tableReference, locale);
+            if (!tables.TryGetValue(id, out t)) tables[id] = t = new StringTable();
             return t;
         }
 

@@ -8,7 +8,6 @@ namespace UnityEngine.Localization.Tables
         public StringTableEntry(string key, string value) { Key = key; Value = value; }
         public string Key { get; }
         public string Value { get; set; }
-        public string LocalizedValue { get { return Value; } }
 
         // Arguments are only format arguments; plain entries come back as they are.
         public string GetLocalizedString(params object[] args) { return Value; }
@@ -18,9 +17,6 @@ namespace UnityEngine.Localization.Tables
     {
         readonly Dictionary<string, StringTableEntry> entries = new Dictionary<string, StringTableEntry>();
 
-        public StringTable(string tableName, Locale locale) { TableCollectionName = tableName; LocaleIdentifier = locale.Identifier; }
-        public string TableCollectionName { get; }
-        public LocaleIdentifier LocaleIdentifier { get; }
         public ICollection<StringTableEntry> Values { get { return entries.Values; } }
 
         public StringTableEntry GetEntry(string key)

@@ -8,18 +8,15 @@ namespace UnityEngine
         public float speed = 1f;
         public string lastTrigger;                  // last SetTrigger name (for tests)
         public List<string> triggers = new List<string>(); // every SetTrigger, in order (for tests)
-        public string currentState;                 // last Play(state)
         Dictionary<string, object> _params = new Dictionary<string, object>();
 
         public void SetTrigger(string name) { lastTrigger = name; triggers.Add(name); _params[name] = true; }
-        public void ResetTrigger(string name) { _params[name] = false; }
         public void SetBool(string name, bool value) { _params[name] = value; }
         public bool GetBool(string name) { return Get<bool>(name); }
         public void SetFloat(string name, float value) { _params[name] = value; }
         public float GetFloat(string name) { return Get<float>(name); }
         public void SetInteger(string name, int value) { _params[name] = value; }
         public int GetInteger(string name) { return Get<int>(name); }
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { currentState = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return default; }
 
         T Get<T>(string name) { return _params.TryGetValue(name, out var v) && v is T t ? t : default; }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
         public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
         public static void Quit() { Engine.QuitRequested = true; }
     }
 
@@ -33,17 +32,13 @@ namespace UnityEngine
         {
             if (pending is var (w, h, mode)) { width = w; height = h; fullScreenMode = mode; pending = null; }
         }
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            SetResolution(width, height, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-        }
     }
 
     public static class Cursor
     {
         public static bool visible = true;
         public static CursorLockMode lockState = CursorLockMode.None;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Engine.CursorTexture = texture; }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public static class QualitySettings
@@ -54,7 +49,6 @@ namespace UnityEngine
     public static partial class Engine
     {
         public static bool QuitRequested { get; internal set; }     // Application.Quit was called
-        public static Texture2D CursorTexture { get; internal set; } // last Cursor.SetCursor texture
 
         public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 
@@ -69,7 +63,6 @@ namespace UnityEngine
             Screen.Apply();
             Cursor.visible = true;
             Cursor.lockState = CursorLockMode.None;
-            CursorTexture = null;
             QualitySettings.vSyncCount = 1;
         }
     }

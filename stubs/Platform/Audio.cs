@@ -8,11 +8,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
-        public bool loop;
-        public bool mute;
-        public int playCount;          // Play() calls that started the clip (for tests)
-        public int oneShotCount;       // PlayOneShot calls (for tests)
-        public AudioClip lastOneShot;  // last PlayOneShot clip (for tests)
         bool _playing;
 
         // A clip plays until stopped; a disabled or inactive source is silent.
@@ -21,14 +16,8 @@ namespace UnityEngine
         public void Play()
         {
             if (!isActiveAndEnabled || clip == null) return;
-            _playing = true; playCount++;
+            _playing = true;
         }
         public void Stop() { _playing = false; }
-        public void Pause() { _playing = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (!isActiveAndEnabled) return;
-            oneShotCount++; lastOneShot = clip;
-        }
     }
 }

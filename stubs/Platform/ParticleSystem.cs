@@ -1,28 +1,17 @@
-// Stand-in for UnityEngine.ParticleSystem: play state and the main module's values; nothing is emitted.
+// Stand-in for UnityEngine.ParticleSystem: the main module's values; nothing is emitted.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
         Color _startColor = Color.white;
         float _simulationSpeed = 1f;
-        bool _playing;
 
-        public bool isPlaying => _playing;
         public MainModule main => new MainModule(this);
 
         [System.Obsolete("startColor property is deprecated. Use main.startColor instead.", false)]
         public Color startColor { get => _startColor; set => _startColor = value; }
 
-        public void Play(bool withChildren = true) { SetPlaying(true, withChildren); }
-        public void Stop(bool withChildren = true) { SetPlaying(false, withChildren); }
-        public void Pause(bool withChildren = true) { SetPlaying(false, withChildren); }
-        public void Clear(bool withChildren = true) { }
-
-        void SetPlaying(bool on, bool withChildren)
-        {
-            if (!withChildren) { _playing = on; return; }
-            foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p._playing = on;
-        }
+        public void Play(bool withChildren = true) { }
 
         // A view on its system, as in Unity: setting a copy's values changes the system.
         public struct MainModule

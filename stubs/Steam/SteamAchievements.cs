@@ -15,6 +15,4 @@ public class SteamAchievements : MonoBehaviour
     {
         if (!Unlocked.Contains(id)) Unlocked.Add(id);
     }
-
-    public bool IsUnlocked(string id) => Unlocked.Contains(id);
 }

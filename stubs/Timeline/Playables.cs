@@ -7,10 +7,7 @@ namespace UnityEngine.Playables
     public enum PlayState { Paused, Playing }
     public enum DirectorUpdateMode { DSPClock, GameTime, UnscaledGameTime, Manual }
 
-    public class PlayableAsset : ScriptableObject
-    {
-        public virtual double duration => 0;
-    }
+    public class PlayableAsset : ScriptableObject { }
 
     public struct PlayableGraph
     {
@@ -25,14 +22,12 @@ namespace UnityEngine.Playables
         public double time;
         public DirectorUpdateMode timeUpdateMode = DirectorUpdateMode.GameTime;
         public PlayState state { get; private set; } = PlayState.Paused;
-        public double duration => playableAsset != null ? playableAsset.duration : 0;
         public PlayableGraph playableGraph;
         public int evaluateCount; // Evaluate() calls (for tests)
         public event Action<PlayableDirector> stopped;
         Dictionary<Object, Object> _bindings = new Dictionary<Object, Object>();
 
         public void Play() { RebuildGraph(); state = PlayState.Playing; }
-        public void Pause() { state = PlayState.Paused; }
         public void Stop()
         {
             bool was = state == PlayState.Playing || playableGraph.IsValid();

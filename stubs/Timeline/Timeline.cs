@@ -10,8 +10,6 @@ namespace UnityEngine.Timeline
     public class TimelineAsset : PlayableAsset
     {
         List<TrackAsset> _tracks = new List<TrackAsset>();
-        public double fixedDuration;
-        public override double duration => fixedDuration;
 
         public IEnumerable<TrackAsset> GetOutputTracks() { return _tracks; }
         public T CreateTrack<T>(string name) where T : TrackAsset, new()

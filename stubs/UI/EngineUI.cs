@@ -26,7 +26,6 @@ namespace UnityEngine
         public static void PointerExit(GameObject go) { EventSystem.Send<IPointerExitHandler>(go, h => h.OnPointerExit(Pointer(go))); }
         public static void PointerDown(GameObject go) { EventSystem.Send<IPointerDownHandler>(go, h => h.OnPointerDown(Pointer(go))); }
         public static void PointerUp(GameObject go) { EventSystem.Send<IPointerUpHandler>(go, h => h.OnPointerUp(Pointer(go))); }
-        public static void PointerClick(GameObject go) { EventSystem.Send<IPointerClickHandler>(go, h => h.OnPointerClick(Pointer(go))); }
 
         // Selects through the current EventSystem, or directly when none is enabled; null deselects.
         public static void Select(GameObject go)
@@ -53,7 +52,7 @@ namespace UnityEngine
         // The pointer sits on the object's screen position.
         static PointerEventData Pointer(GameObject go)
         {
-            return new PointerEventData(EventSystem.current) { position = go.transform.position, pointerEnter = go, pointerPress = go };
+            return new PointerEventData(EventSystem.current) { position = go.transform.position };
         }
 
         static partial void ResetUI()

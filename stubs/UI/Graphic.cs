@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
         static Material defaultMaterial;
@@ -54,7 +53,7 @@ namespace UnityEngine.UI
             {
                 var g = graphics[i];
                 if (g.raycastTarget && g.isActiveAndEnabled && g.rectTransform != null && g.rectTransform.Contains(eventData.position))
-                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, screenPosition = eventData.position });
+                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
     }

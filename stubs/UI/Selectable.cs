@@ -8,20 +8,17 @@ namespace UnityEngine.UI
     {
         public Color normalColor { get; set; }
         public Color highlightedColor { get; set; }
-        public Color pressedColor { get; set; }
         public Color selectedColor { get; set; }
-        public Color disabledColor { get; set; }
 
         public static ColorBlock defaultColorBlock
         {
             get
             {
-                float light = 245f / 255f, dark = 200f / 255f;
+                float light = 245f / 255f;
                 return new ColorBlock
                 {
                     normalColor = Color.white, highlightedColor = new Color(light, light, light, 1f),
-                    pressedColor = new Color(dark, dark, dark, 1f), selectedColor = new Color(light, light, light, 1f),
-                    disabledColor = new Color(dark, dark, dark, 128f / 255f)
+                    selectedColor = new Color(light, light, light, 1f)
                 };
             }
         }
@@ -47,13 +44,6 @@ namespace UnityEngine.UI
 
         public virtual bool IsInteractable() { return m_Interactable; }
 
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
-
         public virtual void OnPointerDown(PointerEventData eventData)
         {
             var es = EventSystem.current;
@@ -61,16 +51,11 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) onClick.Invoke();
-        }
     }
 
     public class ScrollRect : UIBehaviour

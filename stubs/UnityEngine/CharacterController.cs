@@ -9,7 +9,6 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f, height = 2f;
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
 
         public override Bounds bounds
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             Bounds b = bounds;
             Collider[] hits = Engine.FindAll<Collider>(false).Where(x => x.Live && x != this && !x.isTrigger && x.bounds.Intersects(b)).ToArray();
             // Grounded when moving down onto a collider whose top is below the middle; it stands on that top.
@@ -31,18 +29,13 @@ namespace UnityEngine
             isGrounded = motion.y <= 0 && ground > float.NegativeInfinity;
             if (isGrounded) transform.position += new Vector3(0, ground - b.min.y, 0);
             foreach (Collider c in hits)
-                Engine.SendToAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized, point = c.bounds.center });
+                Engine.SendToAll(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = motion.normalized });
         }
     }
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
         public Vector3 moveDirection { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 }

@@ -51,7 +51,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); delayed.Clear(); pending.Clear(); scenes.Clear(); Exceptions.Clear();
             sceneToLoad = null; fixedAccum = 0;
             SceneManagement.SceneManager.active = new SceneManagement.Scene { name = "" };
-            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = Time.fixedTime = Time.realtimeSinceStartup = 0;
+            Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
             Random.InitState(0);
             PlayerPrefs.values.Clear();
@@ -76,7 +76,6 @@ namespace UnityEngine
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.unscaledTime += FrameTime;
-            Time.realtimeSinceStartup = Time.unscaledTime;
             Input.NewFrame();
 
             foreach (MonoBehaviour b in Live<MonoBehaviour>())
@@ -88,7 +87,6 @@ namespace UnityEngine
             {
                 fixedAccum -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
             }

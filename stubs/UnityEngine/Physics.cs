@@ -18,10 +18,7 @@ namespace UnityEngine
     {
         public Vector3 min, max;
         public Vector3 center => (min + max) * 0.5f;
-        public Vector3 size => max - min;
-        public Vector3 extents => size * 0.5f;
         public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public class Collider : Component
@@ -69,19 +66,13 @@ namespace UnityEngine
         }
     }
 
-    public class CapsuleCollider : BoxCollider { }
-    public class MeshCollider : BoxCollider { }
-
     public class Rigidbody : Component
     {
         public Vector3 linearVelocity, angularVelocity;
         public Vector3 velocity { get => linearVelocity; set => linearVelocity = value; }
-        public bool isKinematic, useGravity = true;
-        public float mass = 1f, linearDamping, angularDamping = 0.05f;
-        public float drag { get => linearDamping; set => linearDamping = value; }
+        public bool isKinematic;
+        public float mass = 1f, linearDamping;
         public RigidbodyConstraints constraints;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         // Forces wait for the next physics step, as in Unity: a velocity set meanwhile does not cancel them.
         Vector3 pending;
@@ -98,10 +89,7 @@ namespace UnityEngine
                 default: pending += f; break;
             }
         }
-        public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
         public void AddTorque(Vector3 t, ForceMode mode) { if (!isKinematic) angularVelocity += mode == ForceMode.Force ? t * (Time.fixedDeltaTime / mass) : t; }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
 
         internal void Move(float dt)
         {
@@ -129,10 +117,7 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public ContactPoint GetContact(int i) => contacts[i];
     }
 
     public struct Ray
@@ -159,14 +144,6 @@ namespace UnityEngine
 
     // a ragdoll joint: only where it sits matters here
     public class CharacterJoint : Component { }
-
-    public struct RaycastHit
-    {
-        public Collider collider;
-        public Vector3 point;
-        public float distance;
-        public Transform transform => collider?.transform;
-    }
 
     public static class Physics
     {
@@ -213,10 +190,9 @@ namespace UnityEngine
             }
             else
             {
-                Vector3 va = a.attachedRigidbody?.linearVelocity ?? Vector3.zero, vb = b.attachedRigidbody?.linearVelocity ?? Vector3.zero;
                 Vector3 point = (a.bounds.center + b.bounds.center) * 0.5f;
-                To(a, "OnCollision" + phase, new Collision { collider = b, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = (a.bounds.center - b.bounds.center).normalized } } });
-                To(b, "OnCollision" + phase, new Collision { collider = a, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = (b.bounds.center - a.bounds.center).normalized } } });
+                To(a, "OnCollision" + phase, new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, normal = (a.bounds.center - b.bounds.center).normalized } } });
+                To(b, "OnCollision" + phase, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = (b.bounds.center - a.bounds.center).normalized } } });
             }
         }
 
@@ -227,12 +203,6 @@ namespace UnityEngine
             Engine.SendToAll(self.gameObject, message, arg);
             Rigidbody rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject && self.Live) Engine.SendToAll(rb.gameObject, message, arg);
-        }
-
-        public static Collider[] OverlapSphere(Vector3 center, float radius)
-        {
-            var b = new Bounds { min = center - Vector3.one * radius, max = center + Vector3.one * radius };
-            return Engine.FindAll<Collider>(false).Where(c => c.Live && c.bounds.Intersects(b)).ToArray();
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() => name != null;
     }
 
     public static class SceneManager
@@ -17,24 +16,15 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => active;
         // Objects not kept with DontDestroyOnLoad are destroyed at the end of the frame; the host builds the named scene.
         public static void LoadScene(string name) => Engine.sceneToLoad = name;
-        public static AsyncOperation LoadSceneAsync(string name) { LoadScene(name); return new AsyncOperation(); }
     }
 }
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-    }
-
     public struct LayerMask
     {
         static Dictionary<string, int> layers;
         public int value;
-        public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         // Layer names come from ProjectSettings/Layers.txt ("index name" a line), beside the built-in ones.
@@ -52,7 +42,6 @@ namespace UnityEngine
             return layers;
         }
         public static int NameToLayer(string name) => Layers().TryGetValue(name, out int i) ? i : -1;
-        public static string LayerToName(int layer) { foreach (var kv in Layers()) if (kv.Value == layer) return kv.Key; return ""; }
         public static int GetMask(params string[] names)
         {
             int m = 0;
