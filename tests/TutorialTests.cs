@@ -21,8 +21,9 @@ public class TutorialTests : EngineTest
     // Moves on with the step's own next button, or as the step's target would.
     static void Next(int to)
     {
-        while (T.levelCount < to)
+        for (int i = T.levelCount; i < to; i++)
             if (!Engine.Click(T.btn.GetComponent<Button>())) T.btnnextlevel();
+        Assert.Equal(to, T.levelCount);
     }
 
     [Fact]
