@@ -1,6 +1,7 @@
 using System.Linq;
 using DamageNumbersPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The hero: moving, the swing combo, the dash, the skills and weapons, taking hits.
@@ -170,5 +171,58 @@ public class HeroTests : EngineTest
         Engine.Run(0.3f);
         Assert.Equal(90, World.Hero.transform.eulerAngles.y, 1);
         NoErrors();
+    }
+    // Weapons 1-9 but 6 (HeroTests above: 6, 10), each on the game's own trigger: a kill (1, on the 100th), a swing (2 on
+    // the 10th, 7 on each, 9 by a 10% chance), Player.Start's loops (3 every 10 s, 4 every 2 s), the wave start (5, at the
+    // castle), a skill (8 on the 5th, at the nearest mob, through its first child).
+    [Theory]
+    [InlineData(1)] [InlineData(2)] [InlineData(3)] [InlineData(4)] [InlineData(5)] [InlineData(7)] [InlineData(8)] [InlineData(9)]
+    public void WeaponsProcOnTheirTriggers(int w)
+    {
+        bool timed = w is 3 or 4 or 5;
+        if (timed) { World.Build(); World.Waves(); World.Game.wave_count = 1; charmanager.Instance.myweapon = w; }
+        else World.Fight(weapon: w);
+        Player hero = World.Hero;
+        GameObject pre = World.Shot<attack_enemy>("weapon" + w);
+        new GameObject("hit").AddComponent<attack_enemy>().transform.SetParent(pre.transform, false);
+        typeof(Player).GetField($"weapon_{w}_pre").SetValue(hero, pre);
+        GameObject[] Procs() => Object.FindObjectsOfType<attack_enemy>().Where(a => a.name == $"weapon{w}(Clone)").Select(a => a.gameObject).ToArray();
+        Vector3 at = Vector3.zero;
+        if (timed)
+        {
+            World.Game.castle.transform.position = at = w == 5 ? new Vector3(10, 0, -10) : Vector3.zero;
+            World.Start();
+            Assert.Equal(w == 5 ? 0 : 1, Procs().Length);
+            Engine.Click(World.Game.Nextwavebtn.GetComponent<Button>());
+            Engine.Run(10.5f);
+        }
+        else if (w == 8)
+        {
+            hero.weapon_8Count = 4;
+            hero.Luna_Qskillpre = World.Blast("LunaQ");
+            at = World.Foe(new Vector3(0, 0, 6), damage: 0).transform.position;
+            Engine.Run(1.1f);
+            Engine.Press(KeyCode.Q);
+            Engine.Step(2);
+        }
+        else
+        {
+            hero.weapontwoCount = 9;
+            hero.weapononeCount = 99;
+            hero.hp = 50;
+            World.Foe(new Vector3(0, 0, 2), hp: 5, damage: 0);
+            Engine.SetMouseButton(0, true);
+            Engine.Run(w == 9 ? 12 : 0.6f);   // ~40 swings for weapon 9's 10%
+            Engine.SetMouseButton(0, false);
+            Engine.Run(w == 1 ? 3.5f : 0.1f);
+            Assert.Equal(w == 1 ? 70 : 50, hero.hp);   // weapon 1 heals 20%
+        }
+        NoErrors();
+        if (w == 9) Assert.NotEmpty(Procs());
+        else Assert.Equal(w switch { 1 => 5, 3 => 2, 4 => 6, _ => 1 }, Procs().Length);
+        GameObject proc = Procs()[0];
+        Assert.Equal(w switch { 4 or 7 => 2, 5 => 5, 8 => 20, _ => 10 }, (w == 8 ? proc.transform.GetChild(0) : proc.transform).GetComponent<attack_enemy>().damage);
+        if (w is 2 or 7) Assert.NotEqual(Vector3.zero, proc.GetComponent<Rigidbody>().velocity);   // thrown
+        if (timed || w == 8) Assert.Equal(at, proc.transform.position);
     }
 }
