@@ -23,13 +23,7 @@ public static partial class World
     public static CameraManager Cam;
 
     // An object under the scene root (or a parent), inactive until the scene starts.
-    public static GameObject Obj(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(active);
-        go.transform.SetParent(parent ?? Root, false);
-        return go;
-    }
+    public static GameObject Obj(string name, Transform parent = null, bool active = true) => TitleScene.Obj(name, parent ?? Root, active);
 
     public static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent).AddComponent<T>();
 

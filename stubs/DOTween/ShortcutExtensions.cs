@@ -1,5 +1,4 @@
 // Stand-in for DOTween (DG.Tweening): the shortcut tweens on Unity components the game calls.
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -49,14 +48,12 @@ namespace DG.Tweening
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
             => DOTween.Make(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, DOTween.Lerp);
 
-        public static Tweener DOColor(this Image target, Color endValue, float duration)
+        // Image and TMP text alike
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
             => DOTween.Make(target, () => target.color, c => target.color = c, endValue, duration, DOTween.Lerp);
 
         public static Tweener DOFade(this Image target, float endValue, float duration)
             => DOTween.Make(target, () => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration, DOTween.Lerp);
-
-        public static Tweener DOColor(this TMP_Text target, Color endValue, float duration)
-            => DOTween.Make(target, () => target.color, c => target.color = c, endValue, duration, DOTween.Lerp);
 
         public static Tweener DOIntensity(this Light target, float endValue, float duration)
             => DOTween.Make(target, () => target.intensity, v => target.intensity = v, endValue, duration, DOTween.Lerp);

@@ -157,12 +157,12 @@ namespace UnityEngine
             Collider[] all = Engine.Live<Collider>().Where(c => c.Live).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var boxes = all.Select(c => c.bounds).ToArray();
+            var bodies = all.Select(c => c.attachedRigidbody).ToArray();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (!Interacts(a, b) || !boxes[i].Intersects(boxes[j])) continue;
+                    if (!boxes[i].Intersects(boxes[j]) || (bodies[i] != null && bodies[i] == bodies[j]) || !Interacts(a, b, bodies[i], bodies[j])) continue;
                     var pair = (a, b);
                     now.Add(pair);
                     Send(a, b, contacts.Contains(pair) ? "Stay" : "Enter");
@@ -174,9 +174,8 @@ namespace UnityEngine
         }
 
         static bool Trigger(Collider a, Collider b) => a.isTrigger || b.isTrigger;
-        static bool Interacts(Collider a, Collider b)
+        static bool Interacts(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
         {
-            Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
             if (Trigger(a, b)) return ra != null || rb != null;
             return (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic);
         }
