@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.Timeline: a timeline asset holding its tracks; nothing plays.
+// Stand-in for UnityEngine.Timeline: a timeline asset holding its tracks, and a SignalReceiver whose one event the
+// PlayableDirector on its object invokes when the timeline ends.
 using System.Collections.Generic;
+using UnityEngine.Events;
 using UnityEngine.Playables;
 
 namespace UnityEngine.Timeline
@@ -18,5 +20,10 @@ namespace UnityEngine.Timeline
             _tracks.Add(t);
             return t;
         }
+    }
+
+    public class SignalReceiver : MonoBehaviour
+    {
+        public UnityEvent signal = new UnityEvent();
     }
 }

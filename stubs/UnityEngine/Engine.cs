@@ -29,6 +29,7 @@ namespace UnityEngine
         static partial void ResetTweens();
         static partial void ResetPlatform();
         static partial void UpdateTweens();
+        static partial void UpdateDirectors();
         static partial void ApplyScreen();
 
         internal class InvokeCall { public MonoBehaviour target; public string method; public float at, repeat; }
@@ -96,6 +97,7 @@ namespace UnityEngine
             Broadcast("Update");
             RunInvokes();
             RunCoroutines();
+            UpdateDirectors();
             Broadcast("LateUpdate");
             UpdateTweens();
             EndOfFrame();
