@@ -7,12 +7,12 @@ using Xunit;
 // the synergy tooltips.
 public class BoardTests : EngineTest
 {
-    static Unit_Board B => World.Board;
+    static Unit_Board B => IngameScene.Board;
 
     // The shop open, then the board opened from it.
     static void Board()
     {
-        World.OpenShop();
+        Fixtures.OpenShop();
         B.gameObject.SetActive(true);
         Engine.Step();
     }
@@ -20,7 +20,7 @@ public class BoardTests : EngineTest
     // A unit of the table put into the inventory (as a purchase does).
     static unitUI Give(int row, int lv = 0)
     {
-        Unitstate u = World.Units.Unitystate[row].DeepCopy();
+        Unitstate u = IngameScene.Units.Unitystate[row].DeepCopy();
         u.Lv = lv;
         return B.Setting(u);
     }
@@ -52,12 +52,12 @@ public class BoardTests : EngineTest
         Assert.Equal("unit3", unit.US.name);
         Assert.NotNull(unit.manabar);
         Assert.Equal(1, B.UnitCount);
-        Assert.Contains(slot.thisUnit, World.Game.nowUnits);
-        Assert.Contains(unit, World.Game.nowunits_Pre);
+        Assert.Contains(slot.thisUnit, IngameScene.Game.nowUnits);
+        Assert.Contains(unit, IngameScene.Game.nowunits_Pre);
         Assert.Equal(string.Empty, inv.thisUnit.name);
         Assert.Same(slot, slot.C_unitUI.C_unitUI);
         Assert.False(B.Eqstart);
-        Assert.True(World.Game.OtherworldUI.transform.parent.gameObject.activeSelf);   // unit3's team shows on the bar
+        Assert.True(IngameScene.Game.OtherworldUI.transform.parent.gameObject.activeSelf);   // unit3's team shows on the bar
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -100,12 +100,12 @@ public class BoardTests : EngineTest
         Assert.Same(bodyA, back.unit_pre);
         Assert.False(bodyA.activeSelf);
         Assert.Equal(2, B.UnitCount);
-        Assert.DoesNotContain(bodyA.GetComponent<Unit>(), World.Game.nowunits_Pre);
+        Assert.DoesNotContain(bodyA.GetComponent<Unit>(), IngameScene.Game.nowunits_Pre);
 
         Click(c);   // selected before all go back
         B.AllUEQ();
         Assert.Equal(0, B.UnitCount);
-        Assert.Empty(World.Game.nowUnits);
+        Assert.Empty(IngameScene.Game.nowUnits);
         Assert.All(B.equnitUIs, s => Assert.Equal(string.Empty, s.thisUnit.name));
         Assert.Same(bodyB, B.unitUIs.First(u => u.thisUnit.name == "unit2").unit_pre);
         Assert.False(bodyB.activeSelf);
@@ -122,34 +122,34 @@ public class BoardTests : EngineTest
         Assert.Equal("판매300G", B.sellgold.text);
         B.Sell();
         Engine.Step();
-        Assert.Equal(300, World.Game.Gold);
+        Assert.Equal(300, IngameScene.Game.Gold);
         Assert.True(body == null);
         Assert.Equal(0, B.UnitCount);
-        Assert.Empty(World.Game.nowUnits);
+        Assert.Empty(IngameScene.Game.nowUnits);
 
         foreach (var (row, gold) in new[] { (10, 1500), (16, 3000), (20, 10000) })
         {
             unitUI inv = Give(row);
             Click(inv);
-            float before = World.Game.Gold;
+            float before = IngameScene.Game.Gold;
             B.Sell();
-            Assert.Equal(before + gold, World.Game.Gold);
+            Assert.Equal(before + gold, IngameScene.Game.Gold);
             Assert.Equal(string.Empty, inv.thisUnit.name);
             Assert.Null(inv.C_unitUI);
         }
-        World.Game.twosa = true;   // one sale at 5000
+        IngameScene.Game.twosa = true;   // one sale at 5000
         Click(Give(0));
         B.Sell();
         Click(Give(0));
         B.Sell();
-        Assert.Equal(300 + 1500 + 3000 + 10000 + 5000 + 300, World.Game.Gold);
+        Assert.Equal(300 + 1500 + 3000 + 10000 + 5000 + 300, IngameScene.Game.Gold);
 
         Place(Give(5), 3);
         Give(6);
         B.AllSell();
         Assert.Equal(0, B.UnitCount);
         Assert.All(B.unitUIs.Concat(B.equnitUIs), s => Assert.Equal(string.Empty, s.thisUnit.name));
-        Assert.Equal(20100, World.Game.Gold);
+        Assert.Equal(20100, IngameScene.Game.Gold);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -159,18 +159,18 @@ public class BoardTests : EngineTest
         Board();
         B.UnitPlus();
         Assert.True(B.NomoneyUI.activeSelf);
-        World.Game.JamSet(4);
+        IngameScene.Game.JamSet(4);
         B.UnitPlus();
         Assert.True(Engine.Click(B.realbuyui.GetComponentInChildren<Button>()));
         Assert.Equal(16, B.UnitCount_Max);
-        Assert.Equal(3, World.Game.Jam);
+        Assert.Equal(3, IngameScene.Game.Jam);
 
         Assert.False(Engine.Click(B.equnitUIs[30].GetComponent<Button>()));
         Click(B.lock_1.transform);
         Engine.Click(B.realbuyui.GetComponentInChildren<Button>());
         Assert.False(B.lock_1.activeSelf);
         Assert.Equal(19, B.UnitCount_Max);
-        Assert.Equal(0, World.Game.Jam);
+        Assert.Equal(0, IngameScene.Game.Jam);
         Assert.True(B.equnitUIs[30].GetComponent<Button>().interactable);
         Assert.False(B.equnitUIs[50].GetComponent<Button>().interactable);
 
@@ -198,7 +198,7 @@ public class BoardTests : EngineTest
     public void ALongPressDragsAPlacedUnitToAnotherSlotButNotOntoALockedRow()
     {
         Board();
-        World.Hero.attackcool = -1;   // the hero's swing is not ready (the shop stops its timer)
+        IngameScene.Hero.attackcool = -1;   // the hero's swing is not ready (the shop stops its timer)
         unitUI a = Place(Give(1), 0), b = Place(Give(2), 1);
         GameObject bodyA = a.unit_pre, bodyB = b.unit_pre;
         AudioSource click = SoundManager.Instance.GetComponent<AudioSource>();
@@ -215,7 +215,7 @@ public class BoardTests : EngineTest
         Assert.Equal("unit2", B.equnitUIs[2].thisUnit.name);
         Assert.Same(bodyB, B.equnitUIs[2].unit_pre);
         Assert.Equal(b.spawnpos, bodyA.transform.position);
-        Assert.Equal(2, World.Game.nowUnits.Count);
+        Assert.Equal(2, IngameScene.Game.nowUnits.Count);
 
         Drag(b, B.equnitUIs[31]);   // under the lock
         Assert.Equal("unit1", b.thisUnit.name);
@@ -251,7 +251,7 @@ public class BoardTests : EngineTest
         B.buybtn();
         Assert.True(B.selectbtn_U.activeSelf);
         Assert.False(B.selectbtn_G.activeSelf);
-        GameObject menu = World.Children(World.Obj("Menu", B.transform), 3, false);   // a button opening its third child
+        GameObject menu = IngameScene.Children(IngameScene.Obj("Menu", B.transform), 3, false);   // a button opening its third child
         menu.AddComponent<Button>().onClick.AddListener(B.Btn);
         Click(menu.transform);
         Assert.True(menu.transform.GetChild(2).gameObject.activeSelf);
@@ -262,8 +262,8 @@ public class BoardTests : EngineTest
     [Fact]
     public void TheUnitOfferRollsDistinctRareUnitsAndThePickGoesToPlacement()
     {
-        World.OpenShop();
-        Unitget get = World.Game.unitget;
+        Fixtures.OpenShop();
+        Unitget get = IngameScene.Game.unitget;
         get.gameObject.SetActive(true);
         Engine.Run(0.1f);
         Assert.All(get.UUU, c => Assert.Equal(rare.희귀, c.thisunit.rare));
@@ -291,9 +291,10 @@ public class BoardTests : EngineTest
         Board();
         unitUI a = Give(2), b = Place(Give(2), 4), c = Give(2);
         Unit body = b.unit_pre.GetComponent<Unit>();
+        Engine.Step();   // its Start reads its row's stats
         body.Default_state.attackdamage = 20;
         body.Statesetting();
-        fusionManager fm = World.Store.fusionManager;
+        fusionManager fm = IngameScene.Store.fusionManager;
         B.Selectui_fusion();
         Engine.Step();
         foreach (unitUI u in new[] { a, b, c }) Click(Twin(u));
@@ -317,7 +318,7 @@ public class BoardTests : EngineTest
     public void FusionRefusesUnlikeOrTopLevelUnitsAndGivesAPickBack()
     {
         Board();
-        fusionManager fm = World.Store.fusionManager;
+        fusionManager fm = IngameScene.Store.fusionManager;
         B.Selectui_fusion();
         Engine.Step();
         unitUI a = Give(2), b = Give(2), c = Give(3);
@@ -343,12 +344,11 @@ public class BoardTests : EngineTest
     [Fact]
     public void ASynergyBadgeShowsItsTooltipWithOwnedMembersLit()
     {
-        World.Build();
-        World.Shop();
-        synergyUI badge = World.Badge(true, team.던전);
-        World.Start();
+        Fixtures.Build();
+        synergyUI badge = Fixtures.Badge(true, team.던전);
+        Fixtures.Start();
         Engine.Step(2);
-        World.Game.nowUnits.Add(World.Units.Unitystate[10]);   // unit10: 던전
+        IngameScene.Game.nowUnits.Add(IngameScene.Units.Unitystate[10]);   // unit10: 던전
         Engine.PointerEnter(badge.gameObject);
 
         Assert.True(badge.S_UI.activeSelf);
@@ -361,7 +361,7 @@ public class BoardTests : EngineTest
         Engine.PointerExit(badge.gameObject);
         Assert.False(badge.S_UI.activeSelf);
 
-        synergyUI job = World.Badge(false, j: Job.상인, store: false);
+        synergyUI job = Fixtures.Badge(false, j: Job.상인, store: false);
         job.thisselectbtn = true;
         job.gameObject.AddComponent<Button>();
         Engine.Step();

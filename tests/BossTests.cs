@@ -10,13 +10,13 @@ using Xunit;
 // boss's death that advances the stage, and the clears (boss rush, event mode, last stage).
 public class BossTests : EngineTest
 {
-    static GameManager G => World.Game;
+    static GameManager G => IngameScene.Game;
 
     // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
     // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.
     static T StageBoss<T>(params int[] combos) where T : Boss
     {
-        T b = World.BossMob<T>(typeof(T).Name);
+        T b = IngameScene.BossMob<T>(typeof(T).Name);
         b.transform.GetChild(0).gameObject.AddComponent<AudioSource>();
         string[] skills = { "skillone", "skilltwo", "skillthree", "skillfour" };
         b.bossskills = skills.Select((s, i) =>
@@ -43,31 +43,31 @@ public class BossTests : EngineTest
     // An inactive part: a hitbox, its first child a hitbox with particles (and particles under it).
     static GameObject Part(string name, Transform parent)
     {
-        GameObject p = World.Obj(name, parent, false);
+        GameObject p = IngameScene.Obj(name, parent, false);
         p.AddComponent<Attack_Player>();
-        GameObject c = World.Obj("c", p.transform);
+        GameObject c = IngameScene.Obj("c", p.transform);
         c.AddComponent<Attack_Player>();
         c.AddComponent<ParticleSystem>();
-        World.Obj("cc", c.transform).AddComponent<ParticleSystem>();
+        IngameScene.Obj("cc", c.transform).AddComponent<ParticleSystem>();
         return p;
     }
 
     // The scene at a stage's boss wave; the boss's prefab and attack cooldown when given.
     static void Scene(int stage = 0, GameObject boss = null, float cool = 1)
     {
-        World.Build(stage);
-        World.Waves();
+        Fixtures.Build(stage);
+        Fixtures.Waves();
         if (boss != null) G.mobs[4 * stage + 3].prefab = boss;
         G.mobdata.Sheet1[4 * stage + 3].attackcool = cool;
         G.wave_count = 4;
-        World.Start();
+        Fixtures.Start();
     }
 
     // The boss wave as its cutscene's end starts it (WaveStart), until the boss stands on the field.
     static Boss BossWave()
     {
         PlayerPrefs.SetInt("Tutorial_boss", 1); // its tutorial seen
-        World.Store.gameObject.SetActive(false);
+        IngameScene.Store.gameObject.SetActive(false);
         G.WaveStart();
         Engine.Run(4.5f);
         return G.NowSpawnmobs.Single().GetComponent<Boss>();
@@ -121,7 +121,7 @@ public class BossTests : EngineTest
         boss.Statesetting();
         Engine.Run(4.5f); // 3 s, then every 0.5 s: eight rings round the far hero
         Assert.Equal(8, Clones("P_patton"));
-        World.Hero.transform.position = boss.transform.position;
+        IngameScene.Hero.transform.position = boss.transform.position;
         int rings = Clones("P_patton");
         Engine.Run(2f);
         Assert.Equal(rings, Clones("P_patton"));
@@ -136,7 +136,7 @@ public class BossTests : EngineTest
         Boss boss = BossWave();
         Assert.True(G.HPbar_Boss.transform.parent.gameObject.activeSelf);
         Assert.Equal("The boss", G.bossname.text);
-        World.Strike(boss, 50);
+        Fixtures.Strike(boss, 50);
         Engine.Run(2f);
         Assert.Equal(0.5f, G.HPbar_Boss.fillAmount, 2);
         NoErrors();
@@ -167,7 +167,7 @@ public class BossTests : EngineTest
         pre.lastboss = true;
         Scene(9, pre.gameObject);
         Ten_Boss boss = (Ten_Boss)BossWave();
-        World.Strike(boss, 1000);
+        Fixtures.Strike(boss, 1000);
         Engine.Run(0.2f);
         Assert.True(boss.twopage && boss.twopageing && boss.Mujua);
         Assert.False(boss.die);
@@ -178,7 +178,7 @@ public class BossTests : EngineTest
         Engine.Run(3f); // the black hole closes
         Assert.False(boss.twopageing || boss.Mujua);
 
-        World.Strike(boss, 1000);
+        Fixtures.Strike(boss, 1000);
         Engine.Run(0.2f);
         Assert.True(boss.die);
         Assert.True(G.GameClearUI.activeSelf && G.bossdeathcut[9].activeSelf);
@@ -195,7 +195,7 @@ public class BossTests : EngineTest
         Scene();
         Boss boss = BossWave();
         Assert.Equal((1, 0), (G.stageCount, G.wave_count));
-        World.Strike(boss, 1000);
+        Fixtures.Strike(boss, 1000);
         Engine.Run(0.2f);
         Assert.True(G.bossdeathcut[0].activeSelf && G.cutstart && G.bossKill);
         Assert.False(G.HPbar_Boss.transform.parent.gameObject.activeSelf);
@@ -220,7 +220,7 @@ public class BossTests : EngineTest
         Scene();
         PlayerPrefs.SetInt("boss", 1);
         PlayerPrefs.SetInt("Bossdeath1", 1);
-        World.Strike(BossWave(), 1000);
+        Fixtures.Strike(BossWave(), 1000);
         Engine.Run(0.2f);
         Assert.Equal(2, StartManager.Instance.playpoint); // only the stage's first clear
         Assert.True(G.skipbtn.activeSelf);
@@ -234,13 +234,13 @@ public class BossTests : EngineTest
     [Fact]
     public void BossRushGivesEachBossFixedHpAndEndsOnItsClearScreen()
     {
-        World.Build(3);
+        Fixtures.Build(3);
         StartManager.Instance.selectweapon = true;
-        World.Waves();
-        World.Start();
+        Fixtures.Waves();
+        Fixtures.Start();
         Boss boss = BossWave();
         Assert.Equal(80000f, boss.HP);
-        World.Strike(boss, 100000);
+        Fixtures.Strike(boss, 100000);
         Engine.Run(0.2f);
         Assert.Equal(1, PlayerPrefs.GetInt("bossrush3"));
         G.bossCutdeathEnd();
@@ -255,7 +255,7 @@ public class BossTests : EngineTest
         Scene();
         StartManager.Instance.eventmod = true;
         G.timer.gameObject.SetActive(true);
-        World.Strike(BossWave(), 1000);
+        Fixtures.Strike(BossWave(), 1000);
         Engine.Run(0.2f);
         G.bossCutdeathEnd();
         Assert.True(G.bossrushclearui_event.activeSelf);

@@ -7,7 +7,7 @@ public class CombatTests : EngineTest
 {
     static GameObject Coin(string name, bool jam = false)
     {
-        GameObject go = World.Shot<Gold>(name, false);
+        GameObject go = IngameScene.Shot<Gold>(name, false);
         go.GetComponent<Collider>().enabled = false;
         Gold g = go.GetComponent<Gold>();
         g.Gold_P = 5;
@@ -19,14 +19,14 @@ public class CombatTests : EngineTest
     [Fact]
     public void CoinsHomeInAndPayAndAShopkeeperDropsOne()
     {
-        World.Fight();
-        GameManager game = World.Game;
-        World.Units.Unitystate[0].mana = 10;
-        storeman pre = World.UnitPre<storeman>("storeman");
-        pre.attackpre = World.Shot<Homing>("coinshot");
+        Fixtures.Fight();
+        GameManager game = IngameScene.Game;
+        IngameScene.Units.Unitystate[0].mana = 10;
+        storeman pre = IngameScene.UnitPre<storeman>("storeman");
+        pre.attackpre = IngameScene.Shot<Homing>("coinshot");
         pre.goldpre = Coin("coin");
-        World.Place(pre, 0, new Vector3(3, 0, 0));
-        World.Foe(new Vector3(3, 0, 3), damage: 0);
+        Fixtures.Place(pre, 0, new Vector3(3, 0, 0));
+        Fixtures.Foe(new Vector3(3, 0, 3), damage: 0);
         Object.Instantiate(Coin("gem", true), new Vector3(-3, 0, 0), Quaternion.identity);
         int gold = game.Gold, jam = game.Jam;
         Engine.Run(0.9f);
@@ -45,15 +45,15 @@ public class CombatTests : EngineTest
     [Fact]
     public void ManaZonesAndAPipeWrench()
     {
-        World.Fight();
-        Unit a = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0)), b = World.Place(World.UnitPre<Unit>("u"), 1, new Vector3(20, 0, 0));
+        Fixtures.Fight();
+        Unit a = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0)), b = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 1, new Vector3(20, 0, 0));
         Engine.Step();
-        World.Hitbox(new GameObject("plus", typeof(manaplus)), Vector3.zero, Vector3.one).transform.position = a.transform.position;
-        var spring = World.Hitbox(new GameObject("spring", typeof(fant_skill)), Vector3.zero, Vector3.one);
+        IngameScene.Hitbox(new GameObject("plus", typeof(manaplus)), Vector3.zero, Vector3.one).transform.position = a.transform.position;
+        var spring = IngameScene.Hitbox(new GameObject("spring", typeof(fant_skill)), Vector3.zero, Vector3.one);
         spring.transform.position = b.transform.position;
         spring.GetComponent<fant_skill>().plusmana = 0.1f;
-        monster mob = World.Foe(new Vector3(0, 0, 10), damage: 0, speed: 3);
-        var wrench = World.Hitbox(new GameObject("wrench", typeof(this_pipe_wrench)), Vector3.zero, Vector3.one);
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 10), damage: 0, speed: 3);
+        var wrench = IngameScene.Hitbox(new GameObject("wrench", typeof(this_pipe_wrench)), Vector3.zero, Vector3.one);
         wrench.transform.position = mob.transform.position;
         wrench.GetComponent<this_pipe_wrench>().fainting_Time = 1;
         wrench.GetComponent<this_pipe_wrench>().thisshild = true;   // pushes along its forward, +z
@@ -74,17 +74,17 @@ public class CombatTests : EngineTest
     [Fact]
     public void TowersShootByTheirKind()
     {
-        World.Fight();
-        Tower dark = World.Tower("어둠의 첨탑", new Vector3(0, 0, -5));
-        Tower dragon = World.Tower("고룡의 첨탑", new Vector3(30, 0, 0));
-        dragon.Towerpre = World.Blast("fire", 2);
-        Tower galaxy = World.Tower("은하의 첨탑", new Vector3(-30, 0, 0));
-        galaxy.towerboom = World.Blast("nova", 6);
-        World.Hero.Luna_Qskillpre = Engine.NewPrefab("q").AddComponent<des>().gameObject;
+        Fixtures.Fight();
+        Tower dark = IngameScene.Tower("어둠의 첨탑", new Vector3(0, 0, -5));
+        Tower dragon = IngameScene.Tower("고룡의 첨탑", new Vector3(30, 0, 0));
+        dragon.Towerpre = IngameScene.Blast("fire", 2);
+        Tower galaxy = IngameScene.Tower("은하의 첨탑", new Vector3(-30, 0, 0));
+        galaxy.towerboom = IngameScene.Blast("nova", 6);
+        IngameScene.Hero.Luna_Qskillpre = Engine.NewPrefab("q").AddComponent<des>().gameObject;
         foreach (Tower t in new[] { dark, dragon, galaxy }) t.gameObject.SetActive(true);
-        monster near = World.Foe(new Vector3(0, 0, 5), damage: 0), far = World.Foe(new Vector3(0, 0, 12), damage: 0);
-        monster byDragon = World.Foe(new Vector3(40, 0, 0), damage: 0), byGalaxy = World.Foe(new Vector3(-31, 0, 0), damage: 0);
-        Assert.Equal(galaxy.gameObject, World.Hero.Tower_sliverha);
+        monster near = Fixtures.Foe(new Vector3(0, 0, 5), damage: 0), far = Fixtures.Foe(new Vector3(0, 0, 12), damage: 0);
+        monster byDragon = Fixtures.Foe(new Vector3(40, 0, 0), damage: 0), byGalaxy = Fixtures.Foe(new Vector3(-31, 0, 0), damage: 0);
+        Assert.Equal(galaxy.gameObject, IngameScene.Hero.Tower_sliverha);
         Engine.Run(1.5f);
         Assert.Equal(60, near.HP);                      // 2 x 10, x 2 for the dark tower
         Assert.Equal(100, far.HP);
@@ -99,24 +99,24 @@ public class CombatTests : EngineTest
     [Fact]
     public void TheWallFallsToHitsAndShocksOnSwings()
     {
-        World.Fight();
-        Wall_Buliding wall = World.Wall(new Vector3(0, 0, -10), 50);
-        wall.elepre = World.Blast("spark");
+        Fixtures.Fight();
+        Wall_Buliding wall = IngameScene.Wall(new Vector3(0, 0, -10), 50);
+        wall.elepre = IngameScene.Blast("spark");
         wall.transform.parent.parent.gameObject.SetActive(true);
-        Assert.False(World.Game.wallbreak.activeSelf);
-        monster mob = World.Foe(new Vector3(0, 0, -11), damage: 0);
-        World.Hero.wallele = true;
+        Assert.False(IngameScene.Game.wallbreak.activeSelf);
+        monster mob = Fixtures.Foe(new Vector3(0, 0, -11), damage: 0);
+        IngameScene.Hero.wallele = true;
         Engine.SetMouseButton(0, true);
         Engine.Run(0.3f);
         Engine.SetMouseButton(0, false);
         Assert.Equal(90, mob.HP);
-        GameObject shot = World.Shot<Attack_Player>("shot");
+        GameObject shot = IngameScene.Shot<Attack_Player>("shot");
         for (int i = 0; i < 2; i++)
         {
             Object.Instantiate(shot, wall.transform.position, Quaternion.identity).GetComponent<Attack_Player>().damage = 30;
             Engine.Step(2);
         }
-        Assert.True(World.Game.wallbreak.activeSelf);
+        Assert.True(IngameScene.Game.wallbreak.activeSelf);
         Assert.False(wall.transform.parent.gameObject.activeSelf);
         NoErrors();
     }
@@ -124,43 +124,43 @@ public class CombatTests : EngineTest
     [Fact]
     public void GravityFieldsSlowTheHeroInside()
     {
-        World.Fight();
-        World.Game.gravit_C = 0.5f;
-        World.Game.gravit_C_pre = World.Shot<curseP>("gravity", false, 4);
-        World.Game.StartCoroutine("Gravite");
+        Fixtures.Fight();
+        IngameScene.Game.gravit_C = 0.5f;
+        IngameScene.Game.gravit_C_pre = IngameScene.Shot<curseP>("gravity", false, 4);
+        IngameScene.Game.StartCoroutine("Gravite");
         Engine.Run(10.1f);
-        Assert.Equal(2.5f, World.Hero.Now_state.speed, 3);
+        Assert.Equal(2.5f, IngameScene.Hero.Now_state.speed, 3);
         Engine.SetAxis("Horizontal", 1);
         Engine.Run(1.5f);                               // out of the field: the slow lapses
-        Assert.Equal(5, World.Hero.Now_state.speed, 3);
+        Assert.Equal(5, IngameScene.Hero.Now_state.speed, 3);
         NoErrors();
     }
 
     [Fact]
     public void ThePetAndFollowers()
     {
-        World.Fight();
+        Fixtures.Fight();
         GameObject pet = Engine.NewPrefab("pet");
         pet.AddComponent<Rigidbody>();
         new GameObject("model", typeof(Animator)).transform.SetParent(pet.transform, false);
         this_Pet p = pet.AddComponent<this_Pet>();
         p.dis = 6; p.attackspeedMax = 1; p.followdis = 1;
-        p.attackpre = World.Shot<attack_enemy>("petshot");
+        p.attackpre = IngameScene.Shot<attack_enemy>("petshot");
         p = Object.Instantiate(pet, new Vector3(10, 0, 0), Quaternion.identity).GetComponent<this_Pet>();
-        monster mob = World.Foe(new Vector3(0, 0, 3), damage: 0);
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 3), damage: 0);
         Engine.Run(2);                                  // it stops for 0.5 s to shoot on the way
-        Assert.InRange(Vector3.Distance(p.transform.position, World.Hero.transform.position), 1.5f, 2.2f);
+        Assert.InRange(Vector3.Distance(p.transform.position, IngameScene.Hero.transform.position), 1.5f, 2.2f);
         Assert.Equal(95, mob.HP);                       // half the hero's attack
 
         var aura = new GameObject("aura", typeof(attack_enemy)).AddComponent<follow>();
-        aura.target = World.Hero.gameObject;
+        aura.target = IngameScene.Hero.gameObject;
         aura.attack_Enemies = new[] { aura.GetComponent<attack_enemy>() };
         aura.damage_Per = 0.3f;
-        Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(5, 0, 5), 1);
+        Unit unit = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(5, 0, 5), 1);
         follow bar = unit.manabar.transform.root.GetComponent<follow>();
         Engine.SetAxis("Vertical", 1);
         Engine.Run(0.5f);
-        Assert.Equal(World.Hero.transform.position, aura.transform.position);
+        Assert.Equal(IngameScene.Hero.transform.position, aura.transform.position);
         Assert.Equal(3, aura.attack_Enemies[0].damage, 3);
         Assert.Equal(unit.transform.position + new Vector3(0, 0.5f, -0.8f), bar.transform.position);
         Assert.True(bar.silver.activeSelf);
@@ -179,17 +179,17 @@ public class CombatTests : EngineTest
     [Fact]
     public void DragonsAnswerSwingsAndTheConquerorDashes()
     {
-        World.Fight();
-        Conqueror c = World.UnitPre<Conqueror>("conqueror");
-        c.skillpre = World.Blast("stomp", 1, 0.2f);
-        SkullDragon sk = World.UnitPre<SkullDragon>("skull");
-        sk.attackpre = World.Shot<Homing>("skullshot");
-        ShadowDragon sh = World.UnitPre<ShadowDragon>("shadow");
-        sh.skillpre = World.Blast("shade", 1, 0.2f);
-        World.Place(c, 0, new Vector3(-20, 0, 0));
-        sk = World.Place(sk, 1, new Vector3(3, 0, 3));
-        World.Place(sh, 2, new Vector3(20, 0, 0));
-        monster mob = World.Foe(new Vector3(0, 0, 5), damage: 0);
+        Fixtures.Fight();
+        Conqueror c = IngameScene.UnitPre<Conqueror>("conqueror");
+        c.skillpre = IngameScene.Blast("stomp", 1, 0.2f);
+        SkullDragon sk = IngameScene.UnitPre<SkullDragon>("skull");
+        sk.attackpre = IngameScene.Shot<Homing>("skullshot");
+        ShadowDragon sh = IngameScene.UnitPre<ShadowDragon>("shadow");
+        sh.skillpre = IngameScene.Blast("shade", 1, 0.2f);
+        Fixtures.Place(c, 0, new Vector3(-20, 0, 0));
+        sk = Fixtures.Place(sk, 1, new Vector3(3, 0, 3));
+        Fixtures.Place(sh, 2, new Vector3(20, 0, 0));
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 0);
         Engine.SetMouseButton(0, true);
         Engine.Run(0.3f);
         Engine.SetMouseButton(0, false);
@@ -197,7 +197,7 @@ public class CombatTests : EngineTest
         Engine.Run(0.3f);
         Assert.Equal(90, mob.HP);                       // the skull, before the dragon's own first shot
         Assert.Equal(45, sk.transform.eulerAngles.y, 1);
-        Vector3 at = World.Hero.transform.position;
+        Vector3 at = IngameScene.Hero.transform.position;
         Engine.Press(KeyCode.Space);
         Engine.Step();
         Assert.Equal(at, GameObject.Find("stomp(Clone)").transform.position);

@@ -10,8 +10,8 @@ public class HeroTests : EngineTest
     [Fact]
     public void AxesMoveAndTurnTheHeroUnlessHeld()
     {
-        World.Fight();
-        Player hero = World.Hero;
+        Fixtures.Fight();
+        Player hero = IngameScene.Hero;
         Engine.SetAxis("Horizontal", 1);
         Engine.Run(1);
         // speed 5 is pulled toward 9: lerp(5, 9, 5/9) = 7.2 a second
@@ -24,11 +24,11 @@ public class HeroTests : EngineTest
         Engine.Run(0.5f);
         Assert.Equal(at, hero.transform.position);
         Time.timeScale = 1;
-        World.Game.cutstart = true;
+        IngameScene.Game.cutstart = true;
         hero.playerrid.velocity = Vector3.zero;
         Engine.Run(0.3f);
         Assert.Equal(at, hero.transform.position);
-        World.Game.cutstart = false;
+        IngameScene.Game.cutstart = false;
         hero.hit = true;
         hero.playerrid.velocity = Vector3.zero;
         Engine.Run(0.3f);
@@ -39,9 +39,9 @@ public class HeroTests : EngineTest
     [Fact]
     public void SpaceDashesOnARefillingChargeAndWeaponSixFires()
     {
-        World.Fight(weapon: 6);
-        Player hero = World.Hero;
-        hero.weapon_6_pre = World.Shot<attack_enemy>("weapon6");
+        Fixtures.Fight(weapon: 6);
+        Player hero = IngameScene.Hero;
+        hero.weapon_6_pre = IngameScene.Shot<attack_enemy>("weapon6");
         hero.dashtimeMax = 1;
         Engine.SetAxis("Horizontal", 1);
         Engine.Press(KeyCode.Space);
@@ -60,14 +60,14 @@ public class HeroTests : EngineTest
     [Fact]
     public void LunaSkillsAnAreaShotAndAReturningThrow()
     {
-        World.Fight(weapon: 10);
-        Player hero = World.Hero;
-        GameObject boom = World.Blast("boom", 8, 0.2f);
-        hero.Luna_Qskillpre = World.Timed(World.Shot<des>("LunaQ", false, 8), 0.1f, boom);
-        hero.Luna_Mouseskillpre = World.Shot<lunaskill>("LunaM");
+        Fixtures.Fight(weapon: 10);
+        Player hero = IngameScene.Hero;
+        GameObject boom = IngameScene.Blast("boom", 8, 0.2f);
+        hero.Luna_Qskillpre = IngameScene.Timed(IngameScene.Shot<des>("LunaQ", false, 8), 0.1f, boom);
+        hero.Luna_Mouseskillpre = IngameScene.Shot<lunaskill>("LunaM");
         hero.Luna_Mouseskillpre.AddComponent<attack_enemy>();
         hero.weapon_10_pre = Engine.NewPrefab("weapon10");
-        monster mob = World.Foe(new Vector3(0, 0, 3), hp: 200, damage: 0);
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 3), hp: 200, damage: 0);
         Engine.Run(1.1f);
         Assert.True(hero.Qskilleff.activeSelf);
         Engine.Press(KeyCode.Q);
@@ -89,13 +89,14 @@ public class HeroTests : EngineTest
     [Fact]
     public void SolarSkillsStrikeAtTheHeroAndEveryUnit()
     {
-        World.Fight(charcount: 1);
-        Player hero = World.Hero;
-        hero.Solar_Qskillpre_real = World.Blast("sunQ", 4, 0.2f);
-        hero.Solar_Mskillpre_real = World.Blast("sunM", 4, 0.2f);
-        World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(20, 0, 0));
-        monster atUnit = World.Foe(new Vector3(21, 0, 0), hp: 100, damage: 0);
-        monster atHero = World.Foe(new Vector3(0, 0, 1.5f), hp: 100, damage: 0);
+        Fixtures.Fight(charcount: 1);
+        Player hero = IngameScene.Hero;
+        hero.Solar_Qskillpre_real = IngameScene.Blast("sunQ", 4, 0.2f);
+        hero.Solar_Mskillpre_real = IngameScene.Blast("sunM", 4, 0.2f);
+        hero.Solar_Qskillpre.SetActive(false);   // the sun around him aside: only the skills strike
+        Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(20, 0, 0));
+        monster atUnit = Fixtures.Foe(new Vector3(21, 0, 0), hp: 100, damage: 0);
+        monster atHero = Fixtures.Foe(new Vector3(0, 0, 1.5f), hp: 100, damage: 0);
         Engine.Run(1.1f);
         Engine.Press(KeyCode.Mouse1);
         Engine.Run(0.1f);
@@ -112,18 +113,18 @@ public class HeroTests : EngineTest
     [Fact]
     public void HitsShieldWarriorsReviveThenGameOver()
     {
-        World.Fight();
-        Player hero = World.Hero;
+        Fixtures.Fight();
+        Player hero = IngameScene.Hero;
         StartManager.Instance.Start_relive = 2;
         hero.shild.SetActive(true);
-        World.Foe(new Vector3(0, 0, 0.8f), damage: 30);   // touches the hero: blocked
+        Fixtures.Foe(new Vector3(0, 0, 0.8f), damage: 30);   // touches the hero: blocked
         Engine.Run(0.5f);
         Assert.Equal(100, hero.hp);
         Assert.Equal("Block!", DamageNumber.Spawned.Last().leftText);
         Assert.False(hero.shild.activeSelf);
         Assert.True(hero.No_Hit);
 
-        GameObject shot = World.Shot<Attack_Player>("shot");
+        GameObject shot = IngameScene.Shot<Attack_Player>("shot");
         void Hit(float damage)
         {
             Object.Instantiate(shot, hero.transform.position, Quaternion.identity).GetComponent<Attack_Player>().damage = damage;
@@ -132,14 +133,14 @@ public class HeroTests : EngineTest
         Hit(40);
         Assert.Equal(60, hero.hp);
         Assert.False(hero.No_Hit);
-        World.Game.synergyJobs.Find(j => j.job == Job.전사).check = true;
+        IngameScene.Game.synergyJobs.Find(j => j.job == Job.전사).check = true;
         Hit(40);
         Assert.Equal(40, hero.hp);
         Hit(100);
         Assert.Equal(40, hero.hp);                   // revived with 2 x 20% of 100
-        Assert.False(World.Game.GameoverUI.activeSelf);
+        Assert.False(IngameScene.Game.GameoverUI.activeSelf);
         Hit(100);
-        Assert.True(World.Game.GameoverUI.activeSelf);
+        Assert.True(IngameScene.Game.GameoverUI.activeSelf);
         Assert.Equal(0, Time.timeScale);
         NoErrors();
     }
@@ -147,29 +148,29 @@ public class HeroTests : EngineTest
     [Fact]
     public void HeldAttackSwingsTheComboThatHurtsAndKillsAMob()
     {
-        World.Fight();
-        monster mob = World.Foe(new Vector3(0, 0, 2), hp: 25, damage: 0);
-        float count = World.Game.Allwavecount = 5;
+        Fixtures.Fight();
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 2), hp: 25, damage: 0);
+        float count = IngameScene.Game.Allwavecount = 5;
         Engine.SetMouseButton(0, true);
         Engine.Run(0.45f);
         Assert.Equal(15, mob.HP);
         Assert.Equal(10, DamageNumber.Spawned.Last().number);
         Engine.Run(1.1f);                   // swings two and three (the second hitbox): 25 - 30 < 0
         Assert.True(mob.die);
-        Assert.DoesNotContain(mob.gameObject, World.Game.NowSpawnmobs);
-        Assert.Equal(count - 1, World.Game.Allwavecount);
+        Assert.DoesNotContain(mob.gameObject, IngameScene.Game.NowSpawnmobs);
+        Assert.Equal(count - 1, IngameScene.Game.Allwavecount);
         Assert.Equal("dead", mob.tag);
         Assert.False(mob.transform.GetChild(0).GetChild(0).GetComponent<Rigidbody>().isKinematic);   // the ragdoll falls
         Engine.Run(0.7f);
-        Assert.Equal(3, World.Hero.anim.GetInteger("attackRansint"));
-        Assert.Equal(0, World.Hero.attackcombocount);   // the fourth swing wraps the combo
+        Assert.Equal(3, IngameScene.Hero.anim.GetInteger("attackRansint"));
+        Assert.Equal(0, IngameScene.Hero.attackcombocount);   // the fourth swing wraps the combo
         Engine.Run(1.5f);
         Assert.True(mob == null);
         Engine.SetMouseButton(0, false);
         Engine.Run(1);
         Engine.SetAxis("RightStickHorizontal", 1);      // the right stick swings toward itself
         Engine.Run(0.3f);
-        Assert.Equal(90, World.Hero.transform.eulerAngles.y, 1);
+        Assert.Equal(90, IngameScene.Hero.transform.eulerAngles.y, 1);
         NoErrors();
     }
     // Weapons 1-9 but 6 (HeroTests above: 6, 10), each on the game's own trigger: a kill (1, on the 100th), a swing (2 on
@@ -180,27 +181,27 @@ public class HeroTests : EngineTest
     public void WeaponsProcOnTheirTriggers(int w)
     {
         bool timed = w is 3 or 4 or 5;
-        if (timed) { World.Build(); World.Waves(); World.Game.wave_count = 1; charmanager.Instance.myweapon = w; }
-        else World.Fight(weapon: w);
-        Player hero = World.Hero;
-        GameObject pre = World.Shot<attack_enemy>("weapon" + w);
+        if (timed) { Fixtures.Build(); Fixtures.Waves(); IngameScene.Game.wave_count = 1; charmanager.Instance.myweapon = w; }
+        else Fixtures.Fight(weapon: w);
+        Player hero = IngameScene.Hero;
+        GameObject pre = IngameScene.Shot<attack_enemy>("weapon" + w);
         new GameObject("hit").AddComponent<attack_enemy>().transform.SetParent(pre.transform, false);
         typeof(Player).GetField($"weapon_{w}_pre").SetValue(hero, pre);
         GameObject[] Procs() => Object.FindObjectsOfType<attack_enemy>().Where(a => a.name == $"weapon{w}(Clone)").Select(a => a.gameObject).ToArray();
         Vector3 at = Vector3.zero;
         if (timed)
         {
-            World.Game.castle.transform.position = at = w == 5 ? new Vector3(10, 0, -10) : Vector3.zero;
-            World.Start();
+            IngameScene.Game.castle.transform.position = at = w == 5 ? new Vector3(10, 0, -10) : Vector3.zero;
+            Fixtures.Start();
             Assert.Equal(w == 5 ? 0 : 1, Procs().Length);
-            Engine.Click(World.Game.Nextwavebtn.GetComponent<Button>());
+            Engine.Click(IngameScene.Game.Nextwavebtn.GetComponent<Button>());
             Engine.Run(10.5f);
         }
         else if (w == 8)
         {
             hero.weapon_8Count = 4;
-            hero.Luna_Qskillpre = World.Blast("LunaQ");
-            at = World.Foe(new Vector3(0, 0, 6), damage: 0).transform.position;
+            hero.Luna_Qskillpre = IngameScene.Blast("LunaQ");
+            at = Fixtures.Foe(new Vector3(0, 0, 6), damage: 0).transform.position;
             Engine.Run(1.1f);
             Engine.Press(KeyCode.Q);
             Engine.Step(2);
@@ -210,7 +211,7 @@ public class HeroTests : EngineTest
             hero.weapontwoCount = 9;
             hero.weapononeCount = 99;
             hero.hp = 50;
-            World.Foe(new Vector3(0, 0, 2), hp: 5, damage: 0);
+            Fixtures.Foe(new Vector3(0, 0, 2), hp: 5, damage: 0);
             Engine.SetMouseButton(0, true);
             Engine.Run(w == 9 ? 12 : 0.6f);   // ~40 swings for weapon 9's 10%
             Engine.SetMouseButton(0, false);

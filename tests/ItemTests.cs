@@ -8,20 +8,19 @@ public class ItemTests : EngineTest
     // The shop scene with this item sheet (Normal items only are drawn unless weights say otherwise).
     static void Shop(params (string, string, string)[] sheet)
     {
-        World.Build();
-        World.ItemSheet(sheet);
-        World.ItemParts();
-        World.Shop();
-        World.Start();
+        Fixtures.Build();
+        Fixtures.ItemSheet(sheet);
+        IngameScene.ItemWeights(1, 0, 0, 0);
+        Fixtures.Start();
         Engine.Step(2);
     }
 
     // A fight (shop closed, time running) with the hero holding these items.
     static void FightWith(params item[] items)
     {
-        World.Fight();
-        World.ItemParts();
-        foreach (item i in items) World.Items.GetItem(i);
+        Fixtures.Fight();
+        IngameScene.ItemWeights(1, 0, 0, 0);
+        foreach (item i in items) IngameScene.Items.GetItem(i);
     }
 
     // ---- the item table and getting items ----
@@ -29,13 +28,13 @@ public class ItemTests : EngineTest
     [Fact]
     public void TheSheetRowsNameTheItemsWithTheirRarityAndSituation()
     {
-        World.Build();
-        World.ItemSheet(("작은 고기", "Normal", "None"), ("방패", "Rare", "Castle_Hit"), ("레이저포", "Legendary", "WaveStart"));
-        World.Start();
-        item shield = World.Items.items[1];
-        Assert.Equal(new[] { "작은 고기", "방패", "레이저포" }, World.Items.items.Select(i => i.Name));
+        Fixtures.Build();
+        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("방패", "Rare", "Castle_Hit"), ("레이저포", "Legendary", "WaveStart"));
+        Fixtures.Start();
+        item shield = IngameScene.Items.items[1];
+        Assert.Equal(new[] { "작은 고기", "방패", "레이저포" }, IngameScene.Items.items.Select(i => i.Name));
         Assert.Equal(("방패_ex", ItemRare.Rare, situation.Castle_Hit), (shield.Ex, shield.Rare, shield.situation));
-        Assert.Equal((ItemRare.Legendary, situation.WaveStart), (World.Items.items[2].Rare, World.Items.items[2].situation));
+        Assert.Equal((ItemRare.Legendary, situation.WaveStart), (IngameScene.Items.items[2].Rare, IngameScene.Items.items[2].situation));
         NoErrors();
     }
 
@@ -43,23 +42,23 @@ public class ItemTests : EngineTest
     public void ABoughtItemAppliesItsEffectAndFillsTheFirstInventorySlot()
     {
         Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
-        World.Game.castleSC.hpMax = World.Game.castleSC.hp = 1000;
-        World.Game.JamSet(5);
-        ArtifactUI card = World.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        IngameScene.Game.castleSC.hpMax = IngameScene.Game.castleSC.hp = 1000;
+        IngameScene.Game.JamSet(5);
+        ArtifactUI card = IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
         Engine.Click(card.GetComponent<Button>());
-        Engine.Click(World.BuyConfirm);
+        Engine.Click(IngameScene.BuyConfirm);
 
-        Assert.Equal((4000f, 4000f), (World.Game.castleSC.hp, World.Game.castleSC.hpMax));
-        Assert.Equal(3, World.Game.Jam);
+        Assert.Equal((4000f, 4000f), (IngameScene.Game.castleSC.hp, IngameScene.Game.castleSC.hpMax));
+        Assert.Equal(3, IngameScene.Game.Jam);
         Assert.False(card.gameObject.activeSelf);
-        itemUI slot = World.Items.ItemContent.GetChild(0).GetComponent<itemUI>();
+        itemUI slot = IngameScene.Items.ItemContent.GetChild(0).GetComponent<itemUI>();
         Assert.Equal("단단한 벽돌", slot.thisitem.Name);
         Assert.NotSame(card.thisitem, slot.thisitem);
         Assert.True(slot.icon.enabled);
         Assert.Same(card.thisitem.icon, slot.icon.sprite);
         Assert.True(slot.backrare.gameObject.activeSelf);
-        Assert.Equal(World.Game.ColorHex("#A9A9A9"), slot.backrare.color);
-        itemUI next = World.Items.ItemContent.GetChild(1).GetComponent<itemUI>();
+        Assert.Equal(IngameScene.Game.ColorHex("#A9A9A9"), slot.backrare.color);
+        itemUI next = IngameScene.Items.ItemContent.GetChild(1).GetComponent<itemUI>();
         Assert.False(next.icon.enabled);
         Assert.Null(next.thisitem);
         NoErrors();
@@ -68,35 +67,34 @@ public class ItemTests : EngineTest
     [Fact]
     public void StartingItemsAreDrawnByRarityWeightWithoutRepeatsAndTakeEffect()
     {
-        World.Build();
-        World.ItemSheet(("작은 고기", "Normal", "None"), ("돈뭉치", "Rare", "None"), ("상인의 가계부", "Rare", "Synergy"), ("r3", "Rare", "None"),
+        Fixtures.Build();
+        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("돈뭉치", "Rare", "None"), ("상인의 가계부", "Rare", "Synergy"), ("r3", "Rare", "None"),
             ("u1", "Unique", "None"));
-        World.ItemParts(normal: 0, rare: 1);
+        IngameScene.ItemWeights(0, 1, 0, 0);
         StartManager.Instance.Start_art = 3;
-        World.Start();
+        Fixtures.Start();
         Engine.Step(2);
 
-        Assert.Equal(new[] { "r3", "돈뭉치", "상인의 가계부" }, World.Items.haveitems.Select(i => i.Name).OrderBy(n => n));
-        Assert.Equal(10000, World.Game.Gold);
-        Assert.True(World.Game.Item_Merchant);
+        Assert.Equal(new[] { "r3", "돈뭉치", "상인의 가계부" }, IngameScene.Items.haveitems.Select(i => i.Name).OrderBy(n => n));
+        Assert.Equal(10000, IngameScene.Game.Gold);
+        Assert.True(IngameScene.Game.Item_Merchant);
         NoErrors();
     }
 
     [Fact]
     public void PriceItemsChangeTheUnitPricesOnDisplay()
     {
-        World.Build();
-        World.ItemSheet(("작은 고기", "Normal", "None"), ("세일", "Rare", "None"), ("고급 용병", "Rare", "None"));
-        World.ItemParts(normal: 0, rare: 1);
-        World.Shop();
-        World.Start();
+        Fixtures.Build();
+        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("세일", "Rare", "None"), ("고급 용병", "Rare", "None"));
+        IngameScene.ItemWeights(0, 1, 0, 0);
+        Fixtures.Start();
         Engine.Step(2);
-        float[] prices = World.Store.unit_storeui.Select(c => c.price).ToArray();
-        World.Store.randomGetitem();
-        World.Store.randomGetitem();
-        Assert.Equal(prices.Select(p => p * 1.5f), World.Store.unit_storeui.Select(c => c.price));
-        Assert.Equal((prices[0] * 1.5f).ToString(), World.Store.unit_storeui[0].pricetext.text);
-        Assert.True(World.Store.sale && World.Store.priceUP);
+        float[] prices = IngameScene.Store.unit_storeui.Select(c => c.price).ToArray();
+        IngameScene.Store.randomGetitem();
+        IngameScene.Store.randomGetitem();
+        Assert.Equal(prices.Select(p => p * 1.5f), IngameScene.Store.unit_storeui.Select(c => c.price));
+        Assert.Equal((prices[0] * 1.5f).ToString(), IngameScene.Store.unit_storeui[0].pricetext.text);
+        Assert.True(IngameScene.Store.sale && IngameScene.Store.priceUP);
         NoErrors();
     }
 
@@ -104,13 +102,13 @@ public class ItemTests : EngineTest
     public void TheShopOffersDifferentUnownedItemsAndSmallMeatWhenNoneIsLeft()
     {
         Shop(("작은 고기", "Legendary", "None"), ("n1", "Normal", "None"), ("n2", "Normal", "None"), ("n3", "Normal", "None"));
-        Assert.Equal(new[] { "n1", "n2", "n3" }, World.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
-        Assert.Equal(2, World.Store.artifactUIs[0].price);
-        World.Items.GetItem(World.Items.items[1]);
-        World.Game.JamSet(2);
-        World.Store.itemreroll();
-        Assert.Equal(new[] { "n2", "n3", "작은 고기" }, World.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
-        Assert.Equal(5, World.Store.artifactUIs.First(c => c.thisitem.Name == "작은 고기").price);
+        Assert.Equal(new[] { "n1", "n2", "n3" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
+        Assert.Equal(2, IngameScene.Store.artifactUIs[0].price);
+        IngameScene.Items.GetItem(IngameScene.Items.items[1]);
+        IngameScene.Game.JamSet(2);
+        IngameScene.Store.itemreroll();
+        Assert.Equal(new[] { "n2", "n3", "작은 고기" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
+        Assert.Equal(5, IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "작은 고기").price);
         NoErrors();
     }
 
@@ -118,14 +116,14 @@ public class ItemTests : EngineTest
     public void ARuneAfterTheFirst68ItemsIsOfferedOnlyWithItsSynergy()
     {
         FightWith();
-        World.Items.items = Enumerable.Range(0, 68).Select(i => World.Item(i == 0 ? "작은 고기" : "l" + i, situation.None, ItemRare.Legendary))
-            .Append(World.Item("정비의 룬", situation.Skill)).ToList();
-        World.Game.JamSet(4);
-        World.Store.itemreroll();
-        Assert.All(World.Store.artifactUIs, c => Assert.Equal("작은 고기", c.thisitem.Name));
-        foreach (int row in new[] { 3, 10, 17, 24 }) World.Place(World.UnitPre<Unit>("mechanic"), row, new Vector3(row, 0, -10));
-        World.Store.itemreroll();
-        Assert.Contains(World.Store.artifactUIs, c => c.thisitem.Name == "정비의 룬");
+        IngameScene.Items.items = Enumerable.Range(0, 68).Select(i => Fixtures.Item(i == 0 ? "작은 고기" : "l" + i, situation.None, ItemRare.Legendary))
+            .Append(Fixtures.Item("정비의 룬", situation.Skill)).ToList();
+        IngameScene.Game.JamSet(4);
+        IngameScene.Store.itemreroll();
+        Assert.All(IngameScene.Store.artifactUIs, c => Assert.Equal("작은 고기", c.thisitem.Name));
+        foreach (int row in new[] { 3, 10, 17, 24 }) Fixtures.Place(IngameScene.UnitPre<Unit>("mechanic"), row, new Vector3(row, 0, -10));
+        IngameScene.Store.itemreroll();
+        Assert.Contains(IngameScene.Store.artifactUIs, c => c.thisitem.Name == "정비의 룬");
         NoErrors();
     }
 
@@ -134,10 +132,10 @@ public class ItemTests : EngineTest
     [Fact]
     public void AnAttackItemDoublesTheKnockbackOfTheHerosSwing()
     {
-        FightWith(World.Item("강화 타격", situation.attack));
-        GameObject prefab = World.Mob();
+        FightWith(Fixtures.Item("강화 타격", situation.attack));
+        GameObject prefab = IngameScene.Mob();
         prefab.AddComponent<VelocityOnHit>();
-        monster m = World.Foe(World.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1000, damage: 0, prefab: prefab);
+        monster m = Fixtures.Foe(IngameScene.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1000, damage: 0, prefab: prefab);
         Engine.SetMouseButton(0, true);
         Engine.Run(0.5f);
         Assert.True(m.HP < 1000);
@@ -155,16 +153,16 @@ public class ItemTests : EngineTest
     [Fact]
     public void ASkillRuneShootsHomingCursesWhenItsJobSynergyIsOn()
     {
-        FightWith(World.Item("저주의 룬", situation.Skill));
-        GameObject shot = World.Shot<attack_enemy>("curse");
+        FightWith(Fixtures.Item("저주의 룬", situation.Skill));
+        GameObject shot = IngameScene.Shot<attack_enemy>("curse");
         shot.AddComponent<des>();
         shot.AddComponent<Player_Addfoce_Homing>();
-        World.Items.curse_skill = shot;
-        World.Hero.Luna_Qskillpre.AddComponent<des>();
-        World.Hero.Tower_sliverha = null;   // no tower built
-        foreach (int row in new[] { 0, 7, 14, 21, 28 }) World.Place(World.UnitPre<Unit>("curser"), row, new Vector3(row - 14, 0, -10));
-        monster m = World.Foe(new Vector3(8, 0, 0), hp: 1000, damage: 0);
-        World.Hero.Luna_Qskill_cool = 100;
+        IngameScene.Items.curse_skill = shot;
+        IngameScene.Hero.Luna_Qskillpre.AddComponent<des>();
+        IngameScene.Hero.Tower_sliverha = null;   // no tower built
+        foreach (int row in new[] { 0, 7, 14, 21, 28 }) Fixtures.Place(IngameScene.UnitPre<Unit>("curser"), row, new Vector3(row - 14, 0, -10));
+        monster m = Fixtures.Foe(new Vector3(8, 0, 0), hp: 1000, damage: 0);
+        IngameScene.Hero.Luna_Qskill_cool = 100;
         Engine.Press(KeyCode.Q);
         Engine.Step(2);
         var shots = Object.FindObjectsOfType<Player_Addfoce_Homing>();
@@ -178,9 +176,9 @@ public class ItemTests : EngineTest
     [Fact]
     public void APlayerAttackItemSendsASwordWithTheSwing()
     {
-        GameObject sword = World.Shot<attack_enemy>("sword");
-        FightWith(World.Item("검기 마법", situation.Player_Attack));
-        World.Items.sword_item = sword;
+        GameObject sword = IngameScene.Shot<attack_enemy>("sword");
+        FightWith(Fixtures.Item("검기 마법", situation.Player_Attack));
+        IngameScene.Items.sword_item = sword;
         Engine.SetMouseButton(0, true);
         Engine.Run(0.4f);
         attack_enemy flying = Object.FindObjectsOfType<attack_enemy>().Single(a => a.name.StartsWith("sword"));
@@ -192,39 +190,39 @@ public class ItemTests : EngineTest
     [Fact]
     public void APlayerHitItemStrengthensAllUnitsUpToTwentyTimes()
     {
-        FightWith(World.Item("분노", situation.Player_Hit));
-        GameObject arrow = World.Shot<Attack_Player>("arrow");
+        FightWith(Fixtures.Item("분노", situation.Player_Hit));
+        GameObject arrow = IngameScene.Shot<Attack_Player>("arrow");
         arrow.GetComponent<Attack_Player>().damage = 1;
-        World.Items.angercount = 19;
+        IngameScene.Items.angercount = 19;
         for (int i = 0; i < 2; i++)
         {
-            Object.Instantiate(arrow, World.Hero.transform.position, Quaternion.identity);
+            Object.Instantiate(arrow, IngameScene.Hero.transform.position, Quaternion.identity);
             Engine.Run(1.5f);   // past the hit recovery
         }
-        Assert.Equal(98f, World.Hero.hp);
-        Assert.Equal(20, World.Items.angercount);
-        Assert.Single(World.Game.allUnitstate);
-        Assert.Equal(1f, World.Game.allUnitstate[0].attackdamage);
+        Assert.Equal(98f, IngameScene.Hero.hp);
+        Assert.Equal(20, IngameScene.Items.angercount);
+        Assert.Single(IngameScene.Game.allUnitstate);
+        Assert.Equal(1f, IngameScene.Game.allUnitstate[0].attackdamage);
         NoErrors();
     }
 
     [Fact]
     public void ADashItemHealsTheHero()
     {
-        FightWith(World.Item("초록 망토", situation.Dash));
-        World.Hero.hp = 50;
+        FightWith(Fixtures.Item("초록 망토", situation.Dash));
+        IngameScene.Hero.hp = 50;
         Engine.Press(KeyCode.Space);
         Engine.Step(2);
-        Assert.Equal(52f, World.Hero.hp);   // 2% of 100
-        Assert.Equal(1, World.Hero.dashcount);
+        Assert.Equal(52f, IngameScene.Hero.hp);   // 2% of 100
+        Assert.Equal(1, IngameScene.Hero.dashcount);
         NoErrors();
     }
 
     [Fact]
     public void MobItemsSlowEachSpawnAndMakeTheDeadExplode()
     {
-        FightWith(World.Item("저주 마법진", situation.enemy_spawn), World.Item("시체 폭탄", situation.enemy_death));
-        monster m = World.Foe(World.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1, damage: 0, speed: 5);
+        FightWith(Fixtures.Item("저주 마법진", situation.enemy_spawn), Fixtures.Item("시체 폭탄", situation.enemy_death));
+        monster m = Fixtures.Foe(IngameScene.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1, damage: 0, speed: 5);
         Engine.Step();
         Assert.Equal(4f, m.Now_state.speed);
         Assert.False(m.deathBoom);
@@ -239,57 +237,59 @@ public class ItemTests : EngineTest
     public void ABuyUnitItemCopiesTheBoughtUnitOnceAndIsUsedUp()
     {
         Shop(("작은 고기", "Normal", "None"));
-        World.Items.GetItem(World.Item("복제석", situation.Buy_Unit));
-        World.Game.Goldset(10000);
-        unit_storeui card = World.Store.unit_storeui.First(c => c.price <= 5000);
+        IngameScene.Items.GetItem(Fixtures.Item("복제석", situation.Buy_Unit));
+        IngameScene.Game.Goldset(10000);
+        unit_storeui card = IngameScene.Store.unit_storeui.First(c => c.price <= 5000);
         Engine.Click(card.GetComponent<Button>());
-        Engine.Click(World.UnitCardConfirm);
-        Assert.Equal(2, World.Board.unitUIs.Count(u => u.thisUnit.name == card.thisunit.name));
-        Assert.Single(World.Items.haveitems);
+        Engine.Click(IngameScene.UnitCardConfirm);
+        Assert.Equal(2, IngameScene.Board.unitUIs.Count(u => u.thisUnit.name == card.thisunit.name));
+        Assert.Single(IngameScene.Items.haveitems);
         Engine.Run(0.2f);
-        Assert.Empty(World.Items.haveitems);
-        Assert.Null(World.Items.ItemContent.GetChild(0).GetComponent<itemUI>().thisitem);
+        Assert.Empty(IngameScene.Items.haveitems);
+        Assert.Null(IngameScene.Items.ItemContent.GetChild(0).GetComponent<itemUI>().thisitem);
         NoErrors();
     }
 
     [Fact]
     public void AUnitAttackItemCountsEveryUnitAttack()
     {
-        FightWith(World.Item("간식", situation.Unit_Attack));
-        World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -5));
-        World.Foe(new Vector3(0, 0, -2), hp: 100000, damage: 0);
-        World.Game.snackcount = 499;
+        FightWith(Fixtures.Item("간식", situation.Unit_Attack));
+        Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -5));
+        Fixtures.Foe(new Vector3(0, 0, -2), hp: 100000, damage: 0);
+        IngameScene.Game.snackcount = 499;
         Engine.Run(1.5f);
-        Assert.InRange(World.Game.snackcount, 0, 3);   // the 500th attack turned it over
-        Assert.Equal(105f, World.Hero.Now_state.hp);
+        Assert.InRange(IngameScene.Game.snackcount, 0, 3);   // the 500th attack turned it over
+        Assert.Equal(105f, IngameScene.Hero.Now_state.hp);
         NoErrors();
     }
 
     [Fact]
     public void WaveStartItemsFireAtTheStartAndTheNextWaveStopsTheLaserSequence()
     {
-        World.Build();
-        World.Waves(count: 0);
-        World.ItemParts();
-        World.Game.wave_count = 1;
-        World.Start();
+        Fixtures.Build();
+        Fixtures.Waves(count: 0);
+        IngameScene.ItemWeights(1, 0, 0, 0);
+        IngameScene.Game.wave_count = 1;
+        Fixtures.Start();
         Engine.Step(2);
-        World.Items.GetItem(World.Item("초기 자금", situation.WaveStart));
-        World.Items.GetItem(World.Item("레이저포", situation.WaveStart));
-        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
-        Engine.Click(World.Game.NextWavebtn);
+        IngameScene.Items.GetItem(Fixtures.Item("초기 자금", situation.WaveStart));
+        IngameScene.Items.GetItem(Fixtures.Item("레이저포", situation.WaveStart));
+        IngameScene.Game.riskui.SetActive(true);   // the curse panel
+        Engine.Click(IngameScene.Store.Riskuis[0].GetComponent<Button>());
+        Engine.Click(IngameScene.Game.NextWavebtn);
         Engine.Run(4f);
-        Assert.Equal(0, World.Game.Gold);
+        Assert.Equal(0, IngameScene.Game.Gold);
         Engine.Run(1f);
-        Assert.Equal(500, World.Game.Gold);
+        Assert.Equal(500, IngameScene.Game.Gold);
         Engine.Run(6f);   // the empty wave ends and the shop opens
-        Assert.True(World.Store.gameObject.activeSelf);
-        Assert.True(World.Items.D_light.intensity > 1f);
-        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
-        Engine.Click(World.Game.NextWavebtn);
-        Assert.Equal(1f, World.Items.D_light.intensity);
+        Assert.True(IngameScene.Store.gameObject.activeSelf);
+        Assert.True(IngameScene.Items.D_light.intensity > 1f);
+        IngameScene.Game.riskui.SetActive(true);
+        Engine.Click(IngameScene.Store.Riskuis[0].GetComponent<Button>());
+        Engine.Click(IngameScene.Game.NextWavebtn);
+        Assert.Equal(1f, IngameScene.Items.D_light.intensity);
         Engine.Run(4f);   // the old sequence is gone; the new one starts 4.35 s into the wave
-        Assert.Equal(1f, World.Items.D_light.intensity);
+        Assert.Equal(1f, IngameScene.Items.D_light.intensity);
         NoErrors();
     }
 
@@ -301,8 +301,8 @@ public class ItemTests : EngineTest
         PlayerPrefs.SetInt("localcount", 2);
         Engine.AddString("MyTable", "단단한 벽돌", "en", "Hard brick");
         Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
-        ItemManager im = World.Items;
-        ArtifactUI card = World.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        ItemManager im = IngameScene.Items;
+        ArtifactUI card = IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
         Engine.PointerEnter(card.gameObject);
         Assert.True(im.ItemExuiUI.activeSelf);
         Assert.Equal(("Hard brick", "단단한 벽돌_ex"), (im.itemnametext.text, im.itemextext.text));
@@ -310,7 +310,7 @@ public class ItemTests : EngineTest
         Engine.PointerExit(card.gameObject);
         Assert.False(im.ItemExuiUI.activeSelf);
 
-        World.Items.GetItem(card.thisitem);
+        IngameScene.Items.GetItem(card.thisitem);
         Transform slot = im.ItemContent.GetChild(0);
         slot.position = new Vector3(300, 200, 0);
         Engine.PointerEnter(im.ItemContent.GetChild(1).gameObject);   // an empty slot
@@ -322,14 +322,15 @@ public class ItemTests : EngineTest
         Engine.PointerExit(slot.gameObject);
         Assert.False(im.invenItemExuiUI.activeSelf);
 
-        foreach (RiskUI r in new[] { World.Store.Riskuis[0], World.Store.Riskuis[2] })
+        IngameScene.Game.riskui.SetActive(true);   // the curse panel
+        foreach (RiskUI r in new[] { IngameScene.Store.Riskuis[0], IngameScene.Store.Riskuis[2] })
         {
             ArtifactUI_Risk reward = r.artifactUI_Risks[0];
             reward.transform.position = new Vector3(500, 100, 0);
             Engine.PointerEnter(reward.gameObject);
             Assert.True(im.RiskItemExui.activeSelf);
             Assert.Equal(reward.thisitem.Name + "_ex", im.RiskItemExtext.text);
-            Assert.Equal(0f, Vector3.Distance(new Vector3(r == World.Store.Riskuis[2] ? 483 : 500, 100, 0), im.RiskItemExui.transform.position), 3);
+            Assert.Equal(0f, Vector3.Distance(new Vector3(r == IngameScene.Store.Riskuis[2] ? 483 : 500, 100, 0), im.RiskItemExui.transform.position), 3);
             Engine.PointerExit(reward.gameObject);
             Assert.False(im.RiskItemExui.activeSelf);
         }

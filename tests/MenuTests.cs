@@ -195,10 +195,10 @@ public class MenuTests : EngineTest
     // In game with the shop closed: the pause menu alone decides the time.
     static GameManager Playing()
     {
-        World.Build();
-        World.Start();
-        World.Field();
-        return World.Game;
+        Fixtures.Build();
+        Fixtures.Start();
+        Fixtures.Field();
+        return IngameScene.Game;
     }
 
     static void Escape(KeyCode key = KeyCode.Escape)
@@ -211,14 +211,14 @@ public class MenuTests : EngineTest
     public void EscapePausesInGameAndClosingReselectsAControl()
     {
         GameManager game = Playing();
-        Button next = TitleScene.Btn("Next", World.Root, null);
+        Button next = TitleScene.Btn("Next", IngameScene.Root, null);
         next.gameObject.AddComponent<AnyKeyThisSelect>();
 
         Escape();
-        Assert.True(World.Esc.Escui.activeSelf);
+        Assert.True(IngameScene.Esc.Escui.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Escape(KeyCode.JoystickButton7);
-        Assert.False(World.Esc.Escui.activeSelf);
+        Assert.False(IngameScene.Esc.Escui.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Same(next.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         Assert.Empty(Engine.Exceptions);
@@ -228,16 +228,16 @@ public class MenuTests : EngineTest
     public void ClosingThePauseMenuKeepsTimeStoppedUnderAnOpenScreen()
     {
         GameManager game = Playing();
-        foreach (GameObject screen in new[] { World.Store.gameObject, World.Store.Unit_board, game.riskui, game.GameoverUI, game.Tuto_boss })
+        foreach (GameObject screen in new[] { IngameScene.Store.gameObject, IngameScene.Store.Unit_board, game.riskui, game.GameoverUI, game.Tuto_boss })
         {
             screen.SetActive(true);
             Escape();
             Escape();
-            Assert.False(World.Esc.Escui.activeSelf);
+            Assert.False(IngameScene.Esc.Escui.activeSelf);
             Assert.Equal(0f, Time.timeScale);
             screen.SetActive(false);
         }
-        World.Tutorial.levelCount = 2; // the tutorial's second step holds time too
+        IngameScene.Tutorial.levelCount = 2; // the tutorial's second step holds time too
         Escape();
         Escape();
         Assert.Equal(0f, Time.timeScale);
@@ -247,7 +247,7 @@ public class MenuTests : EngineTest
     public void EscapeWithTheInventoryOpenPressesItsWayOut()
     {
         GameManager game = Playing();
-        Unit_Board board = World.Board;
+        Unit_Board board = IngameScene.Board;
         string pressed = null;
         board.Store_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "store"; game.inven.SetActive(false); });
         board.Game_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "game"; game.inven.SetActive(false); });
@@ -256,12 +256,12 @@ public class MenuTests : EngineTest
         Assert.True(game.inven.activeSelf && board.Game_Go.activeSelf);
         Escape();
         Assert.Equal("game", pressed);
-        Assert.False(World.Esc.Escui.activeSelf);
+        Assert.False(IngameScene.Esc.Escui.activeSelf);
 
-        World.Store.gameObject.SetActive(true);
+        IngameScene.Store.gameObject.SetActive(true);
         game.inven.SetActive(true);
         Escape();
         Assert.Equal("store", pressed);
-        Assert.False(game.inven.activeSelf || World.Esc.Escui.activeSelf);
+        Assert.False(game.inven.activeSelf || IngameScene.Esc.Escui.activeSelf);
     }
 }

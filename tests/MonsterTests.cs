@@ -9,7 +9,7 @@ public class MonsterTests : EngineTest
     // A hit on a mob: a hitbox (attack_enemy) dropped on it for two frames.
     static void Drop(monster m, float damage)
     {
-        GameObject hit = World.Hitbox(new GameObject("hit"), Vector3.zero, Vector3.one * 0.5f).gameObject;
+        GameObject hit = IngameScene.Hitbox(new GameObject("hit"), Vector3.zero, Vector3.one * 0.5f).gameObject;
         hit.transform.position = m.transform.position;
         hit.AddComponent<attack_enemy>().damage = damage;
         Engine.Step(2);
@@ -20,14 +20,14 @@ public class MonsterTests : EngineTest
     [Fact]
     public void AMobChasesAndStrikesTheHero()
     {
-        World.Fight();
-        monster mob = World.Foe(new Vector3(0, 0, 6), damage: 7, T_state: "플레이어", speed: 3, cool: 0.5f);
+        Fixtures.Fight();
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 6), damage: 7, T_state: "플레이어", speed: 3, cool: 0.5f);
         mob.GetComponent<BoxCollider>().size = Vector3.one * 0.8f;   // halts 1 m off: bodies apart, the blow reaches
         Engine.Run(1);
         Assert.InRange(mob.transform.position.z, 2.7f, 3.3f);
         Assert.True(mob.anim.GetBool("Run"));
         Engine.Run(2.7f);                               // halted at 1 m, it strikes 1.5 s later
-        Assert.Equal(93, World.Hero.hp);
+        Assert.Equal(93, IngameScene.Hero.hp);
         Assert.Equal("Attack", mob.anim.lastTrigger);
         NoErrors();
     }
@@ -35,27 +35,27 @@ public class MonsterTests : EngineTest
     [Fact]
     public void ARangedMobSignalsThenShoots()
     {
-        World.Fight();
-        monster mob = World.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: World.Ranged(World.Mob()), cool: 0.5f);
+        Fixtures.Fight();
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: IngameScene.Ranged(IngameScene.Mob()), cool: 0.5f);
         Engine.Run(1.6f);
         Assert.True(mob.thisLongAttack);
         Assert.True(mob.longsign.activeSelf);
         Engine.Run(1.6f);                               // the shot flies 4 m/s
-        Assert.Equal(92, World.Hero.hp);
+        Assert.Equal(92, IngameScene.Hero.hp);
         NoErrors();
     }
 
     [Fact]
     public void HuntersStopsZonesAndStuckRescue()
     {
-        World.Fight();
-        Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0));
-        monster hunter = World.Foe(new Vector3(0, 0, 10), A_state: "유닛", T_state: "유닛", speed: 3);
-        monster walker = World.Foe(new Vector3(20, 0, 20), speed: 3);                      // heads -135 degrees
-        World.Hitbox(new GameObject("stop") { tag = "stops" }, Vector3.zero, Vector3.one * 2).transform.position = new Vector3(18, 0, 18);
-        monster stuck = World.Foe(new Vector3(-20, 0, 0));
+        Fixtures.Fight();
+        Unit unit = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(10, 0, 0));
+        monster hunter = Fixtures.Foe(new Vector3(0, 0, 10), A_state: "유닛", T_state: "유닛", speed: 3);
+        monster walker = Fixtures.Foe(new Vector3(20, 0, 20), speed: 3);                      // heads -135 degrees
+        IngameScene.Hitbox(new GameObject("stop") { tag = "stops" }, Vector3.zero, Vector3.one * 2).transform.position = new Vector3(18, 0, 18);
+        monster stuck = Fixtures.Foe(new Vector3(-20, 0, 0));
         new GameObject("wall") { tag = "Wall" }.AddComponent<BoxCollider>().transform.position = stuck.transform.position;
-        World.Game.door.transform.position = new Vector3(0, 0, 30);
+        IngameScene.Game.door.transform.position = new Vector3(0, 0, 30);
         Engine.Run(2);
         Assert.InRange(Vector3.Distance(hunter.transform.position, unit.transform.position), 7, 9);   // 14.1 - 6
         Assert.True(walker.stop);
@@ -69,11 +69,11 @@ public class MonsterTests : EngineTest
     [Fact]
     public void DamageRules()
     {
-        World.Fight();
-        GameManager game = World.Game;
+        Fixtures.Fight();
+        GameManager game = IngameScene.Game;
         game.synergyteams.Find(t => t.team == team.이계인).check = true;
-        monster plain = World.Foe(new Vector3(0, 0, 1.5f)), weak = World.Foe(new Vector3(10, 0, 0)), ghost = World.Foe(new Vector3(20, 0, 0));
-        monster dazed = World.Foe(new Vector3(30, 0, 0));
+        monster plain = Fixtures.Foe(new Vector3(0, 0, 1.5f)), weak = Fixtures.Foe(new Vector3(10, 0, 0)), ghost = Fixtures.Foe(new Vector3(20, 0, 0));
+        monster dazed = Fixtures.Foe(new Vector3(30, 0, 0));
         weak.Weakness_Attack = weak.Weakness_Attack_two = true;
         ghost.Mujua = true;
         Engine.Step();
@@ -88,8 +88,8 @@ public class MonsterTests : EngineTest
         Drop(weak, 10);
         Drop(weak, 10);
         Assert.Equal(100 - 14.4f * 2 - 14.4f * 1.3f, weak.HP, 3);   // the first hit after it: x 1.3 once
-        World.Hero.Default_state.criper = 100;
-        World.Hero.Statesetting();
+        IngameScene.Hero.Default_state.criper = 100;
+        IngameScene.Hero.Statesetting();
         Engine.SetMouseButton(0, true);
         Engine.Run(0.45f);
         Assert.Equal(100 - 10 * 1.3f * 1.5f, plain.HP, 3);          // the hero's crit: cridamage 150%
@@ -99,9 +99,9 @@ public class MonsterTests : EngineTest
     [Fact]
     public void StunsShieldsAndSlows()
     {
-        World.Fight();
-        World.Game.NewItem_Curse = true;
-        monster mob = World.Foe(new Vector3(0, 0, 10), speed: 4), shielded = World.Foe(new Vector3(10, 0, 0));
+        Fixtures.Fight();
+        IngameScene.Game.NewItem_Curse = true;
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 10), speed: 4), shielded = Fixtures.Foe(new Vector3(10, 0, 0));
         shielded.thisnotfating = true;
         Engine.Step();
         mob.faintingStart(2);
@@ -116,7 +116,7 @@ public class MonsterTests : EngineTest
         Assert.True(mob.fainting);
         Engine.Run(0.6f);
         Assert.False(mob.fainting);
-        GameObject curse = World.Hitbox(new GameObject("curse"), Vector3.zero, Vector3.one).gameObject;
+        GameObject curse = IngameScene.Hitbox(new GameObject("curse"), Vector3.zero, Vector3.one).gameObject;
         curse.transform.position = mob.transform.position;
         curse.AddComponent<attack_enemy>().newcurse = true;
         Engine.Step(2);
@@ -130,13 +130,13 @@ public class MonsterTests : EngineTest
     [Fact]
     public void DeathsRewardAndExplode()
     {
-        World.Fight();
-        GameManager game = World.Game;
-        game.deathBoompre = World.Blast("boom");
+        Fixtures.Fight();
+        GameManager game = IngameScene.Game;
+        game.deathBoompre = IngameScene.Blast("boom");
         game.secretly_alterOn_three = game.BrokenNeckWoman = true;
-        Unit unit = World.Place(World.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -10));
-        monster bomber = World.Foe(new Vector3(10, 0, 0), hp: 5), ghoul = World.Foe(new Vector3(-10, 0, 0), hp: 5);
-        monster byBomber = World.Foe(new Vector3(11.2f, 0, 0)), byGhoul = World.Foe(new Vector3(-11.2f, 0, 0));
+        Unit unit = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -10));
+        monster bomber = Fixtures.Foe(new Vector3(10, 0, 0), hp: 5), ghoul = Fixtures.Foe(new Vector3(-10, 0, 0), hp: 5);
+        monster byBomber = Fixtures.Foe(new Vector3(11.2f, 0, 0)), byGhoul = Fixtures.Foe(new Vector3(-11.2f, 0, 0));
         bomber.deathBoom = ghoul.ghoul = true;
         int gold = game.Gold;
         Engine.Step();
@@ -156,25 +156,25 @@ public class MonsterTests : EngineTest
     [Fact]
     public void EnrageIceAndSignalledBlows()
     {
-        World.Fight();
-        Ten_mobone ten = World.Mob<Ten_mobone>("ten");
+        Fixtures.Fight();
+        Ten_mobone ten = IngameScene.Mob<Ten_mobone>("ten");
         ten.buffs = new Xstate { buffname = "rage", bufftimeMax = float.PositiveInfinity, state = new state { speed = 2 } };
-        four_mob1 ice = World.Mob<four_mob1>("ice");
-        ice.ice = World.Shot<des>("iceshard", false);
-        one_mob1 club = World.Mob<one_mob1>("club");
+        four_mob1 ice = IngameScene.Mob<four_mob1>("ice");
+        ice.ice = IngameScene.Shot<des>("iceshard", false);
+        one_mob1 club = IngameScene.Mob<one_mob1>("club");
         club.attack_pre = club.attackpre;
-        club.sign = World.Obj("sign", club.transform, false);
-        monster rager = World.Foe(new Vector3(20, 0, 0), speed: 1, prefab: ten.gameObject);
-        World.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: ice.gameObject);
-        one_mob1 clubber = (one_mob1)World.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: club.gameObject, cool: 0.5f);
+        club.sign = IngameScene.Obj("sign", club.transform, false);
+        monster rager = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1, prefab: ten.gameObject);
+        Fixtures.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: ice.gameObject);
+        one_mob1 clubber = (one_mob1)Fixtures.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: club.gameObject, cool: 0.5f);
         Drop(rager, 60);
         Assert.Equal(2, rager.Now_state.speed, 3);
         Assert.Equal(5, rager.anim.GetFloat("Speed"));
         Engine.Run(1.7f);
         Assert.True(clubber.sign.activeSelf);
-        Assert.Equal(100, World.Hero.hp);
+        Assert.Equal(100, IngameScene.Hero.hp);
         Engine.Run(1);
-        Assert.Equal(91, World.Hero.hp);
+        Assert.Equal(91, IngameScene.Hero.hp);
         Assert.False(clubber.sign.activeSelf);
         var shards = Object.FindObjectsOfType<des>().Where(d => d.name == "iceshard(Clone)").ToArray();
         Assert.Equal(3, shards.Length);                 // at 0, 1.2 and 2.4 s
@@ -185,17 +185,17 @@ public class MonsterTests : EngineTest
     [Fact]
     public void ZonesBuffOrShieldAndALunge()
     {
-        World.Fight();
-        var zone = World.Hitbox(new GameObject("zone"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
+        Fixtures.Fight();
+        var zone = IngameScene.Hitbox(new GameObject("zone"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
         zone.xstate = new Xstate { buffname = "haste", bufftimeMax = 0.2f, state = new state { speed = 3 } };
         zone.transform.position = new Vector3(20, 0, 0);
-        var six = World.Hitbox(new GameObject("six"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
+        var six = IngameScene.Hitbox(new GameObject("six"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
         six.thissix = true;
         six.transform.position = new Vector3(-20, 0, 0);
-        monster hasted = World.Foe(new Vector3(20, 0, 0), speed: 1), guarded = World.Foe(new Vector3(-20, 0, 0));
-        three_mob3 lunge = World.Mob<three_mob3>("lunge");
-        lunge.Dash = World.Obj("dash", lunge.transform, false);
-        three_mob3 lunger = (three_mob3)World.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: World.Ranged(lunge.gameObject), cool: 0.5f);
+        monster hasted = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1), guarded = Fixtures.Foe(new Vector3(-20, 0, 0));
+        three_mob3 lunge = IngameScene.Mob<three_mob3>("lunge");
+        lunge.Dash = IngameScene.Obj("dash", lunge.transform, false);
+        three_mob3 lunger = (three_mob3)Fixtures.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: IngameScene.Ranged(lunge.gameObject), cool: 0.5f);
         Engine.Run(0.1f);
         Assert.Equal(3, hasted.Now_state.speed, 3);
         Assert.True(guarded.thisnotfating);
@@ -205,34 +205,34 @@ public class MonsterTests : EngineTest
         Assert.False(guarded.thisnotfating);
         Engine.Run(1.5f);                               // attacks at 1.5 s: a 0.3 s sign, then the lunge
         Assert.True(lunger.Dash.activeSelf);
-        Assert.Equal(88, World.Hero.hp);
+        Assert.Equal(88, IngameScene.Hero.hp);
         NoErrors();
     }
 
     [Fact]
     public void BossSkillObjectsRainAndBurst()
     {
-        World.Fight();
-        GameObject shot = World.Shot<Attack_Player>("shot");
+        Fixtures.Fight();
+        GameObject shot = IngameScene.Shot<Attack_Player>("shot");
         var rain = new GameObject("rain").AddComponent<Three_Boss_one>();
-        rain.skillonepre = World.Timed(World.Shot<Attack_Player>("drop", false), 0.05f);
+        rain.skillonepre = IngameScene.Timed(IngameScene.Shot<Attack_Player>("drop", false), 0.05f);
         rain.damage = 3;
         rain.transform.position = new Vector3(20, 0, 0);
-        var burst = World.Shot<Attack_Player>("burst", false);
+        var burst = IngameScene.Shot<Attack_Player>("burst", false);
         burst.GetComponent<Attack_Player>().damage = 6;
         burst.AddComponent<Four_Boss_skillone>().skillpre = shot;
         burst.GetComponent<Four_Boss_skillone>().destime = 0.5f;
         Object.Instantiate(burst, new Vector3(0, 0, 3), Quaternion.identity);
         var shard = new GameObject("shard").AddComponent<Ten_Boss_skill_4>();
-        shard.ten_boss_skill_4des = World.Shot<Attack_Player>("piece");
+        shard.ten_boss_skill_4des = IngameScene.Shot<Attack_Player>("piece");
         shard.thistwopage = true;
         shard.transform.position = new Vector3(-20, 0, 0);
-        monster mob = World.Foe(new Vector3(40, 0, 0), hp: 10);
+        monster mob = Fixtures.Foe(new Vector3(40, 0, 0), hp: 10);
         Engine.Run(0.3f);
         Assert.True(GameObject.Find("drop(Clone)") != null);
         Engine.Run(0.6f);                               // the burst grows for 0.5 s, then eight shots fly out
         Assert.Equal(8, Object.FindObjectsOfType<Attack_Player>().Count(a => a.name == "shot(Clone)" && a.damage == 6));
-        Assert.Equal(94, World.Hero.hp);
+        Assert.Equal(94, IngameScene.Hero.hp);
         Object.Destroy(shard.gameObject);
         Drop(mob, 10);
         Engine.Step();
@@ -244,22 +244,22 @@ public class MonsterTests : EngineTest
     [Fact]
     public void MobsStrikeTheCastleToGameOver()
     {
-        World.Fight();
-        World.Foe(new Vector3(0, 0, -39), damage: 600, cool: 0.5f);   // the castle stands at z -40
+        Fixtures.Fight();
+        Fixtures.Foe(new Vector3(0, 0, -39), damage: 600, cool: 0.5f);   // the castle stands at z -40
         Engine.Run(1.7f);
-        Assert.Equal(400, World.Game.castleSC.hp);
-        Assert.False(World.Game.GameoverUI.activeSelf);
+        Assert.Equal(400, IngameScene.Game.castleSC.hp);
+        Assert.False(IngameScene.Game.GameoverUI.activeSelf);
         Engine.Run(1);
-        Assert.True(World.Game.GameoverUI.activeSelf);
+        Assert.True(IngameScene.Game.GameoverUI.activeSelf);
         NoErrors();
     }
 
     [Fact]
     public void StayHitboxesHurtEachSecond()
     {
-        World.Fight();
-        monster mob = World.Foe(new Vector3(0, 0, 10));
-        GameObject pool = World.Hitbox(new GameObject("pool"), Vector3.zero, Vector3.one).gameObject;
+        Fixtures.Fight();
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 10));
+        GameObject pool = IngameScene.Hitbox(new GameObject("pool"), Vector3.zero, Vector3.one).gameObject;
         pool.transform.position = mob.transform.position;
         attack_enemy a = pool.AddComponent<attack_enemy>();
         a.damage = 10;

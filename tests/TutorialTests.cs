@@ -7,15 +7,15 @@ using Xunit;
 // The tutorial: its start, its steps moving on, each step's target, the guided board and fusion, and its end.
 public class TutorialTests : EngineTest
 {
-    static TutorialManager T => World.Tutorial;
+    static TutorialManager T => IngameScene.Tutorial;
     static Level Step => T.level[T.levelCount];
 
     // The scene with the tutorial on, woken at its first step.
     static void Begin()
     {
-        World.Build();
-        World.TutorialSteps();
-        World.Start();
+        Fixtures.Build();
+        Fixtures.TutorialOn();
+        Fixtures.Start();
     }
 
     // Moves on with the step's own next button, or as the step's target would.
@@ -33,10 +33,10 @@ public class TutorialTests : EngineTest
         Begin();
 
         Assert.True(T.gameObject.activeSelf && T.tutorialUI.activeSelf);
-        Assert.True(World.Esc.nowTuto);
+        Assert.True(IngameScene.Esc.nowTuto);
         Assert.False(T.Game_Go.interactable);
-        Assert.False(World.Store.gameObject.activeSelf);
-        Assert.False(World.Game.riskimg.gameObject.activeSelf);
+        Assert.False(IngameScene.Store.gameObject.activeSelf);
+        Assert.False(IngameScene.Game.riskimg.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(T.level[0].pre.activeSelf);
         Assert.False(T.level[1].pre.activeSelf);
@@ -44,7 +44,7 @@ public class TutorialTests : EngineTest
         Assert.Equal("走", T.Nametext.text);
         Assert.Equal("tu_ex0", T.Extext.text);
         Assert.False(T.btn.activeSelf);
-        Assert.False(World.Hero.stop);
+        Assert.False(IngameScene.Hero.stop);
         Assert.Equal(1f, T.level[1].pre.GetComponent<Unit>().Default_state.attackcool);
         Assert.Empty(Engine.Exceptions);
     }
@@ -52,11 +52,11 @@ public class TutorialTests : EngineTest
     [Fact]
     public void ADoneTutorialTurnsItselfOffAndLeavesTheShopOpen()
     {
-        World.Build();
-        World.Start();
+        Fixtures.Build();
+        Fixtures.Start();
         Assert.False(T.gameObject.activeSelf || T.tutorialUI.activeSelf);
-        Assert.False(World.Esc.nowTuto);
-        Assert.True(World.Store.gameObject.activeSelf);
+        Assert.False(IngameScene.Esc.nowTuto);
+        Assert.True(IngameScene.Store.gameObject.activeSelf);
         Assert.Equal(0f, Time.timeScale);
     }
 
@@ -78,14 +78,14 @@ public class TutorialTests : EngineTest
         Assert.Equal("tu_name1", T.Nametext.text);
         Assert.False(T.level[0].pre.activeSelf);   // offobj
         Assert.True(T.level[1].pre.activeSelf);
-        Assert.True(World.Hero.stop);
-        Assert.Equal(World.TuCannonPoint.position, World.Hero.transform.position);
-        World.Hero.transform.position = Vector3.zero;
+        Assert.True(IngameScene.Hero.stop);
+        Assert.Equal(IngameScene.TuCannonPoint.position, IngameScene.Hero.transform.position);
+        IngameScene.Hero.transform.position = Vector3.zero;
         Engine.Step();
-        Assert.True(World.Game.tustop);
-        Assert.Equal(World.TuCannonPoint.position, World.Hero.transform.position);
+        Assert.True(IngameScene.Game.tustop);
+        Assert.Equal(IngameScene.TuCannonPoint.position, IngameScene.Hero.transform.position);
         Engine.Step(100);
-        Assert.False(World.Game.tustop);
+        Assert.False(IngameScene.Game.tustop);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -96,7 +96,7 @@ public class TutorialTests : EngineTest
         for (int i = 1; i <= 15; i++)
         {
             Next(i);
-            Assert.Equal(World.HeldSteps.Contains(i), World.Hero.stop);
+            Assert.Equal(IngameScene.HeldSteps.Contains(i), IngameScene.Hero.stop);
             Assert.Equal(Step.btn, T.btn.activeSelf);
             switch (i)
             {
@@ -106,17 +106,17 @@ public class TutorialTests : EngineTest
                     Engine.Step(100);   // step 1 pins the hero to its point for 100 frames
                     Engine.SetAxis("Vertical", 1);   // free to walk
                     Engine.Run(0.2f);
-                    Assert.True(World.Hero.transform.position.z > World.TuCannonPoint.position.z);
+                    Assert.True(IngameScene.Hero.transform.position.z > IngameScene.TuCannonPoint.position.z);
                     break;
                 case 3:
-                    Vector3 at = World.Hero.transform.position;
+                    Vector3 at = IngameScene.Hero.transform.position;
                     Engine.Run(0.2f);   // held
-                    Assert.Equal(at, World.Hero.transform.position);
+                    Assert.Equal(at, IngameScene.Hero.transform.position);
                     Engine.SetAxis("Vertical", 0);
                     break;
                 case 6:
-                    Assert.NotEqual(string.Empty, World.Board.unitUIs[0].thisUnit.name);
-                    Assert.True(T.background_black.activeSelf && World.Game.inven.activeSelf);
+                    Assert.NotEqual(string.Empty, IngameScene.Board.unitUIs[0].thisUnit.name);
+                    Assert.True(T.background_black.activeSelf && IngameScene.Game.inven.activeSelf);
                     Assert.Equal(0f, Time.timeScale);
                     Assert.False(T.Sellbtn.interactable);
                     break;
@@ -124,23 +124,23 @@ public class TutorialTests : EngineTest
                     Assert.True(T.synge.activeSelf);
                     break;
                 case 9:
-                    Assert.True(World.Board.itemUI.activeSelf);
+                    Assert.True(IngameScene.Board.itemUI.activeSelf);
                     Assert.Same(T.btn, EventSystem.current.currentSelectedGameObject);
                     break;
                 case 10:
-                    Assert.Equal(3, World.Board.unitUIs.Count(u => u.thisUnit.name == World.Board.unitUIs[0].thisUnit.name));
-                    Assert.True(World.Board.selectbtn_G.activeSelf);
+                    Assert.Equal(3, IngameScene.Board.unitUIs.Count(u => u.thisUnit.name == IngameScene.Board.unitUIs[0].thisUnit.name));
+                    Assert.True(IngameScene.Board.selectbtn_G.activeSelf);
                     break;
                 case 11:
-                    Assert.True(T.back.activeSelf && World.Store.gameObject.activeSelf);
-                    Assert.False(World.Game.inven.activeSelf);
-                    Assert.All(World.Board.unitUIs, u => Assert.Equal(string.Empty, u.thisUnit.name));
+                    Assert.True(T.back.activeSelf && IngameScene.Store.gameObject.activeSelf);
+                    Assert.False(IngameScene.Game.inven.activeSelf);
+                    Assert.All(IngameScene.Board.unitUIs, u => Assert.Equal(string.Empty, u.thisUnit.name));
                     Engine.Run(0.5f);   // the open shop deals its cards a moment later
-                    Assert.NotEqual(string.Empty, World.Store.unit_storeui[0].thisunit.name);
+                    Assert.NotEqual(string.Empty, IngameScene.Store.unit_storeui[0].thisunit.name);
                     Assert.Equal(0f, Time.timeScale);
                     break;
                 case 13:
-                    Assert.True(World.Store.itemUI.activeSelf);
+                    Assert.True(IngameScene.Store.itemUI.activeSelf);
                     break;
             }
         }
@@ -153,7 +153,7 @@ public class TutorialTests : EngineTest
         Begin();
         Engine.SetAxis("Vertical", 1);
         Engine.Run(1f);
-        Assert.True(World.TuSphere == null);
+        Assert.True(IngameScene.TuSphere == null);
         Assert.True(T.Clear.activeSelf);
         Engine.Run(1.3f);
         Assert.Equal(1, T.levelCount);
@@ -166,7 +166,7 @@ public class TutorialTests : EngineTest
         Begin();
         Next(1);
         // A shot knocked back by the hero (a player attack) flies past the first cannon, back, then past all three.
-        GameObject shot = World.Obj("Bounced");
+        GameObject shot = IngameScene.Obj("Bounced");
         shot.tag = "Player_Attack";
         shot.AddComponent<BoxCollider>().isTrigger = true;
         Rigidbody rb = shot.AddComponent<Rigidbody>();
@@ -201,10 +201,10 @@ public class TutorialTests : EngineTest
         Engine.Press(KeyCode.Space);
         Engine.Step();
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(World.TuDash == null);
+        Assert.True(IngameScene.TuDash == null);
         Engine.Run(1.3f);
         Assert.Equal(3, T.levelCount);
-        Assert.Equal(11, World.Hero.gameObject.layer);   // the dash ended though its target is gone
+        Assert.Equal(11, IngameScene.Hero.gameObject.layer);   // the dash ended though its target is gone
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -232,9 +232,9 @@ public class TutorialTests : EngineTest
         Begin();
         Next(4);
         Engine.Step();
-        Assert.True(World.TuDummy.transform.forward == Vector3.left);   // faces the hero
+        Assert.True(IngameScene.TuDummy.transform.forward == Vector3.left);   // faces the hero
         Engine.Run(1f);
-        Assert.True(World.TuDummy.GetComponent<Tutorialmob>().attack);
+        Assert.True(IngameScene.TuDummy.GetComponent<Tutorialmob>().attack);
         Engine.Run(1.5f);
         Assert.Equal(5, T.levelCount);
         Assert.Empty(Engine.Exceptions);
@@ -245,20 +245,20 @@ public class TutorialTests : EngineTest
     {
         Begin();
         Next(6);
-        unitUI dealt = World.Board.unitUIs[0];
+        unitUI dealt = IngameScene.Board.unitUIs[0];
         Click(dealt);
-        Click(World.Board.Exui.EQBtn.transform);
-        Click(World.Board.equnitUIs[0]);
+        Click(IngameScene.Board.Exui.EQBtn.transform);
+        Click(IngameScene.Board.equnitUIs[0]);
         Assert.True(T.Sellbtn.interactable);
         Engine.Run(1.3f);
         Assert.Equal(7, T.levelCount);
 
         Next(10);
-        World.Board.Selectui_fusion();
+        IngameScene.Board.Selectui_fusion();
         Engine.Step();
-        foreach (unitUI u in World.Board.equnitUIs.Take(1).Concat(World.Board.unitUIs.Take(2))) Click(u.C_unitUI);
-        Click(World.Store.fusionManager.fusionbtn);
-        Assert.Equal(1, World.Store.fusionManager.powerupunit.thisUnit.Lv);
+        foreach (unitUI u in IngameScene.Board.equnitUIs.Take(1).Concat(IngameScene.Board.unitUIs.Take(2))) Click(u.C_unitUI);
+        Click(IngameScene.Store.fusionManager.fusionbtn);
+        Assert.Equal(1, IngameScene.Store.fusionManager.powerupunit.thisUnit.Lv);
         Engine.Run(1.3f);
         Assert.Equal(11, T.levelCount);
         Assert.Empty(Engine.Exceptions);
@@ -269,12 +269,12 @@ public class TutorialTests : EngineTest
     {
         Begin();
         Next(10);
-        World.Board.Selectui_fusion();
-        Click(World.TuFusionPages[0]);
-        Click(World.TuFusionPages[1]);
-        Click(World.TuFusionPages[1]);
+        IngameScene.Board.Selectui_fusion();
+        Click(IngameScene.TuFusionPages[0]);
+        Click(IngameScene.TuFusionPages[1]);
+        Click(IngameScene.TuFusionPages[1]);
         Assert.False(T.tu_fu.activeSelf);
-        Click(World.TuFusionPages[2]);
+        Click(IngameScene.TuFusionPages[2]);
         Assert.True(T.tu_fu.activeSelf);
     }
 
@@ -283,10 +283,10 @@ public class TutorialTests : EngineTest
     {
         Begin();
         Next(7);
-        Click(World.TuBoardTab);
-        Assert.True(World.Game.unitboradTu.activeSelf);
-        Click(World.Board.unitUIs[0]);
-        Assert.False(World.Game.unitboradTu.activeSelf);
+        Click(IngameScene.TuBoardTab);
+        Assert.True(IngameScene.Game.unitboradTu.activeSelf);
+        Click(IngameScene.Board.unitUIs[0]);
+        Assert.False(IngameScene.Game.unitboradTu.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -302,11 +302,11 @@ public class TutorialTests : EngineTest
         Assert.Equal(16, T.levelCount);
         Assert.True(T.go_ingame.activeSelf && T.eventui.activeSelf && T.eventtimer.activeSelf);
         Assert.False(T.gameObject.activeSelf);
-        Assert.False(World.Esc.nowTuto);
-        Assert.True(World.Game.riskimg.gameObject.activeSelf);
+        Assert.False(IngameScene.Esc.nowTuto);
+        Assert.True(IngameScene.Game.riskimg.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         Assert.True(Engine.Click(T.Game_Go));
-        Assert.True(World.Game.riskui.activeSelf);
+        Assert.True(IngameScene.Game.riskui.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }

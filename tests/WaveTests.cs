@@ -10,25 +10,25 @@ using Xunit;
 // The wave loop: start-up, a wave's spawns, the shop after a cleared field, cutscenes and their skip, game over, hotkeys.
 public class WaveTests : EngineTest
 {
-    static GameManager G => World.Game;
+    static GameManager G => IngameScene.Game;
 
     // The scene at a wave, woken with the shop open as the game starts it.
     static void Scene(int stage = 0, int wave = 0)
     {
-        World.Build(stage);
-        World.Waves();
+        Fixtures.Build(stage);
+        Fixtures.Waves();
         G.wave_count = wave;
-        World.Start();
+        Fixtures.Start();
     }
 
     [Fact]
     public void StartupReadsTheStageTheModeAndTheSheets()
     {
-        World.Build(2);
+        Fixtures.Build(2);
         StartManager.Instance.selectweapon = true; // boss rush
-        World.Waves();
+        Fixtures.Waves();
         Engine.AddString("MyTable", "기괴한 문", "zh-Hans", "Weird gate");
-        World.Start();
+        Fixtures.Start();
 
         Assert.Equal(new[] { 2 }, Enumerable.Range(0, 10).Where(i => G.Maps[i].activeSelf));
         Assert.Equal(4, G.wave_count);
@@ -45,15 +45,15 @@ public class WaveTests : EngineTest
     [Fact]
     public void NextWaveSpawnsTheRowsMobsOfTheStage()
     {
-        World.Build(1);
-        World.Waves(count: 5);
+        Fixtures.Build(1);
+        Fixtures.Waves(count: 5);
         G.waveDate.Sheet1[7].WaveCount = 2; // stage 1, wave 2: row 5 * 1 + 2
         for (int i = 0; i < 40; i++) G.mobdata.Sheet1[i].hp = 100 + i;
         G.wave_count = 2;
-        World.Start();
+        Fixtures.Start();
 
         Assert.True(Engine.Click(G.Nextwavebtn.GetComponent<Button>()));
-        Assert.False(World.Store.gameObject.activeSelf);
+        Assert.False(IngameScene.Store.gameObject.activeSelf);
         Assert.Equal(("Wave : 3", 1f), (G.WaveText.text, Time.timeScale));
         Engine.Run(9f); // 4.35 s of pan, then one mob every (8 + 0.8) / 2 s
         Assert.Equal(2, G.NowSpawnmobs.Count);
@@ -74,18 +74,18 @@ public class WaveTests : EngineTest
     public void KillingTheLastMobsOpensTheShop()
     {
         Scene(wave: 2);
-        World.Field();
+        Fixtures.Field();
         G.mobSpawn(null, G.mobs[0], false);
         G.mobSpawn(null, G.mobs[1], false);
         Engine.Run(1.5f);
-        foreach (GameObject m in G.NowSpawnmobs.ToArray()) World.Strike(m.GetComponent<monster>(), 50);
+        foreach (GameObject m in G.NowSpawnmobs.ToArray()) Fixtures.Strike(m.GetComponent<monster>(), 50);
         Engine.Run(0.5f);
         Assert.Empty(G.NowSpawnmobs);
         Engine.Run(3f); // empty for 3 s: the rewards
         Assert.Equal((1000, 1), (G.Gold, G.Jam));
-        Assert.False(World.Store.gameObject.activeSelf);
+        Assert.False(IngameScene.Store.gameObject.activeSelf);
         Engine.Run(3.1f); // 3 s later the shop, time stopped
-        Assert.True(World.Store.gameObject.activeSelf);
+        Assert.True(IngameScene.Store.gameObject.activeSelf);
         Assert.Equal((0f, false), (Time.timeScale, G.ingameui.activeSelf));
         NoErrors();
     }
@@ -95,7 +95,7 @@ public class WaveTests : EngineTest
     {
         Scene(wave: 4);
         StartManager.Instance.Start_goodplay = 2;
-        G.jandi = new[] { World.Obj("j0"), World.Obj("j1"), World.Obj("j2", null, false) };
+        G.jandi = new[] { IngameScene.Obj("j0"), IngameScene.Obj("j1"), IngameScene.Obj("j2", null, false) };
         G.HP_C = G.spawn_C = G.Fast_C = 0.5f;
         G.player.No_Hit = true;
         G.storeOn();
@@ -117,25 +117,26 @@ public class WaveTests : EngineTest
     public void EscapeSkipsASeenIntroAndStartsTheWave()
     {
         PlayerPrefs.SetInt("Stage0", 1);
-        World.Build();
-        World.Waves();
-        World.ItemParts(); // the picked curse's reward items go to the inventory
-        World.Start();
+        Fixtures.Build();
+        Fixtures.Waves();
+        IngameScene.ItemWeights(1, 0, 0, 0); // the picked curse's reward items go to the inventory
+        Fixtures.Start();
         Engine.Step();
-        Engine.Click(World.Store.Riskuis[0].GetComponent<Button>());
+        Assert.True(Engine.Click(G.Riskbtn.GetComponent<Button>()));
+        Engine.Click(IngameScene.Store.Riskuis[0].GetComponent<Button>());
         Assert.True(Engine.Click(G.NextWavebtn));
         Assert.True(G.cut[0].activeSelf && G.cutstart && G.skipbtn.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
         Engine.Press(KeyCode.Escape);
         Engine.Step();
-        Assert.False(G.cut[0].activeSelf || G.cutstart || G.skipbtn.activeSelf || World.Esc.Escui.activeSelf);
+        Assert.False(G.cut[0].activeSelf || G.cutstart || G.skipbtn.activeSelf || IngameScene.Esc.Escui.activeSelf);
         Assert.Equal(-1, Camera.main.cullingMask);
         Assert.True(G.door.gameObject.activeSelf);
         Engine.Run(1f); // the camera turns back, then the wave starts
         Assert.True(G.ingameui.activeSelf);
         Assert.Equal("Wave : 1", G.WaveText.text);
-        Assert.Same(World.Store.Riskuis[0], G.SelectRiskUI);
+        Assert.Same(IngameScene.Store.Riskuis[0], G.SelectRiskUI);
         NoErrors();
     }
 
@@ -143,21 +144,21 @@ public class WaveTests : EngineTest
     public void ACutsceneSeenTheFirstTimeCannotBeSkippedAndTheBossCutsKeepsItsMusic()
     {
         Scene(wave: 4);
-        World.Field();
+        Fixtures.Field();
         G.wavecheck();
         Assert.True(G.bosscut[0].activeSelf);
         Assert.False(G.skipbtn.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("Boss0"));
         Engine.Press(KeyCode.Escape);
         Engine.Step();
-        Assert.True(G.cutstart && !World.Esc.Escui.activeSelf); // nothing to skip, no pause
+        Assert.True(G.cutstart && !IngameScene.Esc.Escui.activeSelf); // nothing to skip, no pause
 
         G.bosscut[0].SetActive(false);
         G.wavecheck(); // seen: skippable
         Assert.True(G.skipbtn.activeSelf);
         Assert.True(Engine.Click(G.skipbtn.GetComponent<Button>()));
         Engine.Run(0.1f);
-        Assert.Same(G.bossBgm[0], World.Sound.bgmSource.clip);
+        Assert.Same(G.bossBgm[0], IngameScene.Sound.bgmSource.clip);
         Assert.False(G.bosscut[0].activeSelf);
         NoErrors();
     }
@@ -167,17 +168,17 @@ public class WaveTests : EngineTest
     {
         Engine.RegisterScene("Ingame", () => { });
         Scene(wave: 1);
-        World.Field();
-        World.Hero.hp = 5;
-        GameObject blow = World.Obj("blow");
+        Fixtures.Field();
+        IngameScene.Hero.hp = 5;
+        GameObject blow = IngameScene.Obj("blow");
         blow.AddComponent<Attack_Player>().damage = 50;
-        World.Hitbox(blow, Vector3.zero, Vector3.one * 3);
-        blow.transform.position = World.Hero.transform.position;
+        IngameScene.Hitbox(blow, Vector3.zero, Vector3.one * 3);
+        blow.transform.position = IngameScene.Hero.transform.position;
         Engine.Step(3);
         Assert.True(G.GameoverUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
 
-        Assert.True(Engine.Click(World.Btn("Retry", G.GameoverUI.transform, G.Retry)));
+        Assert.True(Engine.Click(IngameScene.Btn("Retry", G.GameoverUI.transform, G.Retry)));
         Engine.Step();
         Assert.Equal(("Ingame", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
         NoErrors();
@@ -193,7 +194,7 @@ public class WaveTests : EngineTest
         Assert.True(G.GameoverUI_event.activeSelf);
         Assert.False(G.GameoverUI.activeSelf);
         Assert.True(StartManager.Instance.gameovercheck);
-        Assert.True(Engine.Click(World.Btn("Main", G.GameoverUI_event.transform, G.MainGo)));
+        Assert.True(Engine.Click(IngameScene.Btn("Main", G.GameoverUI_event.transform, G.MainGo)));
         Engine.Step();
         Assert.Equal(("Main", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
     }
@@ -203,7 +204,7 @@ public class WaveTests : EngineTest
     {
         Engine.RegisterScene("Ingame", () => { });
         Scene(wave: 1);
-        World.Field();
+        Fixtures.Field();
         Engine.Press(KeyCode.I);
         Engine.Step();
         Assert.True(G.inven.activeSelf);
@@ -221,19 +222,19 @@ public class WaveTests : EngineTest
     public void PanelButtonsShowAndHideWithTime()
     {
         Scene(wave: 1);
-        World.Field();
-        GameObject panel = World.Obj("panel", null, false);
-        Engine.Click(World.Btn("open", World.Root, () => G.ActivateObjectTimeScaleZero(panel)));
+        Fixtures.Field();
+        GameObject panel = IngameScene.Obj("panel", null, false);
+        Engine.Click(IngameScene.Btn("open", IngameScene.Root, () => G.ActivateObjectTimeScaleZero(panel)));
         Assert.True(panel.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Engine.Click(World.Btn("close", World.Root, () => G.DeactivateObjectTimeScaleOne(panel)));
+        Engine.Click(IngameScene.Btn("close", IngameScene.Root, () => G.DeactivateObjectTimeScaleOne(panel)));
         Assert.False(panel.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
-        World.Store.gameObject.SetActive(true);
+        IngameScene.Store.gameObject.SetActive(true);
         G.Timestart();
         Assert.Equal(0f, Time.timeScale); // the shop keeps time stopped
-        World.Store.gameObject.SetActive(false);
+        IngameScene.Store.gameObject.SetActive(false);
         G.Timestart();
         Assert.Equal(1f, Time.timeScale);
     }
@@ -242,13 +243,13 @@ public class WaveTests : EngineTest
     public void TheCameraFollowsTheHeroButNotInACutscene()
     {
         Scene(wave: 1);
-        World.Field();
+        Fixtures.Field();
         Transform rig = Camera.main.transform.parent;
-        World.Hero.transform.position = new Vector3(10, 0, 0);
+        IngameScene.Hero.transform.position = new Vector3(10, 0, 0);
         Engine.Run(3f);
         Assert.True(Vector3.Distance(rig.position, new Vector3(10, 45.5f, -45f)) < 0.5f);
         G.cutstart = true;
-        World.Hero.transform.position = Vector3.zero;
+        IngameScene.Hero.transform.position = Vector3.zero;
         Engine.Run(1f);
         Assert.Equal(10f, rig.position.x, 0);
     }
@@ -287,11 +288,11 @@ public class WaveTests : EngineTest
     [Fact]
     public void ABossCardShowsTheLocalizedBoss()
     {
-        World.Build();
-        World.Start();
+        Fixtures.Build();
+        Fixtures.Start();
         Engine.AddString("MyTable", "b1", "zh-Hans", "Lich");
         Engine.AddString("MyTable", "b1_ex", "zh-Hans", "Raises the dead");
-        var card = World.Panel<bosscut>("card");
+        var card = IngameScene.Panel<bosscut>("card");
         var icon = new Sprite();
         card.setting(new bossEX { name = "b1", ex = "b1_ex", color = Color.red, icon = icon });
         Assert.Equal(("Lich", "Raises the dead"), (card.Name.text, card.Ex.text));

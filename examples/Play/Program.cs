@@ -1,5 +1,6 @@
-// The host: does Unity's part for the title scene. It builds the scene, runs the loop and takes typed input from stdin:
-// a Button's name clicks it, "key NAME" presses a key for a frame; after each line it prints what the screen shows.
+// The host: does Unity's part. It builds the title and in-game scenes, runs the loop and takes typed input from stdin:
+// a Button's name clicks it, "key NAME" presses a key for a frame, "hold NAME" / "release NAME" keeps a key or mouse
+// button down, "axis NAME VALUE" keeps an axis; after each line it prints what the screen shows. Quit ends it.
 using System;
 using System.Linq;
 using TMPro;
@@ -25,16 +26,25 @@ public static class Program
                 main.bgm.GetComponent<AudioSource>().Play();
             });
         });
+        Engine.RegisterScene("Ingame", () =>
+        {
+            IngameScene.Build(StartManager.Instance.stage, charmanager.Instance.charcount);
+            IngameScene.Wake();
+        });
         SceneManager.LoadScene("Main");
         string scene = null;
-        for (string line = ""; line != null; line = Console.ReadLine())
+        for (string line = ""; line != null && !Engine.QuitRequested; line = Console.ReadLine())
         {
             line = line.Trim();
-            if (line.StartsWith("key "))
+            string[] words = line.Split(' ');
+            if (words.Length == 2 && (words[0] == "key" || words[0] == "hold" || words[0] == "release"))
             {
-                if (Enum.TryParse(line.Substring(4), true, out KeyCode key)) Engine.Press(key);
-                else Console.WriteLine("no such key: " + line.Substring(4));
+                if (!Enum.TryParse(words[1], true, out KeyCode key)) Console.WriteLine("no such key: " + words[1]);
+                else if (words[0] == "key") Engine.Press(key);
+                else Engine.Hold(key, words[0] == "hold");
             }
+            else if (words.Length == 3 && words[0] == "axis" && float.TryParse(words[2], out float value))
+                Engine.SetAxis(words[1], value);
             else if (line.Length > 0)
             {
                 Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == line);

@@ -3,18 +3,20 @@ using Unity.Cinemachine;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Playables;
+using UnityEngine.Timeline;
 using UnityEngine.UI;
 
 // The wave parts of the in-game scene: the wave and mob sheets with their prefabs, the spawn points, each stage's door
 // and cutscenes, the camera rig, the music player, the boss bar and the buttons that start a wave or skip a cutscene.
-public static partial class World
+public static partial class IngameScene
 {
     public static SoundManager Sound;
     public static GameObject MobPrefab, BossPrefab;
 
-    // Fills the wave parts; `count` mobs a wave (each stage's first four rows; its fifth, the boss wave, has one), mobs
+    // The wave and mob sheets: `count` mobs a wave (each stage's first four rows; its fifth, the boss wave, has one), mobs
     // with `hp`, bosses with `bossHp`.
-    public static void Waves(int count = 3, float hp = 10, float bossHp = 100)
+    public static void WaveSheets(int count = 3, float hp = 10, float bossHp = 100)
     {
         Game.waveDate.Sheet1 = Enumerable.Range(0, 50).Select(i => new WaveData.Row { WaveCount = i % 5 == 4 ? 1 : count }).ToList();
         // Four mobs a stage: three to pick from, then the boss (mobs[4 * stage + 3]).
@@ -26,8 +28,11 @@ public static partial class World
         MobPrefab = Mob("mob");
         BossPrefab = BossMob<Boss>("boss").gameObject;
         Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab : MobPrefab }).ToList();
-        Hero.Default_state.hp = 1000; // a hero who lives through a wave's touches
+    }
 
+    public static void Waves()
+    {
+        WaveSheets();
         Game.spawnpos = Obj("spawnpos", Obj("Spawn").transform, true).transform;
         Game.spawnpos.position = new Vector3(0, 0, 40);
         for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(i * 4 - 8, 0, 30);
@@ -35,9 +40,10 @@ public static partial class World
         // Each stage's door stands in its map.
         Game.doors = Enumerable.Range(0, 10).Select(i => { var d = Obj("door" + i, Game.Maps[i].transform); d.AddComponent<Animator>(); Children(d, 2); return d; }).ToList();
         Game.door = Game.doors[StartManager.Instance.stage].GetComponent<Animator>();
-        Game.cut = Enumerable.Range(0, 10).Select(i => Obj("cut" + i, null, false)).ToList();
-        Game.bosscut = Enumerable.Range(0, 10).Select(i => Obj("bosscut" + i, null, false)).ToList();
-        Game.bossdeathcut = Enumerable.Range(0, 10).Select(i => Obj("bossdeathcut" + i, null, false)).ToList();
+        // Each stage's cutscenes: the intro, the boss's entry and its death, each ending in what its timeline signals.
+        Game.cut = Enumerable.Range(0, 10).Select(i => Cut("cut" + i, Game.WaveStart)).ToList();
+        Game.bosscut = Enumerable.Range(0, 10).Select(i => Cut("bosscut" + i, Game.chagebgm, Game.WaveStart)).ToList();
+        Game.bossdeathcut = Enumerable.Range(0, 10).Select(i => Cut("bossdeathcut" + i, Game.bossCutdeathEnd)).ToList();
         Game.bossBgm = Enumerable.Range(0, 10).Select(i => new AudioClip()).ToArray();
         Game.vcam.gameObject.AddComponent<CinemachineBrain>().enabled = false;
         Game.cutvolum.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
@@ -58,35 +64,29 @@ public static partial class World
 
         // Next wave (the shop's and the risk panel's), risk cards and skip buttons, as the inspector joins them.
         Game.Nextwavebtn = Btn("Nextwavebtn", Store.transform, Game.wavecheck).gameObject;
+        // A stage's first wave goes through the curse panel (Riskbtn opens it): its three cards and its Next wave.
+        Game.Riskbtn.transform.SetParent(Store.transform, false);
+        Game.Riskbtn.AddComponent<Button>().onClick.AddListener(() => Game.ActivateObject(Game.riskui));
+        Store.Riskuis[0].transform.parent.parent.SetParent(Game.riskui.transform, false);
+        Game.NextWavebtn.transform.SetParent(Game.riskui.transform, false);
         Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
         Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
-        foreach (RiskUI r in Store.Riskuis) r.GetComponent<Button>().onClick.AddListener(r.SelectRiskUI);
         var skip = Obj("skipbtn", Root, false).AddComponent<Button>();
         skip.onClick.AddListener(Game.skipcut);
         Game.skipbtn = Esc.skipbtn = skip.gameObject;
     }
 
-    // The field as a wave leaves it: the shop closed, the HUD on, time running.
-    public static void Field()
+    // A cutscene, off until played: a director of a few seconds whose end signal calls `end`.
+    static GameObject Cut(string name, params UnityAction[] end)
     {
-        Store.gameObject.SetActive(false);
-        Game.ingameui.SetActive(true);
-        Time.timeScale = 1;
+        GameObject cut = Obj(name, null, false);
+        cut.AddComponent<PlayableDirector>().duration = 3;
+        SignalReceiver signal = cut.AddComponent<SignalReceiver>();
+        foreach (UnityAction call in end) signal.signal.AddListener(call);
+        return cut;
     }
 
-    // A swing of the hero's that lands on the monster on the next physics step (tag Player_Attack, a Damage).
-    public static GameObject Strike(monster m, float damage)
-    {
-        GameObject box = Obj("swing");
-        box.tag = "Player_Attack";
-        box.AddComponent<Damage>().damage = damage;
-        Hitbox(box, Vector3.zero, Vector3.one * 3);
-        box.transform.position = m.transform.position;
-        Object.Destroy(box, 0.1f);
-        return box;
-    }
-
-    // A boss prefab (World.Mob) with its sign and range ring; the stage boss's script (T) drives its skills.
+    // A boss prefab (IngameScene.Mob) with its sign and range ring; the stage boss's script (T) drives its skills.
     public static T BossMob<T>(string name) where T : Boss
     {
         T b = Mob<T>(name);

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 // it drives, as the inspector joins them. Steps: 0 walk to a sphere, 1 knock shots into three cannons, 2 dash at a
 // target, 3 skills, 4 a dummy's shot, 5 castle, 6 place a unit, 7 board, 8 synergies, 9 items, 10 fusion, 11 unit
 // shop, 12 reroll, 13 item shop, 14 curses, 15 waves, 16 the end.
-public static partial class World
+public static partial class IngameScene
 {
     // The steps that hold the hero in place (all but walking, dashing and dodging).
     public static readonly int[] HeldSteps = { 1, 3, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
@@ -17,14 +17,10 @@ public static partial class World
     public static Button[] TuFusionPages;
     public static Button TuBoardTab;
 
-    // Builds the board's parts (World.Shop) and the steps, and turns the tutorial on (after Build, before Start).
+    // The steps and the buttons they drive; they run while PlayerPrefs "Tutorial" is 0 (a first game).
     public static void TutorialSteps()
     {
-        Shop();
         TutorialManager t = Tutorial;
-        PlayerPrefs.SetInt("Tutorial", 0);
-        // Skills on a longer cooldown.
-        Hero.Luna_Qskill_coolMax = Hero.Luna_Mouseskill_coolMax = 5;
 
         // Each step hides the one before it (unless that one's target destroyed it).
         t.level = new Level[17];
@@ -91,8 +87,7 @@ public static partial class World
         // opens the curse cards.
         t.btn.AddComponent<AnyKeyThisSelect>();
         t.btn.AddComponent<Button>().onClick.AddListener(t.btnnextlevel);
-        t.Game_Go = Game.Riskbtn.AddComponent<Button>();
-        t.Game_Go.onClick.AddListener(() => Game.ActivateObject(Game.riskui));
+        t.Game_Go = Game.Riskbtn.GetComponent<Button>();
         // The board's item tab and the shop's item tab.
         t.itembtn.onClick.AddListener(Board.Selectui_itemUI);
         t.itembtn_store.onClick.AddListener(() => Game.ActivateObject(Store.itemUI));

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The building panel's parts (offers, Realbuy confirm, the clear screen's close) and the buildings in the map, on top
-// of the wave parts (World.Waves).
-public static partial class World
+// of the wave parts (IngameScene.Waves).
+public static partial class IngameScene
 {
     // A button under a parent whose click runs call (the inspector's OnClick).
     public static Button Btn(string name, Transform parent, UnityEngine.Events.UnityAction call)

@@ -2,35 +2,20 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The combat parts of the in-game scene: the hero's stats and swing hitboxes, the synergy cooldown panels, mobs of the
-// sheet with a ragdoll limb spawned the game's way, unit prefabs and their placement on the board's ground.
-public static partial class World
+// The combat parts of the in-game scene: the hero's swing hitboxes, the synergy cooldown panels, the prefabs of mobs
+// (a ragdoll limb), units and shots.
+public static partial class IngameScene
 {
-    // Builds the scene for a fight: the hero's swings, the board's prefabs, the synergy panels; wakes it and closes the
-    // shop as a wave start does (time running, wave on, no wall built: the broken wall shown).
-    public static GameManager Fight(int charcount = 0, int weapon = 0)
+    // The hero's swing hitboxes, Solar's sun (a trigger that burns what stays in it once a second) and the synergy cooldown panels.
+    public static void Combat()
     {
-        Build(0, charcount);
-        Shop();
-        charmanager.Instance.myweapon = weapon;
-        Children(Game.greenring, 3);
-        Engine.SetMouse(new Vector3(960, 1000, 0));   // the cursor ahead of the hero: swings face +z
-        // The mana bar's rank badges.
-        follow bar = Game.manabar.GetComponent<follow>();
-        Wire(bar);
-        bar.target = null;
-        Game.spawnpos.position = new Vector3(0, 0, 40);
-        Children(Game.spawnpos.gameObject, 5);
-        SynergyPanels();
-
         foreach (ParticleSystem eff in new[] { Hero.lunaoneAtkeff, Hero.solaroneAtkeff }) SwingOne(eff);
         foreach (ParticleSystem eff in new[] { Hero.lunatwoAtkeff, Hero.solartwoAtkeff }) SwingTwo(eff);
-        Hero.Solar_Qskillpre.AddComponent<attack_enemy>();
-        Start();
-        Hero.dashcount = 2;
-        Field();
-        Game.wavestart = true;
-        return Game;
+        attack_enemy sun = Hero.Solar_Qskillpre.AddComponent<attack_enemy>();
+        sun.staydamage = true;
+        sun.knockback = false;
+        Hitbox(Hero.Solar_Qskillpre, Vector3.zero, new Vector3(6, 2, 6));
+        SynergyPanels();
     }
 
     // Swings one and two: the effect's second child is the hitbox turned on for the swing.
@@ -121,18 +106,6 @@ public static partial class World
         return mob;
     }
 
-    // Spawns a mob of the sheet (GameManager.mobSpawn) with these stats, arrived at pos and free to act.
-    public static monster Foe(Vector3 pos, float hp = 100, float damage = 5, float dis = 1, string T_state = "문", string A_state = "플레이어",
-        float speed = 0, GameObject prefab = null, float cool = 1)
-    {
-        Game.mobSpawn(null, new mobstate { name = "mob", prefab = prefab ?? Mob(), hp = hp, attackdamage = damage, attackcool = cool, dis = dis,
-            scale = 1, speed = speed, T_state = T_state, A_state = A_state }, false);
-        monster m = Game.NowSpawnmobs[Game.NowSpawnmobs.Count - 1].GetComponent<monster>();
-        m.transform.DOKill(true);
-        m.transform.position = pos;
-        return m;
-    }
-
     // A unit prefab: a body on the ground (tag Unit, a resting body and a trigger), its model with an Animator first.
     public static T UnitPre<T>(string name) where T : Unit
     {
@@ -144,29 +117,6 @@ public static partial class World
         go.AddComponent<SphereCollider>().isTrigger = true;
         T unit = go.AddComponent<T>();
         unit.Name = name;
-        return unit;
-    }
-
-    // Places unit `row` of the unit table as a board slot does (unitUI): the prefab (as that unit) at pos with a mana bar
-    // and ring, then the synergies are checked.
-    public static T Place<T>(T prefab, int row, Vector3 pos, int lv = 0) where T : Unit
-    {
-        Unitstate us = Units.Unitystate[row].DeepCopy();
-        us.Lv = lv;
-        GameObject go = Object.Instantiate(prefab.gameObject, pos, Quaternion.Euler(0, 45, 0));
-        T unit = go.GetComponent<T>();
-        unit.Name = us.name;
-        unit.savepos = pos;
-        GameObject bar = Object.Instantiate(Game.manabar, pos, Quaternion.identity);
-        bar.GetComponent<follow>().target = go;
-        unit.manabar = bar.transform.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>();
-        unit.US = us;
-        GameObject ring = Object.Instantiate(Game.greenring, pos, Quaternion.identity);
-        ring.transform.SetParent(go.transform);
-        unit.greenring = ring;
-        Game.nowUnits.Add(us);
-        Game.nowunits_Pre.Add(unit);
-        Game.SynergyCheck();
         return unit;
     }
 

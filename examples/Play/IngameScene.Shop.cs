@@ -5,10 +5,9 @@ using UnityEngine.UI;
 
 // The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
 // slots, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
-// joins them. Call World.Shop() after Build, before Start.
-public static partial class World
+// joins them.
+public static partial class IngameScene
 {
-    public static GameObject UnitPrefab;
     public static Button UnitCardConfirm;
 
     static readonly string[] SynergyIconNames =
@@ -45,39 +44,6 @@ public static partial class World
         }
     }
 
-    // The scene with its shop parts, woken, the shop open and rolled.
-    public static void OpenShop()
-    {
-        Build();
-        Shop();
-        Start();
-        Engine.Step(2);
-    }
-
-    // A synergy badge (team or job) with the tooltip it opens: the panel's name, bonus and ability texts, its icon and
-    // eight member slots (name text, portrait).
-    public static synergyUI Badge(bool isTeam, team t = default, Job j = default, bool store = true)
-    {
-        synergyUI b = Obj("Badge", Store.transform).AddComponent<synergyUI>();
-        b.thisteam = isTeam; b.team = t; b.job = j; b.thisstore = store;
-        Obj("icon", b.transform).AddComponent<Image>().sprite = new Sprite { name = "badge" };
-        Children(b.transform.GetChild(0).gameObject, 1);
-        b.S_UI = Obj("Tooltip", Store.transform, false);
-        b.S_Name = Obj("name", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
-        b.S_Ex = Obj("ex", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
-        b.S_State = Obj("state", b.S_UI.transform).AddComponent<TMPro.TextMeshProUGUI>();
-        b.Icon = Obj("icon", b.S_UI.transform).AddComponent<Image>();
-        b.S_Char = Enumerable.Range(0, 8).Select(i =>
-        {
-            GameObject member = Obj("member" + i, b.S_UI.transform);
-            member.AddComponent<Image>();
-            Obj("name", member.transform).AddComponent<TMPro.TextMeshProUGUI>();
-            Obj("portrait", member.transform).AddComponent<Image>();
-            return member;
-        }).ToArray();
-        return b;
-    }
-
     // The shop's purchase dialog's confirm button (made once): it buys and closes the dialog.
     public static Button StoreConfirm()
     {
@@ -94,7 +60,6 @@ public static partial class World
         SynergyIcons();
         Game.uieff.FeedbacksList.Add(new MMF_Scale());
         Game.uitwo.FeedbacksList.Add(new MMF_Image());
-        if (SoundManager.Instance == null) new GameObject("SoundManager", typeof(SoundManager), typeof(AudioSource));
 
         // The fusion screen: an inventory copy of 100 slots and the three picks plus the result slot.
         fusionManager fm = Store.fusionManager;
@@ -116,13 +81,13 @@ public static partial class World
             u.unit_pre = null;   // no unit body until one is placed
         }
 
-        // One unit prefab for every unit: a body with its model; its mana bar and green ring are separate prefabs.
-        UnitPrefab = Engine.NewPrefab("unit");
-        new GameObject("model").transform.SetParent(UnitPrefab.transform, false);
-        UnitPrefab.transform.GetChild(0).gameObject.AddComponent<Animator>();
-        Unit unit = UnitPrefab.AddComponent<Unit>();
-        unit.Default_state.attackcool = 1;
-        foreach (Unitstate u in Units.Unitystate) u.prefab_unit = UnitPrefab;
+        // One unit prefab a row of the unit table, named as its row; its mana bar and green ring are separate prefabs.
+        foreach (Unitstate u in Units.Unitystate)
+        {
+            Unit unit = UnitPre<Unit>(u.name);
+            unit.Default_state.attackcool = 1;
+            u.prefab_unit = unit.gameObject;
+        }
         Game.manabar = Engine.NewPrefab("manabar");
         var bars = new GameObject("canvas");
         bars.transform.SetParent(Game.manabar.transform, false);
@@ -130,6 +95,8 @@ public static partial class World
         bar.thismanabar = true;
         Children(Children(bars, 1).transform.GetChild(0).gameObject, 2);
         (bar.bronz, bar.silver, bar.gold) = (Obj("bronz", bars.transform), Obj("silver", bars.transform), Obj("gold", bars.transform));
+        Wire(bar);   // its rank badges
+        bar.target = null;
         Game.greenring = Children(Engine.NewPrefab("greenring"), 3);   // one ring a level
         Game.fainting_star = Engine.NewPrefab("star");
 

@@ -7,8 +7,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The in-game scene ("Ingame") as the editor would hold it, built in code: the real managers joined as the game joins
-// them, every other inspector link a blank placeholder. Tests build it, then set what their job needs.
-public static partial class World
+// them, every part in IngameScene.*.cs, every other inspector link a blank placeholder. The host loads it; tests build
+// it, then set what their job needs.
+public static partial class IngameScene
 {
     public static Transform Root;
     public static GameManager Game;
@@ -114,7 +115,7 @@ public static partial class World
         foreach (Transform wave in Children(gauge, 5).transform) Children(wave.gameObject, 2, false);
     }
 
-    // Builds the scene with its managers wired; nothing has woken yet until Start() is called.
+    // Builds the whole scene for a stage and hero, its managers wired; nothing has woken yet until Wake() is called.
     public static GameManager Build(int stage = 0, int charcount = 0)
     {
         Root = new GameObject("Ingame", typeof(RectTransform), typeof(Canvas)).transform;
@@ -153,7 +154,6 @@ public static partial class World
         Risks.Risks = RiskNames.Select(n => new Risk { img = new Sprite() }).ToList();
         Wire(Risks);
         Tutorial = Panel<TutorialManager>("TutorialManager");
-        PlayerPrefs.SetInt("Tutorial", 1);
 
         Hero = Script<Player>("Player");
         Hero.tag = "Player";
@@ -236,14 +236,20 @@ public static partial class World
         // The dash charges' icons.
         Children(Hero.Dash_manager, 3);
         foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
+
+        Shop();
+        Combat();
+        Waves();
+        ItemParts();
+        Buildings();
+        TutorialSteps();
         return Game;
     }
 
-    // Wakes the scene as a load does: every manager's object turns on, then one frame runs Start.
-    public static void Start()
+    // Wakes the scene as a load does: every manager's object turns on (Awake, OnEnable); the next frame runs Start.
+    public static void Wake()
     {
         foreach (var s in new Component[] { Esc, Game, Units, Items, Risks, Tutorial, Hero, Store, Cam })
             if (s != null) s.gameObject.SetActive(true);
-        Engine.Step();
     }
 }
