@@ -1796,16 +1796,15 @@ public class GameManager : MonoBehaviour
                 {
                     if (SelectRiskUI.artifactUI_Risks[i].gameObject.activeSelf)
                     {
-                        // Each active artifact is given as a deep copy, and then the powers of
-                        // held items with the same name are triggered, Synergy situation first and
-                        // then None.
+                        // Each active artifact is given as a deep copy, and then its own power is
+                        // triggered, Synergy situation first and then None.
                         item item = SelectRiskUI.artifactUI_Risks[i].thisitem.DeepCopy();
                         ItemManager.Instance.GetItem(item);
                         ItemManager.Instance.ItemExuiUI.SetActive(false);
 
                         foreach (var haveitem in ItemManager.Instance.haveitems)
                         {
-                            if (haveitem.situation == situation.Synergy && haveitem.Name == item.Name)
+                            if (haveitem.situation == situation.Synergy && haveitem == item)
                             {
                                 ItemManager.Instance.itemPower(haveitem, situation.Synergy);
                             }
@@ -1813,7 +1812,7 @@ public class GameManager : MonoBehaviour
 
                         foreach (var haveitem in ItemManager.Instance.haveitems)
                         {
-                            if (haveitem.situation == situation.None && haveitem.Name == item.Name)
+                            if (haveitem.situation == situation.None && haveitem == item)
                             {
                                 ItemManager.Instance.itemPower(haveitem, situation.None);
                             }

@@ -1019,7 +1019,7 @@ public class storemanager : MonoBehaviour
             {
                 if (item.situation == situation.Synergy)
                 {
-                    if (item.Name == newitem.Name)
+                    if (item == newitem)
                     {
                         ItemManager.Instance.itemPower(item, situation.Synergy, null, null, 0, null);
                     }
@@ -1029,7 +1029,7 @@ public class storemanager : MonoBehaviour
             {
                 if (item.situation == situation.None)
                 {
-                    if (item.Name == newitem.Name)
+                    if (item == newitem)
                     {
                         ItemManager.Instance.itemPower(item, situation.None, null, null, 0, null);
                     }

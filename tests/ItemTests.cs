@@ -66,6 +66,17 @@ public class ItemTests : EngineTest
     }
 
     [Fact]
+    public void ASecondSmallMeatAddsItsOwn200HpOnly()
+    {
+        Shop(("작은 고기", "Legendary", "None"));   // no Normal item: every slot offers the meat
+        World.Game.JamSet(10);
+        float hp = World.Hero.Now_state.hp;
+        foreach (ArtifactUI card in World.Store.artifactUIs.Take(2)) { Click(card); Click(World.BuyConfirm); }
+        Assert.Equal(hp + 400, World.Hero.Now_state.hp);
+        NoErrors();
+    }
+
+    [Fact]
     public void StartingItemsAreDrawnByRarityWeightWithoutRepeatsAndTakeEffect()
     {
         World.Build();
