@@ -491,12 +491,14 @@ public class Mainmanager : MonoBehaviour
     }
     public void skipstory_R()
     {
-        // Only panels up to storycount_R-1 are hidden, and storycount_R and storying_R are not
-        // reset.
+        // Only panels up to storycount_R-1 are hidden; counter and lock are reset so the next
+        // replay starts from panel 0.
         for (int a = 0; a < storycount_R; a++)
         {
             storyui_R.transform.GetChild(a).gameObject.SetActive(false);
         }
+        storying_R = false;
+        storycount_R = 0;
         storyui_R.SetActive(false);
         skipbtn_R.SetActive(false);
     }

@@ -236,6 +236,8 @@ public class TitleTests : EngineTest
         Click("StoryR");
         Assert.True(Click("StorySkipR"));
         Assert.False(main.storyui_R.activeSelf || main.skipbtn_R.activeSelf);
+        Click("StoryReplay");   // after a skip the replay starts over
+        Assert.True(main.storyui_R.activeSelf && Shown(main.storyui_R, 0));
         Assert.Empty(Engine.Exceptions);
     }
 
