@@ -207,6 +207,7 @@ public class thisSelectChar : MonoBehaviour,IPointerEnterHandler,IPointerExitHan
     {
         if (!select)
         {
+            selectchar();
             select = true;
             otherchar.select = false;
             nextbtn.interactable = true;
