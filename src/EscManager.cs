@@ -18,6 +18,7 @@ public class EscManager : MonoBehaviour
     public GameObject setting;
     public bool nowTuto;
     public GameObject wincheck;
+    float foundscale; // the time scale the menu found when it opened
 
     public static EscManager Instance { get; private set; }
     private void Awake()
@@ -99,6 +100,8 @@ public class EscManager : MonoBehaviour
                     
                     if (!GameManager.Instance.cutstart)
                     {
+                        if (!Escui.activeSelf)
+                            foundscale = Time.timeScale;
                         Escui.SetActive(!Escui.activeSelf);
                         if (!Escui.activeSelf)
                         {
@@ -128,9 +131,10 @@ public class EscManager : MonoBehaviour
                         }
                         if (TutorialManager.Instance != null)
                         {
-                            // Tutorial level 2 stays paused whatever the menu state.
+                            // At tutorial level 2 closing gives back the time scale the menu
+                            // found: 0 once the dash target has frozen it.
                             if (TutorialManager.Instance.levelCount == 2)
-                                Time.timeScale = 0;
+                                Time.timeScale = Escui.activeSelf ? 0 : foundscale;
                         }
                     }                        
                     else

@@ -237,10 +237,14 @@ public class MenuTests : EngineTest
             Assert.Equal(0f, Time.timeScale);
             screen.SetActive(false);
         }
-        World.Tutorial.levelCount = 2; // the tutorial's second step holds time too
+        World.Tutorial.levelCount = 2; // the tutorial's second step gets back the time the menu found
         Escape();
         Escape();
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, Time.timeScale);   // found stopped, as once the dash target froze it
+        Time.timeScale = 1;   // short of the target
+        Escape();
+        Escape();
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
