@@ -1,4 +1,8 @@
 // Stand-in for UnityEngine platform state (Application, Screen, Cursor, QualitySettings): plain values tests can read.
+using System;
+using System.Globalization;
+using System.Linq;
+
 namespace UnityEngine
 {
     public enum CursorMode { Auto, ForceSoftware }
@@ -6,7 +10,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage { get; internal set; } = Engine.MachineLanguage();
         public static int targetFrameRate = -1;
         public static void Quit() { Engine.QuitRequested = true; }
     }
@@ -52,11 +56,19 @@ namespace UnityEngine
 
         public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 
+        // The machine's UI language, by its neutral culture's English name ("Chinese (Simplified)" is ChineseSimplified); Unknown if none fits.
+        internal static SystemLanguage MachineLanguage()
+        {
+            CultureInfo c = CultureInfo.CurrentUICulture;
+            if (!c.IsNeutralCulture) c = c.Parent;
+            return Enum.TryParse(new string(c.EnglishName.Where(char.IsLetter).ToArray()), out SystemLanguage l) ? l : SystemLanguage.Unknown;
+        }
+
         static partial void ApplyScreen() => Screen.Apply();
 
         static partial void ResetPlatform()
         {
-            Application.systemLanguage = SystemLanguage.English;
+            Application.systemLanguage = MachineLanguage();
             Application.targetFrameRate = -1;
             QuitRequested = false;
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
