@@ -42,7 +42,7 @@ namespace UnityEngine
     {
         public static bool visible = true;
         public static CursorLockMode lockState = CursorLockMode.None;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Engine.CursorSet = (texture, hotspot, cursorMode); }
     }
 
     public static class QualitySettings
@@ -53,6 +53,7 @@ namespace UnityEngine
     public static partial class Engine
     {
         public static bool QuitRequested { get; internal set; }     // Application.Quit was called
+        public static (Texture2D texture, Vector2 hotspot, CursorMode mode) CursorSet { get; internal set; }   // the last Cursor.SetCursor
 
         public static void SetSystemLanguage(SystemLanguage language) { Application.systemLanguage = language; }
 
@@ -71,6 +72,7 @@ namespace UnityEngine
             Application.systemLanguage = MachineLanguage();
             Application.targetFrameRate = -1;
             QuitRequested = false;
+            CursorSet = default;
             Screen.SetResolution(1920, 1080, FullScreenMode.FullScreenWindow);
             Screen.Apply();
             Cursor.visible = true;
