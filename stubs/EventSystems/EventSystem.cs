@@ -49,7 +49,8 @@ namespace UnityEngine.EventSystems
             selecting = false;
         }
 
-        // Sends to every script on go that handles T and is active and enabled (as ExecuteEvents.Execute does).
+        // Sends to every script on go that handles T and is active and enabled (as ExecuteEvents.Execute does); a
+        // handler's exception is logged and kept, and the others still get the event.
         internal static void Send<T>(GameObject go, Action<T> call) where T : class, IEventSystemHandler
         {
             if (go == null) return;
@@ -57,7 +58,8 @@ namespace UnityEngine.EventSystems
             {
                 var h = c as T;
                 var b = c as Behaviour;
-                if (h != null && (b == null || b.isActiveAndEnabled)) call(h);
+                if (h != null && (b == null || b.isActiveAndEnabled))
+                    try { call(h); } catch (Exception e) { Engine.Fail(e); }
             }
         }
 
