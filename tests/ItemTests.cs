@@ -65,6 +65,17 @@ public class ItemTests : EngineTest
     }
 
     [Fact]
+    public void ASecondSmallMeatAddsItsOwn200HpOnly()
+    {
+        Shop(("작은 고기", "Legendary", "None"));   // no Normal item: every slot offers the meat
+        IngameScene.Game.JamSet(10);
+        float hp = IngameScene.Hero.Now_state.hp;
+        foreach (ArtifactUI card in IngameScene.Store.artifactUIs.Take(2)) { Click(card); Click(IngameScene.BuyConfirm); }
+        Assert.Equal(hp + 400, IngameScene.Hero.Now_state.hp);
+        NoErrors();
+    }
+
+    [Fact]
     public void StartingItemsAreDrawnByRarityWeightWithoutRepeatsAndTakeEffect()
     {
         Fixtures.Build();
