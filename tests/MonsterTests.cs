@@ -245,7 +245,7 @@ public class MonsterTests : EngineTest
     public void MobsStrikeTheCastleToGameOver()
     {
         Fixtures.Fight();
-        Fixtures.Foe(new Vector3(0, 0, -39), damage: 600, cool: 0.5f);   // the castle stands at z -40
+        Fixtures.Foe(IngameScene.Game.castle.transform.position + Vector3.forward, damage: 600, cool: 0.5f);   // at the castle
         Engine.Run(1.7f);
         Assert.Equal(400, IngameScene.Game.castleSC.hp);
         Assert.False(IngameScene.Game.GameoverUI.activeSelf);

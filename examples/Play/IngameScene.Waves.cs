@@ -34,8 +34,8 @@ public static partial class IngameScene
     {
         WaveSheets();
         Game.spawnpos = Obj("spawnpos", Obj("Spawn").transform, true).transform;
-        Game.spawnpos.position = new Vector3(0, 0, 40);
-        for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(i * 4 - 8, 0, 30);
+        Game.spawnpos.position = new Vector3(30, 0, 30);
+        for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(28 + i, 0, 32 - i);
 
         // Each stage's door stands in its map.
         Game.doors = Enumerable.Range(0, 10).Select(i => { var d = Obj("door" + i, Game.Maps[i].transform); d.AddComponent<Animator>(); Children(d, 2); return d; }).ToList();
@@ -69,6 +69,7 @@ public static partial class IngameScene
         Game.Riskbtn.AddComponent<Button>().onClick.AddListener(() => Game.ActivateObject(Game.riskui));
         Store.Riskuis[0].transform.parent.parent.SetParent(Game.riskui.transform, false);
         Game.NextWavebtn.transform.SetParent(Game.riskui.transform, false);
+        Game.NextWavebtn.onClick.AddListener(() => Game.DeactivateObject(Game.riskui));
         Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
         Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
         var skip = Obj("skipbtn", Root, false).AddComponent<Button>();

@@ -219,7 +219,7 @@ public static partial class IngameScene
         Game.castle = Game.castleSC.gameObject;
         Game.castleSC.hpMax = 1000;
         Game.castleSC.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        Game.castleSC.transform.position = new Vector3(0, 0, -40);
+        Game.castleSC.transform.position = new Vector3(-30, 0, -30);   // on the mobs' heading (-135°) from the spawn
         Game.wallbreak.SetActive(true);
         Game.Wall_B = null;
         Hero.Tower_sliverha = null;

@@ -31,6 +31,7 @@ public static class Program
             IngameScene.Build(StartManager.Instance.stage, charmanager.Instance.charcount);
             IngameScene.Wake();
         });
+        Engine.SetMouse(new Vector3(960, 1000, 0));   // the cursor over the field, ahead of the hero
         SceneManager.LoadScene("Main");
         string scene = null;
         for (string line = ""; line != null && !Engine.QuitRequested; line = Console.ReadLine())
