@@ -35,7 +35,7 @@ public static partial class IngameScene
         WaveSheets();
         Game.spawnpos = Obj("spawnpos", Obj("Spawn").transform, true).transform;
         Game.spawnpos.position = new Vector3(30, 0, 30);
-        for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(28 + i, 0, 32 - i);
+        for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(26 + i * 2, 0, 26 + i * 2);
 
         // Each stage's door stands in its map.
         Game.doors = Enumerable.Range(0, 10).Select(i => { var d = Obj("door" + i, Game.Maps[i].transform); d.AddComponent<Animator>(); Children(d, 2); return d; }).ToList();
