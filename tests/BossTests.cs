@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 // The boss wave: combos of the stage bosses' skills, the distance pattern, the HP bar, Ten_Boss's second phase, the
@@ -11,46 +9,6 @@ using Xunit;
 public class BossTests : EngineTest
 {
     static GameManager G => IngameScene.Game;
-
-    // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
-    // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.
-    static T StageBoss<T>(params int[] combos) where T : Boss
-    {
-        T b = IngameScene.BossMob<T>(typeof(T).Name);
-        b.transform.GetChild(0).gameObject.AddComponent<AudioSource>();
-        string[] skills = { "skillone", "skilltwo", "skillthree", "skillfour" };
-        b.bossskills = skills.Select((s, i) =>
-        {
-            var k = new Bossskill { name = "skill" + i, fowardelay = 0.05f, backdelay = 0.05f, SKillevent = new UnityEvent() };
-            k.SKillevent.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), b, typeof(T).GetMethod(s)));
-            return k;
-        }).ToArray();
-        b.bosscombos = combos.Select(n => new bossCombo { bossskills = Enumerable.Range(0, n).Select(_ => new Bossskill()).ToList(), dis = 100 }).ToArray();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-        {
-            if (f.FieldType == typeof(Animator)) f.SetValue(b, Part("model2", b.transform).AddComponent<Animator>());
-            if (f.FieldType != typeof(GameObject)) continue;
-            GameObject p = Part(f.Name, b.transform);
-            p.AddComponent<Rigidbody>();
-            p.AddComponent<Player_Addfoce_Homing>();
-            if (f.Name == "skillonepre" || f.Name.StartsWith("skilltwopre_t") || f.Name == "skilltwopre") // shots that drop hits
-                p.AddComponent<Three_Boss_one>().skillonepre = Part("drop", p.transform);
-            f.SetValue(b, p);
-        }
-        return b;
-    }
-
-    // An inactive part: a hitbox, its first child a hitbox with particles (and particles under it).
-    static GameObject Part(string name, Transform parent)
-    {
-        GameObject p = IngameScene.Obj(name, parent, false);
-        p.AddComponent<Attack_Player>();
-        GameObject c = IngameScene.Obj("c", p.transform);
-        c.AddComponent<Attack_Player>();
-        c.AddComponent<ParticleSystem>();
-        IngameScene.Obj("cc", c.transform).AddComponent<ParticleSystem>();
-        return p;
-    }
 
     // The scene at a stage's boss wave; the boss's prefab and attack cooldown when given.
     static void Scene(int stage = 0, GameObject boss = null, float cool = 1)
@@ -80,7 +38,7 @@ public class BossTests : EngineTest
     [Fact]
     public void ABossRunsAReadyComboInRangeThroughItsStageSkills()
     {
-        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
         pre.bosscombos[1].cooltime_Max = pre.bosscombos[2].cooltime_Max = 99; // only combo 0 (skills 3, 0) is ready
         Scene(1, pre.gameObject, 0.5f);
         Two_Boss boss = (Two_Boss)BossWave();
@@ -96,7 +54,7 @@ public class BossTests : EngineTest
     [Fact]
     public void AShortAttackComboWinsAndACombosCooldownRestartsAfterIt()
     {
-        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
         pre.bosscombos[0].dis = 1; // out of range
         pre.bosscombos[1].shortAttack = true;
         pre.bosscombos[2].cooltime_Max = 5;
@@ -113,7 +71,7 @@ public class BossTests : EngineTest
     [Fact]
     public void ABossPunishesAHeroWhoKeepsAway()
     {
-        Two_Boss pre = StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
         foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
         Scene(1, pre.gameObject);
         Two_Boss boss = (Two_Boss)BossWave();
@@ -150,7 +108,7 @@ public class BossTests : EngineTest
     [InlineData(typeof(Ten_Boss), new[] { 3, 2, 3 })]
     public void EachStageBossRunsAllItsSkills(Type type, int[] combos)
     {
-        var pre = (Boss)typeof(BossTests).GetMethod(nameof(StageBoss), BindingFlags.NonPublic | BindingFlags.Static)
+        var pre = (Boss)typeof(IngameScene).GetMethod(nameof(IngameScene.StageBoss))
             .MakeGenericMethod(type).Invoke(null, new object[] { combos });
         Scene(2, pre.gameObject, 0.1f);
         Boss boss = BossWave();
@@ -162,7 +120,7 @@ public class BossTests : EngineTest
     [Fact]
     public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
     {
-        Ten_Boss pre = StageBoss<Ten_Boss>(3, 3, 3);
+        Ten_Boss pre = IngameScene.StageBoss<Ten_Boss>(3, 3, 3);
         foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
         pre.lastboss = true;
         Scene(9, pre.gameObject);

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using Unity.Cinemachine;
 using TMPro;
 using UnityEngine;
@@ -12,7 +14,7 @@ using UnityEngine.UI;
 public static partial class IngameScene
 {
     public static SoundManager Sound;
-    public static GameObject MobPrefab, BossPrefab;
+    public static GameObject MobPrefab;
 
     // The wave and mob sheets: `count` mobs a wave (each stage's first four rows; its fifth, the boss wave, has one), mobs
     // with `hp`, bosses with `bossHp`.
@@ -26,8 +28,7 @@ public static partial class IngameScene
             T_state = i % 4 == 3 ? "플레이어" : "문", A_state = "플레이어",
         }).ToList();
         MobPrefab = Mob("mob");
-        BossPrefab = BossMob<Boss>("boss").gameObject;
-        Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab : MobPrefab }).ToList();
+        Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab(i / 4) : MobPrefab }).ToList();
     }
 
     public static void Waves()
@@ -97,5 +98,63 @@ public static partial class IngameScene
         dis.transform.SetParent(b.transform, false);
         dis.AddComponent<ParticleSystem>();
         return b;
+    }
+
+    // A stage's boss prefab: its stage boss with the combo sizes its OnEnable fills, the combos ready after 2, 4 and 6 s;
+    // a plain boss (no skills) on the stages without one.
+    public static GameObject BossPrefab(int stage)
+    {
+        Boss b = stage switch
+        {
+            1 => StageBoss<Two_Boss>(2, 2, 2),
+            2 => StageBoss<Three_Boss>(4, 2, 6),
+            3 => StageBoss<Four_Boss>(2, 5, 3),
+            4 => StageBoss<Five_Boss>(2, 2, 1),
+            7 => StageBoss<eight_Boss>(3, 2, 3),
+            9 => StageBoss<Ten_Boss>(3, 2, 3),
+            _ => BossMob<Boss>("boss"),
+        };
+        for (int i = 0; i < b.bosscombos?.Length; i++) b.bosscombos[i].cooltime_Max = 2 * i + 2;
+        return b.gameObject;
+    }
+
+    // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
+    // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.
+    public static T StageBoss<T>(params int[] combos) where T : Boss
+    {
+        T b = BossMob<T>(typeof(T).Name);
+        b.transform.GetChild(0).gameObject.AddComponent<AudioSource>();
+        string[] skills = { "skillone", "skilltwo", "skillthree", "skillfour" };
+        b.bossskills = skills.Select((s, i) =>
+        {
+            var k = new Bossskill { name = "skill" + i, fowardelay = 0.05f, backdelay = 0.05f, SKillevent = new UnityEvent() };
+            k.SKillevent.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), b, typeof(T).GetMethod(s)));
+            return k;
+        }).ToArray();
+        b.bosscombos = combos.Select(n => new bossCombo { bossskills = Enumerable.Range(0, n).Select(_ => new Bossskill()).ToList(), dis = 100 }).ToArray();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            if (f.FieldType == typeof(Animator)) f.SetValue(b, Part("model2", b.transform).AddComponent<Animator>());
+            if (f.FieldType != typeof(GameObject)) continue;
+            GameObject p = Part(f.Name, b.transform);
+            p.AddComponent<Rigidbody>();
+            p.AddComponent<Player_Addfoce_Homing>();
+            if (f.Name == "skillonepre" || f.Name.StartsWith("skilltwopre_t") || f.Name == "skilltwopre") // shots that drop hits
+                p.AddComponent<Three_Boss_one>().skillonepre = Part("drop", p.transform);
+            f.SetValue(b, p);
+        }
+        return b;
+    }
+
+    // An inactive part: a hitbox, its first child a hitbox with particles (and particles under it).
+    static GameObject Part(string name, Transform parent)
+    {
+        GameObject p = Obj(name, parent, false);
+        p.AddComponent<Attack_Player>();
+        GameObject c = Obj("c", p.transform);
+        c.AddComponent<Attack_Player>();
+        c.AddComponent<ParticleSystem>();
+        Obj("cc", c.transform).AddComponent<ParticleSystem>();
+        return p;
     }
 }
