@@ -49,8 +49,13 @@ public static partial class IngameScene
         Game.vcam.gameObject.AddComponent<CinemachineBrain>().enabled = false;
         Game.cutvolum.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
 
-        Cam.startpos.position = new Vector3(0, 45, 20);
-        Cam.endpos.position = new Vector3(0, 45, 30);
+        // The camera pan's points (cameraGoGo) are the map's, not the camera's: the rig ends framing the stage's door as
+        // it frames the hero, coming 10 nearer.
+        Vector3 view = Game.door.transform.position + new Vector3(0, 45.5f, -45);
+        Cam.startpos.SetParent(Root, false);
+        Cam.endpos.SetParent(Root, false);
+        Cam.startpos.position = view - new Vector3(0, 0, 10);
+        Cam.endpos.position = view;
 
         Add<SteamAchievements>("SteamAchievements");
         Sound = Add<SoundManager>("SoundManager");
