@@ -38,8 +38,16 @@ public static partial class IngameScene
         Game.spawnpos.position = new Vector3(30, 0, 30);
         for (int i = 0; i < 5; i++) Obj("point" + i, Game.spawnpos).transform.position = new Vector3(26 + i * 2, 0, 26 + i * 2);
 
-        // Each stage's door stands in its map.
-        Game.doors = Enumerable.Range(0, 10).Select(i => { var d = Obj("door" + i, Game.Maps[i].transform); d.AddComponent<Animator>(); Children(d, 2); return d; }).ToList();
+        // Each stage's door stands behind the spawn points, in a holder of its map (stage 9 puts its door back there).
+        Game.doors = Enumerable.Range(0, 10).Select(i =>
+        {
+            var gate = Obj("gate" + i, Game.Maps[i].transform);
+            gate.transform.position = new Vector3(36, 0, 36);
+            var d = Obj("door" + i, gate.transform);
+            d.AddComponent<Animator>();
+            Children(d, 2);
+            return d;
+        }).ToList();
         Game.door = Game.doors[StartManager.Instance.stage].GetComponent<Animator>();
         // Each stage's cutscenes: the intro, the boss's entry and its death, each ending in what its timeline signals.
         Game.cut = Enumerable.Range(0, 10).Select(i => Cut("cut" + i, Game.WaveStart)).ToList();
