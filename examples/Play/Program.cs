@@ -31,7 +31,7 @@ public static class Program
             IngameScene.Build(StartManager.Instance.stage, charmanager.Instance.charcount);
             IngameScene.Wake();
         });
-        Engine.SetMouse(new Vector3(960, 1000, 0));   // the cursor over the field, ahead of the hero
+        Engine.SetMouse(new Vector3(1700, 1000, 0));   // the cursor over the field, toward the spawn
         SceneManager.LoadScene("Main");
         string scene = null;
         for (string line = ""; line != null && !Engine.QuitRequested; line = Console.ReadLine())
