@@ -25,9 +25,8 @@ public class BossTests : EngineTest
     static Boss BossWave()
     {
         PlayerPrefs.SetInt("Tutorial_boss", 1); // its tutorial seen
-        IngameScene.Store.gameObject.SetActive(false);
-        G.WaveStart();
-        Engine.Run(4.5f);
+        Assert.True(Engine.Click(G.Nextwavebtn.GetComponent<UnityEngine.UI.Button>()));
+        Engine.Run(3f + 0.8f + 4.5f);   // the boss cut, the camera back, the boss comes in
         return G.NowSpawnmobs.Single().GetComponent<Boss>();
     }
 
@@ -141,7 +140,7 @@ public class BossTests : EngineTest
         Assert.True(boss.die);
         Assert.True(G.GameClearUI.activeSelf && G.bossdeathcut[9].activeSelf);
         Assert.Contains("Ten_Boss_ach", SteamAchievements.Instance.Unlocked);
-        G.bossCutdeathEnd(); // past the last stage: the clear screen
+        Engine.Run(3f); // the death cut ends past the last stage: the clear screen
         Assert.True(G.ClearUI.activeSelf);
         Assert.False(G.bossdeathcut[9].activeSelf);
         NoErrors();
@@ -162,7 +161,7 @@ public class BossTests : EngineTest
         Assert.Equal(4, StartManager.Instance.playpoint); // first kill of this boss, first clear of the stage
         Assert.Equal((1, 1), (PlayerPrefs.GetInt("boss"), PlayerPrefs.GetInt("boss1")));
 
-        G.bossCutdeathEnd(); // the death cutscene's end
+        Engine.Run(3f); // the death cut ends
         Assert.Equal(new[] { 1 }, Enumerable.Range(0, 10).Where(i => G.Maps[i].activeSelf));
         Assert.False(G.doors[0].activeSelf || G.cutstart);
         Assert.Equal((5000, 4), (G.Gold, G.Jam)); // and the wave's 1000 and 1
@@ -201,7 +200,7 @@ public class BossTests : EngineTest
         Fixtures.Strike(boss, 100000);
         Engine.Run(0.2f);
         Assert.Equal(1, PlayerPrefs.GetInt("bossrush3"));
-        G.bossCutdeathEnd();
+        Engine.Run(3f); // the death cut ends
         Assert.True(G.bossrushclearui.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         NoErrors();
@@ -215,7 +214,7 @@ public class BossTests : EngineTest
         G.timer.gameObject.SetActive(true);
         Fixtures.Strike(BossWave(), 1000);
         Engine.Run(0.2f);
-        G.bossCutdeathEnd();
+        Engine.Run(3f); // the death cut ends
         Assert.True(G.bossrushclearui_event.activeSelf);
         float time = StartManager.Instance.savetime;
         Assert.True(time > 4);
