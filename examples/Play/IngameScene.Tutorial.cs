@@ -42,17 +42,24 @@ public static partial class IngameScene
         TuSphere.AddComponent<SphereCollider>().isTrigger = true;
         TuSphere.AddComponent<TutorialShpere>();
 
-        // 1: a tutorial unit (fixed 1 s attacks) and three cannons, the hero placed before them.
+        // 1: a tutorial Peyote behind the hero (fixed 1 s attacks; no mana to fill, so each is its skill, aimed at the
+        // hero: bounce shots, unit shots tagged as the hero's attacks, gone before they reach the cannons unless knocked)
+        // and three cannons, the hero placed before them.
         GameObject unitStep = t.level[1].pre;
+        unitStep.transform.position = new Vector3(0, 0, 14);
         Obj("model", unitStep.transform).AddComponent<Animator>();
-        Unit u = unitStep.AddComponent<Unit>();
+        Peyote u = unitStep.AddComponent<Peyote>();
         u.thistucan = true;
+        u.skilltarget_Player = true;
         u.Fainting_Star = Obj("star", unitStep.transform, false);
+        u.skillpre = Timed(Shot<bounceObj>("TuBounceShot"), 1f);
+        u.skillpre.tag = "Player_Attack";
+        u.skillpre.AddComponent<attack_enemy>();
         TuCannons = Enumerable.Range(0, 3).Select(i =>
         {
             GameObject c = Obj("Cannon" + i, unitStep.transform);
             c.transform.position = new Vector3(i * 10 - 10, 0, 30);
-            c.AddComponent<BoxCollider>().isTrigger = true;
+            Hitbox(c, Vector3.up, new Vector3(2, 2, 2));
             var s = c.AddComponent<TutorialShpere>();
             s.thiscannon = true;
             return s;
