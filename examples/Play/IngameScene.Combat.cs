@@ -6,7 +6,8 @@ using UnityEngine.UI;
 // (a ragdoll limb), units and shots.
 public static partial class IngameScene
 {
-    // The hero's swing hitboxes, Solar's sun (a trigger that burns what stays in it once a second) and the synergy cooldown panels.
+    // The hero's swing hitboxes, Solar's sun (a trigger that burns what stays in it once a second), the skills' prefabs
+    // and the synergy cooldown panels.
     public static void Combat()
     {
         foreach (ParticleSystem eff in new[] { Hero.lunaoneAtkeff, Hero.solaroneAtkeff }) SwingOne(eff);
@@ -15,6 +16,12 @@ public static partial class IngameScene
         sun.staydamage = true;
         sun.knockback = false;
         Hitbox(Hero.Solar_Qskillpre, Vector3.zero, new Vector3(6, 2, 6));
+        // Luna's Q (an area that bursts) and right-click throw (it comes back to her); Solar's sun strikes.
+        Hero.Luna_Qskillpre = Timed(Shot<des>("LunaQ", false, 8), 0.1f, Blast("LunaQBurst", 8));
+        Hero.Luna_Mouseskillpre = Shot<lunaskill>("LunaM");
+        Hero.Luna_Mouseskillpre.AddComponent<attack_enemy>();
+        Hero.Solar_Qskillpre_real = Blast("SolarQ");
+        Hero.Solar_Mskillpre_real = Blast("SolarM");
         SynergyPanels();
     }
 
