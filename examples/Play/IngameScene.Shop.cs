@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
-// slots, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
+// slots and tab, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
 // joins them.
 public static partial class IngameScene
 {
@@ -115,6 +115,7 @@ public static partial class IngameScene
         // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9
         // and 10-14 sit under the "Lock" covers (bought with gems); the canvas raycaster finds the slot under a drag.
         Board.fusion = fm.gameObject;
+        Obj("FusionTab", Board.transform).AddComponent<Button>().onClick.AddListener(Board.Selectui_fusion);
         Board.invencon.SetActive(true);
         fm.unituip.SetActive(true);
         Board.graphicRaycaster = Root.gameObject.AddComponent<GraphicRaycaster>();
