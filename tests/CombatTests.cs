@@ -126,7 +126,6 @@ public class CombatTests : EngineTest
     {
         Fixtures.Fight();
         IngameScene.Game.gravit_C = 0.5f;
-        IngameScene.Game.gravit_C_pre = IngameScene.Shot<curseP>("gravity", false, 4);
         IngameScene.Game.StartCoroutine("Gravite");
         Engine.Run(10.1f);
         Assert.Equal(2.5f, IngameScene.Hero.Now_state.speed, 3);

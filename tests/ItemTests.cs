@@ -154,10 +154,6 @@ public class ItemTests : EngineTest
     public void ASkillRuneShootsHomingCursesWhenItsJobSynergyIsOn()
     {
         FightWith(Fixtures.Item("저주의 룬", situation.Skill));
-        GameObject shot = IngameScene.Shot<attack_enemy>("curse");
-        shot.AddComponent<des>();
-        shot.AddComponent<Player_Addfoce_Homing>();
-        IngameScene.Items.curse_skill = shot;
         IngameScene.Hero.Luna_Qskillpre.AddComponent<des>();
         IngameScene.Hero.Tower_sliverha = null;   // no tower built
         foreach (int row in new[] { 0, 7, 14, 21, 28 }) Fixtures.Place(IngameScene.UnitPre<Unit>("curser"), row, new Vector3(row - 14, 0, -10));
@@ -176,9 +172,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void APlayerAttackItemSendsASwordWithTheSwing()
     {
-        GameObject sword = IngameScene.Shot<attack_enemy>("sword");
         FightWith(Fixtures.Item("검기 마법", situation.Player_Attack));
-        IngameScene.Items.sword_item = sword;
         Engine.SetMouseButton(0, true);
         Engine.Run(0.4f);
         attack_enemy flying = Object.FindObjectsOfType<attack_enemy>().Single(a => a.name.StartsWith("sword"));

@@ -132,7 +132,6 @@ public class MonsterTests : EngineTest
     {
         Fixtures.Fight();
         GameManager game = IngameScene.Game;
-        game.deathBoompre = IngameScene.Blast("boom");
         game.secretly_alterOn_three = game.BrokenNeckWoman = true;
         Unit unit = Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -10));
         monster bomber = Fixtures.Foe(new Vector3(10, 0, 0), hp: 5), ghoul = Fixtures.Foe(new Vector3(-10, 0, 0), hp: 5);
