@@ -8,13 +8,15 @@ using static IngameScene;
 // or the shop under way, foes and units placed, strikes, and the sheets a test needs.
 public static class Fixtures
 {
-    // The scene of a stage and hero, the tutorial already done.
+    // The scene of a stage and hero, the tutorial already done, no gold.
     public static GameManager Build(int stage = 0, int charcount = 0)
     {
         if (StartManager.Instance == null) new GameObject("StartManager", typeof(StartManager));
         if (charmanager.Instance == null) new GameObject("charmanager", typeof(charmanager));
         PlayerPrefs.SetInt("Tutorial", 1);
-        return IngameScene.Build(stage, charcount);
+        IngameScene.Build(stage, charcount);
+        Game.Gold = 0;   // purses counted from nothing
+        return Game;
     }
 
     // The scene woken, and one frame run (Start).

@@ -225,6 +225,7 @@ public static partial class IngameScene
         Hero.Tower_sliverha = null;
         Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
         Game.monsterDieAU = new[] { new AudioClip() };
+        Game.Gold = 3000;   // a run starts with a common unit's price
         // The hero's own body, camera, stats and sounds.
         Hero.playerrid = Hero.GetComponent<Rigidbody>();
         Hero.mainCamera = cam.GetComponent<Camera>();
