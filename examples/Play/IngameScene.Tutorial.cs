@@ -94,6 +94,7 @@ public static partial class IngameScene
         // opens the curse cards.
         t.btn.AddComponent<AnyKeyThisSelect>();
         t.btn.AddComponent<Button>().onClick.AddListener(t.btnnextlevel);
+        Object.Destroy(t.Game_Go.gameObject);   // the shop's go button instead of a placeholder
         t.Game_Go = Game.Riskbtn.GetComponent<Button>();
         // The board's item tab and the shop's item tab.
         t.itembtn.onClick.AddListener(Board.Selectui_itemUI);

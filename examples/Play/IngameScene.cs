@@ -181,7 +181,7 @@ public static partial class IngameScene
         Wire(Store);
         Game.storemanager = Store;
         Store.Exui = Board.Exui = Panel<exui>("Exui", Obj("ExuiHolder", Root, false).transform);
-        Store.fusionManager = Panel<fusionManager>("fusionManager");
+        Store.fusionManager = Panel<fusionManager>("fusionManager", Board.transform);   // the board's fusion tab
         Store.unit_storeui = Row<unit_storeui>("UnitCard", 5, Store.transform);
         Store.artifactUIs = Row<ArtifactUI>("ItemCard", 3, Store.transform);
         Store.Riskuis = Row<RiskUI>("RiskCard", 3, Store.transform).ToArray();
