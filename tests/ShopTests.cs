@@ -192,6 +192,23 @@ public class ShopTests : EngineTest
     }
 
     [Fact]
+    public void HoveringAUnitCardShowsItsPreviewAndTheSynergyIconSwapsItOut()
+    {
+        Fixtures.OpenShop();
+        storemanager S = IngameScene.Store;
+        Engine.PointerEnter(S.unit_storeui[0].gameObject);
+        Assert.True(S.Exui.gameObject.activeInHierarchy);
+        Assert.Equal(S.unit_storeui[0].thisunit.name, S.Exui.Name.text);
+        GameObject icon = Object.FindObjectOfType<synergy_Icon>().gameObject;
+        Engine.PointerEnter(icon);
+        Assert.False(S.Exui.gameObject.activeSelf);
+        Assert.True(S.Synegyui.activeInHierarchy);
+        Engine.PointerExit(icon);
+        Assert.False(S.Synegyui.activeSelf);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void TheCastleHealFillsCastleAndHeroOncePerShop()
     {
         Fixtures.OpenShop();

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
-// slots, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
-// joins them.
+// slots, the unit prefab with its mana bar and ring, the unit previews, the shop's synergy icon and unit
+// buttons, as the inspector joins them.
 public static partial class IngameScene
 {
     public static Button UnitCardConfirm;
@@ -100,17 +100,25 @@ public static partial class IngameScene
         Game.greenring = Children(Engine.NewPrefab("greenring"), 3);   // one ring a level
         Game.fainting_star = Engine.NewPrefab("star");
 
-        // The unit preview: one model a unit under RawIcon, three stars.
+        // The unit previews (the board's, shown with its holder, and the shop's, shown on a card's hover): one model a
+        // unit under RawIcon, three stars.
+        foreach (exui preview in new[] { Board.Exui, Store.Exui })
+        {
+            preview.RawIcon.SetActive(true);
+            preview.RawIcon.AddComponent<AutoRotate>();
+            foreach (Unitstate u in Units.Unitystate) Obj(u.name, preview.RawIcon.transform, false);
+            Children(preview.star, 3);
+        }
         exui ex = Board.Exui;
         ex.gameObject.SetActive(true);
-        ex.RawIcon.SetActive(true);
-        ex.RawIcon.AddComponent<AutoRotate>();
-        foreach (Unitstate u in Units.Unitystate) Obj(u.name, ex.RawIcon.transform, false);
-        Children(ex.star, 3);
 
         // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it.
         foreach (unit_storeui card in Store.unit_storeui) card.GetComponent<Button>().onClick.AddListener(Store.buy);
         UnitCardConfirm = StoreConfirm();
+        // Hovering the shop's synergy icon shows the synergies.
+        GameObject synergies = Obj("SynergyIcon", Store.transform);
+        synergies.AddComponent<Image>();
+        synergies.AddComponent<synergy_Icon>();
 
         // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9
         // and 10-14 sit under the "Lock" covers (bought with gems); the canvas raycaster finds the slot under a drag.

@@ -180,7 +180,8 @@ public static partial class IngameScene
         Store.gameManager = Game;
         Wire(Store);
         Game.storemanager = Store;
-        Store.Exui = Board.Exui = Panel<exui>("Exui", Obj("ExuiHolder", Root, false).transform);
+        Board.Exui = Panel<exui>("Exui", Obj("ExuiHolder", Root, false).transform);   // the board shows and hides its holder
+        Store.Exui = Panel<exui>("StoreExui", Store.transform);   // the shop shows and hides the panel itself
         Store.fusionManager = Panel<fusionManager>("fusionManager");
         Store.unit_storeui = Row<unit_storeui>("UnitCard", 5, Store.transform);
         Store.artifactUIs = Row<ArtifactUI>("ItemCard", 3, Store.transform);
