@@ -373,17 +373,15 @@ public class BoardTests : EngineTest
         Engine.Deselect();
         Assert.False(job.S_UI.activeSelf);
 
-        // An inventory slot's team badge shows its unit's team.
+        // An inventory slot's team badge shows its unit's team on the inventory's tooltip.
         B.gameObject.SetActive(true);
         unitUI inv = Give(11);   // 판타지
-        GameObject teamBadge = inv.teamicon.transform.parent.parent.gameObject;
-        synergyUI slotBadge = teamBadge.AddComponent<synergyUI>();
-        (slotBadge.thisinven, slotBadge.thisteam, slotBadge.S_UI, slotBadge.S_Name, slotBadge.S_Ex, slotBadge.S_State, slotBadge.Icon, slotBadge.S_Char) =
-            (true, true, badge.S_UI, badge.S_Name, badge.S_Ex, badge.S_State, badge.Icon, badge.S_Char);
+        synergyUI slotBadge = inv.teamicon.transform.parent.parent.GetComponent<synergyUI>();
         Engine.Step();
-        Engine.PointerEnter(teamBadge);
-        Assert.Equal("판타지", badge.S_Name.text);
-        Assert.Equal("unit2", badge.S_Char[0].GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+        Engine.PointerEnter(slotBadge.gameObject);
+        Assert.True(slotBadge.S_UI.activeSelf);
+        Assert.Equal("판타지", slotBadge.S_Name.text);
+        Assert.Equal("unit2", slotBadge.S_Char[0].GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -1,11 +1,12 @@
 using System.Linq;
 using MoreMountains.Feedbacks;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
-// slots, the unit prefab with its mana bar and ring, the unit previews, the shop's synergy icon and unit
-// buttons, as the inspector joins them.
+// The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges and their tooltip, the
+// fusion screen's slots, the unit prefab with its mana bar and ring, the unit previews, the shop's synergy icon and
+// unit buttons, as the inspector joins them.
 public static partial class IngameScene
 {
     public static Button UnitCardConfirm;
@@ -33,15 +34,39 @@ public static partial class IngameScene
             }
     }
 
-    // A unit slot's team and job badges: badge > frame > icon (iconSet shows or hides the badge).
-    static void Badges(unitUI slot)
+    // A unit slot's team and job badges: badge > frame > icon (iconSet shows or hides the badge). An inventory slot's
+    // badges show their unit's synergy on hover, on the inventory's one tooltip (tip points a badge at it).
+    static void Badges(unitUI slot, System.Action<synergyUI> tip)
     {
         foreach (Image icon in new[] { slot.teamicon, slot.jobicon })
         {
             var badge = Obj(icon.name + "Badge", slot.transform);
-            if (slot.inven) badge.AddComponent<InvensynergyUI>();
             icon.transform.SetParent(Obj("frame", badge.transform).transform, false);
+            if (!slot.inven) continue;
+            badge.AddComponent<InvensynergyUI>();
+            synergyUI s = badge.AddComponent<synergyUI>();
+            (s.thisinven, s.thisteam) = (true, icon == slot.teamicon);
+            tip(s);
         }
+    }
+
+    // The inventory badges' synergy tooltip: its name, bonus and ability texts, its icon and eight member slots (name
+    // text, portrait); the call returned points a badge at it.
+    static System.Action<synergyUI> SynergyTooltip()
+    {
+        GameObject ui = Obj("SynergyTooltip", Root, false);
+        TextMeshProUGUI Text(string name, Transform parent) => Obj(name, parent).AddComponent<TextMeshProUGUI>();
+        var (name, ex, state) = (Text("name", ui.transform), Text("ex", ui.transform), Text("state", ui.transform));
+        Image icon = Obj("icon", ui.transform).AddComponent<Image>();
+        GameObject[] members = Enumerable.Range(0, 8).Select(i =>
+        {
+            GameObject member = Obj("member" + i, ui.transform);
+            member.AddComponent<Image>();
+            Text("name", member.transform);
+            Obj("portrait", member.transform).AddComponent<Image>();
+            return member;
+        }).ToArray();
+        return s => (s.S_UI, s.S_Name, s.S_Ex, s.S_State, s.Icon, s.S_Char) = (ui, name, ex, state, icon, members);
     }
 
     // The shop's purchase dialog's confirm button (made once): it buys and closes the dialog.
@@ -74,10 +99,11 @@ public static partial class IngameScene
         fm.powerupunit = Row<unitUI>("FuResult", 1, fm.transform)[0];
         fm.fusion_part = Enumerable.Range(0, 3).Select(i => Obj("part" + i, fm.transform, false)).ToArray();
         fm.fueff.AddComponent<Image>();
+        System.Action<synergyUI> tip = SynergyTooltip();
         foreach (unitUI u in Board.unitUIs.Concat(Board.equnitUIs).Concat(fm.unituip.GetComponentsInChildren<unitUI>(true))
                      .Concat(new[] { fm.unitUI_one, fm.unitUI_two, fm.unitUI_three, fm.powerupunit }))
         {
-            Badges(u);
+            Badges(u, tip);
             u.unit_pre = null;   // no unit body until one is placed
         }
 
