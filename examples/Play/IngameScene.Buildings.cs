@@ -16,13 +16,14 @@ public static partial class IngameScene
     public static Button RealbuyYes, BuildingNext;
 
     // The parts the panel flow needs before the scene wakes: the boss clear screen closes on its OK, the Realbuy
-    // confirm runs BuildingManager.realbuy, the panel's Next closes it and opens the shop; no jandi on the map, the
-    // shop's wave gauge.
+    // confirm runs BuildingManager.realbuy, the no-point dialog closes on its Close, the panel's Next closes it and
+    // opens the shop; no jandi on the map, the shop's wave gauge.
     public static void Buildings()
     {
         Game.jandi = new GameObject[0];
         Btn("OK", Game.Clear_state.transform, () => Game.Clear_state.SetActive(false));
         RealbuyYes = Btn("Yes", Game.buildingGet.Realbuy.transform, Game.buildingGet.realbuy);
+        Btn("Close", Game.buildingGet.nomoney.transform, () => Game.DeactivateObject(Game.buildingGet.nomoney));
         BuildingNext = Btn("Next", Game.buildingGet.transform, Game.volumeOn);
         BuildingNext.onClick.AddListener(Game.storeOM_Invoke);
         BuildingNext.onClick.AddListener(() => Game.buildingGet.gameObject.SetActive(false));

@@ -22,7 +22,7 @@ public static partial class IngameScene
         foreach (ArtifactUI card in Store.artifactUIs) card.GetComponent<Button>().onClick.AddListener(Store.itembuy);
         BuyConfirm = StoreConfirm();
         Store.item_lockuiimg.transform.SetParent(Obj("ItemLock", Store.transform).transform, false);
-        Store.item_lockuiimg.transform.parent.gameObject.AddComponent<Button>();
+        Store.item_lockuiimg.transform.parent.gameObject.AddComponent<Button>().onClick.AddListener(Store.Itemlockui);
         Store.item_lockuiimg.transform.parent.gameObject.AddComponent<AnyKeyThisSelect>();
         // A curse card is picked by clicking it; its cover's first child fades on hover; the last card's rewards open
         // their tooltip to the left.

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges and their tooltip, the
-// fusion screen's slots, the unit prefab with its mana bar and ring, the unit previews, the shop's synergy icon and
-// unit buttons, as the inspector joins them.
+// fusion screen's slots, the unit prefab with its mana bar and ring, the unit previews, the shop's and the board's
+// buttons and the shop's synergy icon, as the inspector joins them.
 public static partial class IngameScene
 {
     public static Button UnitCardConfirm;
@@ -138,10 +138,16 @@ public static partial class IngameScene
         exui ex = Board.Exui;
         ex.gameObject.SetActive(true);
 
-        // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it.
+        // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it. Its buttons:
+        // rerolls (their prices on them), locks (their lock icons on them), the castle heal, the board view (its check
+        // mark on it); hovering its synergy icon shows the synergies.
         foreach (unit_storeui card in Store.unit_storeui) card.GetComponent<Button>().onClick.AddListener(Store.buy);
         UnitCardConfirm = StoreConfirm();
-        // Hovering the shop's synergy icon shows the synergies.
+        Store.rerollgoldtext.transform.SetParent(Btn("Reroll", Store.transform, Store.reroll).transform, false);
+        Store.itemrerollgoldtext.transform.SetParent(Btn("ItemReroll", Store.transform, Store.itemreroll).transform, false);
+        Store.unit_lockuiimg.transform.SetParent(Btn("UnitLock", Store.transform, Store.unitlockui).transform, false);
+        Store.castleHealBTN.onClick.AddListener(Store.CastleHeal);
+        Store.Boradnowcheck.transform.SetParent(Btn("BoardView", Store.transform, Store.boardcheck).transform, false);
         GameObject synergies = Obj("SynergyIcon", Store.transform);
         synergies.AddComponent<Image>();
         synergies.AddComponent<synergy_Icon>();
@@ -171,7 +177,19 @@ public static partial class IngameScene
         foreach (unitUI slot in Board.unitUIs.Concat(Board.equnitUIs)) slot.GetComponent<Button>().onClick.AddListener(slot.selectthis);
         ex.EQBtn.AddComponent<Button>().onClick.AddListener(Board.eqbtn);
         ex.UN_eq.AddComponent<Button>().onClick.AddListener(Board.UnEQ);
-        Obj("Yes", Board.realbuyui.transform).AddComponent<Button>().onClick.AddListener(Board.RealBuy);
+        Button yes = Obj("Yes", Board.realbuyui.transform).AddComponent<Button>();
+        yes.onClick.AddListener(Board.RealBuy);
+        yes.onClick.AddListener(() => Game.DeactivateObject(Board.realbuyui));
+        // The board's buttons: the details' sell (the tutorial's Sellbtn), sell all, unequip all, one more unit, the
+        // item tab (the tutorial's itembtn; the unit tab is TuBoardTab), the synergy and fusion tabs.
+        Tutorial.Sellbtn.transform.SetParent(ex.transform, false);
+        Tutorial.Sellbtn.onClick.AddListener(() => Board.Sell());
+        Btn("SellAll", Board.transform, Board.AllSell);
+        Btn("UnequipAll", Board.transform, Board.AllUEQ);
+        Btn("UnitPlus", Board.transform, Board.UnitPlus);
+        Tutorial.itembtn.transform.SetParent(Board.transform, false);
+        Btn("SynergyTab", Board.transform, Board.Selectui_Synge);
+        Btn("FusionTab", Board.transform, Board.Selectui_fusion);
 
         // The fusion screen: its inventory slots pick, the picks give back, the button fuses.
         foreach (unitUI slot in fm.unituip.GetComponentsInChildren<unitUI>(true)) slot.GetComponent<Button>().onClick.AddListener(fm.fusionSet);
