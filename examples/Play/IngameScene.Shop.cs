@@ -1,11 +1,12 @@
 using System.Linq;
 using MoreMountains.Feedbacks;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges, the fusion screen's
-// slots and tab, the unit prefab with its mana bar and ring, the unit preview and the shop's unit buttons, as the inspector
-// joins them.
+// The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges and their tooltip, the
+// fusion screen's slots and tab, the unit prefab with its mana bar and ring, the unit previews, the shop's and the
+// board's buttons and the shop's synergy icon, as the inspector joins them.
 public static partial class IngameScene
 {
     public static Button UnitCardConfirm;
@@ -33,15 +34,39 @@ public static partial class IngameScene
             }
     }
 
-    // A unit slot's team and job badges: badge > frame > icon (iconSet shows or hides the badge).
-    static void Badges(unitUI slot)
+    // A unit slot's team and job badges: badge > frame > icon (iconSet shows or hides the badge). An inventory slot's
+    // badges show their unit's synergy on hover, on the inventory's one tooltip (tip points a badge at it).
+    static void Badges(unitUI slot, System.Action<synergyUI> tip)
     {
         foreach (Image icon in new[] { slot.teamicon, slot.jobicon })
         {
             var badge = Obj(icon.name + "Badge", slot.transform);
-            if (slot.inven) badge.AddComponent<InvensynergyUI>();
             icon.transform.SetParent(Obj("frame", badge.transform).transform, false);
+            if (!slot.inven) continue;
+            badge.AddComponent<InvensynergyUI>();
+            synergyUI s = badge.AddComponent<synergyUI>();
+            (s.thisinven, s.thisteam) = (true, icon == slot.teamicon);
+            tip(s);
         }
+    }
+
+    // The inventory badges' synergy tooltip: its name, bonus and ability texts, its icon and eight member slots (name
+    // text, portrait); the call returned points a badge at it.
+    static System.Action<synergyUI> SynergyTooltip()
+    {
+        GameObject ui = Obj("SynergyTooltip", Root, false);
+        TextMeshProUGUI Text(string name, Transform parent) => Obj(name, parent).AddComponent<TextMeshProUGUI>();
+        var (name, ex, state) = (Text("name", ui.transform), Text("ex", ui.transform), Text("state", ui.transform));
+        Image icon = Obj("icon", ui.transform).AddComponent<Image>();
+        GameObject[] members = Enumerable.Range(0, 8).Select(i =>
+        {
+            GameObject member = Obj("member" + i, ui.transform);
+            member.AddComponent<Image>();
+            Text("name", member.transform);
+            Obj("portrait", member.transform).AddComponent<Image>();
+            return member;
+        }).ToArray();
+        return s => (s.S_UI, s.S_Name, s.S_Ex, s.S_State, s.Icon, s.S_Char) = (ui, name, ex, state, icon, members);
     }
 
     // The shop's purchase dialog's confirm button (made once): it buys and closes the dialog.
@@ -74,10 +99,11 @@ public static partial class IngameScene
         fm.powerupunit = Row<unitUI>("FuResult", 1, fm.transform)[0];
         fm.fusion_part = Enumerable.Range(0, 3).Select(i => Obj("part" + i, fm.transform, false)).ToArray();
         fm.fueff.AddComponent<Image>();
+        System.Action<synergyUI> tip = SynergyTooltip();
         foreach (unitUI u in Board.unitUIs.Concat(Board.equnitUIs).Concat(fm.unituip.GetComponentsInChildren<unitUI>(true))
                      .Concat(new[] { fm.unitUI_one, fm.unitUI_two, fm.unitUI_three, fm.powerupunit }))
         {
-            Badges(u);
+            Badges(u, tip);
             u.unit_pre = null;   // no unit body until one is placed
         }
 
@@ -100,22 +126,35 @@ public static partial class IngameScene
         Game.greenring = Children(Engine.NewPrefab("greenring"), 3);   // one ring a level
         Game.fainting_star = Engine.NewPrefab("star");
 
-        // The unit preview: one model a unit under RawIcon, three stars.
+        // The unit previews (the board's, shown with its holder, and the shop's, shown on a card's hover): one model a
+        // unit under RawIcon, three stars.
+        foreach (exui preview in new[] { Board.Exui, Store.Exui })
+        {
+            preview.RawIcon.SetActive(true);
+            preview.RawIcon.AddComponent<AutoRotate>();
+            foreach (Unitstate u in Units.Unitystate) Obj(u.name, preview.RawIcon.transform, false);
+            Children(preview.star, 3);
+        }
         exui ex = Board.Exui;
         ex.gameObject.SetActive(true);
-        ex.RawIcon.SetActive(true);
-        ex.RawIcon.AddComponent<AutoRotate>();
-        foreach (Unitstate u in Units.Unitystate) Obj(u.name, ex.RawIcon.transform, false);
-        Children(ex.star, 3);
 
-        // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it.
+        // The shop's unit cards buy on click; the purchase dialog's confirm button buys and closes it. Its buttons:
+        // rerolls (their prices on them), locks (their lock icons on them), the castle heal, the board view (its check
+        // mark on it); hovering its synergy icon shows the synergies.
         foreach (unit_storeui card in Store.unit_storeui) card.GetComponent<Button>().onClick.AddListener(Store.buy);
         UnitCardConfirm = StoreConfirm();
+        Store.rerollgoldtext.transform.SetParent(Btn("Reroll", Store.transform, Store.reroll).transform, false);
+        Store.itemrerollgoldtext.transform.SetParent(Btn("ItemReroll", Store.transform, Store.itemreroll).transform, false);
+        Store.unit_lockuiimg.transform.SetParent(Btn("UnitLock", Store.transform, Store.unitlockui).transform, false);
+        Store.castleHealBTN.onClick.AddListener(Store.CastleHeal);
+        Store.Boradnowcheck.transform.SetParent(Btn("BoardView", Store.transform, Store.boardcheck).transform, false);
+        GameObject synergies = Obj("SynergyIcon", Store.transform);
+        synergies.AddComponent<Image>();
+        synergies.AddComponent<synergy_Icon>();
 
         // The board: the inventory grids show with their screens; slots open on click, five to a row on screen; rows 5-9
         // and 10-14 sit under the "Lock" covers (bought with gems); the canvas raycaster finds the slot under a drag.
         Board.fusion = fm.gameObject;
-        Obj("FusionTab", Board.transform).AddComponent<Button>().onClick.AddListener(Board.Selectui_fusion);
         Board.invencon.SetActive(true);
         fm.unituip.SetActive(true);
         Board.graphicRaycaster = Root.gameObject.AddComponent<GraphicRaycaster>();
@@ -138,7 +177,20 @@ public static partial class IngameScene
         foreach (unitUI slot in Board.unitUIs.Concat(Board.equnitUIs)) slot.GetComponent<Button>().onClick.AddListener(slot.selectthis);
         ex.EQBtn.AddComponent<Button>().onClick.AddListener(Board.eqbtn);
         ex.UN_eq.AddComponent<Button>().onClick.AddListener(Board.UnEQ);
-        Obj("Yes", Board.realbuyui.transform).AddComponent<Button>().onClick.AddListener(Board.RealBuy);
+        Button yes = Obj("Yes", Board.realbuyui.transform).AddComponent<Button>();
+        yes.onClick.AddListener(Board.RealBuy);
+        yes.onClick.AddListener(() => Game.DeactivateObject(Board.realbuyui));
+        // The board's buttons: the details' sell (the tutorial's Sellbtn), sell all, unequip all, one more unit, the
+        // item tab (the tutorial's itembtn; the unit tab is TuBoardTab), the synergy and fusion tabs.
+        Tutorial.Sellbtn.transform.SetParent(ex.transform, false);
+        Tutorial.Sellbtn.onClick.AddListener(() => Board.Sell());
+        Btn("SellAll", Board.transform, Board.AllSell);
+        Btn("UnequipAll", Board.transform, Board.AllUEQ);
+        Btn("UnitPlus", Board.transform, Board.UnitPlus);
+        Tutorial.itembtn.transform.SetParent(Board.transform, false);
+        Tutorial.itembtn_store.transform.SetParent(Store.transform, false);   // the shop's item tab
+        Btn("SynergyTab", Board.transform, Board.Selectui_Synge);
+        Btn("FusionTab", Board.transform, Board.Selectui_fusion);
 
         // The fusion screen: its inventory slots pick, the picks give back, the button fuses.
         foreach (unitUI slot in fm.unituip.GetComponentsInChildren<unitUI>(true)) slot.GetComponent<Button>().onClick.AddListener(fm.fusionSet);
