@@ -231,6 +231,7 @@ public class MenuTests : EngineTest
         foreach (GameObject screen in new[] { IngameScene.Store.gameObject, IngameScene.Store.Unit_board, game.riskui, game.GameoverUI, game.Tuto_boss })
         {
             screen.SetActive(true);
+            IngameScene.Esc.nowTuto = screen == IngameScene.Store.Unit_board;   // out of the tutorial, Escape leaves the board
             Escape();
             Escape();
             Assert.False(IngameScene.Esc.Escui.activeSelf);
@@ -252,20 +253,21 @@ public class MenuTests : EngineTest
     {
         GameManager game = Playing();
         Unit_Board board = IngameScene.Board;
-        string pressed = null;
-        board.Store_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "store"; game.inven.SetActive(false); });
-        board.Game_Go.AddComponent<Button>().onClick.AddListener(() => { pressed = "game"; game.inven.SetActive(false); });
-
         Escape(KeyCode.I);
         Assert.True(game.inven.activeSelf && board.Game_Go.activeSelf);
-        Escape();
-        Assert.Equal("game", pressed);
-        Assert.False(IngameScene.Esc.Escui.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Escape();   // back to the field
+        Assert.False(game.inven.activeSelf || IngameScene.Esc.Escui.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
 
         IngameScene.Store.gameObject.SetActive(true);
+        Time.timeScale = 0;
         game.inven.SetActive(true);
-        Escape();
-        Assert.Equal("store", pressed);
+        Engine.Step();
+        Assert.True(board.Store_Go.activeSelf);
+        Escape();   // back to the shop, time still stopped
         Assert.False(game.inven.activeSelf || IngameScene.Esc.Escui.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        NoErrors();
     }
 }
