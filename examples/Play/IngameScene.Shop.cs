@@ -191,7 +191,9 @@ public static partial class IngameScene
         Tutorial.itembtn_store.transform.SetParent(Store.transform, false);   // the shop's item tab
         Btn("SynergyTab", Board.transform, Board.Selectui_Synge);
         // Its ways out: back to the shop, or back to the field (opened there with I, time stopped).
-        Board.Store_Go.AddComponent<Button>().onClick.AddListener(() => Game.DeactivateObject(Game.inven));
+        Button toShop = Board.Store_Go.AddComponent<Button>();
+        toShop.onClick.AddListener(() => Game.DeactivateObject(Game.inven));
+        toShop.onClick.AddListener(() => Game.ActivateObject(Store.gameObject));
         Board.Game_Go.AddComponent<Button>().onClick.AddListener(() => Game.DeactivateObjectTimeScaleOne(Game.inven));
         Btn("FusionTab", Board.transform, Board.Selectui_fusion);
 
