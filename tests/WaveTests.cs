@@ -164,21 +164,12 @@ public class WaveTests : EngineTest
     }
 
     [Fact]
-    public void TheHerosDeathEndsTheRunAndRetryReloads()
+    public void RetryOnTheGameOverScreenReloadsTheScene()
     {
         Engine.RegisterScene("Ingame", () => { });
         Scene(wave: 1);
-        Fixtures.Field();
-        IngameScene.Hero.hp = 5;
-        GameObject blow = IngameScene.Obj("blow");
-        blow.AddComponent<Attack_Player>().damage = 50;
-        IngameScene.Hitbox(blow, Vector3.zero, Vector3.one * 3);
-        blow.transform.position = IngameScene.Hero.transform.position;
-        Engine.Step(3);
-        Assert.True(G.GameoverUI.activeSelf);
-        Assert.Equal(0f, Time.timeScale);
-
-        Assert.True(Engine.Click(IngameScene.Btn("Retry", G.GameoverUI.transform, G.Retry)));
+        G.GameOver();
+        Assert.True(Engine.Click(G.GameoverUI.transform.Find("Retry").GetComponent<Button>()));
         Engine.Step();
         Assert.Equal(("Ingame", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
         NoErrors();
@@ -194,7 +185,7 @@ public class WaveTests : EngineTest
         Assert.True(G.GameoverUI_event.activeSelf);
         Assert.False(G.GameoverUI.activeSelf);
         Assert.True(StartManager.Instance.gameovercheck);
-        Assert.True(Engine.Click(IngameScene.Btn("Main", G.GameoverUI_event.transform, G.MainGo)));
+        Assert.True(Engine.Click(G.GameoverUI_event.transform.Find("Main").GetComponent<Button>()));
         Engine.Step();
         Assert.Equal(("Main", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
     }

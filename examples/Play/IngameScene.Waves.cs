@@ -86,6 +86,10 @@ public static partial class IngameScene
         Game.NextWavebtn.onClick.AddListener(() => Game.DeactivateObject(Game.riskui));
         Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
         Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
+        // The run's end screens: again, or back to the title.
+        Btn("Retry", Game.GameoverUI.transform, Game.Retry);
+        foreach (GameObject end in new[] { Game.GameoverUI, Game.GameoverUI_event, Game.ClearUI, Game.bossrushclearui, Game.bossrushclearui_event })
+            Btn("Main", end.transform, Game.MainGo);
         var skip = Obj("skipbtn", Root, false).AddComponent<Button>();
         skip.onClick.AddListener(Game.skipcut);
         Game.skipbtn = Esc.skipbtn = skip.gameObject;
