@@ -58,7 +58,6 @@ public class BoardTests : EngineTest
         Assert.Same(slot, slot.C_unitUI.C_unitUI);
         Assert.False(B.Eqstart);
         Assert.True(IngameScene.Game.OtherworldUI.transform.parent.gameObject.activeSelf);   // unit3's team shows on the bar
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -84,7 +83,6 @@ public class BoardTests : EngineTest
         Assert.True(B.FullUnit.activeSelf);
         Assert.Equal(string.Empty, B.equnitUIs[2].thisUnit.name);
         Assert.Equal(2, B.UnitCount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -109,7 +107,6 @@ public class BoardTests : EngineTest
         Assert.All(B.equnitUIs, s => Assert.Equal(string.Empty, s.thisUnit.name));
         Assert.Same(bodyB, B.unitUIs.First(u => u.thisUnit.name == "unit2").unit_pre);
         Assert.False(bodyB.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -150,7 +147,6 @@ public class BoardTests : EngineTest
         Assert.Equal(0, B.UnitCount);
         Assert.All(B.unitUIs.Concat(B.equnitUIs), s => Assert.Equal(string.Empty, s.thisUnit.name));
         Assert.Equal(20100, IngameScene.Game.Gold);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -178,7 +174,6 @@ public class BoardTests : EngineTest
         Click(B.lock_2.transform);
         Assert.True(B.NomoneyUI.activeSelf);
         Assert.True(B.lock_2.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     // Holds the pointer on a slot past the long-press time, then releases it over another.
@@ -220,7 +215,6 @@ public class BoardTests : EngineTest
         Drag(b, B.equnitUIs[31]);   // under the lock
         Assert.Equal("unit1", b.thisUnit.name);
         Assert.Equal(string.Empty, B.equnitUIs[31].thisUnit.name);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -256,7 +250,6 @@ public class BoardTests : EngineTest
         Click(menu.transform);
         Assert.True(menu.transform.GetChild(2).gameObject.activeSelf);
         Assert.False(B.selectbtn_U.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -280,7 +273,6 @@ public class BoardTests : EngineTest
         Assert.True(B.gameObject.activeSelf);
         Assert.True(B.Eqstart);
         Assert.Same(B.unitUIs[0], B.select_unitUI);
-        Assert.Empty(Engine.Exceptions);
     }
 
     static unitUI Twin(unitUI inv) => inv.C_unitUI;
@@ -311,7 +303,6 @@ public class BoardTests : EngineTest
         Assert.Equal("unit2", fm.powerupunit.thisUnit.name);
         Assert.Null(fm.unitUI_one.thisUnit);
         Assert.False(fm.fusionbtn.interactable);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -338,7 +329,6 @@ public class BoardTests : EngineTest
         foreach (unitUI u in new[] { Give(5, 2), Give(5, 2), Give(5, 2) }) Click(Twin(u));
         Assert.True(fm.notfutwo.activeSelf);
         Assert.False(fm.fusionbtn.interactable);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -382,6 +372,5 @@ public class BoardTests : EngineTest
         Assert.True(slotBadge.S_UI.activeSelf);
         Assert.Equal("판타지", slotBadge.S_Name.text);
         Assert.Equal("unit2", slotBadge.S_Char[0].GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
-        Assert.Empty(Engine.Exceptions);
     }
 }

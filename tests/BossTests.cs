@@ -47,7 +47,6 @@ public class BossTests : EngineTest
         Assert.Equal(10, Clones("skillonepre")); // skillone's ten
         Assert.True(boss.Dash.activeSelf);
         Assert.DoesNotContain("skill1", Skills(boss)); // the combos on cooldown wait
-        NoErrors();
     }
 
     [Fact]
@@ -82,7 +81,6 @@ public class BossTests : EngineTest
         int rings = Clones("P_patton");
         Engine.Run(2f);
         Assert.Equal(rings, Clones("P_patton"));
-        NoErrors();
     }
 
     [Fact]
@@ -96,7 +94,6 @@ public class BossTests : EngineTest
         Fixtures.Strike(boss, 50);
         Engine.Run(2f);
         Assert.Equal(0.5f, G.HPbar_Boss.fillAmount, 2);
-        NoErrors();
     }
 
     [Theory]
@@ -143,7 +140,6 @@ public class BossTests : EngineTest
         Engine.Run(3f); // the death cut ends past the last stage: the clear screen
         Assert.True(G.ClearUI.activeSelf);
         Assert.False(G.bossdeathcut[9].activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -168,7 +164,6 @@ public class BossTests : EngineTest
         Assert.True(G.Clear_state.activeSelf && G.buildingGet.gameObject.activeSelf);
         Assert.Equal((2, 1), (G.plusPoint, G.buildingGet.buildingPoint));
         Assert.False(G.bossKill);
-        NoErrors();
     }
 
     [Fact]
@@ -185,7 +180,6 @@ public class BossTests : EngineTest
         Engine.Step();
         Assert.False(G.bossdeathcut[0].activeSelf);
         Assert.True(G.Maps[1].activeSelf && G.Clear_state.activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -203,7 +197,6 @@ public class BossTests : EngineTest
         Engine.Run(3f); // the death cut ends
         Assert.True(G.bossrushclearui.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        NoErrors();
     }
 
     [Fact]

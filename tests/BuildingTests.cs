@@ -55,7 +55,6 @@ public class BuildingTests : EngineTest
         monster mob = Fixtures.Foe(new Vector3(5, 0, 5), hp: 100);
         Engine.Run(2);
         Assert.Equal(80, mob.HP);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -76,7 +75,6 @@ public class BuildingTests : EngineTest
         Assert.Equal("Spire", panel.builduiname.text);
         Engine.Deselect();
         Assert.Equal(("", ""), (panel.builduiname.text, panel.builduiex.text));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -95,7 +93,6 @@ public class BuildingTests : EngineTest
         panel.nomoney.SetActive(false);
         Engine.Click(spire.GetComponent<Button>());
         Assert.False(panel.nomoney.activeSelf || panel.Realbuy.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -117,7 +114,6 @@ public class BuildingTests : EngineTest
         Assert.Equal(Color.white, dark.GetComponent<Button>().colors.normalColor);
         Buy(dark);
         Assert.True(dark.powerup && dark.thispre.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -141,7 +137,6 @@ public class BuildingTests : EngineTest
         Assert.False(wall.transform.parent.gameObject.activeSelf);
         Assert.True(IngameScene.Game.wallbreak.activeSelf);
         Assert.Equal(IngameScene.Game.castleSC.hpMax, IngameScene.Game.castleSC.hp);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -169,6 +164,5 @@ public class BuildingTests : EngineTest
         hit.gameObject.SetActive(true);
         Engine.Run(0.1f);
         Assert.Equal(hp - 5, IngameScene.Hero.hp);
-        Assert.Empty(Engine.Exceptions);
     }
 }

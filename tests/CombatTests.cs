@@ -39,7 +39,6 @@ public class CombatTests : EngineTest
         Assert.Equal(gold + 5, game.Gold);
         Assert.Equal(3000 - 5, game.storemanMax);
         Assert.Equal(1, game.newStoremanCount);
-        NoErrors();
     }
 
     [Fact]
@@ -68,7 +67,6 @@ public class CombatTests : EngineTest
         Assert.Equal(at, mob.transform.position);
         Engine.Run(0.3f);
         Assert.False(mob.fainting);
-        NoErrors();
     }
 
     [Fact]
@@ -93,7 +91,6 @@ public class CombatTests : EngineTest
         Engine.Run(0.1f);
         Assert.True(byGalaxy.HP <= 80);                 // its own shots (20) and the nova (10)
         Assert.Contains(DamageNumbersPro.DamageNumber.Spawned, d => d.number == 10);
-        NoErrors();
     }
 
     [Fact]
@@ -118,7 +115,6 @@ public class CombatTests : EngineTest
         }
         Assert.True(IngameScene.Game.wallbreak.activeSelf);
         Assert.False(wall.transform.parent.gameObject.activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -132,7 +128,6 @@ public class CombatTests : EngineTest
         Engine.SetAxis("Horizontal", 1);
         Engine.Run(1.5f);                               // out of the field: the slow lapses
         Assert.Equal(5, IngameScene.Hero.Now_state.speed, 3);
-        NoErrors();
     }
 
     [Fact]
@@ -172,7 +167,6 @@ public class CombatTests : EngineTest
         Object.Destroy(mob.gameObject);
         Engine.Step(2);
         Assert.True(mark == null);                      // gone with its target
-        NoErrors();
     }
 
     [Fact]
@@ -200,6 +194,5 @@ public class CombatTests : EngineTest
         Engine.Press(KeyCode.Space);
         Engine.Step();
         Assert.Equal(at, GameObject.Find("stomp(Clone)").transform.position);
-        NoErrors();
     }
 }

@@ -6,12 +6,15 @@ using Xunit;
 // Tests share the engine's static state: they run one at a time, each on a fresh engine.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class EngineTest
+public abstract class EngineTest : System.IDisposable
 {
     protected EngineTest()
     {
         Engine.Reset();
     }
+
+    // After every test: no script threw (a test that expects an error clears Engine.Exceptions itself).
+    public void Dispose() => NoErrors();
 
     // No script threw (in a message, a coroutine or a tween's callback) since the test began.
     protected static void NoErrors()

@@ -33,7 +33,6 @@ public class HeroTests : EngineTest
         hero.playerrid.velocity = Vector3.zero;
         Engine.Run(0.3f);
         Assert.Equal(at, hero.transform.position);
-        NoErrors();
     }
 
     [Fact]
@@ -54,7 +53,6 @@ public class HeroTests : EngineTest
         Assert.Equal(10, Object.FindObjectsOfType<attack_enemy>().Single(a => a.name == "weapon6(Clone)").damage);
         Engine.Run(1);
         Assert.Equal(2, hero.dashcount);
-        NoErrors();
     }
 
     [Fact]
@@ -83,7 +81,6 @@ public class HeroTests : EngineTest
         Assert.NotNull(Object.FindObjectOfType<lunaskill>());
         Engine.Run(1.5f);
         Assert.Null(Object.FindObjectOfType<lunaskill>());   // back at the hero
-        NoErrors();
     }
 
     [Fact]
@@ -107,7 +104,6 @@ public class HeroTests : EngineTest
         Engine.Run(0.1f);
         Assert.Equal(50, atHero.HP);                 // the sun strike: 3 x 10
         Assert.Equal(3, hero.Solar_Qskillpre.GetComponent<attack_enemy>().damage, 3);   // the sun around him: 0.3 x
-        NoErrors();
     }
 
     [Fact]
@@ -142,7 +138,6 @@ public class HeroTests : EngineTest
         Hit(100);
         Assert.True(IngameScene.Game.GameoverUI.activeSelf);
         Assert.Equal(0, Time.timeScale);
-        NoErrors();
     }
 
     [Fact]
@@ -171,7 +166,6 @@ public class HeroTests : EngineTest
         Engine.SetAxis("RightStickHorizontal", 1);      // the right stick swings toward itself
         Engine.Run(0.3f);
         Assert.Equal(90, IngameScene.Hero.transform.eulerAngles.y, 1);
-        NoErrors();
     }
     // Weapons 1-9 but 6 (HeroTests above: 6, 10), each on the game's own trigger: a kill (1, on the 100th), a swing (2 on
     // the 10th, 7 on each, 9 by a 10% chance), Player.Start's loops (3 every 10 s, 4 every 2 s), the wave start (5, at the

@@ -35,7 +35,6 @@ public class ItemTests : EngineTest
         Assert.Equal(new[] { "작은 고기", "방패", "레이저포" }, IngameScene.Items.items.Select(i => i.Name));
         Assert.Equal(("방패_ex", ItemRare.Rare, situation.Castle_Hit), (shield.Ex, shield.Rare, shield.situation));
         Assert.Equal((ItemRare.Legendary, situation.WaveStart), (IngameScene.Items.items[2].Rare, IngameScene.Items.items[2].situation));
-        NoErrors();
     }
 
     [Fact]
@@ -61,7 +60,6 @@ public class ItemTests : EngineTest
         itemUI next = IngameScene.Items.ItemContent.GetChild(1).GetComponent<itemUI>();
         Assert.False(next.icon.enabled);
         Assert.Null(next.thisitem);
-        NoErrors();
     }
 
     [Fact]
@@ -72,7 +70,6 @@ public class ItemTests : EngineTest
         float hp = IngameScene.Hero.Now_state.hp;
         foreach (ArtifactUI card in IngameScene.Store.artifactUIs.Take(2)) { Click(card); Click(IngameScene.BuyConfirm); }
         Assert.Equal(hp + 400, IngameScene.Hero.Now_state.hp);
-        NoErrors();
     }
 
     [Fact]
@@ -89,7 +86,6 @@ public class ItemTests : EngineTest
         Assert.Equal(new[] { "r3", "돈뭉치", "상인의 가계부" }, IngameScene.Items.haveitems.Select(i => i.Name).OrderBy(n => n));
         Assert.Equal(10000, IngameScene.Game.Gold);
         Assert.True(IngameScene.Game.Item_Merchant);
-        NoErrors();
     }
 
     [Fact]
@@ -106,7 +102,6 @@ public class ItemTests : EngineTest
         Assert.Equal(prices.Select(p => p * 1.5f), IngameScene.Store.unit_storeui.Select(c => c.price));
         Assert.Equal((prices[0] * 1.5f).ToString(), IngameScene.Store.unit_storeui[0].pricetext.text);
         Assert.True(IngameScene.Store.sale && IngameScene.Store.priceUP);
-        NoErrors();
     }
 
     [Fact]
@@ -120,7 +115,6 @@ public class ItemTests : EngineTest
         IngameScene.Store.itemreroll();
         Assert.Equal(new[] { "n2", "n3", "작은 고기" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
         Assert.Equal(5, IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "작은 고기").price);
-        NoErrors();
     }
 
     [Fact]
@@ -135,7 +129,6 @@ public class ItemTests : EngineTest
         foreach (int row in new[] { 3, 10, 17, 24 }) Fixtures.Place(IngameScene.UnitPre<Unit>("mechanic"), row, new Vector3(row, 0, -10));
         IngameScene.Store.itemreroll();
         Assert.Contains(IngameScene.Store.artifactUIs, c => c.thisitem.Name == "정비의 룬");
-        NoErrors();
     }
 
     // ---- items that fire on a situation ----
@@ -151,7 +144,6 @@ public class ItemTests : EngineTest
         Engine.Run(0.5f);
         Assert.True(m.HP < 1000);
         Assert.Equal(40f, m.GetComponent<VelocityOnHit>().velocity.magnitude, 3);   // 1000 × 2 × 0.02 s / mass 1
-        NoErrors();
     }
 
     // Keeps the body's fastest velocity while touched (the knockback force lands at the next physics step).
@@ -177,7 +169,6 @@ public class ItemTests : EngineTest
         Assert.All(shots, s => Assert.Same(m.gameObject, s.target));
         Engine.Run(3f);
         Assert.True(m.HP < 1000);
-        NoErrors();
     }
 
     [Fact]
@@ -189,7 +180,6 @@ public class ItemTests : EngineTest
         attack_enemy flying = Object.FindObjectsOfType<attack_enemy>().Single(a => a.name.StartsWith("sword"));
         Assert.Equal(5f, flying.damage);   // half the hero's attack
         Assert.Equal(40f, flying.GetComponent<Rigidbody>().linearVelocity.magnitude, 3);
-        NoErrors();
     }
 
     [Fact]
@@ -208,7 +198,6 @@ public class ItemTests : EngineTest
         Assert.Equal(20, IngameScene.Items.angercount);
         Assert.Single(IngameScene.Game.allUnitstate);
         Assert.Equal(1f, IngameScene.Game.allUnitstate[0].attackdamage);
-        NoErrors();
     }
 
     [Fact]
@@ -220,7 +209,6 @@ public class ItemTests : EngineTest
         Engine.Step(2);
         Assert.Equal(52f, IngameScene.Hero.hp);   // 2% of 100
         Assert.Equal(1, IngameScene.Hero.dashcount);
-        NoErrors();
     }
 
     [Fact]
@@ -235,7 +223,6 @@ public class ItemTests : EngineTest
         Engine.Run(0.4f);
         Assert.True(m.die);
         Assert.True(m.deathBoom);
-        NoErrors();
     }
 
     [Fact]
@@ -252,7 +239,6 @@ public class ItemTests : EngineTest
         Engine.Run(0.2f);
         Assert.Empty(IngameScene.Items.haveitems);
         Assert.Null(IngameScene.Items.ItemContent.GetChild(0).GetComponent<itemUI>().thisitem);
-        NoErrors();
     }
 
     [Fact]
@@ -265,7 +251,6 @@ public class ItemTests : EngineTest
         Engine.Run(1.5f);
         Assert.InRange(IngameScene.Game.snackcount, 0, 3);   // the 500th attack turned it over
         Assert.Equal(105f, IngameScene.Hero.Now_state.hp);
-        NoErrors();
     }
 
     [Fact]
@@ -295,7 +280,6 @@ public class ItemTests : EngineTest
         Assert.Equal(1f, IngameScene.Items.D_light.intensity);
         Engine.Run(4f);   // the old sequence is gone; the new one starts 4.35 s into the wave
         Assert.Equal(1f, IngameScene.Items.D_light.intensity);
-        NoErrors();
     }
 
     // ---- tooltips ----
@@ -339,6 +323,5 @@ public class ItemTests : EngineTest
             Engine.PointerExit(reward.gameObject);
             Assert.False(im.RiskItemExui.activeSelf);
         }
-        NoErrors();
     }
 }

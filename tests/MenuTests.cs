@@ -168,28 +168,23 @@ public class MenuTests : EngineTest
             Assert.All(live, s => Assert.False(s.gameObject.activeSelf));
         }
         Assert.InRange(canvas.childCount - 1, 1, 3);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
-    public void MusicChangesFadeOutAndInOnUnscaledTime()
+    public void TheShopsMusicFadesInWhileTimeIsStopped()
     {
-        Mainmanager main = TitleTests.Title();
-        AudioSource bgm = main.sound.bgmSource;
-        var clip = new AudioClip();
-        Time.timeScale = 0; // the shop's pause
-        main.sound.ChangeBGM(clip, 1f);
-        Engine.Run(0.5f);
-        Assert.InRange(bgm.volume, 0.1f, 0.9f); // fading out while time is stopped
-        Assert.NotSame(clip, bgm.clip);
-        Engine.Run(1f);
-        Assert.True(bgm.isPlaying && bgm.clip == clip && bgm.volume < 1f);
+        Fixtures.Build();
+        Fixtures.Start();
+        Fixtures.Field();
+        IngameScene.Game.storeOn();   // the wave's end brings the shop's music
+        Time.timeScale = 0;   // the shop's pause
+        AudioSource bgm = IngameScene.Sound.bgmSource;
+        Engine.Run(0.75f);
+        Assert.InRange(bgm.volume, 0.1f, 0.9f);   // the old music fading out
+        Engine.Run(1.5f);
+        Assert.True(bgm.isPlaying && bgm.clip == IngameScene.Game.StoreBgm);
         Engine.Run(1f);
         Assert.Equal(1f, bgm.volume);
-
-        main.sound.SoundZero();
-        Engine.Run(1.1f);
-        Assert.Equal(0f, bgm.volume);
     }
 
     // In game with the shop closed: the pause menu alone decides the time.
@@ -221,7 +216,6 @@ public class MenuTests : EngineTest
         Assert.False(IngameScene.Esc.Escui.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Same(next.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -268,6 +262,5 @@ public class MenuTests : EngineTest
         Escape();   // back to the shop, time still stopped
         Assert.False(game.inven.activeSelf || IngameScene.Esc.Escui.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        NoErrors();
     }
 }

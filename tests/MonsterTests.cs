@@ -29,7 +29,6 @@ public class MonsterTests : EngineTest
         Engine.Run(2.7f);                               // halted at 1 m, it strikes 1.5 s later
         Assert.Equal(93, IngameScene.Hero.hp);
         Assert.Equal("Attack", mob.anim.lastTrigger);
-        NoErrors();
     }
 
     [Fact]
@@ -42,7 +41,6 @@ public class MonsterTests : EngineTest
         Assert.True(mob.longsign.activeSelf);
         Engine.Run(1.6f);                               // the shot flies 4 m/s
         Assert.Equal(92, IngameScene.Hero.hp);
-        NoErrors();
     }
 
     [Fact]
@@ -63,7 +61,6 @@ public class MonsterTests : EngineTest
         Assert.InRange(walker.transform.position.x, 18, 20);
         Engine.Run(3.2f);
         Assert.Equal(new Vector3(0, 0, 30), stuck.transform.position);
-        NoErrors();
     }
 
     [Fact]
@@ -93,7 +90,6 @@ public class MonsterTests : EngineTest
         Engine.SetMouseButton(0, true);
         Engine.Run(0.45f);
         Assert.Equal(100 - 10 * 1.3f * 1.5f, plain.HP, 3);          // the hero's crit: cridamage 150%
-        NoErrors();
     }
 
     [Fact]
@@ -124,7 +120,6 @@ public class MonsterTests : EngineTest
         Object.Destroy(curse);
         Engine.Run(5.1f);
         Assert.Equal(4, mob.Now_state.speed, 3);
-        NoErrors();
     }
 
     [Fact]
@@ -149,7 +144,6 @@ public class MonsterTests : EngineTest
         Engine.Run(2.1f);
         Assert.True(bomber == null);
         Assert.Equal(98, byBomber.HP);                  // its blast: 20% of the hero's attack
-        NoErrors();
     }
 
     [Fact]
@@ -178,7 +172,6 @@ public class MonsterTests : EngineTest
         var shards = Object.FindObjectsOfType<des>().Where(d => d.name == "iceshard(Clone)").ToArray();
         Assert.Equal(3, shards.Length);                 // at 0, 1.2 and 2.4 s
         Assert.All(shards, d => Assert.Equal(6, d.icedamage));
-        NoErrors();
     }
 
     [Fact]
@@ -205,7 +198,6 @@ public class MonsterTests : EngineTest
         Engine.Run(1.5f);                               // attacks at 1.5 s: a 0.3 s sign, then the lunge
         Assert.True(lunger.Dash.activeSelf);
         Assert.Equal(88, IngameScene.Hero.hp);
-        NoErrors();
     }
 
     [Fact]
@@ -237,7 +229,6 @@ public class MonsterTests : EngineTest
         Engine.Step();
         Assert.True(rain == null);
         Assert.Equal(8, Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "piece(Clone)" && r.velocity.magnitude > 11));
-        NoErrors();
     }
 
     [Fact]
@@ -250,7 +241,6 @@ public class MonsterTests : EngineTest
         Assert.False(IngameScene.Game.GameoverUI.activeSelf);
         Engine.Run(1);
         Assert.True(IngameScene.Game.GameoverUI.activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -270,6 +260,5 @@ public class MonsterTests : EngineTest
         Engine.Run(2);
         Assert.Equal(70, mob.HP);
         Assert.Empty(mob.runningCoroutine);
-        NoErrors();
     }
 }

@@ -45,7 +45,6 @@ public class RiskTests : EngineTest
         Assert.Equal(6, rewards.Select(i => i.Name).Distinct().Count());
         Assert.Equal(rewards.Select(i => i.Name), IngameScene.Store.riskhave_item.Select(i => i.Name));
         Assert.False(IngameScene.Game.NextWavebtn.interactable);
-        NoErrors();
     }
 
     [Fact]
@@ -64,7 +63,6 @@ public class RiskTests : EngineTest
         var left = IngameScene.Items.items.Select(i => i.Name).Except(offered).Except(IngameScene.Items.haveitems.Select(i => i.Name)).ToList();
         Assert.Equal(left, rewards.Take(left.Count));
         Assert.All(rewards.Skip(left.Count), n => Assert.Equal("작은 고기", n));
-        NoErrors();
     }
 
     [Fact]
@@ -99,7 +97,6 @@ public class RiskTests : EngineTest
         Assert.NotSame(card.artifactUI_Risks[0].thisitem, IngameScene.Items.haveitems[0]);
         Assert.Equal(card.thisrisk.Name, IngameScene.Game.riskexName.text);
         Assert.Same(card.thisrisk.img, IngameScene.Game.riskimg.sprite);
-        NoErrors();
     }
 
     [Fact]
@@ -112,6 +109,5 @@ public class RiskTests : EngineTest
             IngameScene.Risks.selectrisk(IngameScene.Risks.Risks[i].Name, IngameScene.Risks.Risks[i]);
             Assert.Equal(Expected(i), Handicap(i));
         }
-        NoErrors();
     }
 }

@@ -34,7 +34,6 @@ public class SampleTests : EngineTest
         Engine.Hold(KeyCode.E, true);   // both held: no turn
         Engine.Run(0.5f);
         Assert.Equal(45, cam.transform.eulerAngles.y, 0);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -54,7 +53,6 @@ public class SampleTests : EngineTest
         Engine.SetScroll(new Vector2(0, 1));
         Engine.Run(1);
         Assert.InRange(holder.cam.fieldOfView, 59.9f, 60.1f);
-        Assert.Empty(Engine.Exceptions);
     }
 
     static Rigidbody Crate(string name, float x, int layer, bool kinematic = false)
@@ -90,7 +88,6 @@ public class SampleTests : EngineTest
 
         cc.Move(new Vector3(0, -1, 0));      // straight down: not pushed
         Assert.Equal(1.1f, crate.velocity.x, 3);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -133,7 +130,6 @@ public class SampleTests : EngineTest
         Engine.Step();
         Assert.Equal(15, anim.GetInteger("moving"));
         Assert.Equal(1, anim.GetInteger("battle"));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -187,6 +183,5 @@ public class SampleTests : EngineTest
         Assert.Equal("trigger", hits.got[1]);
         t.DisableHitBox();
         Assert.False(box.isTrigger);
-        Assert.Empty(Engine.Exceptions);
     }
 }

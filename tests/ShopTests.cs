@@ -44,7 +44,6 @@ public class ShopTests : EngineTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(IngameScene.Store.castleHealBTN.interactable);
         Assert.Equal(2000, IngameScene.Game.Gold);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -68,7 +67,6 @@ public class ShopTests : EngineTest
         Weights(0, 0, 0);   // no weight at all: common
         IngameScene.Store.setting();
         Assert.All(IngameScene.Store.unit_storeui, c => Assert.Equal(rare.일반, c.thisunit.rare));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -90,7 +88,6 @@ public class ShopTests : EngineTest
         Assert.Same(slot, slot.C_unitUI.C_unitUI);   // its fusion-screen twin
         Assert.False(IngameScene.Board.gameObject.activeSelf);
         Assert.True(IngameScene.Store.gameObject.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -108,7 +105,6 @@ public class ShopTests : EngineTest
         Assert.True(IngameScene.Board.Eqstart);
         Assert.Equal(card.thisunit.name, IngameScene.Board.selectunit.name);
         Assert.True(IngameScene.Board.batch.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -139,7 +135,6 @@ public class ShopTests : EngineTest
         Assert.Equal(units, IngameScene.Store.unit_storeui.Select(c => c.thisunit));
         Assert.Equal(items, IngameScene.Store.artifactUIs.Select(c => c.thisitem));
         Assert.Empty(IngameScene.Board.unitUIs.Where(u => u.thisUnit.name != string.Empty));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -162,7 +157,6 @@ public class ShopTests : EngineTest
         IngameScene.Store.itemreroll();
         Assert.Equal(0, IngameScene.Game.Jam);
         Assert.All(items.Zip(IngameScene.Store.artifactUIs), p => Assert.NotSame(p.First, p.Second.thisitem));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -188,7 +182,6 @@ public class ShopTests : EngineTest
         Engine.Step(2);
         Assert.All(units.Zip(IngameScene.Store.unit_storeui), p => Assert.NotSame(p.First, p.Second.thisunit));
         Assert.Equal(items, IngameScene.Store.artifactUIs.Select(c => c.thisitem));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -205,7 +198,6 @@ public class ShopTests : EngineTest
         Assert.True(S.Synegyui.activeInHierarchy);
         Engine.PointerExit(icon);
         Assert.False(S.Synegyui.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -222,6 +214,5 @@ public class ShopTests : EngineTest
         Assert.Equal(100, IngameScene.Hero.hp);
         Assert.Equal(4000, IngameScene.Game.Gold);
         Assert.False(Engine.Click(IngameScene.Store.castleHealBTN));
-        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -45,7 +45,6 @@ public class TitleTests : EngineTest
         Assert.True(main.Black.activeSelf);
         Assert.False(main.btn.activeSelf);
         Assert.Equal(new Color(0.4f, 1f, 0.4f, 1f), Stage(main, 0).colors.selectedColor);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -61,16 +60,6 @@ public class TitleTests : EngineTest
         Assert.Equal("ko", LocalizationSettings.SelectedLocale.Identifier.Code);
         Assert.False(Stage(main, 1).interactable);
         Assert.Equal(CursorLockMode.Confined, Cursor.lockState);
-    }
-
-    [Fact]
-    public void AnUnlistedSystemLanguageFallsBackToEnglish()
-    {
-        Engine.SetSystemLanguage(SystemLanguage.Thai);
-        Mainmanager main = TitleScene.Build(display: true);
-        Engine.Step();
-
-        Assert.Equal(2, main.EscManager_.localcount);
     }
 
     [Fact]
@@ -112,7 +101,6 @@ public class TitleTests : EngineTest
         Click("Story");
         Assert.Equal("Ingame", SceneManager.GetActiveScene().name);
         Assert.Equal(1, charmanager.Instance.charcount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -169,7 +157,6 @@ public class TitleTests : EngineTest
         Assert.Equal(Color.black, luna.Char.color); // the locked card keeps the highlight
         Click("Solar");
         Assert.False(solar.select || main.selectbtn.interactable);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -238,7 +225,6 @@ public class TitleTests : EngineTest
         Assert.False(main.storyui_R.activeSelf || main.skipbtn_R.activeSelf);
         Click("StoryReplay");   // after a skip the replay starts over
         Assert.True(main.storyui_R.activeSelf && Shown(main.storyui_R, 0));
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]

@@ -46,7 +46,6 @@ public class TutorialTests : EngineTest
         Assert.False(T.btn.activeSelf);
         Assert.False(IngameScene.Hero.stop);
         Assert.Equal(1f, T.level[1].pre.GetComponent<Unit>().Default_state.attackcool);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -86,7 +85,6 @@ public class TutorialTests : EngineTest
         Assert.Equal(IngameScene.TuCannonPoint.position, IngameScene.Hero.transform.position);
         Engine.Step(100);
         Assert.False(IngameScene.Game.tustop);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -144,7 +142,6 @@ public class TutorialTests : EngineTest
                     break;
             }
         }
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -157,7 +154,6 @@ public class TutorialTests : EngineTest
         Assert.True(T.Clear.activeSelf);
         Engine.Run(1.3f);
         Assert.Equal(1, T.levelCount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -182,7 +178,6 @@ public class TutorialTests : EngineTest
         Assert.True(T.level[1].pre == null);
         Engine.Run(1.3f);
         Assert.Equal(2, T.levelCount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -205,7 +200,6 @@ public class TutorialTests : EngineTest
         Engine.Run(1.3f);
         Assert.Equal(3, T.levelCount);
         Assert.Equal(11, IngameScene.Hero.gameObject.layer);   // the dash ended though its target is gone
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -223,7 +217,6 @@ public class TutorialTests : EngineTest
         Engine.Run(1.3f);
         Assert.Equal(4, T.levelCount);
         Assert.Null(T.level[3].pre.GetComponentInChildren<tutorialSkill>());
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -237,7 +230,6 @@ public class TutorialTests : EngineTest
         Assert.True(IngameScene.TuDummy.GetComponent<Tutorialmob>().attack);
         Engine.Run(1.5f);
         Assert.Equal(5, T.levelCount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -261,7 +253,6 @@ public class TutorialTests : EngineTest
         Assert.Equal(1, IngameScene.Store.fusionManager.powerupunit.thisUnit.Lv);
         Engine.Run(1.3f);
         Assert.Equal(11, T.levelCount);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -287,7 +278,6 @@ public class TutorialTests : EngineTest
         Assert.True(IngameScene.Game.unitboradTu.activeSelf);
         Click(IngameScene.Board.unitUIs[0]);
         Assert.False(IngameScene.Game.unitboradTu.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 
     [Fact]
@@ -307,6 +297,5 @@ public class TutorialTests : EngineTest
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         Assert.True(Engine.Click(T.Game_Go));
         Assert.True(IngameScene.Game.riskui.activeSelf);
-        Assert.Empty(Engine.Exceptions);
     }
 }

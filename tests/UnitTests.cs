@@ -37,7 +37,6 @@ public class UnitTests : EngineTest
         Assert.Equal(4.5f, unit.Now_state.cridamage, 3);
         Assert.Contains(IngameScene.Hero.xstates, x => x.buffname == "PrimeDemon");
         Assert.Single(IngameScene.Game.allUnitXstate);
-        NoErrors();
     }
 
     [Fact]
@@ -60,7 +59,6 @@ public class UnitTests : EngineTest
         Engine.Run(0.6f);                               // the 2 s stun is over
         Assert.False(unit.Fainting_Star.activeSelf);
         Assert.True(unit.attackcool > cool);
-        NoErrors();
     }
 
     [Fact]
@@ -78,7 +76,6 @@ public class UnitTests : EngineTest
         Assert.Equal(15, unit.Now_state.attackdamage);
         Engine.Run(0.5f);
         Assert.Equal(10, unit.Now_state.attackdamage);
-        NoErrors();
     }
 
     [Fact]
@@ -106,7 +103,6 @@ public class UnitTests : EngineTest
         Engine.Run(2.1f);                               // its cooldown panel fills, then its effect plays once
         Assert.True(game.AnomalousPhenomenon_S_Eff.activeSelf);
         Assert.True(game.AnomalousPhenomenon_S_ui.transform.GetChild(0).GetChild(0).GetChild(0).gameObject.activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -125,7 +121,6 @@ public class UnitTests : EngineTest
         Assert.NotNull(GameObject.Find("glow(Clone)"));
         Engine.Run(1);
         Assert.Single(units[0].xstates);                // it does not expire
-        NoErrors();
     }
 
     // A shot prefab that flies to its target (Homing); with a blast, the blast (attack_enemy) carries des' damage.
@@ -151,7 +146,6 @@ public class UnitTests : EngineTest
         Assert.Equal(4820, mob.HP);                     // level 3: 10 x (1 + 8) a shot
         Engine.Run(3.7f);                              // cast at 3 s; the bomb falls 15 m in 3 s
         Assert.Contains(DamageNumbersPro.DamageNumber.Spawned, d => d.number == 90 * 30);
-        NoErrors();
     }
 
     [Fact]
@@ -168,7 +162,6 @@ public class UnitTests : EngineTest
         Assert.Equal(60, mob.HP);                       // 10, 10, 20
         Engine.Run(2.6f);                               // 4 s: the skill; 5 s: a volley of 10, 10, 20
         Assert.Equal(20, mob.HP);
-        NoErrors();
     }
 
     [Fact]
@@ -191,7 +184,6 @@ public class UnitTests : EngineTest
         Engine.Run(1.5f);
         Engine.SetMouseButton(0, false);
         Assert.InRange(ahead.HP, 50, 90);
-        NoErrors();
     }
 
     [Fact]
@@ -209,7 +201,6 @@ public class UnitTests : EngineTest
         Engine.Run(0.5f);
         Assert.True(unit.rushStart);
         Assert.Equal(90, mob.HP);
-        NoErrors();
     }
 
     [Fact]
@@ -229,7 +220,6 @@ public class UnitTests : EngineTest
         Assert.Equal(110, mob.HP);                      // the thorns at 1 s: 10 x (1 + 8)
         Engine.Run(0.9f);
         Assert.Equal(20, mob.HP);                       // armed at 2 s
-        NoErrors();
     }
 
     // Twojin: its aura (passive) and its curse-synergy parts under it.
@@ -257,7 +247,6 @@ public class UnitTests : EngineTest
         Assert.Equal(80, mob.HP);
         Engine.Run(1.2f);                              // cast at 3 s; the wave reaches it: 12 a tick for 5 ticks
         Assert.Equal(68, mob.HP);
-        NoErrors();
     }
 
     [Fact]
@@ -291,7 +280,6 @@ public class UnitTests : EngineTest
         Engine.Run(1.5f);
         Assert.Equal(0, Object.FindObjectsOfType<Twojinskilltwo_1>().Length);
         Assert.True(ahead.HP <= 1000 - 180);            // poisoned by the pieces: 2 x 90 a tick
-        NoErrors();
     }
 
     [Fact]
@@ -312,7 +300,6 @@ public class UnitTests : EngineTest
         int before = anim.triggers.Count(t => t == "Attack");
         Engine.Run(10);
         Assert.InRange(anim.triggers.Count(t => t == "Attack") - before, 1, 7);   // half the turns end in a 1 s stumble
-        NoErrors();
     }
 
     // A dungeon pickup (des): drawn to the hero within 7 m, it ends on touching him and leaves `then`.
@@ -346,6 +333,5 @@ public class UnitTests : EngineTest
         monster mob = Fixtures.Foe(new Vector3(0, 0, 6), damage: 0);
         Engine.Run(3);                                  // the skills at 2 s; each pickup is drawn in and taken
         Assert.Equal(80, mob.HP);
-        NoErrors();
     }
 }

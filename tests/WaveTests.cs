@@ -39,7 +39,6 @@ public class WaveTests : EngineTest
         Assert.Equal(Enum.GetValues(typeof(Job)).Cast<Job>(), G.synergyJobs.Select(s => s.job));
         Assert.Equal(Enum.GetValues(typeof(team)).Cast<team>(), G.synergyteams.Select(s => s.team));
         Assert.Equal("Weird gate", G.StageName.text);
-        NoErrors();
     }
 
     [Fact]
@@ -67,7 +66,6 @@ public class WaveTests : EngineTest
         Engine.Run(4.5f);
         Assert.Equal((3, false), (G.wave_count, G.wavestart));
         Assert.Equal("close", G.door.lastTrigger);
-        NoErrors();
     }
 
     [Fact]
@@ -87,7 +85,6 @@ public class WaveTests : EngineTest
         Engine.Run(3.1f); // 3 s later the shop, time stopped
         Assert.True(IngameScene.Store.gameObject.activeSelf);
         Assert.Equal((0f, false), (Time.timeScale, G.ingameui.activeSelf));
-        NoErrors();
     }
 
     [Fact]
@@ -110,7 +107,6 @@ public class WaveTests : EngineTest
         Assert.Equal((2400, 4), (G.Gold, G.Jam));
         Assert.Equal(0.5f, G.HP_C); // kept until the boss wave
         Assert.True(G.Riskbtn.activeSelf); // a curse is picked before a stage's first wave
-        NoErrors();
     }
 
     [Fact]
@@ -137,7 +133,6 @@ public class WaveTests : EngineTest
         Assert.True(G.ingameui.activeSelf);
         Assert.Equal("Wave : 1", G.WaveText.text);
         Assert.Same(IngameScene.Store.Riskuis[0], G.SelectRiskUI);
-        NoErrors();
     }
 
     [Fact]
@@ -160,7 +155,6 @@ public class WaveTests : EngineTest
         Engine.Run(0.1f);
         Assert.Same(G.bossBgm[0], IngameScene.Sound.bgmSource.clip);
         Assert.False(G.bosscut[0].activeSelf);
-        NoErrors();
     }
 
     [Fact]
@@ -172,7 +166,6 @@ public class WaveTests : EngineTest
         Assert.True(Engine.Click(G.GameoverUI.transform.Find("Retry").GetComponent<Button>()));
         Engine.Step();
         Assert.Equal(("Ingame", 1f), (SceneManager.GetActiveScene().name, Time.timeScale));
-        NoErrors();
     }
 
     [Fact]
@@ -274,6 +267,7 @@ public class WaveTests : EngineTest
         PlayableDirector bad = Boot();
         Assert.Contains("바인딩 오류", Engine.Exceptions.Single().Message);
         Assert.Equal(0, bad.evaluateCount);
+        Engine.Exceptions.Clear();   // the one error expected
     }
 
     [Fact]
