@@ -107,6 +107,15 @@ public class HeroTests : EngineTest
     }
 
     [Fact]
+    public void SolarsSunBurnsAMobStandingInItOnceASecond()
+    {
+        Fixtures.Fight(charcount: 1);
+        monster mob = Fixtures.Foe(new Vector3(2, 0, 0), hp: 100, damage: 0);
+        Engine.Run(1.5f);
+        Assert.Equal(94, mob.HP);   // 0.3 x his 10, on entering and a second later
+    }
+
+    [Fact]
     public void HitsShieldWarriorsReviveThenGameOver()
     {
         Fixtures.Fight();

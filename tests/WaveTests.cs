@@ -110,6 +110,21 @@ public class WaveTests : EngineTest
     }
 
     [Fact]
+    public void AFirstIntroOffersNoSkipAndEndsByItselfIntoTheWave()
+    {
+        Scene();
+        Assert.True(Engine.Click(G.Riskbtn.GetComponent<Button>()));
+        Engine.Click(IngameScene.Store.Riskuis[0].GetComponent<Button>());
+        Assert.True(Engine.Click(G.NextWavebtn));
+        Assert.True(G.cut[0].activeSelf && G.cutstart);
+        Assert.False(G.skipbtn.activeSelf || G.riskui.activeSelf);
+        Engine.Run(3.1f);   // the intro's timeline ends
+        Assert.False(G.cut[0].activeSelf || G.cutstart);
+        Engine.Run(8f);
+        Assert.NotEmpty(G.NowSpawnmobs);
+    }
+
+    [Fact]
     public void EscapeSkipsASeenIntroAndStartsTheWave()
     {
         PlayerPrefs.SetInt("Stage0", 1);
