@@ -8,8 +8,8 @@ using UnityEngine.UI;
 // shop, 12 reroll, 13 item shop, 14 curses, 15 waves, 16 the end.
 public static partial class IngameScene
 {
-    // The steps that hold the hero in place (all but walking, dashing and dodging).
-    public static readonly int[] HeldSteps = { 1, 3, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16 };
+    // The steps that hold the hero in place (all but walking, dashing, dodging and the end, which lets him go).
+    public static readonly int[] HeldSteps = { 1, 3, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
     public static GameObject TuSphere, TuDash, TuDummy, TuShot;
     public static TutorialShpere[] TuCannons;
     public static Transform TuCannonPoint, TuDummyPoint;
