@@ -120,7 +120,7 @@ public class BuildingTests : EngineTest
     public void TheBuiltWallTakesTheMobsHitsInsteadOfTheCastleUntilItFalls()
     {
         Scene();
-        Wall_Buliding wall = IngameScene.Wall(new Vector3(20, 0, 0), 50);
+        Wall_Buliding wall = Fixtures.Wall(new Vector3(20, 0, 0), 50);
         IngameScene.Game.wallbreak.transform.position = new Vector3(20, 0, 0);
         IngameScene.Game.wallbreak.SetActive(true);   // no wall yet
         BudilingUI offer = IngameScene.Offer("벽", wall.transform.parent.parent.gameObject);

@@ -97,7 +97,7 @@ public class CombatTests : EngineTest
     public void TheWallFallsToHitsAndShocksOnSwings()
     {
         Fixtures.Fight();
-        Wall_Buliding wall = IngameScene.Wall(new Vector3(0, 0, -10), 50);
+        Wall_Buliding wall = Fixtures.Wall(new Vector3(0, 0, -10), 50);
         wall.elepre = IngameScene.Blast("spark");
         wall.transform.parent.parent.gameObject.SetActive(true);
         Assert.False(IngameScene.Game.wallbreak.activeSelf);

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using static IngameScene;
 
 // What tests set up on the host's in-game scene (IngameScene): the scene built with the tutorial done, woken, a fight
-// or the shop under way, foes and units placed, strikes, and the sheets a test needs.
+// or the shop under way, foes and units placed, strikes, a ranged mob, a wall, and the sheets a test needs.
 public static class Fixtures
 {
     // The scene of a stage and hero, the tutorial already done, no gold.
@@ -155,4 +155,35 @@ public static class Fixtures
         return b;
     }
 
+    // Makes a mob prefab a ranged one: its attack is a shot (a body, a trigger, Attack_Player), aimed with a Longsign
+    // (two marks).
+    public static GameObject Ranged(GameObject mob)
+    {
+        mob.GetComponent<monster>().attackpre = Shot<Attack_Player>(mob.name + "Shot");
+        GameObject sign = new GameObject("Longsign");
+        sign.SetActive(false);
+        sign.transform.SetParent(mob.transform, false);
+        for (int i = 0; i < 2; i++)
+        {
+            var mark = new GameObject("mark" + i);
+            mark.transform.SetParent(sign.transform, false);
+            mark.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+        }
+        return mob;
+    }
+
+    // The wall in the map, off until built: the holder (its box the wall's body; the wave start sets it up again) and
+    // the wall that takes the hits (GameManager.Wall_B).
+    public static Wall_Buliding Wall(Vector3 pos, float maxhp)
+    {
+        GameObject building = Obj("WallBuilding", Root, false);
+        GameObject holder = Obj("WallHolder", building.transform);
+        holder.AddComponent<BoxCollider>();
+        holder.transform.position = pos;
+        Wall_Buliding wall = Obj("Wall", holder.transform).AddComponent<Wall_Buliding>();
+        wall.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        wall.hp = wall.Maxhp = maxhp;
+        Game.Wall_B = wall.gameObject;
+        return wall;
+    }
 }

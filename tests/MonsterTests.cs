@@ -35,7 +35,7 @@ public class MonsterTests : EngineTest
     public void ARangedMobSignalsThenShoots()
     {
         Fixtures.Fight();
-        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: IngameScene.Ranged(IngameScene.Mob()), cool: 0.5f);
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: Fixtures.Ranged(IngameScene.Mob()), cool: 0.5f);
         Engine.Run(1.6f);
         Assert.True(mob.thisLongAttack);
         Assert.True(mob.longsign.activeSelf);
@@ -187,7 +187,7 @@ public class MonsterTests : EngineTest
         monster hasted = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1), guarded = Fixtures.Foe(new Vector3(-20, 0, 0));
         three_mob3 lunge = IngameScene.Mob<three_mob3>("lunge");
         lunge.Dash = IngameScene.Obj("dash", lunge.transform, false);
-        three_mob3 lunger = (three_mob3)Fixtures.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: IngameScene.Ranged(lunge.gameObject), cool: 0.5f);
+        three_mob3 lunger = (three_mob3)Fixtures.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: Fixtures.Ranged(lunge.gameObject), cool: 0.5f);
         Engine.Run(0.1f);
         Assert.Equal(3, hasted.Now_state.speed, 3);
         Assert.True(guarded.thisnotfating);

@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The building panel's parts (offers, Realbuy confirm, the clear screen's close) and the buildings in the map, on top
-// of the wave parts (IngameScene.Waves).
+// The building panel's parts (offers, Realbuy confirm, the clear screen's close) and the spires in the map, on top of
+// the wave parts (IngameScene.Waves).
 public static partial class IngameScene
 {
     // A button under a parent whose click runs call (the inspector's OnClick).
@@ -74,20 +74,5 @@ public static partial class IngameScene
         t.Towerpre = Engine.NewPrefab("TowerShot");
         t.Towerpre.AddComponent<Homing>();
         return t;
-    }
-
-    // The wall in the map, off until built: the holder (its box the wall's body; the wave start sets it up again) and
-    // the wall that takes the hits (GameManager.Wall_B).
-    public static Wall_Buliding Wall(Vector3 pos, float maxhp)
-    {
-        GameObject building = Obj("WallBuilding", Root, false);
-        GameObject holder = Obj("WallHolder", building.transform);
-        holder.AddComponent<BoxCollider>();
-        holder.transform.position = pos;
-        Wall_Buliding wall = Obj("Wall", holder.transform).AddComponent<Wall_Buliding>();
-        wall.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        wall.hp = wall.Maxhp = maxhp;
-        Game.Wall_B = wall.gameObject;
-        return wall;
     }
 }

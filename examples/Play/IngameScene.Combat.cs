@@ -96,23 +96,6 @@ public static partial class IngameScene
         return m;
     }
 
-    // Makes a mob prefab a ranged one: its attack is a shot (a body, a trigger, Attack_Player), aimed with a Longsign
-    // (two marks).
-    public static GameObject Ranged(GameObject mob)
-    {
-        mob.GetComponent<monster>().attackpre = Shot<Attack_Player>(mob.name + "Shot");
-        GameObject sign = new GameObject("Longsign");
-        sign.SetActive(false);
-        sign.transform.SetParent(mob.transform, false);
-        for (int i = 0; i < 2; i++)
-        {
-            var mark = new GameObject("mark" + i);
-            mark.transform.SetParent(sign.transform, false);
-            mark.AddComponent<MeshRenderer>().sharedMaterial = new Material();
-        }
-        return mob;
-    }
-
     // A unit prefab: a body on the ground (tag Unit, a resting body and a trigger), its model with an Animator first.
     public static T UnitPre<T>(string name) where T : Unit
     {
