@@ -18,10 +18,9 @@ public static partial class IngameScene
     };
 
     // The synergy icon bars (board and shop): each icon sits in its own panel, its first child holds the badge sprite
-    // and the child under it the "complete" mark. Safe to call twice.
-    public static void SynergyIcons()
+    // and the child under it the "complete" mark.
+    static void SynergyIcons()
     {
-        if (Root.Find("SynergyBar") != null) return;
         var bar = Obj("SynergyBar").transform;
         var sbar = Obj("S_SynergyBar").transform;
         foreach (string n in SynergyIconNames)
