@@ -86,7 +86,8 @@ public static partial class IngameScene
         Game.NextWavebtn.onClick.AddListener(() => Game.DeactivateObject(Game.riskui));
         Game.NextWavebtn.gameObject.AddComponent<AnyKeyThisSelect>();
         Game.NextWavebtn.onClick.AddListener(Game.wavecheck);
-        // The run's end screens: again, or back to the title.
+        // The first boss's help (time stopped) closes on its OK; the run's end screens: again, or back to the title.
+        Btn("OK", Game.Tuto_boss.transform, () => Game.DeactivateObjectTimeScaleOne(Game.Tuto_boss));
         Btn("Retry", Game.GameoverUI.transform, Game.Retry);
         foreach (GameObject end in new[] { Game.GameoverUI, Game.GameoverUI_event, Game.ClearUI, Game.bossrushclearui, Game.bossrushclearui_event })
             Btn("Main", end.transform, Game.MainGo);
