@@ -11,8 +11,6 @@ public static class Fixtures
     // The scene of a stage and hero, the tutorial already done, no gold.
     public static GameManager Build(int stage = 0, int charcount = 0)
     {
-        if (StartManager.Instance == null) new GameObject("StartManager", typeof(StartManager));
-        if (charmanager.Instance == null) new GameObject("charmanager", typeof(charmanager));
         PlayerPrefs.SetInt("Tutorial", 1);
         IngameScene.Build(stage, charcount);
         Game.Gold = 0;   // purses counted from nothing

@@ -21,7 +21,7 @@ public static partial class IngameScene
         }
         ItemWeights(60, 25, 10, 5);
         foreach (ArtifactUI card in Store.artifactUIs) card.GetComponent<Button>().onClick.AddListener(Store.itembuy);
-        BuyConfirm = StoreConfirm();
+        BuyConfirm = UnitCardConfirm;   // the one purchase dialog
         Store.item_lockuiimg.transform.SetParent(Obj("ItemLock", Store.transform).transform, false);
         Store.item_lockuiimg.transform.parent.gameObject.AddComponent<Button>().onClick.AddListener(Store.Itemlockui);
         Store.item_lockuiimg.transform.parent.gameObject.AddComponent<AnyKeyThisSelect>();

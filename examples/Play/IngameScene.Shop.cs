@@ -68,12 +68,10 @@ public static partial class IngameScene
         return s => (s.S_UI, s.S_Name, s.S_Ex, s.S_State, s.Icon, s.S_Char) = (ui, name, ex, state, icon, members);
     }
 
-    // The shop's purchase dialog's confirm button (made once): it buys and closes the dialog.
-    public static Button StoreConfirm()
+    // The shop's purchase dialog's confirm button (units and items alike): it buys and closes the dialog.
+    static Button StoreConfirm()
     {
-        Button yes = Store.RealBuy.transform.Find("Yes")?.GetComponent<Button>();
-        if (yes != null) return yes;
-        yes = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
+        Button yes = Obj("Yes", Store.RealBuy.transform).AddComponent<Button>();
         yes.onClick.AddListener(Store.realbuy);
         yes.onClick.AddListener(() => Store.RealBuy.SetActive(false));
         return yes;
