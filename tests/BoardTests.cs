@@ -61,6 +61,17 @@ public class BoardTests : EngineTest
     }
 
     [Fact]
+    public void APlacedUnitOfTheTableFightsAMob()
+    {
+        Board();
+        Unit unit = Place(Give(2), 0).unit_pre.GetComponent<Unit>();
+        Fixtures.Field();
+        monster mob = Fixtures.Foe(unit.transform.position + new Vector3(2, 0, 0), damage: 0);
+        Engine.Run(5);
+        Assert.True(mob.HP < 100);
+    }
+
+    [Fact]
     public void ATakenSlotSwapsAndAFullBoardRefuses()
     {
         Board();

@@ -5,36 +5,23 @@ using Xunit;
 // Pickups and zones, towers, the wall and the curse field, the pet and the followers.
 public class CombatTests : EngineTest
 {
-    static GameObject Coin(string name, bool jam = false)
-    {
-        GameObject go = IngameScene.Shot<Gold>(name, false);
-        go.GetComponent<Collider>().enabled = false;
-        Gold g = go.GetComponent<Gold>();
-        g.Gold_P = 5;
-        g.speed = 10;
-        g.jam = jam;
-        return go;
-    }
-
     [Fact]
     public void CoinsHomeInAndPayAndAShopkeeperDropsOne()
     {
         Fixtures.Fight();
         GameManager game = IngameScene.Game;
         IngameScene.Units.Unitystate[0].mana = 10;
-        storeman pre = IngameScene.UnitPre<storeman>("storeman");
-        pre.attackpre = IngameScene.Shot<Homing>("coinshot");
-        pre.goldpre = Coin("coin");
-        Fixtures.Place(pre, 0, new Vector3(3, 0, 0));
+        storeman shopkeeper = Fixtures.Place(Fixtures.Kind<storeman>(), 0, new Vector3(3, 0, 0));
         Fixtures.Foe(new Vector3(3, 0, 3), damage: 0);
-        Object.Instantiate(Coin("gem", true), new Vector3(-3, 0, 0), Quaternion.identity);
+        Gold gem = Object.Instantiate(shopkeeper.goldpre, new Vector3(-3, 0, 0), Quaternion.identity).GetComponent<Gold>();
+        gem.jam = true;
         int gold = game.Gold, jam = game.Jam;
         Engine.Run(0.9f);
         Assert.Equal(jam, game.Jam);
         Engine.Run(0.6f);
         Assert.Equal(jam + 1, game.Jam);
         Assert.Equal(9, game.MaxJam);
-        Assert.Null(GameObject.Find("gem(Clone)"));
+        Assert.True(gem == null);
         Engine.Run(2);                                 // the skill at 2 s drops a coin of its own
         Assert.Equal(gold + 5, game.Gold);
         Assert.Equal(3000 - 5, game.storemanMax);
@@ -173,26 +160,20 @@ public class CombatTests : EngineTest
     public void DragonsAnswerSwingsAndTheConquerorDashes()
     {
         Fixtures.Fight();
-        Conqueror c = IngameScene.UnitPre<Conqueror>("conqueror");
-        c.skillpre = IngameScene.Blast("stomp", 1, 0.2f);
-        SkullDragon sk = IngameScene.UnitPre<SkullDragon>("skull");
-        sk.attackpre = IngameScene.Shot<Homing>("skullshot");
-        ShadowDragon sh = IngameScene.UnitPre<ShadowDragon>("shadow");
-        sh.skillpre = IngameScene.Blast("shade", 1, 0.2f);
-        Fixtures.Place(c, 0, new Vector3(-20, 0, 0));
-        sk = Fixtures.Place(sk, 1, new Vector3(3, 0, 3));
-        Fixtures.Place(sh, 2, new Vector3(20, 0, 0));
+        Conqueror c = Fixtures.Place(Fixtures.Kind<Conqueror>(), 0, new Vector3(-20, 0, 0));
+        SkullDragon sk = Fixtures.Place(Fixtures.Kind<SkullDragon>(), 1, new Vector3(3, 0, 3));
+        ShadowDragon sh = Fixtures.Place(Fixtures.Kind<ShadowDragon>(), 2, new Vector3(20, 0, 0));
         monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 0);
         Engine.SetMouseButton(0, true);
         Engine.Run(0.3f);
         Engine.SetMouseButton(0, false);
-        Assert.Equal(Vector3.zero, GameObject.Find("shade(Clone)").transform.position);
+        Assert.Equal(Vector3.zero, GameObject.Find(sh.skillpre.name + "(Clone)").transform.position);
         Engine.Run(0.3f);
         Assert.Equal(90, mob.HP);                       // the skull, before the dragon's own first shot
         Assert.Equal(45, sk.transform.eulerAngles.y, 1);
         Vector3 at = IngameScene.Hero.transform.position;
         Engine.Press(KeyCode.Space);
         Engine.Step();
-        Assert.Equal(at, GameObject.Find("stomp(Clone)").transform.position);
+        Assert.Equal(at, GameObject.Find(c.skillpre.name + "(Clone)").transform.position);
     }
 }

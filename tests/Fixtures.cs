@@ -72,6 +72,9 @@ public static class Fixtures
     }
 
 
+    // The scene's prefab of a unit kind (its first row in the unit table).
+    public static T Kind<T>() where T : Unit => Units.Unitystate.Select(u => u.prefab_unit.GetComponent<T>()).First(u => u != null);
+
     // Places unit `row` of the unit table as a board slot does (unitUI): the prefab (as that unit) at pos with a mana bar
     // and ring, then the synergies are checked.
     public static T Place<T>(T prefab, int row, Vector3 pos, int lv = 0) where T : Unit

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The shop and unit-board parts of the in-game scene: the synergy icon bar, the slots' badges and their tooltip, the
-// fusion screen's slots and tab, the unit prefab with its mana bar and ring, the unit previews, the shop's and the
+// fusion screen's slots and tab, the unit prefabs' mana bar and ring, the unit previews, the shop's and the
 // board's buttons and the shop's synergy icon, as the inspector joins them.
 public static partial class IngameScene
 {
@@ -104,13 +104,8 @@ public static partial class IngameScene
             u.unit_pre = null;   // no unit body until one is placed
         }
 
-        // One unit prefab a row of the unit table, named as its row; its mana bar and green ring are separate prefabs.
-        foreach (Unitstate u in Units.Unitystate)
-        {
-            Unit unit = UnitPre<Unit>(u.name);
-            unit.Default_state.attackcool = 1;
-            u.prefab_unit = unit.gameObject;
-        }
+        // One unit prefab a row of the unit table (IngameScene.Units); its mana bar and green ring are separate prefabs.
+        UnitKinds();
         Game.manabar = Engine.NewPrefab("manabar");
         var bars = new GameObject("canvas");
         bars.transform.SetParent(Game.manabar.transform, false);
