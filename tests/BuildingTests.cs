@@ -29,11 +29,12 @@ public class BuildingTests : EngineTest
     }
 
     [Fact]
-    public void ABossPointBuildsATowerThatShootsTheNextWavesMob()
+    public void ABossPointBuildsTheSpireThatShootsTheNextWavesMobs()
     {
         Scene();
-        Tower tower = IngameScene.Tower("첨탑", new Vector3(0, 0, 0));
-        BudilingUI offer = IngameScene.Offer("첨탑", tower.gameObject);
+        Fixtures.Waves(hp: 100);
+        IngameScene.Game.wave_count = 1;
+        BudilingUI offer = IngameScene.Game.buildingGet.transform.Find("첨탑").GetComponent<BudilingUI>();
         Fixtures.Start();
 
         BuildingManager panel = BossCleared();
@@ -44,17 +45,18 @@ public class BuildingTests : EngineTest
         Engine.Click(IngameScene.RealbuyYes);
         Assert.Equal(0, panel.buildingPoint);
         Assert.True(offer.powerup && offer.powerongreen.activeSelf);
-        Assert.True(tower.gameObject.activeInHierarchy);
+        Assert.True(offer.thispre.activeInHierarchy);
         Engine.Click(IngameScene.BuildingNext);
         Assert.False(panel.gameObject.activeSelf);
         Assert.True(IngameScene.Store.gameObject.activeSelf);
 
-        // The next wave: a mob in range takes the tower's shot (twice the hero's attack).
-        Fixtures.Field();
-        IngameScene.Hero.Now_state.attackdamage = 10;
-        monster mob = Fixtures.Foe(new Vector3(5, 0, 5), hp: 100);
-        Engine.Run(2);
-        Assert.Equal(80, mob.HP);
+        // The next wave: its mobs walk past the spire and fall to its shots (twice the hero's attack) before the castle.
+        Engine.Click(IngameScene.Game.Nextwavebtn.GetComponent<Button>());
+        Engine.Run(12);
+        Assert.Equal(3, IngameScene.Game.NowSpawnmobs.Count);
+        Engine.Run(20);
+        Assert.Empty(IngameScene.Game.NowSpawnmobs);
+        Assert.Equal(IngameScene.Game.castleSC.hpMax, IngameScene.Game.castleSC.hp);
     }
 
     [Fact]

@@ -31,16 +31,17 @@ public static partial class IngameScene
         Spires();
     }
 
-    // The spires a point builds, each in the map and off until built: the spire first, then those that grow from it.
+    // The spires a point builds, each in the map and off until built: the spire first, then those that grow from it, in
+    // two rows either side; all along the mobs' way (x = z) within a tower's range (no body: mobs walk through them).
     static readonly string[] Grown = { "어둠의 첨탑", "용의 첨탑", "마법의 첨탑", "천문학자의 첨탑", "악몽의 첨탑", "심해의 첨탑",
         "고룡의 첨탑", "비룡의 첨탑", "귀환의 첨탑", "결속의 첨탑", "은하의 첨탑", "별의 첨탑" };
 
     static void Spires()
     {
-        BudilingUI first = Offer("첨탑", Tower("첨탑", new Vector3(0, 0, -30)).gameObject);
+        BudilingUI first = Offer("첨탑", Tower("첨탑", new Vector3(0, 0, 0)).gameObject);
         first.childs = Grown.Select((name, i) =>
         {
-            Tower t = Tower(name, new Vector3(i % 6 * 8 - 20, 0, i < 6 ? -26 : -34));
+            Tower t = Tower(name, new Vector3(i % 6 * 8 - 20, 0, i % 6 * 8 - 20 + (i < 6 ? 4 : -4)));
             // Their shots: a blast that flies, one that stands where it lands, or the homing shot.
             if (name == "마법의 첨탑" || name == "귀환의 첨탑" || name == "결속의 첨탑") t.Towerpre = Timed(Shot<attack_enemy>(name + "Shot"), 2);
             else if (name == "심해의 첨탑" || name == "고룡의 첨탑") t.Towerpre = Blast(name + "Shot");
