@@ -491,9 +491,13 @@ public class Mainmanager : MonoBehaviour
     }
     public void skipstory_R()
     {
-        // Only panels up to storycount_R-1 are hidden; counter and lock are reset so the next
-        // replay starts from panel 0.
-        for (int a = 0; a < storycount_R; a++)
+        // The replay's running tweens stop (their callbacks read the counter), every panel is
+        // hidden, counter and lock are reset so the next replay starts from panel 0, and the
+        // overlay, scale and colour are undone as the zoom's end does.
+        foreach (Graphic g in storyui_R.GetComponentsInChildren<Graphic>(true)) g.DOKill();
+        white_R.DOKill();
+        storyui_R.transform.GetChild(4).GetChild(0).DOKill();
+        for (int a = 0; a < storyui_R.transform.childCount; a++)
         {
             storyui_R.transform.GetChild(a).gameObject.SetActive(false);
         }
@@ -501,5 +505,9 @@ public class Mainmanager : MonoBehaviour
         storycount_R = 0;
         storyui_R.SetActive(false);
         skipbtn_R.SetActive(false);
+        white_R.gameObject.SetActive(false);
+        white_R.color = Color.clear;
+        storyui_R.transform.GetChild(4).GetChild(0).localScale = Vector3.one;
+        storyui_R.transform.GetChild(4).GetChild(0).GetComponent<Image>().color = Color.clear;
     }
 }

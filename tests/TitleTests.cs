@@ -228,6 +228,30 @@ public class TitleTests : EngineTest
     }
 
     [Fact]
+    public void ASkipMidFadeStopsTheReplaysTweensAndUndoesTheZoom()
+    {
+        Mainmanager main = Title();
+        Button next = main.storyui_R.GetComponent<Button>();
+        Click("StoryReplay");
+        Engine.Click(next);   // panel 0 fading out
+        Engine.Run(0.2f);
+        Click("StorySkipR");
+        Click("StoryReplay");
+        Engine.Click(next);   // panel 1 fading in
+        Engine.Run(1);
+        Click("StorySkipR");
+        Click("StoryReplay");
+        Assert.True(Shown(main.storyui_R, 0) && !Shown(main.storyui_R, 1));
+
+        for (int i = 1; i < 5; i++) Click("StoryR");
+        Engine.Click(next);   // the last panel zooming
+        Engine.Run(1);
+        Click("StorySkipR");
+        Assert.False(main.white_R.gameObject.activeSelf);
+        Assert.Equal(Vector3.one, main.storyui_R.transform.GetChild(4).GetChild(0).localScale);
+    }
+
+    [Fact]
     public void AGamepadHidesThePointerAndTheKeyboardShowsIt()
     {
         TitleScene.Build();
