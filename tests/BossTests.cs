@@ -116,9 +116,8 @@ public class BossTests : EngineTest
     [Fact]
     public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
     {
-        Ten_Boss pre = IngameScene.StageBoss<Ten_Boss>(3, 3, 3);
+        Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();
         foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
-        pre.lastboss = true;
         Scene(9, pre.gameObject);
         Ten_Boss boss = (Ten_Boss)BossWave();
         Fixtures.Strike(boss, 1000);
@@ -134,12 +133,22 @@ public class BossTests : EngineTest
 
         Fixtures.Strike(boss, 1000);
         Engine.Run(0.2f);
-        Assert.True(boss.die);
-        Assert.True(G.GameClearUI.activeSelf && G.bossdeathcut[9].activeSelf);
+        Assert.True(boss.die && G.bossdeathcut[9].activeSelf);
         Assert.Contains("Ten_Boss_ach", SteamAchievements.Instance.Unlocked);
         Engine.Run(3f); // the death cut ends past the last stage: the clear screen
         Assert.True(G.ClearUI.activeSelf);
         Assert.False(G.bossdeathcut[9].activeSelf);
+    }
+
+    [Fact]
+    public void KillingTheLastStagesBossWinsTheGame()
+    {
+        Scene(9);
+        Ten_Boss boss = (Ten_Boss)BossWave();
+        boss.twopage = true; // past its second phase
+        Fixtures.Strike(boss, 1000);
+        Engine.Run(0.2f);
+        Assert.True(G.GameClearUI.activeSelf);
     }
 
     [Fact]

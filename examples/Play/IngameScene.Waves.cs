@@ -120,7 +120,7 @@ public static partial class IngameScene
     }
 
     // A stage's boss prefab: its stage boss with the combo sizes its OnEnable fills, the combos ready after 2, 4 and 6 s;
-    // a plain boss (no skills) on the stages without one.
+    // a plain boss (no skills) on the stages without one. The last stage's boss wins the game.
     public static GameObject BossPrefab(int stage)
     {
         Boss b = stage switch
@@ -134,6 +134,7 @@ public static partial class IngameScene
             _ => BossMob<Boss>("boss"),
         };
         for (int i = 0; i < b.bosscombos?.Length; i++) b.bosscombos[i].cooltime_Max = 2 * i + 2;
+        b.lastboss = stage == 9;
         return b.gameObject;
     }
 
