@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -37,7 +36,8 @@ public class BossTests : EngineTest
     [Fact]
     public void ABossRunsAReadyComboInRangeThroughItsStageSkills()
     {
-        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.BossPrefab(1).GetComponent<Two_Boss>();
+        pre.bosscombos[0].cooltime_Max = 0;
         pre.bosscombos[1].cooltime_Max = pre.bosscombos[2].cooltime_Max = 99; // only combo 0 (skills 3, 0) is ready
         Scene(1, pre.gameObject, 0.5f);
         Two_Boss boss = (Two_Boss)BossWave();
@@ -52,9 +52,10 @@ public class BossTests : EngineTest
     [Fact]
     public void AShortAttackComboWinsAndACombosCooldownRestartsAfterIt()
     {
-        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.BossPrefab(1).GetComponent<Two_Boss>();
         pre.bosscombos[0].dis = 1; // out of range
         pre.bosscombos[1].shortAttack = true;
+        pre.bosscombos[1].cooltime_Max = 0;
         pre.bosscombos[2].cooltime_Max = 5;
         Scene(1, pre.gameObject, 0.3f);
         Two_Boss boss = (Two_Boss)BossWave();
@@ -69,7 +70,7 @@ public class BossTests : EngineTest
     [Fact]
     public void ABossPunishesAHeroWhoKeepsAway()
     {
-        Two_Boss pre = IngameScene.StageBoss<Two_Boss>(2, 2, 2);
+        Two_Boss pre = IngameScene.BossPrefab(1).GetComponent<Two_Boss>();
         foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
         Scene(1, pre.gameObject);
         Two_Boss boss = (Two_Boss)BossWave();
@@ -79,7 +80,7 @@ public class BossTests : EngineTest
         Assert.Equal(8, Clones("P_patton"));
         IngameScene.Hero.transform.position = boss.transform.position;
         int rings = Clones("P_patton");
-        Engine.Run(2f);
+        Engine.Run(1.5f); // three checks, the rings not yet spent
         Assert.Equal(rings, Clones("P_patton"));
     }
 
@@ -97,20 +98,36 @@ public class BossTests : EngineTest
     }
 
     [Theory]
-    [InlineData(typeof(Three_Boss), new[] { 4, 2, 6 })]
-    [InlineData(typeof(Four_Boss), new[] { 2, 5, 3 })]
-    [InlineData(typeof(Five_Boss), new[] { 2, 2, 1 })]
-    [InlineData(typeof(eight_Boss), new[] { 3, 2, 3 })]
-    [InlineData(typeof(Ten_Boss), new[] { 3, 2, 3 })]
-    public void EachStageBossRunsAllItsSkills(Type type, int[] combos)
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(7)]
+    [InlineData(9)]
+    public void EachStageBossRunsAllItsSkills(int stage)
     {
-        var pre = (Boss)typeof(IngameScene).GetMethod(nameof(IngameScene.StageBoss))
-            .MakeGenericMethod(type).Invoke(null, new object[] { combos });
-        Scene(2, pre.gameObject, 0.1f);
+        Scene(stage, cool: 0.1f);
         Boss boss = BossWave();
-        Engine.Run(6f);
+        Engine.Run(8f);
         NoErrors();
         Assert.Equal(new[] { "skill0", "skill1", "skill2", "skill3" }, Skills(boss).Distinct().OrderBy(t => t));
+    }
+
+    [Theory]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    [InlineData(7)]
+    [InlineData(9)]
+    public void EachStageBossSkillsHurtTheHeroBeyondItsTouch(int stage)
+    {
+        Scene(stage, cool: 0.1f);
+        Boss boss = BossWave();
+        boss.GetComponent<Collider>().enabled = false; // no touch, beside the hero
+        boss.transform.position = IngameScene.Hero.transform.position + new Vector3(0, 0, 2);
+        float hp = IngameScene.Hero.hp;
+        Engine.Run(6f);
+        Assert.True(IngameScene.Hero.hp < hp);
     }
 
     [Fact]

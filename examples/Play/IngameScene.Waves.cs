@@ -125,12 +125,12 @@ public static partial class IngameScene
     {
         Boss b = stage switch
         {
-            1 => StageBoss<Two_Boss>(2, 2, 2),
-            2 => StageBoss<Three_Boss>(4, 2, 6),
-            3 => StageBoss<Four_Boss>(2, 5, 3),
-            4 => StageBoss<Five_Boss>(2, 2, 1),
-            7 => StageBoss<eight_Boss>(3, 2, 3),
-            9 => StageBoss<Ten_Boss>(3, 2, 3),
+            1 => StageBoss<Two_Boss>(new[] { 2, 2, 2 }),
+            2 => StageBoss<Three_Boss>(new[] { 4, 2, 6 }, fx: "skillthreepre", rain: "skillonepre"),
+            3 => StageBoss<Four_Boss>(new[] { 2, 5, 3 }, on: "skillfourpre", first: "skillthreepre"),
+            4 => StageBoss<Five_Boss>(new[] { 2, 2, 1 }, on: "skillonepre skillthreepre skillfourpre", first: "skilltwopre"),
+            7 => StageBoss<eight_Boss>(new[] { 3, 2, 3 }, on: "skillonepre skillthreepre skillfourpre"),
+            9 => StageBoss<Ten_Boss>(new[] { 3, 2, 3 }, on: "skilltwopre_slash", rain: "skilltwopre skilltwopre_two"),
             _ => BossMob<Boss>("boss"),
         };
         for (int i = 0; i < b.bosscombos?.Length; i++) b.bosscombos[i].cooltime_Max = 2 * i + 2;
@@ -139,8 +139,10 @@ public static partial class IngameScene
     }
 
     // A stage boss's prefab: four skills whose events call its skill methods (as the inspector joins them), combos of
-    // the given sizes (all ready, in range), and every object link a part of the boss that its skills can use.
-    public static T StageBoss<T>(params int[] combos) where T : Boss
+    // the given sizes (all ready, in range), and its object links: parts on the boss it turns on, an effect (Dash, `fx`)
+    // or a hitbox (`on`), and prefabs of the shots it launches, each hitting with its own trigger, its first child's
+    // (P_patton, `first`) or the drops it rains (Three_Boss_one, `rain`).
+    public static T StageBoss<T>(int[] combos, string fx = "", string on = "", string first = "", string rain = "") where T : Boss
     {
         T b = BossMob<T>(typeof(T).Name);
         b.transform.GetChild(0).gameObject.AddComponent<AudioSource>();
@@ -154,27 +156,35 @@ public static partial class IngameScene
         b.bosscombos = combos.Select(n => new bossCombo { bossskills = Enumerable.Range(0, n).Select(_ => new Bossskill()).ToList(), dis = 100 }).ToArray();
         foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
         {
-            if (f.FieldType == typeof(Animator)) f.SetValue(b, Part("model2", b.transform).AddComponent<Animator>());
+            if (f.FieldType == typeof(Animator)) f.SetValue(b, Obj("model2", b.transform, false).AddComponent<Animator>());
             if (f.FieldType != typeof(GameObject)) continue;
-            GameObject p = Part(f.Name, b.transform);
-            p.AddComponent<Rigidbody>();
-            p.AddComponent<Player_Addfoce_Homing>();
-            if (f.Name == "skillonepre" || f.Name.StartsWith("skilltwopre_t") || f.Name == "skilltwopre") // shots that drop hits
-                p.AddComponent<Three_Boss_one>().skillonepre = Part("drop", p.transform);
+            bool Is(string names) => names.Split(' ').Contains(f.Name);
+            GameObject p;
+            if (f.Name == "Dash" || Is(fx)) p = Obj(f.Name, b.transform, false);
+            else if (Is(on)) p = BossHit(Obj(f.Name, b.transform, false), 3);
+            else
+            {
+                // A shot: a body that ends after 5 s (past Ten_Boss's 4 s black hole), particles on its first child and
+                // under it; a drop, 2 up, reaches down to the ground.
+                p = Timed(Engine.NewPrefab(f.Name), 5);
+                p.AddComponent<Rigidbody>();
+                p.AddComponent<Player_Addfoce_Homing>();
+                GameObject c = Obj("c", p.transform);
+                c.AddComponent<ParticleSystem>();
+                Obj("cc", c.transform).AddComponent<ParticleSystem>();
+                if (Is(rain)) p.AddComponent<Three_Boss_one>().skillonepre = BossHit(Timed(Engine.NewPrefab("drop"), 0.1f), 5);
+                else BossHit(f.Name == "P_patton" || Is(first) ? c : p, 2);
+            }
             f.SetValue(b, p);
         }
         return b;
     }
 
-    // An inactive part: a hitbox, its first child a hitbox with particles (and particles under it).
-    static GameObject Part(string name, Transform parent)
+    // A boss's hit: Attack_Player on a trigger of `size`.
+    static GameObject BossHit(GameObject go, float size)
     {
-        GameObject p = Obj(name, parent, false);
-        p.AddComponent<Attack_Player>();
-        GameObject c = Obj("c", p.transform);
-        c.AddComponent<Attack_Player>();
-        c.AddComponent<ParticleSystem>();
-        Obj("cc", c.transform).AddComponent<ParticleSystem>();
-        return p;
+        go.AddComponent<Attack_Player>();
+        Hitbox(go, Vector3.zero, Vector3.one * size);
+        return go;
     }
 }
