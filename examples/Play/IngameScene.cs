@@ -229,6 +229,7 @@ public static partial class IngameScene
         Game.Gold = 3000;   // a run starts with a common unit's price
         // The hero's own body, camera, stats and sounds.
         Hero.playerrid = Hero.GetComponent<Rigidbody>();
+        Hero.playerrid.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;   // he stays on the ground
         Hero.mainCamera = cam.GetComponent<Camera>();
         Cam.Player = Hero.gameObject;
         Hero.Default_state = new state { hp = 100, attackdamage = 10, attackcool = 0.5f, speed = 5, cridamage = 150, dashcount_Max = 2, attackscale = 1 };
