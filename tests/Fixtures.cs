@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using static IngameScene;
 
 // What tests set up on the host's in-game scene (IngameScene): the scene built with the tutorial done, woken, a fight
-// or the shop under way, foes and units placed, strikes, a ranged mob, a wall, and the sheets a test needs.
+// or the shop under way, foes and units placed, strikes, a wall, and the sheets a test needs.
 public static class Fixtures
 {
     // The scene of a stage and hero, the tutorial already done, no gold.
@@ -63,7 +63,7 @@ public static class Fixtures
     public static monster Foe(Vector3 pos, float hp = 100, float damage = 5, float dis = 1, string T_state = "문", string A_state = "플레이어",
         float speed = 0, GameObject prefab = null, float cool = 1)
     {
-        Game.mobSpawn(null, new mobstate { name = "mob", prefab = prefab ?? Mob(), hp = hp, attackdamage = damage, attackcool = cool, dis = dis,
+        Game.mobSpawn(null, new mobstate { name = "mob", prefab = prefab ?? MobPrefab, hp = hp, attackdamage = damage, attackcool = cool, dis = dis,
             scale = 1, speed = speed, T_state = T_state, A_state = A_state }, false);
         monster m = Game.NowSpawnmobs[Game.NowSpawnmobs.Count - 1].GetComponent<monster>();
         m.transform.DOKill(true);
@@ -154,23 +154,6 @@ public static class Fixtures
             return member;
         }).ToArray();
         return b;
-    }
-
-    // Makes a mob prefab a ranged one: its attack is a shot (a body, a trigger, Attack_Player), aimed with a Longsign
-    // (two marks).
-    public static GameObject Ranged(GameObject mob)
-    {
-        mob.GetComponent<monster>().attackpre = Shot<Attack_Player>(mob.name + "Shot");
-        GameObject sign = new GameObject("Longsign");
-        sign.SetActive(false);
-        sign.transform.SetParent(mob.transform, false);
-        for (int i = 0; i < 2; i++)
-        {
-            var mark = new GameObject("mark" + i);
-            mark.transform.SetParent(sign.transform, false);
-            mark.AddComponent<MeshRenderer>().sharedMaterial = new Material();
-        }
-        return mob;
     }
 
     // The wall in the map, off until built: the holder (its box the wall's body; the wave start sets it up again) and

@@ -32,10 +32,11 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void ARangedMobSignalsThenShoots()
+    public void ARangedRowsMobSignalsThenShoots()
     {
         Fixtures.Fight();
-        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 8, dis: 6, prefab: Fixtures.Ranged(IngameScene.Mob()), cool: 0.5f);
+        mobstate row = IngameScene.Game.mobs[2];        // stage 0's ranged mob
+        monster mob = Fixtures.Foe(new Vector3(0, 0, 5), damage: 8, dis: row.dis, prefab: row.prefab, cool: 0.5f);
         Engine.Run(1.6f);
         Assert.True(mob.thisLongAttack);
         Assert.True(mob.longsign.activeSelf);
@@ -150,16 +151,10 @@ public class MonsterTests : EngineTest
     public void EnrageIceAndSignalledBlows()
     {
         Fixtures.Fight();
-        Ten_mobone ten = IngameScene.Mob<Ten_mobone>("ten");
-        ten.buffs = new Xstate { buffname = "rage", bufftimeMax = float.PositiveInfinity, state = new state { speed = 2 } };
-        four_mob1 ice = IngameScene.Mob<four_mob1>("ice");
-        ice.ice = IngameScene.Shot<des>("iceshard", false);
-        one_mob1 club = IngameScene.Mob<one_mob1>("club");
-        club.attack_pre = club.attackpre;
-        club.sign = IngameScene.Obj("sign", club.transform, false);
-        monster rager = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1, prefab: ten.gameObject);
-        Fixtures.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: ice.gameObject);
-        one_mob1 clubber = (one_mob1)Fixtures.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: club.gameObject, cool: 0.5f);
+        var mobs = IngameScene.Game.mobs;
+        monster rager = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1, prefab: mobs[36].prefab);          // Ten_mobone
+        Fixtures.Foe(new Vector3(-20, 0, 0), damage: 6, prefab: mobs[12].prefab);                       // four_mob1
+        one_mob1 clubber = (one_mob1)Fixtures.Foe(new Vector3(0, 0, 1.4f), damage: 9, dis: 1.5f, prefab: mobs[0].prefab, cool: 0.5f);
         Drop(rager, 60);
         Assert.Equal(2, rager.Now_state.speed, 3);
         Assert.Equal(5, rager.anim.GetFloat("Speed"));
@@ -169,7 +164,7 @@ public class MonsterTests : EngineTest
         Engine.Run(1);
         Assert.Equal(91, IngameScene.Hero.hp);
         Assert.False(clubber.sign.activeSelf);
-        var shards = Object.FindObjectsOfType<des>().Where(d => d.name == "iceshard(Clone)").ToArray();
+        var shards = Object.FindObjectsOfType<des>().Where(d => d.name == "ice(Clone)").ToArray();
         Assert.Equal(3, shards.Length);                 // at 0, 1.2 and 2.4 s
         Assert.All(shards, d => Assert.Equal(6, d.icedamage));
     }
@@ -178,18 +173,13 @@ public class MonsterTests : EngineTest
     public void ZonesBuffOrShieldAndALunge()
     {
         Fixtures.Fight();
-        var zone = IngameScene.Hitbox(new GameObject("zone"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
-        zone.xstate = new Xstate { buffname = "haste", bufftimeMax = 0.2f, state = new state { speed = 3 } };
-        zone.transform.position = new Vector3(20, 0, 0);
-        var six = IngameScene.Hitbox(new GameObject("six"), Vector3.zero, Vector3.one * 2).gameObject.AddComponent<one_mob2_skill>();
-        six.thissix = true;
-        six.transform.position = new Vector3(-20, 0, 0);
-        monster hasted = Fixtures.Foe(new Vector3(20, 0, 0), speed: 1), guarded = Fixtures.Foe(new Vector3(-20, 0, 0));
-        three_mob3 lunge = IngameScene.Mob<three_mob3>("lunge");
-        lunge.Dash = IngameScene.Obj("dash", lunge.transform, false);
-        three_mob3 lunger = (three_mob3)Fixtures.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: Fixtures.Ranged(lunge.gameObject), cool: 0.5f);
+        var mobs = IngameScene.Game.mobs;
+        Fixtures.Foe(new Vector3(20, 0, 0), prefab: mobs[1].prefab);                                    // the aura mob
+        Fixtures.Foe(new Vector3(-20, 0, 0), prefab: mobs[21].prefab);                                  // its thissix kin
+        monster buffed = Fixtures.Foe(new Vector3(20, 0, 0), damage: 4), guarded = Fixtures.Foe(new Vector3(-20, 0, 0));
+        three_mob3 lunger = (three_mob3)Fixtures.Foe(new Vector3(0, 0, 4), damage: 12, dis: 4, prefab: mobs[10].prefab, cool: 0.5f);
         Engine.Run(0.1f);
-        Assert.Equal(3, hasted.Now_state.speed, 3);
+        Assert.Equal(6, buffed.Now_state.attackdamage, 3);     // x 1.5
         Assert.True(guarded.thisnotfating);
         Assert.True(guarded.shildeff.activeSelf);
         guarded.transform.position = new Vector3(-30, 0, 0);

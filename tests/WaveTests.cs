@@ -69,6 +69,21 @@ public class WaveTests : EngineTest
     }
 
     [Fact]
+    public void AStageZeroWaveBringsOneMob1AndTheAuraMob()
+    {
+        Fixtures.Build();
+        Fixtures.Waves(count: 6);
+        G.wave_count = 1;
+        Fixtures.Start();
+        Assert.True(Engine.Click(G.Nextwavebtn.GetComponent<Button>()));
+        Engine.Run(12f);                                // 4.35 s of pan, then one mob every 8 / 6 s
+        Assert.Equal(6, G.NowSpawnmobs.Count);
+        Assert.Contains(G.NowSpawnmobs, m => m.GetComponent<one_mob1>() != null);
+        Assert.Contains(G.NowSpawnmobs, m => m.GetComponentInChildren<one_mob2_skill>() != null);
+        Assert.Contains(G.NowSpawnmobs, m => m.GetComponent<monster>().xstates.Count > 0);   // the aura's buff
+    }
+
+    [Fact]
     public void KillingTheLastMobsOpensTheShop()
     {
         Scene(wave: 2);

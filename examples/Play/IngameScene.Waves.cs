@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Unity.Cinemachine;
@@ -17,18 +18,94 @@ public static partial class IngameScene
     public static GameObject MobPrefab;
 
     // The wave and mob sheets: `count` mobs a wave (each stage's first four rows; its fifth, the boss wave, has one), mobs
-    // with `hp`, bosses with `bossHp`.
+    // with `hp`, bosses with `bossHp`; each row with its kind's prefab, dis, T_state and A_state (MobKinds).
     public static void WaveSheets(int count = 3, float hp = 10, float bossHp = 100)
     {
         Game.waveDate.Sheet1 = Enumerable.Range(0, 50).Select(i => new WaveData.Row { WaveCount = i % 5 == 4 ? 1 : count }).ToList();
-        // Four mobs a stage: three to pick from, then the boss (mobs[4 * stage + 3]).
+        MobPrefab = Mob("mob");
+        var kinds = MobKinds();
+        var rows = StageMobs.SelectMany(s => s.Split(' ')).Select(k => kinds[k]).ToArray();
         Game.mobdata.Sheet1 = Enumerable.Range(0, 40).Select(i => new mobdata.Row
         {
-            name = "mob" + i, hp = i % 4 == 3 ? bossHp : hp, attackcool = 1, attackdamage = 5, speed = 3, dis = 1, scale = 1,
-            T_state = i % 4 == 3 ? "플레이어" : "문", A_state = "플레이어",
+            name = "mob" + i, hp = i % 4 == 3 ? bossHp : hp, attackcool = 1, attackdamage = 5, speed = 3, dis = rows[i].dis, scale = 1,
+            T_state = rows[i].T, A_state = rows[i].A,
         }).ToList();
-        MobPrefab = Mob("mob");
-        Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = i % 4 == 3 ? BossPrefab(i / 4) : MobPrefab }).ToList();
+        Game.mobs = Enumerable.Range(0, 40).Select(i => new mobstate { prefab = rows[i].prefab ?? BossPrefab(i / 4) }).ToList();
+    }
+
+    // Four mobs a stage (stage s, mob k: mobs[4s + k]): three to pick from, then the boss (mobs[4 * stage + 3]). The kinds
+    // come where their names put them (one_ stage 0, three_ 2, four_ 3, six 5, seven 6, nine 8, ten 9).
+    static readonly string[] StageMobs =
+    {
+        "one_mob1 one_mob2 ranged boss", "mob ranged mob boss", "three_mob1 ranged three_mob3 boss", "four_mob1 hunter ranged boss",
+        "mob hunter ranged boss", "mob six ranged boss", "seven hunter ranged boss", "mob hunter ranged boss",
+        "mob nine ranged boss", "Ten_mobone tenmob_three tenmob boss",
+    };
+
+    // The mob kinds, each prefab built once with the parts its script reads and spawns, and the dis, T_state and A_state
+    // of its rows: the plain melee mob, ranged ones (dis > 1), hunters of units, and each stage's own.
+    static Dictionary<string, (GameObject prefab, float dis, string T, string A)> MobKinds()
+    {
+        one_mob1 club = Mob<one_mob1>("one_mob1");   // its sign, then its strike
+        club.attack_pre = club.attackpre;
+        club.sign = Obj("sign", club.transform, false);
+        monster three1 = Mob<monster>("three_mob1");   // its child 2 goes off when a stop sends it to the castle
+        three1.three_mob1 = true;
+        Obj("hunt", three1.transform);
+        three_mob3 lunge = Ranged<three_mob3>("three_mob3");   // its longsign, then a lunge
+        lunge.Dash = Obj("Dash", lunge.transform, false);
+        // four_mob1 drops ice that breaks into a hit of its damage (des' four_mob); nine's ice hits by itself.
+        four_mob1 ice = Mob<four_mob1>("four_mob1"), nine = Mob<four_mob1>("nine_mob");
+        ice.ice = Timed(Engine.NewPrefab("ice"), 3, BossHit(Timed(Engine.NewPrefab("icehit"), 0.1f), 2));
+        ice.ice.GetComponent<des>().four_mob = true;
+        nine.nine = true;
+        nine.ice = BossHit(Timed(Engine.NewPrefab("nineice"), 3), 2);
+        Ten_mobone ten = Mob<Ten_mobone>("Ten_mobone");   // at half hp, twice as fast
+        ten.buffs = new Xstate { buffname = "rage", bufftimeMax = float.PositiveInfinity, state = new state { speed = 2 } };
+        monster tenthree = Ranged<monster>("tenmob_three");
+        tenthree.tenmob_three = true;
+        // Mobs whose end bursts into shots of their attack (des' seven_mob, tenmob); the bomber's sign shows as it dies.
+        monster seven = Mob<monster>("seven_mob"), tenmob = Mob<monster>("tenmob");
+        seven.thisseven = true;
+        seven.Sign = Obj("Sign", seven.transform, false);
+        foreach (monster m in new[] { seven, tenmob }) m.gameObject.AddComponent<des>().despre = MobShot(m.name + "Shot");
+        seven.GetComponent<des>().seven_mob = tenmob.GetComponent<des>().tenmob = true;
+        return new Dictionary<string, (GameObject, float, string, string)>
+        {
+            ["mob"] = (MobPrefab, 1, "문", "플레이어"), ["ranged"] = (Ranged<monster>("ranged").gameObject, 6, "문", "플레이어"),
+            ["hunter"] = (MobPrefab, 1, "유닛", "유닛"), ["one_mob1"] = (club.gameObject, 1, "문", "플레이어"),
+            ["one_mob2"] = (Aura("one_mob2", false), 1, "문", "플레이어"), ["six"] = (Aura("six_mob", true), 1, "문", "플레이어"),
+            ["three_mob1"] = (three1.gameObject, 1, "문", "유닛"), ["three_mob3"] = (lunge.gameObject, 4, "플레이어", "플레이어"),
+            ["four_mob1"] = (ice.gameObject, 1, "문", "플레이어"), ["nine"] = (nine.gameObject, 1, "문", "플레이어"),
+            ["seven"] = (seven.gameObject, 1, "문", "플레이어"), ["Ten_mobone"] = (ten.gameObject, 1, "문", "플레이어"),
+            ["tenmob_three"] = (tenthree.gameObject, 6, "문", "플레이어"), ["tenmob"] = (tenmob.gameObject, 1, "문", "플레이어"),
+            ["boss"] = (null, 1, "플레이어", "플레이어"),
+        };
+    }
+
+    // A mob's shot: a body and Attack_Player on a trigger, ending after 5 s.
+    static GameObject MobShot(string name) => Timed(Shot<Attack_Player>(name, true, 2), 5);
+
+    // A ranged mob: its attack a shot, aimed with a Longsign (two marks).
+    static T Ranged<T>(string name) where T : monster
+    {
+        T m = Mob<T>(name);
+        m.attackpre = MobShot(name + "Shot");
+        GameObject sign = Obj("Longsign", m.transform, false);
+        for (int i = 0; i < 2; i++) Obj("mark" + i, sign.transform).AddComponent<MeshRenderer>().sharedMaterial = new Material();
+        return m;
+    }
+
+    // A mob carrying an aura (one_mob2_skill, its own still body) that buffs the mobs in it, or (thissix) shields them.
+    static GameObject Aura(string name, bool six)
+    {
+        GameObject mob = Mob(name), aura = Obj("aura", mob.transform);
+        aura.AddComponent<Rigidbody>().isKinematic = true;
+        Hitbox(aura, Vector3.zero, Vector3.one * 6);
+        one_mob2_skill s = aura.AddComponent<one_mob2_skill>();
+        s.thissix = six;
+        s.xstate = new Xstate { buffname = "aura", bufftimeMax = 0.5f, state = new state { attackdamage = 1.5f } };
+        return mob;
     }
 
     public static void Waves()
