@@ -131,6 +131,29 @@ public class BossTests : EngineTest
     }
 
     [Fact]
+    public void FourBossDropGrowsThenBurstsIntoEightShotsOfItsDamage()
+    {
+        Fixtures.Fight();
+        GameObject drop = G.mobs[15].prefab.GetComponent<Four_Boss>().skillonepre;
+        UnityEngine.Object.Instantiate(drop, new Vector3(0, 0, 10), Quaternion.identity).GetComponent<Attack_Player>().damage = 6;
+        Engine.Run(5.1f);                               // it grows for 5 s, then eight shots fly out
+        Assert.Equal(8, UnityEngine.Object.FindObjectsOfType<Attack_Player>().Count(a => a.name == "shot(Clone)" && a.damage == 6));
+        Engine.Run(1.5f);                               // the one flying back hits the hero
+        Assert.True(IngameScene.Hero.hp < 100);
+    }
+
+    [Fact]
+    public void TenBossSkillFourThrowBreaksIntoShards()
+    {
+        Fixtures.Fight();
+        Ten_Boss ten = G.mobs[39].prefab.GetComponent<Ten_Boss>();
+        UnityEngine.Object.Instantiate(ten.skillfourpre, new Vector3(20, 0, 0), Quaternion.identity);
+        UnityEngine.Object.Instantiate(ten.skillfourpre_two, new Vector3(-20, 0, 0), Quaternion.identity);
+        Engine.Run(5.2f);                               // phase one: four shards, phase two: eight
+        Assert.Equal(12, UnityEngine.Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "shard(Clone)" && r.velocity.magnitude > 11));
+    }
+
+    [Fact]
     public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
     {
         Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();

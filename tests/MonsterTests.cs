@@ -191,34 +191,17 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void BossSkillObjectsRainAndBurst()
+    public void ThreeBossRainDropsUntilNoMobIsLeft()
     {
         Fixtures.Fight();
-        GameObject shot = IngameScene.Shot<Attack_Player>("shot");
-        var rain = new GameObject("rain").AddComponent<Three_Boss_one>();
-        rain.skillonepre = IngameScene.Timed(IngameScene.Shot<Attack_Player>("drop", false), 0.05f);
-        rain.damage = 3;
-        rain.transform.position = new Vector3(20, 0, 0);
-        var burst = IngameScene.Shot<Attack_Player>("burst", false);
-        burst.GetComponent<Attack_Player>().damage = 6;
-        burst.AddComponent<Four_Boss_skillone>().skillpre = shot;
-        burst.GetComponent<Four_Boss_skillone>().destime = 0.5f;
-        Object.Instantiate(burst, new Vector3(0, 0, 3), Quaternion.identity);
-        var shard = new GameObject("shard").AddComponent<Ten_Boss_skill_4>();
-        shard.ten_boss_skill_4des = IngameScene.Shot<Attack_Player>("piece");
-        shard.thistwopage = true;
-        shard.transform.position = new Vector3(-20, 0, 0);
+        GameObject rain = IngameScene.Game.mobs[11].prefab.GetComponent<Three_Boss>().skillonepre;
+        rain = Object.Instantiate(rain, new Vector3(20, 0, 0), Quaternion.identity);
         monster mob = Fixtures.Foe(new Vector3(40, 0, 0), hp: 10);
         Engine.Run(0.3f);
         Assert.True(GameObject.Find("drop(Clone)") != null);
-        Engine.Run(0.6f);                               // the burst grows for 0.5 s, then eight shots fly out
-        Assert.Equal(8, Object.FindObjectsOfType<Attack_Player>().Count(a => a.name == "shot(Clone)" && a.damage == 6));
-        Assert.Equal(94, IngameScene.Hero.hp);
-        Object.Destroy(shard.gameObject);
         Drop(mob, 10);
         Engine.Step();
         Assert.True(rain == null);
-        Assert.Equal(8, Object.FindObjectsOfType<Rigidbody>().Count(r => r.name == "piece(Clone)" && r.velocity.magnitude > 11));
     }
 
     [Fact]

@@ -251,10 +251,26 @@ public static partial class IngameScene
                 Obj("cc", c.transform).AddComponent<ParticleSystem>();
                 if (Is(rain)) p.AddComponent<Three_Boss_one>().skillonepre = BossHit(Timed(Engine.NewPrefab("drop"), 0.1f), 5);
                 else BossHit(f.Name == "P_patton" || Is(first) ? c : p, 2);
+                // Four_Boss's drop grows, then bursts into eight shots of its damage; Ten_Boss's throw breaks into shards.
+                if (b is Four_Boss && f.Name == "skillonepre") p.AddComponent<Four_Boss_skillone>().skillpre = BossShot("shot");
+                if (b is Ten_Boss && f.Name.StartsWith("skillfourpre"))
+                {
+                    var shards = p.AddComponent<Ten_Boss_skill_4>();
+                    shards.ten_boss_skill_4des = BossShot("shard");
+                    shards.thistwopage = f.Name == "skillfourpre_two";
+                }
             }
             f.SetValue(b, p);
         }
         return b;
+    }
+
+    // A shot a boss's part spawns: a body and Attack_Player (the sheet's attack) on a trigger, ending after 5 s.
+    static GameObject BossShot(string name)
+    {
+        GameObject shot = MobShot(name);
+        shot.GetComponent<Attack_Player>().damage = 5;
+        return shot;
     }
 
     // A boss's hit: Attack_Player on a trigger of `size`.
