@@ -154,6 +154,17 @@ public class BossTests : EngineTest
     }
 
     [Fact]
+    public void AStrikeOnFourBossWithItsSkillFourOnCountsOnce()
+    {
+        Scene(3);
+        Four_Boss boss = (Four_Boss)BossWave();
+        boss.skillfour();
+        Fixtures.Strike(boss, 40);
+        Engine.Run(0.2f);
+        Assert.Equal(60, boss.HP);
+    }
+
+    [Fact]
     public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
     {
         Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();

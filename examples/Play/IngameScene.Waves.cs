@@ -238,7 +238,12 @@ public static partial class IngameScene
             bool Is(string names) => names.Split(' ').Contains(f.Name);
             GameObject p;
             if (f.Name == "Dash" || Is(fx)) p = Obj(f.Name, b.transform, false);
-            else if (Is(on)) p = BossHit(Obj(f.Name, b.transform, false), 3);
+            else if (Is(on))
+            {
+                // A hitbox on its own still body: the boss's attack, not part of the boss a strike hits.
+                p = BossHit(Obj(f.Name, b.transform, false), 3);
+                p.AddComponent<Rigidbody>().isKinematic = true;
+            }
             else
             {
                 // A shot: a body that ends after 5 s (past Ten_Boss's 4 s black hole), particles on its first child and
