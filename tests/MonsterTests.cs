@@ -142,9 +142,11 @@ public class MonsterTests : EngineTest
         Drop(bomber, 10);
         Assert.Equal(gold + 5 + 300 + 5, game.Gold);
         Assert.Equal(10, unit.mana);                    // 5% of 100 a death
+        Drop(Fixtures.Foe(new Vector3(0, 0, 20), hp: 5, damage: 7, prefab: game.mobs[24].prefab), 10);   // stage 6's bomber
         Engine.Run(2.1f);
         Assert.True(bomber == null);
         Assert.Equal(98, byBomber.HP);                  // its blast: 20% of the hero's attack
+        Assert.Equal(4, Object.FindObjectsOfType<Attack_Player>().Count(a => a.name == "seven_mobShot(Clone)" && a.damage == 7));
     }
 
     [Fact]

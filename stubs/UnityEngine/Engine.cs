@@ -219,11 +219,9 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy) ActivationChanged(g, false);
                 foreach (Transform t in g.tf.children.ToArray()) DestroyNow(t.gameObject);
-                foreach (Component c in g.components.ToArray())
-                {
-                    if (c is Behaviour b && b.awoken) Message(c, "OnDestroy");
-                    c.destroyed = true;
-                }
+                // every script's OnDestroy runs while its siblings are still there, as in Unity
+                foreach (Component c in g.components.ToArray()) if (c is Behaviour b && b.awoken) Message(c, "OnDestroy");
+                foreach (Component c in g.components) c.destroyed = true;
                 g.tf.parentTf?.children.Remove(g.tf);
                 g.destroyed = true;
                 objects.Remove(g);
