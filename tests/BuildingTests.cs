@@ -119,25 +119,21 @@ public class BuildingTests : EngineTest
     }
 
     [Fact]
-    public void TheBuiltWallTakesTheMobsHitsInsteadOfTheCastleUntilItFalls()
+    public void ABossPointBuildsTheWallThatTheNextWavesMobsHitInsteadOfTheCastle()
     {
         Scene();
-        Wall_Buliding wall = Fixtures.Wall(new Vector3(20, 0, 0), 50);
-        IngameScene.Game.wallbreak.transform.position = new Vector3(20, 0, 0);
-        IngameScene.Game.wallbreak.SetActive(true);   // no wall yet
-        BudilingUI offer = IngameScene.Offer("벽", wall.transform.parent.parent.gameObject);
+        IngameScene.Game.wave_count = 1;
+        Wall_Buliding wall = IngameScene.Game.Wall_B.GetComponent<Wall_Buliding>();
         Fixtures.Start();
         BossCleared();
-        Buy(offer);
+        Buy(IngameScene.Game.buildingGet.transform.Find("벽").GetComponent<BudilingUI>());
         Assert.False(IngameScene.Game.wallbreak.activeSelf);
         Engine.Click(IngameScene.BuildingNext);
 
-        Fixtures.Field();
-        Fixtures.Foe(new Vector3(20, 0, 0.8f), damage: 20, cool: 0.5f);
-        Engine.Run(4);
-        Assert.Equal(-10, wall.hp);
-        Assert.False(wall.transform.parent.gameObject.activeSelf);
-        Assert.True(IngameScene.Game.wallbreak.activeSelf);
+        // The next wave: its mobs stop at the wall and hit it, not the castle behind.
+        Engine.Click(IngameScene.Game.Nextwavebtn.GetComponent<Button>());
+        Engine.Run(40);
+        Assert.InRange(wall.hp, 1, wall.Maxhp - 1);
         Assert.Equal(IngameScene.Game.castleSC.hpMax, IngameScene.Game.castleSC.hp);
     }
 

@@ -84,11 +84,10 @@ public class CombatTests : EngineTest
     public void TheWallFallsToHitsAndShocksOnSwings()
     {
         Fixtures.Fight();
-        Wall_Buliding wall = Fixtures.Wall(new Vector3(0, 0, -10), 50);
-        wall.elepre = IngameScene.Blast("spark");
+        Wall_Buliding wall = IngameScene.Game.Wall_B.GetComponent<Wall_Buliding>();
         wall.transform.parent.parent.gameObject.SetActive(true);
         Assert.False(IngameScene.Game.wallbreak.activeSelf);
-        monster mob = Fixtures.Foe(new Vector3(0, 0, -11), damage: 0);
+        monster mob = Fixtures.Foe(wall.transform.position + new Vector3(0, 0, -1), damage: 0);
         IngameScene.Hero.wallele = true;
         Engine.SetMouseButton(0, true);
         Engine.Run(0.3f);
@@ -97,7 +96,7 @@ public class CombatTests : EngineTest
         GameObject shot = IngameScene.Shot<Attack_Player>("shot");
         for (int i = 0; i < 2; i++)
         {
-            Object.Instantiate(shot, wall.transform.position, Quaternion.identity).GetComponent<Attack_Player>().damage = 30;
+            Object.Instantiate(shot, wall.transform.position, Quaternion.identity).GetComponent<Attack_Player>().damage = 250;
             Engine.Step(2);
         }
         Assert.True(IngameScene.Game.wallbreak.activeSelf);

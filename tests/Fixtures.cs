@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using static IngameScene;
 
 // What tests set up on the host's in-game scene (IngameScene): the scene built with the tutorial done, woken, a fight
-// or the shop under way, foes and units placed, strikes, a ranged mob, a wall, and the sheets a test needs.
+// or the shop under way, foes and units placed, strikes, a ranged mob and the sheets a test needs.
 public static class Fixtures
 {
     // The scene of a stage and hero, the tutorial already done, no gold.
@@ -171,20 +171,5 @@ public static class Fixtures
             mark.AddComponent<MeshRenderer>().sharedMaterial = new Material();
         }
         return mob;
-    }
-
-    // The wall in the map, off until built: the holder (its box the wall's body; the wave start sets it up again) and
-    // the wall that takes the hits (GameManager.Wall_B).
-    public static Wall_Buliding Wall(Vector3 pos, float maxhp)
-    {
-        GameObject building = Obj("WallBuilding", Root, false);
-        GameObject holder = Obj("WallHolder", building.transform);
-        holder.AddComponent<BoxCollider>();
-        holder.transform.position = pos;
-        Wall_Buliding wall = Obj("Wall", holder.transform).AddComponent<Wall_Buliding>();
-        wall.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-        wall.hp = wall.Maxhp = maxhp;
-        Game.Wall_B = wall.gameObject;
-        return wall;
     }
 }

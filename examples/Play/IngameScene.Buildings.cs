@@ -29,6 +29,7 @@ public static partial class IngameScene
         BuildingNext.onClick.AddListener(Game.storeOM_Invoke);
         BuildingNext.onClick.AddListener(() => Game.buildingGet.gameObject.SetActive(false));
         Spires();
+        Wall();
     }
 
     // The spires a point builds, each in the map and off until built: the spire first, then those that grow from it, in
@@ -48,6 +49,23 @@ public static partial class IngameScene
             t.towerboom = Blast("towerboom");
             return Offer(name, t.gameObject, false).gameObject;
         }).ToList();
+    }
+
+    // The wall a point builds, off until built, on the mobs' way before the castle (the broken wall on its spot, where the
+    // mobs stop while it stands): the holder (its box the wall's body; the wave start sets it up again) and the wall that
+    // takes the mobs' hits (GameManager.Wall_B), its shock (Player.wallele) a blast around it.
+    static void Wall()
+    {
+        GameObject building = Obj("WallBuilding", Root, false);
+        GameObject holder = Obj("WallHolder", building.transform);
+        holder.AddComponent<BoxCollider>();
+        holder.transform.position = Game.wallbreak.transform.position = new Vector3(-15, 0, -15);
+        Wall_Buliding wall = Obj("Wall", holder.transform).AddComponent<Wall_Buliding>();
+        wall.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        wall.hp = wall.Maxhp = 500;
+        wall.elepre = Blast("elewall");
+        Game.Wall_B = wall.gameObject;
+        Offer("벽", building);
     }
 
     // An offer on the building panel: a button that runs setOn, building thispre when bought.

@@ -222,7 +222,6 @@ public static partial class IngameScene
         Game.castleSC.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         Game.castleSC.transform.position = new Vector3(-30, 0, -30);   // on the mobs' heading (-135°) from the spawn
         Game.wallbreak.SetActive(true);
-        Game.Wall_B = null;
         Hero.Tower_sliverha = null;
         Game.mobcounttext.gameObject.AddComponent<Febucci.UI.TextAnimator_TMP>();
         Game.monsterDieAU = new[] { new AudioClip() };
