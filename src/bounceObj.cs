@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 // A unit's shot that the hero's swing knocks back along his facing (situation.Bounce items act then).
@@ -26,7 +27,7 @@ public class bounceObj : MonoBehaviour
         maxcount--;
 
         Vector3 dir = GameManager.Instance.player.transform.forward;
-        GameObject mob = thisudo ? ItemManager.Instance.FindClosestEnemyInRange(1000) : null;
+        GameObject mob = thisudo ? GameManager.Instance.NowSpawnmobs.OrderBy(m => Vector3.Distance(m.transform.position, transform.position)).FirstOrDefault() : null;
         if (mob != null)
             dir = mob.transform.position - transform.position;
         dir.y = 0;

@@ -152,6 +152,22 @@ public class UnitTests : EngineTest
     }
 
     [Fact]
+    public void AGuidedThornSwungBackFliesToTheMobNearestIt()
+    {
+        Fixtures.Fight();
+        IngameScene.Units.Unitystate[0].mana = 20;
+        IngameScene.Hero.transform.position = new Vector3(20, 0, 0);
+        Fixtures.Place(Fixtures.Kind<Peyote>(), 0, new Vector3(23, 0, 1.5f), 2);
+        monster near = Fixtures.Foe(new Vector3(23.6f, 0, 0), hp: 1000, damage: 0), centre = Fixtures.Foe(new Vector3(0, 0, 1), hp: 1000, damage: 0);
+        Engine.Run(2.9f);
+        Engine.SetMouseButton(0, true);                  // the level-3 thorn flies at the hero at 3 s
+        Engine.Run(1.5f);
+        Engine.SetMouseButton(0, false);
+        Assert.Equal(460, near.HP);                     // five seeds and the thorn, 90 each
+        Assert.Equal(1000, centre.HP);
+    }
+
+    [Fact]
     public void TheHerosSwingLaunchesARider()
     {
         Fixtures.Fight();
