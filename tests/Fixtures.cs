@@ -120,18 +120,6 @@ public static class Fixtures
     }
 
 
-    // Replaces the item sheet (each row: name, rarity, situation); call after Build, before Start.
-    public static void ItemSheet(params (string name, string rare, string situation)[] rows)
-    {
-        Items.ItemData.Sheet1 = rows.Select(r => new ItemData.Row { Name = r.name, Ex = r.name + "_ex", Rare = r.rare, situation = r.situation }).ToList();
-        Items.items = rows.Select(r => new item { icon = new Sprite { name = r.name } }).ToList();
-    }
-
-    // An item as the sheet holds it, for a hero to be given.
-    public static item Item(string name, situation st, ItemRare rare = ItemRare.Normal) =>
-        new item { Name = name, Ex = name + "_ex", situation = st, Rare = rare, icon = new Sprite { name = name } };
-
-
     // A synergy badge (team or job) with the tooltip it opens: the panel's name, bonus and ability texts, its icon and
     // eight member slots (name text, portrait).
     public static synergyUI Badge(bool isTeam, team t = default, Job j = default, bool store = true)

@@ -5,22 +5,35 @@ using Xunit;
 
 public class ItemTests : EngineTest
 {
-    // The shop scene with this item sheet (Normal items only are drawn unless weights say otherwise).
-    static void Shop(params (string, string, string)[] sheet)
+    // The shop scene, its first card offering `first` (the shop's itemtest pick), Normal items drawn unless weights say
+    // otherwise.
+    static void Shop(string first = "")
     {
         Fixtures.Build();
-        Fixtures.ItemSheet(sheet);
+        IngameScene.Store.itemtest = first;
         IngameScene.ItemWeights(1, 0, 0, 0);
         Fixtures.Start();
         Engine.Step(2);
     }
 
-    // A fight (shop closed, time running) with the hero holding these items.
-    static void FightWith(params item[] items)
+    // The scene's sheet item of this name.
+    static item Item(string name) => IngameScene.Items.items.Find(i => i.Name == name);
+
+    // The shop rolls again with this item on its first card, and the hero buys it.
+    static void Buy(string name)
+    {
+        IngameScene.Store.itemtest = name;
+        IngameScene.Store.ItemSetting();
+        Click(IngameScene.Store.artifactUIs[0]);
+        Click(IngameScene.BuyConfirm);
+    }
+
+    // A fight (shop closed, time running) with the hero holding these items of the sheet.
+    static void FightWith(params string[] items)
     {
         Fixtures.Fight();
         IngameScene.ItemWeights(1, 0, 0, 0);
-        foreach (item i in items) IngameScene.Items.GetItem(i);
+        foreach (string i in items) IngameScene.Items.GetItem(Item(i));
     }
 
     // ---- the item table and getting items ----
@@ -29,34 +42,30 @@ public class ItemTests : EngineTest
     public void TheSheetRowsNameTheItemsWithTheirRarityAndSituation()
     {
         Fixtures.Build();
-        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("방패", "Rare", "Castle_Hit"), ("레이저포", "Legendary", "WaveStart"));
         Fixtures.Start();
-        item shield = IngameScene.Items.items[1];
-        Assert.Equal(new[] { "작은 고기", "방패", "레이저포" }, IngameScene.Items.items.Select(i => i.Name));
-        Assert.Equal(("방패_ex", ItemRare.Rare, situation.Castle_Hit), (shield.Ex, shield.Rare, shield.situation));
-        Assert.Equal((ItemRare.Legendary, situation.WaveStart), (IngameScene.Items.items[2].Rare, IngameScene.Items.items[2].situation));
+        Assert.Equal(IngameScene.ItemRows.Select(r => (r[0], r[0] + "_ex", r[1], r[2])),
+            IngameScene.Items.items.Select(i => (i.Name, i.Ex, i.Rare.ToString(), i.situation.ToString())));
     }
 
     [Fact]
     public void ABoughtItemAppliesItsEffectAndFillsTheFirstInventorySlot()
     {
-        Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
-        IngameScene.Game.castleSC.hpMax = IngameScene.Game.castleSC.hp = 1000;
+        Shop("작은 칼");
         IngameScene.Game.JamSet(5);
-        ArtifactUI card = IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        ArtifactUI card = IngameScene.Store.artifactUIs[0];
         Engine.Click(card.GetComponent<Button>());
         Engine.Click(IngameScene.BuyConfirm);
 
-        Assert.Equal((4000f, 4000f), (IngameScene.Game.castleSC.hp, IngameScene.Game.castleSC.hpMax));
-        Assert.Equal(3, IngameScene.Game.Jam);
+        Assert.Equal(12f, IngameScene.Hero.Now_state.attackdamage, 3);   // the hero's 10 × 1.2
+        Assert.Equal(5 - card.price, IngameScene.Game.Jam);
         Assert.False(card.gameObject.activeSelf);
         itemUI slot = IngameScene.Items.ItemContent.GetChild(0).GetComponent<itemUI>();
-        Assert.Equal("단단한 벽돌", slot.thisitem.Name);
+        Assert.Equal("작은 칼", slot.thisitem.Name);
         Assert.NotSame(card.thisitem, slot.thisitem);
         Assert.True(slot.icon.enabled);
         Assert.Same(card.thisitem.icon, slot.icon.sprite);
         Assert.True(slot.backrare.gameObject.activeSelf);
-        Assert.Equal(IngameScene.Game.ColorHex("#A9A9A9"), slot.backrare.color);
+        Assert.Equal(IngameScene.Game.ColorHex("#00A7AB"), slot.backrare.color);
         itemUI next = IngameScene.Items.ItemContent.GetChild(1).GetComponent<itemUI>();
         Assert.False(next.icon.enabled);
         Assert.Null(next.thisitem);
@@ -65,10 +74,11 @@ public class ItemTests : EngineTest
     [Fact]
     public void ASecondSmallMeatAddsItsOwn200HpOnly()
     {
-        Shop(("작은 고기", "Legendary", "None"));   // no Normal item: every slot offers the meat
+        Shop();
         IngameScene.Game.JamSet(10);
         float hp = IngameScene.Hero.Now_state.hp;
-        foreach (ArtifactUI card in IngameScene.Store.artifactUIs.Take(2)) { Click(card); Click(IngameScene.BuyConfirm); }
+        Buy("작은 고기");
+        Buy("작은 고기");
         Assert.Equal(hp + 400, IngameScene.Hero.Now_state.hp);
     }
 
@@ -76,29 +86,26 @@ public class ItemTests : EngineTest
     public void StartingItemsAreDrawnByRarityWeightWithoutRepeatsAndTakeEffect()
     {
         Fixtures.Build();
-        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("돈뭉치", "Rare", "None"), ("상인의 가계부", "Rare", "Synergy"), ("r3", "Rare", "None"),
-            ("u1", "Unique", "None"));
         IngameScene.ItemWeights(0, 1, 0, 0);
         StartManager.Instance.Start_art = 3;
-        Fixtures.Start();
-        Engine.Step(2);
+        IngameScene.Wake();   // the sheet on the items
+        string[] left = { "낡은 동전", "분쇄자의 망치", "작은 칼" };   // the hero holds every other Rare item
+        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Rare && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
+        Engine.Step(3);
 
-        Assert.Equal(new[] { "r3", "돈뭉치", "상인의 가계부" }, IngameScene.Items.haveitems.Select(i => i.Name).OrderBy(n => n));
-        Assert.Equal(10000, IngameScene.Game.Gold);
-        Assert.True(IngameScene.Game.Item_Merchant);
+        Assert.Equal(left, IngameScene.Items.haveitems.TakeLast(3).Select(i => i.Name).OrderBy(n => n));
+        Assert.Equal(3000, IngameScene.Game.Gold);
+        Assert.True(IngameScene.Game.Item_Crusher);
     }
 
     [Fact]
     public void PriceItemsChangeTheUnitPricesOnDisplay()
     {
-        Fixtures.Build();
-        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("세일", "Rare", "None"), ("고급 용병", "Rare", "None"));
-        IngameScene.ItemWeights(0, 1, 0, 0);
-        Fixtures.Start();
-        Engine.Step(2);
+        Shop();
+        IngameScene.Game.JamSet(10);
         float[] prices = IngameScene.Store.unit_storeui.Select(c => c.price).ToArray();
-        IngameScene.Store.randomGetitem();
-        IngameScene.Store.randomGetitem();
+        Buy("세일");
+        Buy("고급 용병");
         Assert.Equal(prices.Select(p => p * 1.5f), IngameScene.Store.unit_storeui.Select(c => c.price));
         Assert.Equal((prices[0] * 1.5f).ToString(), IngameScene.Store.unit_storeui[0].pricetext.text);
         Assert.True(IngameScene.Store.sale && IngameScene.Store.priceUP);
@@ -107,22 +114,25 @@ public class ItemTests : EngineTest
     [Fact]
     public void TheShopOffersDifferentUnownedItemsAndSmallMeatWhenNoneIsLeft()
     {
-        Shop(("작은 고기", "Legendary", "None"), ("n1", "Normal", "None"), ("n2", "Normal", "None"), ("n3", "Normal", "None"));
-        Assert.Equal(new[] { "n1", "n2", "n3" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
-        Assert.Equal(2, IngameScene.Store.artifactUIs[0].price);
-        IngameScene.Items.GetItem(IngameScene.Items.items[1]);
+        Shop();
+        string[] left = { "단단한 벽돌", "작은 고기", "작은 망치" };   // the hero holds every other Normal item
+        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Normal && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
         IngameScene.Game.JamSet(2);
         IngameScene.Store.itemreroll();
-        Assert.Equal(new[] { "n2", "n3", "작은 고기" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
-        Assert.Equal(5, IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "작은 고기").price);
+        Assert.Equal(left, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
+        Assert.Equal(2, IngameScene.Store.artifactUIs[0].price);
+        IngameScene.Items.GetItem(Item("단단한 벽돌"));
+        IngameScene.Game.JamSet(2);
+        IngameScene.Store.itemreroll();
+        Assert.Equal(new[] { "작은 고기", "작은 고기", "작은 망치" }, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
     }
 
     [Fact]
     public void ARuneAfterTheFirst68ItemsIsOfferedOnlyWithItsSynergy()
     {
         FightWith();
-        IngameScene.Items.items = Enumerable.Range(0, 68).Select(i => Fixtures.Item(i == 0 ? "작은 고기" : "l" + i, situation.None, ItemRare.Legendary))
-            .Append(Fixtures.Item("정비의 룬", situation.Skill)).ToList();
+        IngameScene.ItemWeights(0, 0, 1, 0);
+        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Unique && i.Name != "정비의 룬")) IngameScene.Items.GetItem(i);
         IngameScene.Game.JamSet(4);
         IngameScene.Store.itemreroll();
         Assert.All(IngameScene.Store.artifactUIs, c => Assert.Equal("작은 고기", c.thisitem.Name));
@@ -136,7 +146,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void AnAttackItemDoublesTheKnockbackOfTheHerosSwing()
     {
-        FightWith(Fixtures.Item("강화 타격", situation.attack));
+        FightWith("강화 타격");
         GameObject prefab = IngameScene.Mob();
         prefab.AddComponent<VelocityOnHit>();
         monster m = Fixtures.Foe(IngameScene.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1000, damage: 0, prefab: prefab);
@@ -156,7 +166,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void ASkillRuneShootsHomingCursesWhenItsJobSynergyIsOn()
     {
-        FightWith(Fixtures.Item("저주의 룬", situation.Skill));
+        FightWith("저주의 룬");
         IngameScene.Hero.Luna_Qskillpre.AddComponent<des>();
         IngameScene.Hero.Tower_sliverha = null;   // no tower built
         foreach (int row in new[] { 0, 7, 14, 21, 28 }) Fixtures.Place(IngameScene.UnitPre<Unit>("curser"), row, new Vector3(row - 14, 0, -10));
@@ -174,7 +184,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void APlayerAttackItemSendsASwordWithTheSwing()
     {
-        FightWith(Fixtures.Item("검기 마법", situation.Player_Attack));
+        FightWith("검기 마법");
         Engine.SetMouseButton(0, true);
         Engine.Run(0.4f);
         attack_enemy flying = Object.FindObjectsOfType<attack_enemy>().Single(a => a.name.StartsWith("sword"));
@@ -185,7 +195,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void APlayerHitItemStrengthensAllUnitsUpToTwentyTimes()
     {
-        FightWith(Fixtures.Item("분노", situation.Player_Hit));
+        FightWith("분노");
         GameObject arrow = IngameScene.Shot<Attack_Player>("arrow");
         arrow.GetComponent<Attack_Player>().damage = 1;
         IngameScene.Items.angercount = 19;
@@ -203,7 +213,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void ADashItemHealsTheHero()
     {
-        FightWith(Fixtures.Item("초록 망토", situation.Dash));
+        FightWith("초록 망토");
         IngameScene.Hero.hp = 50;
         Engine.Press(KeyCode.Space);
         Engine.Step(2);
@@ -214,7 +224,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void MobItemsSlowEachSpawnAndMakeTheDeadExplode()
     {
-        FightWith(Fixtures.Item("저주 마법진", situation.enemy_spawn), Fixtures.Item("시체 폭탄", situation.enemy_death));
+        FightWith("저주 마법진", "시체 폭탄");
         monster m = Fixtures.Foe(IngameScene.Hero.transform.position + new Vector3(0, 0, 1.5f), hp: 1, damage: 0, speed: 5);
         Engine.Step();
         Assert.Equal(4f, m.Now_state.speed);
@@ -228,8 +238,8 @@ public class ItemTests : EngineTest
     [Fact]
     public void ABuyUnitItemCopiesTheBoughtUnitOnceAndIsUsedUp()
     {
-        Shop(("작은 고기", "Normal", "None"));
-        IngameScene.Items.GetItem(Fixtures.Item("복제석", situation.Buy_Unit));
+        Shop();
+        IngameScene.Items.GetItem(Item("복제석"));
         IngameScene.Game.Goldset(10000);
         unit_storeui card = IngameScene.Store.unit_storeui.First(c => c.price <= 5000);
         Engine.Click(card.GetComponent<Button>());
@@ -244,7 +254,7 @@ public class ItemTests : EngineTest
     [Fact]
     public void AUnitAttackItemCountsEveryUnitAttack()
     {
-        FightWith(Fixtures.Item("간식", situation.Unit_Attack));
+        FightWith("간식");
         Fixtures.Place(IngameScene.UnitPre<Unit>("u"), 0, new Vector3(0, 0, -5));
         Fixtures.Foe(new Vector3(0, 0, -2), hp: 100000, damage: 0);
         IngameScene.Game.snackcount = 499;
@@ -262,8 +272,8 @@ public class ItemTests : EngineTest
         IngameScene.Game.wave_count = 1;
         Fixtures.Start();
         Engine.Step(2);
-        IngameScene.Items.GetItem(Fixtures.Item("초기 자금", situation.WaveStart));
-        IngameScene.Items.GetItem(Fixtures.Item("레이저포", situation.WaveStart));
+        IngameScene.Items.GetItem(Item("초기 자금"));
+        IngameScene.Items.GetItem(Item("레이저포"));
         IngameScene.Game.riskui.SetActive(true);   // the curse panel
         Engine.Click(IngameScene.Store.Riskuis[0].GetComponent<Button>());
         Engine.Click(IngameScene.Game.NextWavebtn);
@@ -282,6 +292,45 @@ public class ItemTests : EngineTest
         Assert.Equal(1f, IngameScene.Items.D_light.intensity);
     }
 
+    // Every row of the sheet bought in the shop (the picked curse's reward comes with the wave), then a wave with a bought
+    // unit on the board, every synergy on, the hero's swings, a dash and both skills: no script error.
+    [Fact]
+    public void EveryItemOfTheSheetGoesThroughAWave()
+    {
+        Fixtures.Build();
+        Fixtures.Waves(count: 1, hp: 100000);
+        IngameScene.Game.wave_count = 1;
+        Fixtures.Start();
+        Engine.Step(2);
+        IngameScene.Game.JamSet(1000);
+        RiskUI curse = IngameScene.Store.Riskuis[0];
+        foreach (item i in IngameScene.Items.items.Where(i => i.Name != curse.artifactUI_Risks[0].thisitem.Name)) Buy(i.Name);
+        Assert.Equal(IngameScene.Items.items.Count - 1, IngameScene.Items.haveitems.Count);
+        IngameScene.Game.Goldset(100000);
+        IngameScene.Store.boardcheck();
+        Click(IngameScene.Store.unit_storeui[0]);
+        Click(IngameScene.UnitCardConfirm);
+        Click(IngameScene.Board.equnitUIs[0]);
+        IngameScene.Game.riskui.SetActive(true);
+        Click(curse);
+        Click(IngameScene.Game.NextWavebtn);
+        Engine.Run(5f);
+        foreach (synergyJob s in IngameScene.Game.synergyJobs) s.check = true;
+        foreach (synergyteam s in IngameScene.Game.synergyteams) s.check = true;
+        IngameScene.Hero.Statesetting();   // 질주: a dash charge a synergy
+        IngameScene.Hero.PM = false;   // 사기 증진 keeps the hero's swings back
+        Engine.SetMouseButton(0, true);
+        Engine.Run(1f);
+        Engine.SetMouseButton(0, false);
+        Engine.Press(KeyCode.Space);
+        Engine.Run(0.5f);
+        Engine.Press(KeyCode.Q);
+        Engine.Run(0.5f);
+        Engine.Press(KeyCode.Mouse1);
+        Engine.Run(13f);
+        Assert.True(IngameScene.Items.laser_item.activeSelf);   // 레이저포 fires 15 s into the wave
+    }
+
     // ---- tooltips ----
 
     [Fact]
@@ -289,9 +338,9 @@ public class ItemTests : EngineTest
     {
         PlayerPrefs.SetInt("localcount", 2);
         Engine.AddString("MyTable", "단단한 벽돌", "en", "Hard brick");
-        Shop(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"));
+        Shop("단단한 벽돌");
         ItemManager im = IngameScene.Items;
-        ArtifactUI card = IngameScene.Store.artifactUIs.First(c => c.thisitem.Name == "단단한 벽돌");
+        ArtifactUI card = IngameScene.Store.artifactUIs[0];
         Engine.PointerEnter(card.gameObject);
         Assert.True(im.ItemExuiUI.activeSelf);
         Assert.Equal(("Hard brick", "단단한 벽돌_ex"), (im.itemnametext.text, im.itemextext.text));

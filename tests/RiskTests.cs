@@ -5,9 +5,6 @@ using Xunit;
 
 public class RiskTests : EngineTest
 {
-    static readonly (string, string, string)[] Sheet = new[] { "작은 고기", "n1", "n2", "n3", "n4", "n5", "n6", "n7", "n8", "n9" }
-        .Select(n => (n, "Normal", "None")).Append(("r1", "Rare", "None")).ToArray();
-
     // The handicap each curse sets on GameManager, by its place in the curse sheet (three tiers of nine curses).
     static readonly string[] Fields = { "spawn_C", "HP_C", "Fast_C", "Time_C_Check", "fog_C_Check", "rush_C_Check", "gravit_C", "Pool_C", "Mana_C" };
     static readonly float[][] Values =
@@ -23,7 +20,6 @@ public class RiskTests : EngineTest
     public void OpeningTheShopDealsACurseOfEachTierWithOneToThreeDifferentRewards()
     {
         Fixtures.Build();
-        Fixtures.ItemSheet(Sheet);
         IngameScene.ItemWeights(0, 1, 0, 0);
         Fixtures.Start();
         Engine.Step(2);
@@ -51,18 +47,17 @@ public class RiskTests : EngineTest
     public void RewardsSkipOwnedAndOfferedItemsAndFallBackToSmallMeat()
     {
         Fixtures.Build();
-        Fixtures.ItemSheet(Sheet.Take(6).ToArray());   // 작은 고기 and n1..n5
         IngameScene.ItemWeights(1, 0, 0, 0);
         Fixtures.Start();
         Engine.Step(2);
         var offered = IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).ToList();
-        IngameScene.Items.GetItem(IngameScene.Items.items.First(i => !offered.Contains(i.Name)));
+        var left = IngameScene.Items.items.Where(i => i.Rare == ItemRare.Normal && !offered.Contains(i.Name)).ToList();
+        foreach (item i in left.Skip(2)) IngameScene.Items.GetItem(i);   // the hero holds all but two the cards don't show
         IngameScene.Store.riskset_();
 
         var rewards = IngameScene.Store.Riskuis.SelectMany(r => r.artifactUI_Risks.Where(a => a.gameObject.activeSelf)).Select(a => a.thisitem.Name).ToList();
-        var left = IngameScene.Items.items.Select(i => i.Name).Except(offered).Except(IngameScene.Items.haveitems.Select(i => i.Name)).ToList();
-        Assert.Equal(left, rewards.Take(left.Count));
-        Assert.All(rewards.Skip(left.Count), n => Assert.Equal("작은 고기", n));
+        Assert.Equal(left.Take(2).Select(i => i.Name).OrderBy(n => n), rewards.Take(2).OrderBy(n => n));
+        Assert.All(rewards.Skip(2), n => Assert.Equal("작은 고기", n));
     }
 
     [Fact]
@@ -70,12 +65,14 @@ public class RiskTests : EngineTest
     {
         Fixtures.Build();
         Fixtures.Waves(count: 1);
-        Fixtures.ItemSheet(("작은 고기", "Normal", "None"), ("단단한 벽돌", "Normal", "None"), ("n2", "Normal", "None"), ("n3", "Normal", "None"),
-            ("n4", "Normal", "None"), ("n5", "Normal", "None"), ("n6", "Normal", "None"), ("r1", "Rare", "None"));
         IngameScene.ItemWeights(0, 1, 0, 0);
         IngameScene.Game.wave_count = 1;
         Fixtures.Start();
         Engine.Step(2);
+        string[] left = { "작은 고기", "작은 망치", "단단한 벽돌", "전사의 검", "영웅의 망토", "가벼운 화살" };   // the six rewards
+        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Normal && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
+        int held = IngameScene.Items.haveitems.Count;
+        IngameScene.Store.riskset_();
         IngameScene.Game.castleSC.hpMax = 1000;
         IngameScene.Game.riskui.SetActive(true);   // the curse panel
         RiskUI card = IngameScene.Store.Riskuis.First(r => r.artifactUI_Risks.Any(a => a.gameObject.activeSelf && a.thisitem.Name == "단단한 벽돌"));
@@ -87,14 +84,14 @@ public class RiskTests : EngineTest
         Assert.False(card.Selectui.activeSelf);
         Assert.True(IngameScene.Store.Riskuis[0].Selectui.activeSelf && IngameScene.Store.Riskuis[1].Selectui.activeSelf);
         Assert.True(IngameScene.Game.NextWavebtn.interactable);
-        Assert.Empty(IngameScene.Items.haveitems);
+        Assert.Equal(held, IngameScene.Items.haveitems.Count);
 
         Engine.Click(IngameScene.Game.NextWavebtn);
         Engine.Step(2);
-        Assert.Equal(card.artifactUI_Risks.Where(a => a.gameObject.activeSelf).Select(a => a.thisitem.Name), IngameScene.Items.haveitems.Select(i => i.Name));
+        Assert.Equal(card.artifactUI_Risks.Where(a => a.gameObject.activeSelf).Select(a => a.thisitem.Name), IngameScene.Items.haveitems.Skip(held).Select(i => i.Name));
         Assert.Equal(4000f, IngameScene.Game.castleSC.hpMax);
         Assert.Equal(Expected(risk), Handicap(risk));
-        Assert.NotSame(card.artifactUI_Risks[0].thisitem, IngameScene.Items.haveitems[0]);
+        Assert.NotSame(card.artifactUI_Risks[0].thisitem, IngameScene.Items.haveitems[held]);
         Assert.Equal(card.thisrisk.Name, IngameScene.Game.riskexName.text);
         Assert.Same(card.thisrisk.img, IngameScene.Game.riskimg.sprite);
     }

@@ -9,11 +9,11 @@ public static partial class IngameScene
 {
     public static Button BuyConfirm;
 
-    // The inventory grid (slots with icon and rarity frame), the shop's item weights (Normal, Rare, Unique, Legendary),
-    // the item cards' and curse cards' buttons.
+    // The inventory grid (a slot a row of the sheet, with icon and rarity frame), the shop's item weights (Normal, Rare,
+    // Unique, Legendary), the item cards' and curse cards' buttons.
     public static void ItemParts()
     {
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < ItemRows.Length; i++)
         {
             var slot = Obj("ItemSlot" + i, Items.ItemContent).AddComponent<itemUI>();
             slot.icon = Obj("icon", slot.transform).AddComponent<Image>();

@@ -96,12 +96,60 @@ public static partial class IngameScene
         }).ToList();
     }
 
-    // The item sheet: a few items of each rarity (the shop's fallback "작은 고기" among them), none with an effect.
+    // The item sheet: a row for each item ItemManager.itemPower names, under the situation whose switch names it (저승의 룬
+    // the shop's rune), the rarities in turn from the shop's fallback "작은 고기". The shop's cards offer the first 68 rows
+    // and past them only the runes, awakenings and memories whose synergy or unit is on: those come last.
     public static readonly string[][] ItemRows =
     {
-        new[] { "작은 고기", "Normal", "None" }, new[] { "n1", "Normal", "None" }, new[] { "n2", "Normal", "None" }, new[] { "n3", "Normal", "None" },
-        new[] { "r1", "Rare", "None" }, new[] { "r2", "Rare", "None" }, new[] { "r3", "Rare", "None" },
-        new[] { "u1", "Unique", "None" }, new[] { "u2", "Unique", "None" }, new[] { "l1", "Legendary", "None" }, new[] { "l2", "Legendary", "None" },
+        new[] { "작은 고기", "Normal", "None" }, new[] { "작은 칼", "Rare", "None" }, new[] { "작은 신발", "Unique", "None" },
+        new[] { "작은 화살", "Legendary", "None" }, new[] { "작은 망치", "Normal", "None" }, new[] { "작은 망토", "Rare", "None" },
+        new[] { "낡은 깃발", "Unique", "None" }, new[] { "작은 마나석", "Legendary", "None" }, new[] { "단단한 벽돌", "Normal", "None" },
+        new[] { "파동", "Rare", "None" }, new[] { "증원", "Unique", "None" }, new[] { "질주", "Legendary", "None" }, new[] { "전사의 검", "Normal", "None" },
+        new[] { "도적의 신발", "Rare", "None" }, new[] { "궁수의 화살", "Unique", "None" }, new[] { "성기사의 망치", "Legendary", "None" },
+        new[] { "영웅의 망토", "Normal", "None" }, new[] { "마력의 깃발", "Rare", "None" }, new[] { "마나 원석", "Unique", "None" },
+        new[] { "심판의 검", "Legendary", "None" }, new[] { "사기 증진", "Normal", "None" }, new[] { "전설상점", "Rare", "None" },
+        new[] { "돈뭉치", "Unique", "None" }, new[] { "던전영혼 검", "Legendary", "None" }, new[] { "번개 마법", "Normal", "None" },
+        new[] { "메테오", "Rare", "None" }, new[] { "날카로운 칼", "Unique", "None" }, new[] { "신속한 신발", "Legendary", "None" },
+        new[] { "가벼운 화살", "Normal", "None" }, new[] { "묵직한 망치", "Rare", "None" }, new[] { "마법망토", "Unique", "None" },
+        new[] { "왕국 깃발", "Legendary", "None" }, new[] { "큰 마나석", "Normal", "None" }, new[] { "낡은 동전", "Rare", "None" },
+        new[] { "게시판", "Unique", "None" }, new[] { "발굴 삽", "Legendary", "None" }, new[] { "신병", "Normal", "None" }, new[] { "파티 고용", "Rare", "None" },
+        new[] { "솔로", "Unique", "None" }, new[] { "과속", "Legendary", "None" }, new[] { "이사", "Normal", "None" }, new[] { "화염구", "Rare", "None" },
+        new[] { "푸른 불", "Unique", "None" }, new[] { "방출기", "Legendary", "None" }, new[] { "마법사", "Normal", "None" }, new[] { "검사", "Rare", "None" },
+        new[] { "드루이드", "Unique", "None" }, new[] { "세일", "Legendary", "None" }, new[] { "고급 용병", "Normal", "None" },
+        new[] { "천사의 링", "Rare", "None" }, new[] { "바이킹의 망치", "Unique", "None" }, new[] { "물약상인의 포션", "Legendary", "None" },
+        new[] { "수리공의 렌치", "Normal", "None" }, new[] { "대포알", "Rare", "None" }, new[] { "용병의 권총", "Unique", "None" },
+        new[] { "강화 타격", "Legendary", "attack" }, new[] { "마력 지팡이", "Normal", "Bounce" }, new[] { "복제 지팡이", "Rare", "Bounce" },
+        new[] { "복제석", "Unique", "Buy_Unit" }, new[] { "방패", "Legendary", "Castle_Hit" }, new[] { "초록 망토", "Normal", "Dash" },
+        new[] { "붉은 망토", "Rare", "Dash" }, new[] { "시체 폭탄", "Unique", "enemy_death" }, new[] { "저주 마법진", "Legendary", "enemy_spawn" },
+        new[] { "약점 공격", "Normal", "enemy_spawn" }, new[] { "회심의 일격", "Rare", "enemy_spawn" }, new[] { "검기 마법", "Unique", "Player_Attack" },
+        new[] { "화살", "Legendary", "Player_Attack" }, new[] { "충격파", "Normal", "Player_Attack" }, new[] { "거대 충격파", "Rare", "Player_Attack" },
+        new[] { "쌍검 마법", "Unique", "Player_Attack" }, new[] { "분노", "Legendary", "Player_Hit" }, new[] { "상인의 가계부", "Normal", "Synergy" },
+        new[] { "분쇄자의 망치", "Rare", "Synergy" }, new[] { "정비사의 랜치", "Unique", "Synergy" }, new[] { "전사의 투구", "Legendary", "Synergy" },
+        new[] { "속도광의 바퀴", "Normal", "Synergy" }, new[] { "이계의 별", "Rare", "Synergy" }, new[] { "연주자의 음표", "Unique", "Synergy" },
+        new[] { "함정부품", "Legendary", "Synergy" }, new[] { "황야의 보석", "Normal", "Synergy" }, new[] { "이상한 돌", "Rare", "Synergy" },
+        new[] { "저주사의 마법", "Unique", "Synergy" }, new[] { "초월자의 힘", "Legendary", "Synergy" }, new[] { "판타지 마나", "Normal", "Synergy" },
+        new[] { "질주의 룬", "Rare", "Synergy" }, new[] { "슬레이어의 투자", "Unique", "Synergy" }, new[] { "방랑자의 폭탄", "Legendary", "Synergy" },
+        new[] { "정화자의 망치", "Normal", "Synergy" }, new[] { "기관사의 총알", "Rare", "Synergy" }, new[] { "작은기사의 정신", "Unique", "Synergy" },
+        new[] { "귀신들린차의 엔진", "Legendary", "Synergy" }, new[] { "간식", "Normal", "Unit_Attack" }, new[] { "보호막", "Rare", "WaveStart" },
+        new[] { "초기 자금", "Unique", "WaveStart" }, new[] { "레이저포", "Legendary", "WaveStart" }, new[] { "괴물소환", "Normal", "WaveStart" },
+        new[] { "보석주머니", "Rare", "WaveStart" }, new[] { "대규모 방출", "Unique", "WaveStart" }, new[] { "저주각성", "Legendary", "None" },
+        new[] { "상인각성", "Normal", "None" }, new[] { "분쇄각성", "Rare", "None" }, new[] { "정비각성", "Unique", "None" },
+        new[] { "전사각성", "Legendary", "None" }, new[] { "속도각성", "Normal", "None" }, new[] { "초월각성", "Rare", "None" },
+        new[] { "저승각성", "Unique", "None" }, new[] { "던전각성", "Legendary", "None" }, new[] { "판타지각성", "Normal", "None" },
+        new[] { "이계각성", "Rare", "None" }, new[] { "연주각성", "Unique", "None" }, new[] { "함정각성", "Legendary", "None" },
+        new[] { "황야각성", "Normal", "None" }, new[] { "기사각성", "Rare", "None" }, new[] { "이상현상각성", "Unique", "None" },
+        new[] { "질투 영혼의 기억", "Legendary", "None" }, new[] { "천사의 기억", "Normal", "None" }, new[] { "질주 영혼의 기억", "Rare", "None" },
+        new[] { "상점주인의 기억", "Unique", "None" }, new[] { "바이킹의 기억", "Legendary", "None" }, new[] { "슬레이어의 기억", "Normal", "None" },
+        new[] { "대장장이의 기억", "Rare", "None" }, new[] { "물약상인의 기억", "Unique", "None" }, new[] { "방랑자의 기억", "Legendary", "None" },
+        new[] { "저주마녀의 기억", "Normal", "None" }, new[] { "수리공의 기억", "Rare", "None" }, new[] { "정화자의 기억", "Unique", "None" },
+        new[] { "하루의 기억", "Legendary", "None" }, new[] { "가시함정의 기억", "Normal", "None" }, new[] { "대포의 기억", "Rare", "None" },
+        new[] { "용병의 기억", "Unique", "None" }, new[] { "기관사의 기억", "Legendary", "None" }, new[] { "작은 기사의 기억", "Normal", "None" },
+        new[] { "귀신들린차의 기억", "Rare", "None" }, new[] { "기묘한 표지판의 기억", "Unique", "None" }, new[] { "저주의 룬", "Legendary", "Skill" },
+        new[] { "상인의 룬", "Normal", "Skill" }, new[] { "분쇄의 룬", "Rare", "Skill" }, new[] { "정비의 룬", "Unique", "Skill" },
+        new[] { "전사의 룬", "Legendary", "Skill" }, new[] { "속도의 룬", "Normal", "Skill" }, new[] { "초월의 룬", "Rare", "Skill" },
+        new[] { "저승의 룬", "Unique", "Skill" }, new[] { "던전의 룬", "Legendary", "Skill" }, new[] { "판타지 룬", "Normal", "Skill" },
+        new[] { "이계의 룬", "Rare", "Skill" }, new[] { "연주의 룬", "Unique", "Skill" }, new[] { "함정의 룬", "Legendary", "Skill" },
+        new[] { "황야의 룬", "Normal", "Skill" }, new[] { "기사의 룬", "Rare", "Skill" }, new[] { "이상한 룬", "Unique", "Skill" },
     };
 
     // The curse sheet: nine curses a tier, three tiers.
@@ -236,8 +284,8 @@ public static partial class IngameScene
         Hero.Luna_Qskill_coolMax = Hero.Solar_Qskill_coolMax = 1;
         Hero.Luna_Mouseskill_coolMax = Hero.Solar_Mouseskill_coolMax = 0.5f;
         foreach (GameObject g in new[] { Hero.dasheff.gameObject, Hero.Solar_Qskillpre }) if (g.GetComponent<AudioSource>() == null) g.AddComponent<AudioSource>();
-        // The dash charges' icons.
-        Children(Hero.Dash_manager, 3);
+        // The dash charges' icons, as many as he can have: 2, the cloaks' 1 + 3 + 2 and 질주's one a synergy (7 jobs, 9 teams).
+        Children(Hero.Dash_manager, 24);
         foreach (Transform d in Hero.Dash_manager.transform) Children(d.gameObject, 3);
 
         Shop();
