@@ -233,16 +233,16 @@ public class BoardTests : EngineTest
     {
         Board();
         Give(3); Give(17); Give(2, 1); Give(11); Give(2, 2);
-        unitUI inv = B.unitUIs.First(u => u.thisUnit.name == "unit11");
+        unitUI inv = B.unitUIs.First(u => u.thisUnit.name == "상점주인");
         Click(inv);
-        Assert.Equal("unit11", B.Exui.Name.text);
+        Assert.Equal("상점주인", B.Exui.Name.text);
         Assert.True(B.Exui.EQBtn.activeSelf);
         Assert.False(B.Exui.UN_eq.activeSelf);
         Assert.Equal("판매1500G", B.sellgold.text);
 
         B.invenarray();
         var order = Enumerable.Range(0, 6).Select(i => B.invencon.transform.GetChild(i).GetComponent<unitUI>().thisUnit).ToList();
-        Assert.Equal(new[] { "unit17", "unit11", "unit2", "unit2", "unit3", "" }, order.Select(u => u.name));
+        Assert.Equal(new[] { "용병", "상점주인", "unit2", "unit2", "unit3", "" }, order.Select(u => u.name));
         Assert.Equal(2, order[2].Lv);
 
         B.Selectui_fusion();
@@ -349,13 +349,13 @@ public class BoardTests : EngineTest
         synergyUI badge = Fixtures.Badge(true, team.던전);
         Fixtures.Start();
         Engine.Step(2);
-        IngameScene.Game.nowUnits.Add(IngameScene.Units.Unitystate[10]);   // unit10: 던전
+        IngameScene.Game.nowUnits.Add(IngameScene.Units.Unitystate[10]);   // 슬레이어: 던전
         Engine.PointerEnter(badge.gameObject);
 
         Assert.True(badge.S_UI.activeSelf);
         Assert.Equal("던전", badge.S_Name.text);
         Assert.Equal("던전 공격력+ 20%", badge.S_State.text);
-        Assert.Equal(new[] { "unit1", "unit10", "unit19", "unit28" }, badge.S_Char.Where(m => m.activeSelf).Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+        Assert.Equal(new[] { "unit1", "슬레이어", "unit19", "unit28" }, badge.S_Char.Where(m => m.activeSelf).Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
         Assert.Equal(Color.white, badge.S_Char[1].transform.GetChild(1).GetComponent<Image>().color);
         Assert.NotEqual(Color.white, badge.S_Char[0].transform.GetChild(1).GetComponent<Image>().color);
         Assert.Equal("badge", badge.Icon.sprite.name);

@@ -112,6 +112,18 @@ public class ItemTests : EngineTest
     }
 
     [Fact]
+    public void TheShopkeepersMemoryDoublesTheShopkeepersAttack()
+    {
+        Shop();
+        IngameScene.Game.JamSet(5);
+        Unit shopkeeper = Fixtures.Place(Fixtures.Kind<storeman>(), 11, new Vector3(0, 0, -5));   // row 11: 상점주인
+        Engine.Step();
+        Assert.Equal(10f, shopkeeper.Now_state.attackdamage);
+        Buy("상점주인의 기억");
+        Assert.Equal((20f, 50f), (shopkeeper.Now_state.attackdamage, shopkeeper.Now_state.mana));
+    }
+
+    [Fact]
     public void TheShopOffersDifferentUnownedItemsAndSmallMeatWhenNoneIsLeft()
     {
         Shop();

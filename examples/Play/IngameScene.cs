@@ -80,14 +80,15 @@ public static partial class IngameScene
         }).ToList();
     }
 
-    // The unit table: 30 units, 20 always offered (common, rare, legendary) and 10 boss-rush ones (bosses).
+    // The unit table: 30 units, 20 always offered (common, rare, legendary) and 10 boss-rush ones (bosses); the rows the
+    // code finds by name carry it (슬레이어 a slayer, 상점주인 a storeman, 기관사 a MerryGold, 용병 a Peyote).
     public static List<Unitstate> UnitTable()
     {
         var teams = (team[])Enum.GetValues(typeof(team));
         var jobs = (Job[])Enum.GetValues(typeof(Job));
         return Enumerable.Range(0, 30).Select(i => new Unitstate
         {
-            name = "unit" + i,
+            name = i switch { 10 => "슬레이어", 11 => "상점주인", 16 => "기관사", 17 => "용병", _ => "unit" + i },
             rare = i >= 20 ? rare.보스 : i < 10 ? rare.일반 : i < 16 ? rare.희귀 : rare.전설,
             team = teams[i % teams.Length],
             Job = jobs[i % jobs.Length],
