@@ -120,6 +120,12 @@ public static class Fixtures
     }
 
 
+    // The hero holds every item of the scene's sheet of this rarity but these, so the shop and curses draw from them.
+    public static void HoldAllBut(ItemRare rare, params string[] names)
+    {
+        foreach (item i in Items.items.Where(i => i.Rare == rare && !names.Contains(i.Name))) Items.GetItem(i);
+    }
+
     // A synergy badge (team or job) with the tooltip it opens: the panel's name, bonus and ability texts, its icon and
     // eight member slots (name text, portrait).
     public static synergyUI Badge(bool isTeam, team t = default, Job j = default, bool store = true)

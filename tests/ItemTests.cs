@@ -90,7 +90,7 @@ public class ItemTests : EngineTest
         StartManager.Instance.Start_art = 3;
         IngameScene.Wake();   // the sheet on the items
         string[] left = { "낡은 동전", "분쇄자의 망치", "작은 칼" };   // the hero holds every other Rare item
-        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Rare && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
+        Fixtures.HoldAllBut(ItemRare.Rare, left);
         Engine.Step(3);
 
         Assert.Equal(left, IngameScene.Items.haveitems.TakeLast(3).Select(i => i.Name).OrderBy(n => n));
@@ -128,7 +128,7 @@ public class ItemTests : EngineTest
     {
         Shop();
         string[] left = { "단단한 벽돌", "작은 고기", "작은 망치" };   // the hero holds every other Normal item
-        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Normal && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
+        Fixtures.HoldAllBut(ItemRare.Normal, left);
         IngameScene.Game.JamSet(2);
         IngameScene.Store.itemreroll();
         Assert.Equal(left, IngameScene.Store.artifactUIs.Select(c => c.thisitem.Name).OrderBy(n => n));
@@ -144,7 +144,7 @@ public class ItemTests : EngineTest
     {
         FightWith();
         IngameScene.ItemWeights(0, 0, 1, 0);
-        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Unique && i.Name != "정비의 룬")) IngameScene.Items.GetItem(i);
+        Fixtures.HoldAllBut(ItemRare.Unique, "정비의 룬");
         IngameScene.Game.JamSet(4);
         IngameScene.Store.itemreroll();
         Assert.All(IngameScene.Store.artifactUIs, c => Assert.Equal("작은 고기", c.thisitem.Name));

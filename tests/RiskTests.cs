@@ -70,7 +70,7 @@ public class RiskTests : EngineTest
         Fixtures.Start();
         Engine.Step(2);
         string[] left = { "작은 고기", "작은 망치", "단단한 벽돌", "전사의 검", "영웅의 망토", "가벼운 화살" };   // the six rewards
-        foreach (item i in IngameScene.Items.items.Where(i => i.Rare == ItemRare.Normal && !left.Contains(i.Name))) IngameScene.Items.GetItem(i);
+        Fixtures.HoldAllBut(ItemRare.Normal, left);
         int held = IngameScene.Items.haveitems.Count;
         IngameScene.Store.riskset_();
         IngameScene.Game.castleSC.hpMax = 1000;
