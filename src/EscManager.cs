@@ -42,8 +42,9 @@ public class EscManager : MonoBehaviour
         // count.
         localcount = PlayerPrefs.GetInt("localcount");
         localtext.text = LocalizationSettings.AvailableLocales.Locales[localcount].LocaleName;
-        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[localcount];
+        // localset looks the texts up in the locale they show now, then selects the saved one.
         localset(localcount);
+        LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[localcount];
     }
     private void Start()
     {

@@ -480,9 +480,10 @@ public class Mainmanager : MonoBehaviour
 
     public void skipstory()
     {
-        // Hides panels 0 to storycount-1; the panel at index storycount, shown by the last
-        // finished step, is not in this range.
-        for(int a = 0; a<storycount; a++)
+        // The story's running tweens stop, so no finished fade later shows a panel or counts past
+        // the last one; every panel is hidden.
+        foreach (Graphic g in storyui.GetComponentsInChildren<Graphic>(true)) g.DOKill();
+        for(int a = 0; a<storyui.transform.childCount; a++)
         {
             storyui.transform.GetChild(a).gameObject.SetActive(false);
         }

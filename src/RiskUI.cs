@@ -322,14 +322,16 @@ public class RiskUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
     Color saveco;
     public void OnPointerEnter(PointerEventData eventData)
     {
-        // Saves the colour before fading; leaving mid-fade saves a partly faded colour, which exit
-        // then restores.
-        saveco= Selectui.transform.GetChild(0).GetComponent<Image>().color;
+        // Saves the colour before fading; a fade still running is stopped and the colour saved
+        // before it stays, so a quick hover never saves a partly faded one.
+        if (Selectui.transform.GetChild(0).GetComponent<Image>().DOKill() == 0)
+            saveco= Selectui.transform.GetChild(0).GetComponent<Image>().color;
         Selectui.transform.GetChild(0).GetComponent<Image>().DOColor(Color.clear, 0.5f);
     }
 
     public void OnPointerExit(PointerEventData eventData)
     {
+        Selectui.transform.GetChild(0).GetComponent<Image>().DOKill();
         Selectui.transform.GetChild(0).GetComponent<Image>().DOColor(saveco, 0.5f);
     }
 }

@@ -37,8 +37,11 @@ public class TimelineSafeBoot : MonoBehaviour
         if (!ValidateAndFixBindings()) {
             // 심각한 바인딩 문제면 Timeline 실행 자체를 중지
             StopDirectorSafely();
-            // Throwing aborts the rest of Awake, so the temporarily activated objects stay active
-            // and the stopped handler is never hooked.
+            // Throwing aborts the rest of Awake, so the temporarily activated objects are switched
+            // back off first; the stopped handler is never hooked.
+            foreach (var go in _tempActivated)
+                if (go) go.SetActive(false);
+            _tempActivated.Clear();
             throw new System.Exception("[TimelineSafeBoot] 타임라인 바인딩 오류. 콘솔 로그 확인");
         }
 

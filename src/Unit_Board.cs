@@ -116,7 +116,7 @@ public class Unit_Board : MonoBehaviour
                                     // Frame color by rarity; rarities not listed here, such as 보스,
                                     // keep whatever color the slot had before.
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -143,7 +143,7 @@ public class Unit_Board : MonoBehaviour
                                 {
                                     
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -169,7 +169,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Fantasy[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -193,7 +193,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Otherworld[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -217,7 +217,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Performer[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -241,7 +241,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Trap[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -265,7 +265,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Wilderness[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -292,7 +292,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Knight[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -316,7 +316,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Anomalous_phenomenon[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -347,7 +347,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Curse[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -373,7 +373,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Merchant[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -398,7 +398,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Crusher[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -423,7 +423,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Mechanic[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -447,7 +447,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Warrior[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -472,7 +472,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Speedster[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -496,7 +496,7 @@ public class Unit_Board : MonoBehaviour
                                 switch (UnitManager.Instance.Transcendence[i].rare)
                                 {
                                     case rare.일반:
-                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                        S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                         break;
                                     case rare.희귀:
                                         S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -841,7 +841,9 @@ public class Unit_Board : MonoBehaviour
     /// </summary>
     public void UnEQ()
     {
-
+        // With every inventory slot taken the unit stays on the board, where it isn't lost.
+        if (unitUIs.Find(obj => obj.thisUnit.name == string.Empty) == null)
+            return;
         // Reads select_unitUI.unit_pre without a null check, so this must only be called on a slot
         // that has a placed prefab.
         GameManager.Instance.nowunits_Pre.Remove(select_unitUI.unit_pre.GetComponent<Unit>());

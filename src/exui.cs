@@ -98,7 +98,7 @@ public class exui : MonoBehaviour
             {
                 case rare.일반:
                     tle.color = GameManager.Instance.ColorHex("#FFFFFF");
-                    back.color = GameManager.Instance.ColorHex("#FD9D9D9");
+                    back.color = GameManager.Instance.ColorHex("#D9D9D9");
                     break;
                 case rare.희귀:
                     tle.color = GameManager.Instance.ColorHex("#00DAFF");

@@ -293,6 +293,8 @@ public class fusionManager : MonoBehaviour
         beforestarone.SetActive(false);
         beforestartwo.SetActive(false);
 
+        // The preview shows the first filled slot's unit; slot one may have been released.
+        Unitstate unit = unitUI_one.thisUnit ?? unitUI_two.thisUnit ?? unitUI_three.thisUnit;
         string after_ex = "";
         string before_ex = "";
 
@@ -302,32 +304,32 @@ public class fusionManager : MonoBehaviour
         // The attack multiplier is (Lv + 1) squared. With attackpower 10 at Lv 0, the "after" side
         // shows 10 and the "before" side shows 40. At Lv 1 they show 40 and 90. Other levels leave
         // both multipliers at 0 and hide the stars.
-        switch (unitUI_one.thisUnit.Lv)
+        switch (unit.Lv)
         {
             case 0:
-                after_ex = unitUI_one.thisUnit.ActiveEx;
-                before_ex = unitUI_one.thisUnit.ActiveEx_2;
+                after_ex = unit.ActiveEx;
+                before_ex = unit.ActiveEx_2;
                 after_multiple = 1;
                 before_multiple = 4;
                 afterstarone.SetActive(true);
                 beforestarone.SetActive(true);
                 break;
             case 1:
-                after_ex = unitUI_one.thisUnit.ActiveEx_2;
-                before_ex = unitUI_one.thisUnit.ActiveEx_3;
+                after_ex = unit.ActiveEx_2;
+                before_ex = unit.ActiveEx_3;
                 after_multiple = 4;
                 before_multiple = 9;
                 afterstartwo.SetActive(true);
                 beforestartwo.SetActive(true);
                 break;
         }
-        afterskillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unitUI_one.thisUnit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
+        afterskillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
         afterskillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", after_ex, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
-        afterattack.text = (unitUI_one.thisUnit.attackpower * after_multiple).ToString();
+        afterattack.text = (unit.attackpower * after_multiple).ToString();
 
-        beforeskillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unitUI_one.thisUnit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
+        beforeskillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
         beforeskillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", before_ex, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
-        beforeattack.text = (unitUI_one.thisUnit.attackpower * before_multiple).ToString();
+        beforeattack.text = (unit.attackpower * before_multiple).ToString();
     }
     public void fusionGo()
     {

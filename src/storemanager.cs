@@ -5,6 +5,8 @@ using TMPro;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System;
+using System.Linq;
+using DG.Tweening;
 using Debug = UnityEngine.Debug;
 
 public class storemanager : MonoBehaviour
@@ -35,8 +37,8 @@ public class storemanager : MonoBehaviour
             }
         }
         // stage() is deferred slightly, presumably so the managers it reads are set up first;
-        // Invoke runs on scaled time, so it won't fire while timeScale is 0.
-        Invoke("stage", 0.01f);
+        // the delay runs on unscaled time, as the shop opens with timeScale at 0.
+        DOVirtual.DelayedCall(0.01f, stage);
     }
     public void stage()
     {
@@ -461,10 +463,9 @@ public class storemanager : MonoBehaviour
             
             }
             Unitstate ransUnit = states[UnityEngine.Random.Range(0, states.Count)].DeepCopy();
-            // Re-rolling for unique names only happens with more than 4 candidates; smaller pools
-            // can show duplicates. The while loop would not end if every candidate were already
-            // shown.
-            if (states.Count > 4)
+            // Re-rolling for unique names only happens with more than 4 distinct candidates (a unit
+            // may be listed twice); smaller pools can show duplicates.
+            if (states.Select(obj => obj.name).Distinct().Count() > 4)
             {
                 while (select_units.Find(obj => obj.name == ransUnit.name) != null)
                 {

@@ -136,7 +136,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.The_afterlife[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -162,7 +162,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Dungeon[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -184,7 +184,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Fantasy[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -205,7 +205,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Otherworld[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -226,7 +226,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Performer[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -247,7 +247,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Trap[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -268,7 +268,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Wilderness[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -289,7 +289,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Knight[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -310,7 +310,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Anomalous_phenomenon[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -338,7 +338,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Curse[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -359,7 +359,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Merchant[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -380,7 +380,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Crusher[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -401,7 +401,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Mechanic[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -422,7 +422,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Warrior[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -443,7 +443,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Speedster[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -464,7 +464,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Transcendence[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -545,8 +545,8 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     /// <summary>
     /// Selection-driven counterpart of select(), opened by EventSystem focus regardless of the
-    /// store or inventory flags. It follows the same reset, fill, and highlight order, but it does
-    /// not write S_State, so the bonus line keeps the text from whichever badge last wrote it.
+    /// store or inventory flags. It follows the same reset, fill, and highlight order, bonus line
+    /// included.
     /// </summary>
     public void OnSelect(BaseEventData eventData)
     {
@@ -562,6 +562,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
         if (thisteam)
         {
+            S_State.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", team.ToString(), LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount], 0) + " " + LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "공격력", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount], 0) + "+ 20%";
             switch (team)
             {
                 case team.저승:
@@ -573,7 +574,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.The_afterlife[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -593,7 +594,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Dungeon[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -615,7 +616,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Fantasy[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -636,7 +637,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Otherworld[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -657,7 +658,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Performer[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -678,7 +679,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Trap[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -699,7 +700,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Wilderness[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -720,7 +721,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Knight[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -741,7 +742,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Anomalous_phenomenon[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -757,6 +758,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         }
         else
         {
+            S_State.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", job.ToString(), LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount], 0) + " " + LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "공격력", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount], 0) + "+ 20%";
             switch (job)
             {
                 case Job.저주:
@@ -768,7 +770,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Curse[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -789,7 +791,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Merchant[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -810,7 +812,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Crusher[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -831,7 +833,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Mechanic[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -852,7 +854,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Warrior[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -873,7 +875,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Speedster[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");
@@ -894,7 +896,7 @@ public class synergyUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         switch (UnitManager.Instance.Transcendence[i].rare)
                         {
                             case rare.일반:
-                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#FD9D9D9");
+                                S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#D9D9D9");
                                 break;
                             case rare.희귀:
                                 S_Char[i].GetComponent<Image>().color = GameManager.Instance.ColorHex("#99D8D9");

@@ -9,8 +9,8 @@ public class uilockeff : MonoBehaviour
         if (uiGraphic == null)
         {
             uiGraphic = GetComponent<Graphic>();
-            // Works on a copy of the Graphic so the material changes do not reach the original.
-            uiGraphic = Instantiate(uiGraphic);
+            // Works on a copy of the material so the changes do not reach the shared original.
+            uiGraphic.material = Instantiate(uiGraphic.material);
         }
     }
     void Update()

@@ -77,6 +77,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             rare_one.SetActive(false);
             rare_two.SetActive(false);
             rare_three.SetActive(false);
+            rare_four.SetActive(false);
         }
         switch (thisUnit.rare)
         {

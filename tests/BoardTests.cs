@@ -146,7 +146,10 @@ public class BoardTests : EngineTest
             Assert.Null(inv.C_unitUI);
         }
         IngameScene.Game.twosa = true;   // one sale at 5000
-        Click(Give(0));
+        unitUI common = Give(0);   // in the slot the boss left
+        Assert.False(common.rare_four.activeSelf);
+        Assert.True(common.rare_one.activeSelf);
+        Click(common);
         B.Sell();
         Click(Give(0));
         B.Sell();
@@ -331,6 +334,11 @@ public class BoardTests : EngineTest
         Click(fm.unitUI_three);   // give the odd one back
         Assert.Null(fm.unitUI_three.thisUnit);
         Assert.False(Twin(c).fusioncheck);
+        Click(fm.unitUI_one);   // slot one given back too: the preview shows slot two's unit
+        Click(Twin(b));
+        Assert.True(fm.after.activeSelf);
+        Assert.Equal("10", fm.afterattack.text);
+        Click(Twin(a));
         Click(Twin(Give(2, 1)));   // same name, another level
         Assert.True(fm.notfuone.activeSelf);
 
@@ -356,6 +364,7 @@ public class BoardTests : EngineTest
         Assert.Equal("던전", badge.S_Name.text);
         Assert.Equal("던전 공격력+ 20%", badge.S_State.text);
         Assert.Equal(new[] { "unit1", "슬레이어", "unit19", "unit28" }, badge.S_Char.Where(m => m.activeSelf).Select(m => m.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+        Assert.Equal(new Color(217 / 255f, 217 / 255f, 217 / 255f), badge.S_Char[0].GetComponent<Image>().color);   // a common unit's light grey
         Assert.Equal(Color.white, badge.S_Char[1].transform.GetChild(1).GetComponent<Image>().color);
         Assert.NotEqual(Color.white, badge.S_Char[0].transform.GetChild(1).GetComponent<Image>().color);
         Assert.Equal("badge", badge.Icon.sprite.name);
@@ -368,6 +377,9 @@ public class BoardTests : EngineTest
         Engine.Step();
         Engine.PointerEnter(job.gameObject);   // only shop and inventory badges open on hover
         Assert.False(job.S_UI.activeSelf);
+        Engine.Select(job.gameObject);   // focus opens it with its own bonus line
+        Assert.Equal("상인 공격력+ 20%", job.S_State.text);
+        Engine.Deselect();
         Click(job);
         Assert.Equal("상인", job.S_Name.text);
         Assert.True(job.S_UI.activeSelf);

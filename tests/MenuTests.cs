@@ -43,8 +43,9 @@ public class MenuTests : EngineTest
         Engine.AddString("MyTable", "start", "es", "Empezar");
         Engine.AddString("MyTable", "start", "zh-Hans", "开始");
         PlayerPrefs.SetInt("localcount", 8);
+        TextMeshProUGUI label = TitleScene.Txt("StartLabel", null, "开始");   // in the scene as made, in the first locale
         Mainmanager main = TitleTests.Title();
-        TextMeshProUGUI label = TitleScene.Txt("StartLabel", main.btn.transform, "Empezar");
+        Assert.Equal("Empezar", label.text);   // the saved language relabels it at start
         Click("Options");
 
         Click("LanguagePlus");
@@ -128,11 +129,13 @@ public class MenuTests : EngineTest
     {
         Transform canvas = Canvas();
         Image lockImage = TitleScene.Img("Lock", canvas);
-        lockImage.material = new Material();
+        Material shared = lockImage.material = new Material();
         lockImage.gameObject.AddComponent<uilockeff>();
         Time.timeScale = 0;
         Engine.Run(1f);
         Assert.Equal(Time.unscaledTime, lockImage.material.GetFloat("_UnscaledTime"), 3);
+        Assert.Equal(0, shared.GetFloat("_UnscaledTime"));   // on its own copy, no copy of the object
+        Assert.Null(GameObject.Find("Lock(Clone)"));
 
         int rebuilds = canvas.GetComponent<Canvas>().rebuilds;
         GameObject fix = TitleScene.Obj("Panel", canvas, false);

@@ -23,6 +23,7 @@ public class ShopTests : EngineTest
         Engine.Step(2);
 
         Assert.Equal(0, Time.timeScale);
+        Assert.True(IngameScene.Store.stagecheckui.transform.GetChild(0).GetChild(0).gameObject.activeSelf);   // wave 0 marked, Luna's
         foreach (unit_storeui card in IngameScene.Store.unit_storeui)
         {
             Assert.NotEqual(rare.보스, card.thisunit.rare);
@@ -67,6 +68,13 @@ public class ShopTests : EngineTest
         Weights(0, 0, 0);   // no weight at all: common
         IngameScene.Store.setting();
         Assert.All(IngameScene.Store.unit_storeui, c => Assert.Equal(rare.일반, c.thisunit.rare));
+
+        // The legendary shop: three legendaries share a job and a team with the units, each listed twice; the five cards
+        // take them, some twice.
+        IngameScene.Store.L_store = true;
+        foreach (int row in new[] { 16, 17, 18 }) IngameScene.Game.nowUnits.Add(IngameScene.Units.Unitystate[row]);
+        IngameScene.Store.setting();
+        Assert.All(IngameScene.Store.unit_storeui, c => Assert.Contains(c.thisunit.name, new[] { "기관사", "용병", "unit18" }));
     }
 
     [Fact]
