@@ -16,9 +16,10 @@ public class CamController : MonoBehaviour
     void Update()
     {
         // Each frame this vector is overwritten with just this frame's step, so it holds a delta,
-        // not a position.
+        // not a position; the start height is no step.
         currentPosition.z = Input.GetAxis("Horizontal") * -speed * Time.deltaTime;
         currentPosition.x = Input.GetAxis("Vertical") * speed * Time.deltaTime;
+        currentPosition.y = 0;
 
         this.transform.Translate(currentPosition, Space.Self);
 

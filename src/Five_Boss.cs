@@ -50,7 +50,9 @@ public class Five_Boss : Boss
 
     private void OnEnable() 
     {
-        StartCoroutine(Startpatton());
+        // Disabling only this script leaves a running pattern going, so it is stopped first.
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // Combo 0 is skills 0 then 1, combo 1 is skills 0 then 2, and combo 2 is skill 3 alone.
         // This needs at least three combos and four skills.
         bosscombos[0].bossskills[0] = bossskills[0];

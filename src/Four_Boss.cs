@@ -41,7 +41,9 @@ public class Four_Boss : Boss
 
     private void OnEnable() 
     {
-        StartCoroutine(Startpatton());
+        // Disabling only this script leaves a running pattern going, so it is stopped first.
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // Combo 0 is skills 0, 1. Combo 1 is 2, 0, 2, 0, 2, so it needs five slots. Combo 2 is 0,
         // 0, 3.
         bosscombos[0].bossskills[0] = bossskills[0];

@@ -12,7 +12,8 @@ public class Four_Boss_skillone : MonoBehaviour
     }
     private void OnDisable() {
         // Any disable, including destruction, fires eight projectiles 45° apart, one unit up, each
-        // carrying this object's damage.
+        // carrying this object's damage; not while its scene is being unloaded.
+        if (!gameObject.scene.isLoaded) return;
         for(int i = 0; i<8; i++)
         {
             GameObject _skill01 = Instantiate(skillpre, this.transform.position +  new Vector3(0, 1, 0), Quaternion.Euler(0, 45 * i, 0));

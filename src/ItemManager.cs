@@ -793,7 +793,7 @@ public class ItemManager : MonoBehaviour
                                     GameObject skillob = Instantiate(store_skill,
                                         GameManager.Instance.player.transform.position + new Vector3(0, 1f, 0),
                                         GameManager.Instance.player.transform.rotation *
-                                        Quaternion.Euler(0f, (360 / Rcount) * i, 0f));
+                                        Quaternion.Euler(0f, (360f / Rcount) * i, 0f));
                                     skillob.GetComponent<attack_enemy>().damage =
                                         GameManager.Instance.player.Now_state.attackdamage;
                                     skillob.GetComponent<Rigidbody>().AddForce(skillob.transform.forward * 800f);
@@ -913,7 +913,7 @@ public class ItemManager : MonoBehaviour
                                 // be at least dashcount_Max.
                                 for (int i = 0; i < GameManager.Instance.player.Now_state.dashcount_Max; i++)
                                 {
-                                    GameManager.Instance.player.Dash_manager.transform.GetChild(i).GetChild(1)
+                                    GameManager.Instance.player.Dash_manager.transform.GetChild(i).GetChild(2)
                                         .GetComponent<Image>()
                                         .fillAmount = 0;
                                 }
@@ -923,7 +923,7 @@ public class ItemManager : MonoBehaviour
                                           GameManager.Instance.player.dashcount);
                                      i++)
                                 {
-                                    GameManager.Instance.player.Dash_manager.transform.GetChild(i).GetChild(1)
+                                    GameManager.Instance.player.Dash_manager.transform.GetChild(i).GetChild(2)
                                         .GetComponent<Image>()
                                         .fillAmount = 1f;
                                 }

@@ -255,14 +255,14 @@ public class Player : MonoBehaviour
     public float dashtimeMax = 5;
     public void dashui_Reset()
     {
-        // This refills dashes to the truncated maximum and clears the fill overlay (child 1) on
+        // This refills dashes to the truncated maximum and clears the fill overlay (child 2) on
         // each active icon.
         dashcount = (int)Now_state.dashcount_Max;
         for (int i = 0; i < Dash_manager.transform.childCount; i++)
         {
             if (i < Now_state.dashcount_Max)
             {
-                Dash_manager.transform.GetChild(i).GetChild(1).GetComponent<Image>().fillAmount = 0;
+                Dash_manager.transform.GetChild(i).GetChild(2).GetComponent<Image>().fillAmount = 0;
             }
         }
     }
@@ -538,13 +538,13 @@ public class Player : MonoBehaviour
                 damage = 0;
             }
 
-            // When star is set, damage only goes through if the caller passes start = true.
-            // Otherwise both conditions fire only when star is false.
+            // When star is set, damage only goes through if the caller passes start = true; a hit
+            // is applied once either way.
             if (!star)
             {
                 StartCoroutine(damage_CalculateCo(damageobj, damage,playerhit));
             }
-            if (start)
+            else if (start)
             {
                 StartCoroutine(damage_CalculateCo(damageobj, damage, playerhit));
             }
@@ -1532,9 +1532,10 @@ public class Player : MonoBehaviour
                     else
                     {
                         Vector3 _direction = new Vector3(Horizonia, 0, vertical);
-                        // LookRotation with a zero vector cannot turn. This is reached only when a
-                        // pad attack started from buttons with the stick idle.
-                        transform.rotation = Quaternion.LookRotation(_direction);
+                        // LookRotation with a zero vector cannot turn, so a pad attack started
+                        // from buttons with the stick idle keeps the hero's facing.
+                        if (_direction != Vector3.zero)
+                            transform.rotation = Quaternion.LookRotation(_direction);
                     }
 
                 }

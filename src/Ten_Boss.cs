@@ -45,8 +45,8 @@ public class Ten_Boss : Boss
 
                 if (twopage)
                 {
-                    skilltwopre_slash.SetActive(true);
-                    skilltwopre_slash.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+                    skilltwopre_slash_two.SetActive(true);
+                    skilltwopre_slash_two.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
                     // i = -1, 0, 1 gives three shots at -45, 0 and +45 degrees around the boss's
                     // facing.
                     for (int i = -1; i < 2; i++)
@@ -72,11 +72,13 @@ public class Ten_Boss : Boss
         
     }
     /// <summary>
-    /// Disabling the object stops this coroutine, so it is started again on each enable.
+    /// Disabling the object stops this coroutine, so it is started again on each enable; disabling
+    /// only this script does not, so a pattern still running is stopped first.
     /// </summary>
     private void OnEnable()
     {
-        StartCoroutine(Startpatton());
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // Fixed combo table as indexes into bossskills: combo 0 = 1,0,1; combo 1 = 0,2; combo 2 =
         // 3,3,3. bosscombos needs at least three entries with room for these slots. Combo 1's
         // third slot keeps whatever it already held.
@@ -142,8 +144,8 @@ public class Ten_Boss : Boss
     {
         if (twopage)
         {
-            skilltwopre_slash.SetActive(true);
-            skilltwopre_slash.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            skilltwopre_slash_two.SetActive(true);
+            skilltwopre_slash_two.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             for (int i =-1;i<2;i++)
             {
                 GameObject skillobj = Instantiate(skilltwopre_two, transform.position, transform.rotation);
@@ -182,7 +184,7 @@ public class Ten_Boss : Boss
             pre.transform.localScale = Vector3.zero;
             pre.transform.DOScale(a, 1).OnComplete(() =>
             {
-                pre.transform.DORotate(pre.transform.eulerAngles + new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
+                pre.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
                     Destroy(pre);
                 });
@@ -195,7 +197,7 @@ public class Ten_Boss : Boss
             pres.transform.localScale = Vector3.zero;
             pres.transform.DOScale(a2, 1).OnComplete(() =>
             {
-                pres.transform.DORotate(pres.transform.eulerAngles + new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
+                pres.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
                     Destroy(pres);
                 });
@@ -210,7 +212,7 @@ public class Ten_Boss : Boss
             pre.transform.localScale = Vector3.zero;
             pre.transform.DOScale(a, 1).OnComplete(() =>
             {
-                pre.transform.DORotate(pre.transform.eulerAngles + new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
+                pre.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
                     Destroy(pre);
                 });

@@ -32,7 +32,9 @@ public class Three_Boss : Boss
     }
     private void OnEnable()
     {
-        StartCoroutine(Startpatton());
+        // Disabling only this script leaves a running pattern going, so it is stopped first.
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // Combos are rebuilt on every enable, overwriting inspector values; each bosscombos array
         // must already hold at least 4, 2 and 6 entries.
         bosscombos[0].bossskills[0] = bossskills[1];

@@ -58,6 +58,12 @@ public class Tower : MonoBehaviour
                 // s turn completes.
                 thePo.transform.DOLookAt(new Vector3(target.position.x, thePo.transform.position.y, target.position.z), 0.1f,AxisConstraint.None).OnComplete(() =>
                 {
+                    // A target destroyed during the turn gets no shot, and the tower looks again.
+                    if (target == null)
+                    {
+                        attacknow = false;
+                        return;
+                    }
                     Attack(target);
                 });
             }

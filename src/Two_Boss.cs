@@ -34,7 +34,9 @@ public class Two_Boss : Boss
     }
     private void OnEnable()
     {
-        StartCoroutine(Startpatton());
+        // Disabling only this script leaves a running pattern going, so it is stopped first.
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // Combos are rebuilt from bossskills on every enable; bossskills needs at least 4 entries
         // and bosscombos at least 3.
         bosscombos[0].bossskills[0] = bossskills[3];

@@ -121,7 +121,7 @@ public class des : MonoBehaviour
         {
             // Pulls toward the player at 10 units per second, but only within 7 units.
             if (Vector3.Distance(player.transform.position, transform.position) < 7)
-                transform.Translate((player.transform.position-transform.position).normalized*10*Time.deltaTime);
+                transform.Translate((player.transform.position-transform.position).normalized*10*Time.deltaTime, Space.World);
         }
     }
     /// <summary>

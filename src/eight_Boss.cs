@@ -44,8 +44,10 @@ public class eight_Boss : Boss
 
     private void OnEnable()
     {
-        // Coroutines stop on disable, so each enable starts the pattern again.
-        StartCoroutine(Startpatton());
+        // Coroutines stop when the object goes inactive, not when this script is disabled, so a
+        // pattern still running is stopped before each enable starts it again.
+        StopCoroutine("Startpatton");
+        StartCoroutine("Startpatton");
         // This needs at least 4 bossskills and 3 combos with 3, 2 and 3 slots.
         bosscombos[0].bossskills[0] = bossskills[1];
         bosscombos[0].bossskills[1] = bossskills[1];

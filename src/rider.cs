@@ -183,23 +183,20 @@ public class rider : Unit
         }
         GetComponent<Rigidbody>().linearVelocity = Vector3.zero;
 
-            // LookAt takes a world point, so this aims at the reflected direction measured from
-            // the world origin, not from the unit.
-            transform.LookAt(new Vector3(reflectVelocity.x, 0, reflectVelocity.z));
+            // LookAt takes a world point, so the reflected direction is measured from the unit.
+            transform.LookAt(transform.position + new Vector3(reflectVelocity.x, 0, reflectVelocity.z));
             // Int Random.Range excludes the max, so the jitter is -3..2 degrees; it breaks up
             // repeated identical bounce paths.
             transform.rotation *= Quaternion.Euler(0f, Random.Range(-3, 3), 0f);
         
     }
     /// <summary>
-    /// Reflects the stored heading ridpos, not the passed positions, and stores the result as the
-    /// next heading, so successive bounces chain.
+    /// Reflects the unit's heading (the way it rushes), not the passed positions, and stores the
+    /// result in ridpos.
     /// </summary>
     public Vector3 reflection_da(Vector3 incidentVector, Vector3 collisionVector, Collision col)
     {
-        // ridpos starts at zero, where normalized stays zero, so the first bounce yields zero
-        // until a heading exists.
-        Vector3 ReflectVector = ridpos;
+        Vector3 ReflectVector = transform.forward;
         ReflectVector = new Vector3(ReflectVector.x, 0, ReflectVector.z);
         Vector3 reflectVector = Vector3.Reflect(ReflectVector.normalized, col.contacts[0].normal);
         ridpos = reflectVector.normalized;

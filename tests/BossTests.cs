@@ -154,6 +154,26 @@ public class BossTests : EngineTest
     }
 
     [Fact]
+    public void TenBossSweepsItsBladesAHalfTurnInEitherPhase()
+    {
+        Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();
+        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
+        Scene(9, pre.gameObject);
+        Ten_Boss boss = (Ten_Boss)BossWave();
+        boss.target = new GameObject("aim").transform;
+        boss.target.position = boss.transform.position + new Vector3(10, 0, 0);   // it faces +x
+        boss.skillthree();
+        boss.twopage = true;
+        boss.skillthree();   // two blades, back to back
+        Engine.Run(2.95f);   // grown in 1 s, then near the end of the 2 s turn
+        float[] X(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name + "(Clone)").Select(t => t.forward.x).OrderBy(x => x).ToArray();
+        Assert.Equal(-1, X("skillthreepre").Single(), 1);   // a half turn from +x
+        float[] two = X("skillthreepre_two");
+        Assert.Equal(-1, two[0], 1);
+        Assert.Equal(1, two[1], 1);
+    }
+
+    [Fact]
     public void AStrikeOnFourBossWithItsSkillFourOnCountsOnce()
     {
         Scene(3);

@@ -60,6 +60,26 @@ public class BuildingTests : EngineTest
     }
 
     [Fact]
+    public void ASpireWhoseMobFallsWhileItTurnsLooksForTheNext()
+    {
+        Fixtures.Fight();
+        Tower spire = IngameScene.Game.buildingGet.transform.Find("첨탑").GetComponent<BudilingUI>().thisBuilding.thispre.GetComponent<Tower>();
+        spire.gameObject.SetActive(true);
+        monster ghoul = Fixtures.Foe(new Vector3(5, 0, 5), damage: 0);
+        ghoul.ghoul = true;   // gone at once when it dies
+        spire.AttackCool = spire.AttackCool_Max;
+        Engine.Step();        // the spire turns to it
+        Assert.True(spire.attacknow);
+        Fixtures.Strike(ghoul, 1000);
+        Engine.Run(0.2f);
+        Assert.True(ghoul == null);
+        Assert.False(spire.attacknow);
+        monster next = Fixtures.Foe(new Vector3(5, 0, 5), damage: 0);
+        Engine.Run(1.5f);
+        Assert.True(next.HP < 100);
+    }
+
+    [Fact]
     public void HoverOrSelectShowsTheOffersTextsAndLeavingClearsThem()
     {
         Scene();

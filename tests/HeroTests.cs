@@ -138,9 +138,12 @@ public class HeroTests : EngineTest
         Hit(40);
         Assert.Equal(60, hero.hp);
         Assert.False(hero.No_Hit);
+        hero.damage_Calculate(shot, 20, false, true);   // a hit its caller lets through counts once too
+        Engine.Run(0.4f);
+        Assert.Equal(40, hero.hp);
         IngameScene.Game.synergyJobs.Find(j => j.job == Job.전사).check = true;
         Hit(40);
-        Assert.Equal(40, hero.hp);
+        Assert.Equal(20, hero.hp);
         Hit(100);
         Assert.Equal(40, hero.hp);                   // revived with 2 x 20% of 100
         Assert.False(IngameScene.Game.GameoverUI.activeSelf);
@@ -173,6 +176,11 @@ public class HeroTests : EngineTest
         Engine.SetMouseButton(0, false);
         Engine.Run(1);
         Engine.SetAxis("RightStickHorizontal", 1);      // the right stick swings toward itself
+        Engine.Run(0.3f);
+        Assert.Equal(90, IngameScene.Hero.transform.eulerAngles.y, 1);
+        Engine.SetAxis("RightStickHorizontal", 0);
+        Engine.Run(1);
+        Engine.Hold(KeyCode.JoystickButton2, true);     // a pad button swings with the stick idle: the facing stays
         Engine.Run(0.3f);
         Assert.Equal(90, IngameScene.Hero.transform.eulerAngles.y, 1);
     }

@@ -19,12 +19,14 @@ public class SampleTests : EngineTest
     public void CamControllerMovesOnTheAxesAndTurnsWithQAndE()
     {
         CamController cam = new GameObject("Cam").AddComponent<CamController>();
+        cam.transform.position = new Vector3(0, 5, 0);
         cam.speed = 2; cam.rotSpeed = 90;
         Engine.SetAxis("Vertical", 1);
         Engine.SetAxis("Horizontal", 1);
         Engine.Run(1);
         Assert.Equal(2, cam.transform.position.x, 1);
         Assert.Equal(-2, cam.transform.position.z, 1);
+        Assert.Equal(5, cam.transform.position.y);   // it keeps its height
 
         Engine.SetAxis("Vertical", 0);
         Engine.SetAxis("Horizontal", 0);

@@ -171,13 +171,15 @@ public class UnitTests : EngineTest
     public void TheHerosSwingLaunchesARider()
     {
         Fixtures.Fight();
-        rider unit = Fixtures.Place(Fixtures.Kind<rider>(), 0, new Vector3(0, 0, 2));
+        rider unit = Fixtures.Place(Fixtures.Kind<rider>(), 0, new Vector3(1.5f, 0, 2));
         monster mob = Fixtures.Foe(new Vector3(3, 0, 10), damage: 0);
         mob.GetComponent<BoxCollider>().size = new Vector3(6, 2, 4);
         Engine.SetMouseButton(0, true);
         Engine.Run(0.5f);
         Assert.True(unit.rushStart);
         Assert.Equal(90, mob.HP);
+        Assert.True(unit.transform.forward.z < -0.9f);   // it bounced back off the mob's face, its rush reflected
+        Assert.True(Vector3.Dot(unit.transform.forward, unit.transform.position.normalized) > -0.96f);   // not turned to the world's centre
     }
 
     [Fact]

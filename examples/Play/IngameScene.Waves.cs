@@ -207,7 +207,7 @@ public static partial class IngameScene
             3 => StageBoss<Four_Boss>(new[] { 2, 5, 3 }, on: "skillfourpre", first: "skillthreepre"),
             4 => StageBoss<Five_Boss>(new[] { 2, 2, 1 }, on: "skillonepre skillthreepre skillfourpre", first: "skilltwopre"),
             7 => StageBoss<eight_Boss>(new[] { 3, 2, 3 }, on: "skillonepre skillthreepre skillfourpre"),
-            9 => StageBoss<Ten_Boss>(new[] { 3, 2, 3 }, on: "skilltwopre_slash", rain: "skilltwopre skilltwopre_two"),
+            9 => StageBoss<Ten_Boss>(new[] { 3, 2, 3 }, on: "skilltwopre_slash skilltwopre_slash_two", rain: "skilltwopre skilltwopre_two"),
             _ => BossMob<Boss>("boss"),
         };
         for (int i = 0; i < b.bosscombos?.Length; i++) b.bosscombos[i].cooltime_Max = 2 * i + 2;

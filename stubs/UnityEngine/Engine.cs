@@ -51,7 +51,7 @@ namespace UnityEngine
             version++;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); delayed.Clear(); pending.Clear(); scenes.Clear(); Exceptions.Clear();
             sceneToLoad = null; fixedAccum = 0;
-            SceneManagement.SceneManager.active = new SceneManagement.Scene { name = "" };
+            SceneManagement.SceneManager.active = new SceneManagement.Scene { name = "", isLoaded = true };
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1; Time.fixedDeltaTime = 0.02f; Time.frameCount = 0;
             Random.InitState(0);
@@ -253,9 +253,10 @@ namespace UnityEngine
             {
                 string name = sceneToLoad;
                 sceneToLoad = null;
+                SceneManagement.SceneManager.active.isLoaded = false;
                 foreach (GameObject g in objects.ToArray())
                     if (g.tf.parentTf == null && !g.keep && !g.asset) DestroyNow(g);
-                SceneManagement.SceneManager.active = new SceneManagement.Scene { name = name };
+                SceneManagement.SceneManager.active = new SceneManagement.Scene { name = name, isLoaded = true };
                 if (scenes.TryGetValue(name, out Action build)) build();
             }
         }

@@ -30,6 +30,7 @@ namespace UnityEngine
         public Transform transform => tf;
         public GameObject gameObject => this;
         public bool activeSelf => active;
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.active;
         public bool activeInHierarchy => !destroyed && active && (tf.parentTf is null ? !asset : tf.parentTf.go.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -115,7 +116,8 @@ namespace UnityEngine
     {
         internal GameObject go;
         public GameObject gameObject => go;
-        public Transform transform => go?.tf;
+        // A destroyed component's transform can't be read, as in Unity.
+        public Transform transform => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : go?.tf;
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
         public T GetComponent<T>() => go.GetComponent<T>();
@@ -139,5 +141,10 @@ namespace UnityEngine
         }
         internal bool awoken, started;
         public bool isActiveAndEnabled => on && go != null && go.activeInHierarchy;
+    }
+
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }

@@ -8,11 +8,13 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
+        // False while the scene's objects are being destroyed by a load.
+        public bool isLoaded { get; internal set; }
     }
 
     public static class SceneManager
     {
-        internal static Scene active = new Scene { name = "" };
+        internal static Scene active = new Scene { name = "", isLoaded = true };
         public static Scene GetActiveScene() => active;
         // Objects not kept with DontDestroyOnLoad are destroyed at the end of the frame; the host builds the named scene.
         public static void LoadScene(string name) => Engine.sceneToLoad = name;
