@@ -29,6 +29,15 @@ public class BossTests : EngineTest
         return G.NowSpawnmobs.Single().GetComponent<Boss>();
     }
 
+    // The boss wave of a stage whose boss's combos all wait, so only what a test calls acts.
+    static T IdleBoss<T>(int stage) where T : Boss
+    {
+        T pre = IngameScene.BossPrefab(stage).GetComponent<T>();
+        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
+        Scene(stage, pre.gameObject);
+        return (T)BossWave();
+    }
+
     static IEnumerable<string> Skills(Boss b) => b.anim.triggers.Where(t => t.StartsWith("skill"));
 
     static int Clones(string name) => UnityEngine.Object.FindObjectsOfType<Transform>(true).Count(t => t.name == name + "(Clone)");
@@ -70,10 +79,7 @@ public class BossTests : EngineTest
     [Fact]
     public void ABossPunishesAHeroWhoKeepsAway()
     {
-        Two_Boss pre = IngameScene.BossPrefab(1).GetComponent<Two_Boss>();
-        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
-        Scene(1, pre.gameObject);
-        Two_Boss boss = (Two_Boss)BossWave();
+        Two_Boss boss = IdleBoss<Two_Boss>(1);
         boss.Default_state.speed = 0;
         boss.Statesetting();
         Engine.Run(4.5f); // 3 s, then every 0.5 s: eight rings round the far hero
@@ -156,10 +162,7 @@ public class BossTests : EngineTest
     [Fact]
     public void TenBossSweepsItsBladesAHalfTurnInEitherPhase()
     {
-        Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();
-        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
-        Scene(9, pre.gameObject);
-        Ten_Boss boss = (Ten_Boss)BossWave();
+        Ten_Boss boss = IdleBoss<Ten_Boss>(9);
         boss.target = new GameObject("aim").transform;
         boss.target.position = boss.transform.position + new Vector3(10, 0, 0);   // it faces +x
         boss.skillthree();
@@ -187,10 +190,7 @@ public class BossTests : EngineTest
     [Fact]
     public void TenBossRisesIntoItsSecondPhaseAtItsFirstDeath()
     {
-        Ten_Boss pre = IngameScene.BossPrefab(9).GetComponent<Ten_Boss>();
-        foreach (bossCombo c in pre.bosscombos) c.cooltime_Max = 99;
-        Scene(9, pre.gameObject);
-        Ten_Boss boss = (Ten_Boss)BossWave();
+        Ten_Boss boss = IdleBoss<Ten_Boss>(9);
         Fixtures.Strike(boss, 1000);
         Engine.Run(0.2f);
         Assert.True(boss.twopage && boss.twopageing && boss.Mujua);
