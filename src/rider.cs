@@ -17,7 +17,6 @@ public class rider : Unit
     public GameObject rusheff;
     public Vector3 spawnpos;
     bool endcheck;
-    Vector3 ridpos;
     /// <summary>
     /// Runs on every enable, so spawnpos is re-captured from wherever the object sits at that
     /// moment.
@@ -191,15 +190,13 @@ public class rider : Unit
         
     }
     /// <summary>
-    /// Reflects the unit's heading (the way it rushes), not the passed positions, and stores the
-    /// result in ridpos.
+    /// Reflects the unit's heading (the way it rushes), not the passed positions.
     /// </summary>
     public Vector3 reflection_da(Vector3 incidentVector, Vector3 collisionVector, Collision col)
     {
         Vector3 ReflectVector = transform.forward;
         ReflectVector = new Vector3(ReflectVector.x, 0, ReflectVector.z);
         Vector3 reflectVector = Vector3.Reflect(ReflectVector.normalized, col.contacts[0].normal);
-        ridpos = reflectVector.normalized;
         return reflectVector.normalized;
     }
     protected override void Skill(GameObject target)
