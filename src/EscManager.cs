@@ -269,11 +269,11 @@ public class EscManager : MonoBehaviour
 
         if (locale != null)
         {
-            var test = LocalizationSettings.StringDatabase.GetTable("MyTable");
+            var table = LocalizationSettings.StringDatabase.GetTable("MyTable");
 
-            if (test != null)
+            if (table != null)
             {
-                foreach (var item in test.Values)
+                foreach (var item in table.Values)
                 {
                     if (item.GetLocalizedString(locale) == text)
                     {

@@ -63,7 +63,7 @@ public class Mainmanager : MonoBehaviour
     {
         PlayerPrefs.SetInt("tutostart_", 1);
     }
-    public void bossrush(int stagecheck)
+    public void bossrush(int stage)
     {
         // Child index 3 of each of the ten stage buttons is the selection marker; all are cleared
         // so only the chosen stage shows one.
@@ -71,9 +71,9 @@ public class Mainmanager : MonoBehaviour
         {
             weaponbtn.transform.GetChild(a).GetChild(3).gameObject.SetActive(false);
         }
-        weaponbtn.transform.GetChild(stagecheck).GetChild(3).gameObject.SetActive(true);
-        // stagecheck indexes both the button child and StartManager.stage, so it must be 0 to 9.
-        StartManager.Instance.stage = stagecheck;
+        weaponbtn.transform.GetChild(stage).GetChild(3).gameObject.SetActive(true);
+        // stage indexes both the button child and StartManager.stage, so it must be 0 to 9.
+        StartManager.Instance.stage = stage;
         StartManager.Instance.selectweapon = true;
         rushselectgo.interactable = true;
     }
@@ -191,13 +191,13 @@ public class Mainmanager : MonoBehaviour
     }
     void AllButton() 
     { 
-        foreach (Button btn in Resources.FindObjectsOfTypeAll<Button>()) 
+        foreach (Button button in Resources.FindObjectsOfTypeAll<Button>()) 
         { 
-            if (btn.name != "Castleheal" && btn.name != "weapon" && btn.GetComponent<notcolorchage>() == null) 
+            if (button.name != "Castleheal" && button.name != "weapon" && button.GetComponent<notcolorchage>() == null) 
             { 
-                ColorBlock cb = btn.colors; 
+                ColorBlock cb = button.colors; 
                 cb.selectedColor = new Color(0.4f, 1.0f, 0.4f, 1.0f); 
-                btn.colors = cb; 
+                button.colors = cb; 
             } 
         }
     }
