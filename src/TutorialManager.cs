@@ -86,14 +86,14 @@ public class TutorialManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Counts each distinct fusion index only once, so repeated calls with the same a do nothing; a
-    /// must be 0, 1 or 2. The panel opens when all three have been seen.
+    /// Counts each distinct fusion index only once, so repeated calls with the same index do nothing;
+    /// index must be 0, 1 or 2. The panel opens when all three have been seen.
     /// </summary>
-    public void tufusion(int a)
+    public void tufusion(int index)
     {
-        if (!fucheck[a])
+        if (!fucheck[index])
         {
-            fucheck[a] = true;
+            fucheck[index] = true;
             fu_count++;
             if(fu_count > 2)
             {
@@ -288,17 +288,17 @@ public class TutorialManager : MonoBehaviour
             // Picks a rarity by store weight, then a random unit of that rarity; this throws if no
             // unit has that rarity, because list would be empty.
             List<Unitstate> list = new List<Unitstate>();
-            var a = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
-            foreach (var b in UnitManager.Instance.Unitystate)
+            var rare = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
+            foreach (var state in UnitManager.Instance.Unitystate)
             {
-                if (a == b.rare)
+                if (rare == state.rare)
                 {
-                    list.Add(b);
+                    list.Add(state);
                 }
             }
-            Unitstate asd = list[UnityEngine.Random.Range(0, list.Count)].DeepCopy();
-            saveunit = asd.name;
-            storemanager.Instance.Unit_board.GetComponent<Unit_Board>().Setting(asd);
+            Unitstate unit = list[UnityEngine.Random.Range(0, list.Count)].DeepCopy();
+            saveunit = unit.name;
+            storemanager.Instance.Unit_board.GetComponent<Unit_Board>().Setting(unit);
             Time.timeScale = 0f;
             Sellbtn.interactable = false;
         }
@@ -306,15 +306,15 @@ public class TutorialManager : MonoBehaviour
         {
             // With a name given, the last unit that matches is used; if none matches, null is
             // passed on.
-            Unitstate asd = null;
-            foreach (var a in UnitManager.Instance.Unitystate)
+            Unitstate unit = null;
+            foreach (var state in UnitManager.Instance.Unitystate)
             {
-                if (a.name == name)
+                if (state.name == name)
                 {
-                    asd = a;
+                    unit = state;
                 }
             }
-            storemanager.Instance.Unit_board.GetComponent<Unit_Board>().Setting(asd);
+            storemanager.Instance.Unit_board.GetComponent<Unit_Board>().Setting(unit);
         }
     }
     void Update()
