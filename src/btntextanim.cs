@@ -12,8 +12,8 @@ public class btntextanim : MonoBehaviour, IPointerEnterHandler
     public void OnPointerEnter(PointerEventData eventData)
     {
 
-        string item = tmpanim.GetComponent<TextMeshProUGUI>().text;
-        tmpanim.GetComponent<TextMeshProUGUI>().text = "{bouneceone}" + item + "{/bouneceone}";
+        string label = tmpanim.GetComponent<TextMeshProUGUI>().text;
+        tmpanim.GetComponent<TextMeshProUGUI>().text = "{bouneceone}" + label + "{/bouneceone}";
         tmpanim.ShowAllCharacters(true);
     }
 }

@@ -107,11 +107,11 @@ public class thisSelectChar : MonoBehaviour,IPointerEnterHandler,IPointerExitHan
             0.5f // 0.5초 동안 변경
         );
         Back.DOColor(Color.gray, 0.5f);
-        var g = Char.GetComponent<RectTransform>();
+        var charRect = Char.GetComponent<RectTransform>();
         backeff.DOColor(Color.clear, 0.5f);
         fronteff.DOColor(Color.clear, 0.5f);
         door.DOColor(Color.clear, 0.5f);
-        g.DOScale(1, 0.5f);
+        charRect.DOScale(1, 0.5f);
         Char.DOColor(Color.black, 0.5f);
         NameUI.DOColor(Color.white, 0.5f);
         NameUI.transform.GetChild(0).GetComponent<TextMeshProUGUI>().DOColor(Color.white, 0.5f);
