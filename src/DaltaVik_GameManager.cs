@@ -1269,7 +1269,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void startgoldjem() 
     {
-        Goldset(000);
+        Goldset(0);
         JamSet(0);
        
        
@@ -1818,9 +1818,9 @@ public class GameManager : MonoBehaviour
                             }
                         }
 
-                        foreach (Unit item_ in nowunits_Pre)
+                        foreach (Unit unit in nowunits_Pre)
                         {
-                            item_.Statesetting();                        
+                            unit.Statesetting();                        
                         }
 
                     }
@@ -1973,9 +1973,9 @@ public class GameManager : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(10);
-            GameObject test = Instantiate(gravit_C_pre, player.transform.position, Quaternion.identity);
-            test.GetComponent<curseP>().this_Gravit_C = true;
-            test.GetComponent<curseP>().xstate.state.speed = gravit_C;
+            GameObject gravity = Instantiate(gravit_C_pre, player.transform.position, Quaternion.identity);
+            gravity.GetComponent<curseP>().this_Gravit_C = true;
+            gravity.GetComponent<curseP>().xstate.state.speed = gravit_C;
         }
       
     }
@@ -2063,7 +2063,6 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < mobCount; i++)
         {
             mobstate nowmob;
-            GameObject mob = null;
             // Each stage takes four mobs entries: offsets 0 to 2 are normal, chosen at random with
             // the upper bound exclusive, and offset 3 is the boss. Stage 2 uses entries 8 to 10
             // and boss entry 11.
@@ -2076,7 +2075,7 @@ public class GameManager : MonoBehaviour
                 nowmob = mobs[4 * stageCount + Random.Range(0, 3)];
             }
 
-            mobSpawn(mob, nowmob, bossstage);
+            mobSpawn(null, nowmob, bossstage);
             nowmobmaxcount--;
 
             if (!bossstage)
@@ -3054,8 +3053,8 @@ public class GameManager : MonoBehaviour
         {
             if (fogPer < fog_C_Check)
             {
-                GameObject newItem = Instantiate(fog_C_pre, mob.transform.position, Quaternion.identity);
-                newItem.transform.SetParent(mob.transform);
+                GameObject fog = Instantiate(fog_C_pre, mob.transform.position, Quaternion.identity);
+                fog.transform.SetParent(mob.transform);
             }
 
         }
