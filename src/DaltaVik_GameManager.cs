@@ -1447,7 +1447,6 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 1f;
 
             door = doors[stageCount].GetComponent<Animator>();
-            originalPosition = vcam.transform.position;
             originalRotation = Quaternion.Euler(45, 0, 0);
             wavestart = true;
             SoundManager.Instance.SoundZero();
@@ -1481,7 +1480,6 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 1f;
 
             door = doors[stageCount].GetComponent<Animator>();
-            originalPosition = vcam.transform.position;
             originalRotation = Quaternion.Euler(45, 0, 0);
             wavestart = true;
             SoundManager.Instance.SoundZero();
@@ -1521,7 +1519,6 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1f;
 
         
-        originalPosition = vcam.transform.position;
         originalRotation = Quaternion.Euler(45, 0, 0);
         wavestart = true;
         SoundManager.Instance.SoundZero();
@@ -1619,7 +1616,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void testvoid() 
+    public void eventClear() 
     {
         if (StartManager.Instance.eventmod)
         {
@@ -2132,7 +2129,6 @@ public class GameManager : MonoBehaviour
 
     public List<GameObject> bosscut;
     public List<GameObject> bossdeathcut;
-    private Vector3 originalPosition;
     private Quaternion originalRotation;
     public AudioClip battleBgm;
     //몬스터스텟 조정
@@ -2459,7 +2455,7 @@ public class GameManager : MonoBehaviour
     public Player player;
 
     public bool BrokenNeckWoman;
-    private int zero;
+    private int zeroPressCount;
 
     #region 몬스터스폰
 
@@ -2814,8 +2810,8 @@ public class GameManager : MonoBehaviour
         // The counter is never reset, so any second press of 0 during the scene reloads "Ingame".
         if (Input.GetKeyDown(KeyCode.Alpha0))
         {
-            zero += 1;
-            if (zero > 1)
+            zeroPressCount += 1;
+            if (zeroPressCount > 1)
             {
                 LoadingSceneManager.LoadScene("Ingame");
                 Time.timeScale = 1;
