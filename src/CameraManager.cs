@@ -34,8 +34,7 @@ public class CameraManager : MonoBehaviour
             {
                 // Moves 2*deltaTime of the remaining gap each frame, about 3.3% at 60 fps, so the
                 // camera eases in.
-                Vector3 assdestinatio = Vector3.Lerp(transform.parent.position, Player.transform.position + new Vector3(0, 45.5f, -45f), 2f * Time.deltaTime);
-                transform.parent.position = assdestinatio;
+                transform.parent.position = Vector3.Lerp(transform.parent.position, Player.transform.position + new Vector3(0, 45.5f, -45f), 2f * Time.deltaTime);
             }
         }
 
