@@ -1269,7 +1269,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void startgoldjem() 
     {
-        Goldset(000);
+        Goldset(0);
         JamSet(0);
        
        
@@ -1447,7 +1447,6 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 1f;
 
             door = doors[stageCount].GetComponent<Animator>();
-            originalPosition = vcam.transform.position;
             originalRotation = Quaternion.Euler(45, 0, 0);
             wavestart = true;
             SoundManager.Instance.SoundZero();
@@ -1481,7 +1480,6 @@ public class GameManager : MonoBehaviour
             Time.timeScale = 1f;
 
             door = doors[stageCount].GetComponent<Animator>();
-            originalPosition = vcam.transform.position;
             originalRotation = Quaternion.Euler(45, 0, 0);
             wavestart = true;
             SoundManager.Instance.SoundZero();
@@ -1521,7 +1519,6 @@ public class GameManager : MonoBehaviour
         Time.timeScale = 1f;
 
         
-        originalPosition = vcam.transform.position;
         originalRotation = Quaternion.Euler(45, 0, 0);
         wavestart = true;
         SoundManager.Instance.SoundZero();
@@ -1619,7 +1616,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void testvoid() 
+    public void eventClear() 
     {
         if (StartManager.Instance.eventmod)
         {
@@ -1818,9 +1815,9 @@ public class GameManager : MonoBehaviour
                             }
                         }
 
-                        foreach (Unit item_ in nowunits_Pre)
+                        foreach (Unit unit in nowunits_Pre)
                         {
-                            item_.Statesetting();                        
+                            unit.Statesetting();                        
                         }
 
                     }
@@ -1973,9 +1970,9 @@ public class GameManager : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(10);
-            GameObject test = Instantiate(gravit_C_pre, player.transform.position, Quaternion.identity);
-            test.GetComponent<curseP>().this_Gravit_C = true;
-            test.GetComponent<curseP>().xstate.state.speed = gravit_C;
+            GameObject gravity = Instantiate(gravit_C_pre, player.transform.position, Quaternion.identity);
+            gravity.GetComponent<curseP>().this_Gravit_C = true;
+            gravity.GetComponent<curseP>().xstate.state.speed = gravit_C;
         }
       
     }
@@ -2063,7 +2060,6 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < mobCount; i++)
         {
             mobstate nowmob;
-            GameObject mob = null;
             // Each stage takes four mobs entries: offsets 0 to 2 are normal, chosen at random with
             // the upper bound exclusive, and offset 3 is the boss. Stage 2 uses entries 8 to 10
             // and boss entry 11.
@@ -2076,7 +2072,7 @@ public class GameManager : MonoBehaviour
                 nowmob = mobs[4 * stageCount + Random.Range(0, 3)];
             }
 
-            mobSpawn(mob, nowmob, bossstage);
+            mobSpawn(null, nowmob, bossstage);
             nowmobmaxcount--;
 
             if (!bossstage)
@@ -2133,7 +2129,6 @@ public class GameManager : MonoBehaviour
 
     public List<GameObject> bosscut;
     public List<GameObject> bossdeathcut;
-    private Vector3 originalPosition;
     private Quaternion originalRotation;
     public AudioClip battleBgm;
     //몬스터스텟 조정
@@ -2460,7 +2455,7 @@ public class GameManager : MonoBehaviour
     public Player player;
 
     public bool BrokenNeckWoman;
-    private int zero;
+    private int zeroPressCount;
 
     #region 몬스터스폰
 
@@ -2815,8 +2810,8 @@ public class GameManager : MonoBehaviour
         // The counter is never reset, so any second press of 0 during the scene reloads "Ingame".
         if (Input.GetKeyDown(KeyCode.Alpha0))
         {
-            zero += 1;
-            if (zero > 1)
+            zeroPressCount += 1;
+            if (zeroPressCount > 1)
             {
                 LoadingSceneManager.LoadScene("Ingame");
                 Time.timeScale = 1;
@@ -3054,8 +3049,8 @@ public class GameManager : MonoBehaviour
         {
             if (fogPer < fog_C_Check)
             {
-                GameObject newItem = Instantiate(fog_C_pre, mob.transform.position, Quaternion.identity);
-                newItem.transform.SetParent(mob.transform);
+                GameObject fog = Instantiate(fog_C_pre, mob.transform.position, Quaternion.identity);
+                fog.transform.SetParent(mob.transform);
             }
 
         }
