@@ -1616,7 +1616,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void eventClear() 
+    public void testvoid() 
     {
         if (StartManager.Instance.eventmod)
         {
