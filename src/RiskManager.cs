@@ -20,7 +20,6 @@ public class RiskManager : MonoBehaviour
         // least as many entries as Sheet1 and keep the same order.
         for (int i = 0; i < riskso.Sheet1.Count; i++)
         {
-            Risk Risk = new Risk();
             Risks[i].Name = riskso.Sheet1[i].Name;
             Risks[i].Ex = riskso.Sheet1[i].Ex;
         }
