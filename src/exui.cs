@@ -155,24 +155,24 @@ public class exui : MonoBehaviour
         // board, they are the live values of the placed unit.
         if (thisboard == false)
         {
-            // A is an extra multiple of the base. Base 10 gives 10 at level 0, 40 at level 1 and
+            // bonus is an extra multiple of the base. Base 10 gives 10 at level 0, 40 at level 1 and
             // 90 at level 2.
-            int A = 0;
+            int bonus = 0;
             switch (unit.Lv)
             {
                 case 0:
-                    A = 0;
+                    bonus = 0;
                     break;
                 case 1:
-                    A = 3;
+                    bonus = 3;
                     break;
                 case 2:
-                    A = 8;
+                    bonus = 8;
                     break;
             }
 
 
-            attackpower.text = (unit.attackpower + unit.attackpower * A).ToString();
+            attackpower.text = (unit.attackpower + unit.attackpower * bonus).ToString();
             // The text is the value, a localized fragment, a literal 1, and then a second
             // localized fragment.
             attackspeed.text = unit.attackspeed.ToString() + LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "초당", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]) + 1.ToString() + LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "회공격", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
@@ -215,60 +215,60 @@ public class exui : MonoBehaviour
         if (unit.name != "작은 기사")
         {
             skillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
-            string X = "";
+            string activeEx = "";
             switch (unit.Lv)
             {
                 case 0:
-                    X = unit.ActiveEx;
+                    activeEx = unit.ActiveEx;
                     break;
                 case 1:
-                    X = unit.ActiveEx_2;
+                    activeEx = unit.ActiveEx_2;
                     break;
                 case 2:
-                    X = unit.ActiveEx_3;
+                    activeEx = unit.ActiveEx_3;
                     break;
             }
-            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", X, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); 
+            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", activeEx, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); 
        
 
         }
         else if (GameManager.Instance.Item_potty == true)
         {
             skillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "일격필살", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
-            string X = "";
+            string activeEx = "";
             // These literal sentences are the localization keys, one per level, so they must match
             // the table entries exactly.
             switch (unit.Lv)
             {
                 case 0:
-                    X = "작은기사가 주변을 여러번 베어내 500% 피해를 입힙니다.";
+                    activeEx = "작은기사가 주변을 여러번 베어내 500% 피해를 입힙니다.";
                     break;
                 case 1:
-                    X = "작은기사가 주변을 여러번 베어내 1000% 피해를 입힙니다.";
+                    activeEx = "작은기사가 주변을 여러번 베어내 1000% 피해를 입힙니다.";
                     break;
                 case 2:
-                    X = "작은기사가 모든 적을 기절시키는 검기를 날린후 모든적을 단칼에 베어 2000% 피해를 입힙니다.";
+                    activeEx = "작은기사가 모든 적을 기절시키는 검기를 날린후 모든적을 단칼에 베어 2000% 피해를 입힙니다.";
                     break;
             }
-            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", X, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
+            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", activeEx, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
         }
         else
         {
             skillname.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", unit.ActiveName, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
-            string X = "";
+            string activeEx = "";
             switch (unit.Lv)
             {
                 case 0:
-                    X = unit.ActiveEx;
+                    activeEx = unit.ActiveEx;
                     break;
                 case 1:
-                    X = unit.ActiveEx_2;
+                    activeEx = unit.ActiveEx_2;
                     break;
                 case 2:
-                    X = unit.ActiveEx_3;
+                    activeEx = unit.ActiveEx_3;
                     break;
             }
-            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", X, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
+            skillex.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", activeEx, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]); ;
         }
 
 
@@ -354,20 +354,20 @@ public class exui : MonoBehaviour
         // A rarity not listed here, such as boss, shows a price of 0G.
         if (boardpan == true)
         {
-            float A = 0;
+            float gold = 0;
             switch (unit.rare)
             {
                 case rare.일반:
-                    A = 300;
+                    gold = 300;
                     break;
                 case rare.희귀:
-                    A = 800;
+                    gold = 800;
                     break;
                 case rare.전설:
-                    A = 2000;
+                    gold = 2000;
                     break;
             }
-            sellprice.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "판매", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]) + " " + A.ToString() + "G";
+            sellprice.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", "판매", LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]) + " " + gold.ToString() + "G";
         }
 
 
