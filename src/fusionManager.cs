@@ -343,60 +343,60 @@ public class fusionManager : MonoBehaviour
         float attackThree = select_unitui_three.C_unitUI.unit_pre != null ? select_unitui_three.C_unitUI.unit_pre.GetComponent<Unit>().Now_state.attackdamage : select_unitui_three.C_unitUI.thisUnit.attackpower;
         float highStateAttack = Mathf.Max(attackOne, Mathf.Max(attackTwo, attackThree));
 
-        unitUI A;
-        unitUI B;
-        unitUI C;
+        unitUI kept;
+        unitUI soldOne;
+        unitUI soldTwo;
 
         // The kept unit is the one whose attack equals the highest, checked in slot order, so on a
-        // tie slot one wins over two and two over three. The other two become B and C and are sold
+        // tie slot one wins over two and two over three. The other two become soldOne and soldTwo and are sold
         // below.
         if (highStateAttack == attackOne)
         {
-            A = select_unitui_one;
-            B = select_unitui_two;
-            C = select_unitui_three;
+            kept = select_unitui_one;
+            soldOne = select_unitui_two;
+            soldTwo = select_unitui_three;
         }
         else if (highStateAttack == attackTwo)
         {
-            A = select_unitui_two;
-            B = select_unitui_one;
-            C = select_unitui_three;
+            kept = select_unitui_two;
+            soldOne = select_unitui_one;
+            soldTwo = select_unitui_three;
         }
         else
         {
-            A = select_unitui_three;
-            B = select_unitui_one;
-            C = select_unitui_two;
+            kept = select_unitui_three;
+            soldOne = select_unitui_one;
+            soldTwo = select_unitui_two;
         }
 
-        // Both the inventory entry (C_unitUI) and the selection entry (A) get their level raised
+        // Both the inventory entry (C_unitUI) and the selection entry (kept) get their level raised
         // and their stars redrawn, so both show the new star count.
-        A.C_unitUI.thisUnit.Lv++;
+        kept.C_unitUI.thisUnit.Lv++;
 
-        A.thisUnit.Lv++;
-        A.starSet();
+        kept.thisUnit.Lv++;
+        kept.starSet();
 
-        A.C_unitUI.starSet();
+        kept.C_unitUI.starSet();
 
         // A unit already placed on the board also has its own state level raised and its stats
         // rebuilt through Statesetting.
-        if (A.C_unitUI.unit_pre != null)
+        if (kept.C_unitUI.unit_pre != null)
         {
-            A.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv = A.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv + 1;
-            A.C_unitUI.unit_pre.GetComponent<Unit>().Statesetting();
+            kept.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv = kept.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv + 1;
+            kept.C_unitUI.unit_pre.GetComponent<Unit>().Statesetting();
             // Mana is switched on from level 2 onward, and nomanacheck applies the new flag.
-            if (A.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv >= 2)
+            if (kept.C_unitUI.unit_pre.GetComponent<Unit>().US.Lv >= 2)
             {
-                A.C_unitUI.unit_pre.GetComponent<Unit>().nomana = false;
-                A.C_unitUI.unit_pre.GetComponent<Unit>().nomanacheck();
+                kept.C_unitUI.unit_pre.GetComponent<Unit>().nomana = false;
+                kept.C_unitUI.unit_pre.GetComponent<Unit>().nomanacheck();
             }
         }
 
         // Sell acts on Unit_Board.select_unitUI, so that field must be set right before each call;
-        // B is sold first, then C.
-        Unit_Board.Instance.select_unitUI = B.C_unitUI;
+        // soldOne is sold first, then soldTwo.
+        Unit_Board.Instance.select_unitUI = soldOne.C_unitUI;
         Unit_Board.Instance.Sell(true);
-        Unit_Board.Instance.select_unitUI = C.C_unitUI;
+        Unit_Board.Instance.select_unitUI = soldTwo.C_unitUI;
         Unit_Board.Instance.Sell(true);
 
 
@@ -422,7 +422,7 @@ public class fusionManager : MonoBehaviour
         invenarray();
 
         newfueff.SetActive(true);
-        powerupunit.thisUnit = A.thisUnit;
+        powerupunit.thisUnit = kept.thisUnit;
         powerupunit.fusionSet();
         tunext();
     }
