@@ -151,7 +151,7 @@ public class fusionManager : MonoBehaviour
         }
         LayoutRebuilder.ForceRebuildLayoutImmediate(unitUIs[0].transform.parent.GetComponent<RectTransform>());
     }
-    public unitUI Setting(Unitstate unit, unitUI unituis, bool ueq = false)
+    public unitUI Setting(Unitstate unit, unitUI C_unitui, bool ueq = false)
     {
         if (!ueq)
         {
@@ -172,7 +172,7 @@ public class fusionManager : MonoBehaviour
                         unitUIs[i].unit_pre = select_unitUI.unit_pre;
                     }
 
-                    unitUIs[i].C_unitUI = unituis;
+                    unitUIs[i].C_unitUI = C_unitui;
 
                     return unitUIs[i];
                 }
