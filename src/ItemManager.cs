@@ -79,7 +79,7 @@ public class ItemManager : MonoBehaviour
 
     public void RiskitemexON(item thisitem, Transform seletpos, bool right)
     {
-        RiskItemExui.transform.position = seletpos.position - (right ? new Vector3(17f, 0, 0) : (Vector3)Vector2.zero);
+        RiskItemExui.transform.position = seletpos.position - (right ? new Vector3(17f, 0, 0) : Vector3.zero);
         RiskItemExui.SetActive(true);
         RiskItemNametext.text = LocalizationSettings.StringDatabase.GetLocalizedString("MyTable",
             thisitem.Name, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]);
@@ -202,12 +202,12 @@ public class ItemManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Central effect dispatcher. ST picks the trigger and items.Name picks the effect by its exact
+    /// Central effect dispatcher. ST picks the trigger and thisitem.Name picks the effect by its exact
     /// sheet name, so renaming an item in the sheet silently turns its effect off. The return value
     /// is num, changed only by the attack and castle-hit cases; every other case returns it
     /// unchanged.
     /// </summary>
-    public float itemPower(item items, situation ST = situation.None, bounceObj bounce_object = null,
+    public float itemPower(item thisitem, situation ST = situation.None, bounceObj bounce_object = null,
         monster mob = null,
         float num = 0, Unitstate Unitstate = null)
     {
@@ -224,11 +224,11 @@ public class ItemManager : MonoBehaviour
                 Xstate Xs = new Xstate();
                 Xs.state = new state();
 
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "작은 칼":
                         Xs.state.attackdamage = 1.2f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         // An infinite duration makes this a permanent buff keyed by the item name.
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
@@ -236,28 +236,28 @@ public class ItemManager : MonoBehaviour
 
                     case "작은 신발":
                         Xs.state.speed = 1.5f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 화살":
                         Xs.state.attackcool = 0.9f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 망치":
                         Xs.state.attackscale = 1.05f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "작은 망토":
                         bff.state.dashcount_Max = 1;
-                        bff.buffname = items.Name;
+                        bff.buffname = thisitem.Name;
                         bff.bufftimeMax = Mathf.Infinity;
                         // Added straight to plusstates instead of going through buff(), unlike
                         // 마법망토, which adds its dash bonus with buff().
@@ -282,7 +282,7 @@ public class ItemManager : MonoBehaviour
                         bff.state.hp = 200;
                         // The counter suffix gives each pickup its own buff name, e.g. "작은 고기0",
                         // then "작은 고기1", so repeated meats stack instead of sharing a single name.
-                        bff.buffname = items.Name + meatcount;
+                        bff.buffname = thisitem.Name + meatcount;
                         meatcount++;
                         bff.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(bff);
@@ -310,35 +310,35 @@ public class ItemManager : MonoBehaviour
 
                     case "전사의 검":
                         Xs.state.attackdamage = 2f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "도적의 신발":
                         Xs.state.speed = 3f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "궁수의 화살":
                         Xs.state.attackcool = 0.5f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "성기사의 망치":
                         Xs.state.attackscale = 1.2f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "영웅의 망토":
                         bff.state.dashcount_Max = 3;
-                        bff.buffname = items.Name;
+                        bff.buffname = thisitem.Name;
                         bff.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.plusstates.Add(bff);
                         break;
@@ -386,35 +386,35 @@ public class ItemManager : MonoBehaviour
 
                     case "날카로운 칼":
                         Xs.state.attackdamage = 1.5f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "신속한 신발":
                         Xs.state.speed = 2f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "가벼운 화살":
                         Xs.state.attackcool = 0.8f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "묵직한 망치":
                         Xs.state.attackscale = 1.1f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         break;
 
                     case "마법망토":
                         bff.state.dashcount_Max = 2;
-                        bff.buffname = items.Name;
+                        bff.buffname = thisitem.Name;
                         bff.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(bff);
                         break;
@@ -449,11 +449,11 @@ public class ItemManager : MonoBehaviour
                         for (int i = 0; i < 1; i++)
                         {
                             List<Unitstate> unitstates = new List<Unitstate>();
-                            var a = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
-                            foreach (var VARIABLE in UnitManager.Instance.Unitystate)
+                            var rare = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
+                            foreach (var unitstate in UnitManager.Instance.Unitystate)
                             {
-                                if (a == VARIABLE.rare)
-                                    unitstates.Add(VARIABLE);
+                                if (rare == unitstate.rare)
+                                    unitstates.Add(unitstate);
                             }
 
                             // If no unit has the drawn rarity, the list is empty and indexing it
@@ -470,11 +470,11 @@ public class ItemManager : MonoBehaviour
                         for (int i = 0; i < 3; i++)
                         {
                             List<Unitstate> unitstates = new List<Unitstate>();
-                            var a = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
-                            foreach (var VARIABLE in UnitManager.Instance.Unitystate)
+                            var rare = storemanager.Instance.GetWeightedRandom(storemanager.Instance.items);
+                            foreach (var unitstate in UnitManager.Instance.Unitystate)
                             {
-                                if (a == VARIABLE.rare)
-                                    unitstates.Add(VARIABLE);
+                                if (rare == unitstate.rare)
+                                    unitstates.Add(unitstate);
                             }
 
                             var b = unitstates[Random.Range(0, unitstates.Count())].DeepCopy();
@@ -495,7 +495,7 @@ public class ItemManager : MonoBehaviour
 
                     case "과속":
                         Xs.state.speed = 1.5f;
-                        Xs.buffname = items.Name;
+                        Xs.buffname = thisitem.Name;
                         Xs.bufftimeMax = Mathf.Infinity;
                         GameManager.Instance.player.buff(xstate: Xs);
                         GameManager.Instance.player.speeding_item = true;
@@ -721,7 +721,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.attack:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "강화 타격":
                         // The caller has to use the returned value for the doubling to apply.
@@ -732,7 +732,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Skill:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "저주의 룬":
                         // Each rune only fires when its job or team synergy is active, and its
@@ -951,7 +951,7 @@ public class ItemManager : MonoBehaviour
                                 // Crit gain is 10 per transcendent for 10 seconds; the same
                                 // plusstate object is passed to the player and to every unit.
                                 bff.state.criper = 10f * Rcount;
-                                bff.buffname = items.Name;
+                                bff.buffname = thisitem.Name;
                                 bff.bufftimeMax = 10f;
                                 GameManager.Instance.player.buff(bff);
                                 foreach (Unit unit in GameManager.Instance.nowunits_Pre)
@@ -982,7 +982,7 @@ public class ItemManager : MonoBehaviour
                                 // Attack scale is set to the raw member count (for example 3),
                                 // added for 5 seconds.
                                 bff.state.attackscale = Rcount;
-                                bff.buffname = items.Name;
+                                bff.buffname = thisitem.Name;
                                 bff.bufftimeMax = 5f;
                                 GameManager.Instance.player.buff(bff);
                             }
@@ -1214,7 +1214,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Bounce:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "마력 지팡이":
                         // Only acts once the bounce object has no bounces left.
@@ -1255,19 +1255,19 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Buy_Unit:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "복제석":
                         // Puts a second copy of the unit just bought on the board, then removes
                         // the one-use item from the inventory.
                         Unit_Board.Instance.Setting(Unitstate.DeepCopy());
-                        StartCoroutine(lastarrow(items));
+                        StartCoroutine(lastarrow(thisitem));
                         break;
                 }
 
                 break;
             case situation.Castle_Hit:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "방패":
                         // Forwards the castle's damage to the player, and the returned 0 means the
@@ -1282,7 +1282,7 @@ public class ItemManager : MonoBehaviour
             case situation.Dash:
                 Xstate Xd = new Xstate();
                 Xd.state = new state();
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "초록 망토":
                         // Heals 2% of current HP (Now_state.hp).
@@ -1291,7 +1291,7 @@ public class ItemManager : MonoBehaviour
 
                     case "붉은 망토":
                         Xd.state.attackdamage = 2f;
-                        Xd.buffname = items.Name;
+                        Xd.buffname = thisitem.Name;
                         // A one-second buff with a fixed name, so repeated dashes share that buff
                         // name.
                         Xd.bufftimeMax = 1f;
@@ -1302,7 +1302,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.enemy_death:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "시체 폭탄":
                         mob.deathBoom = true;
@@ -1312,7 +1312,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.enemy_spawn:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "저주 마법진":
                         // Changes the default speed; the Statesetting call after the switch
@@ -1335,7 +1335,7 @@ public class ItemManager : MonoBehaviour
                             // then the item is consumed.
                             g.GetComponent<Homing>().damage = mob.HP * 0.5f;
                             g.GetComponent<Homing>().moveDuration = 0.2f;
-                            StartCoroutine(lastarrow(items));
+                            StartCoroutine(lastarrow(thisitem));
                         }
 
                         break;
@@ -1345,7 +1345,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Player_Attack:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "검기 마법":
                         var s = Instantiate(sword_item, GameManager.Instance.player.transform.position,
@@ -1438,7 +1438,7 @@ public class ItemManager : MonoBehaviour
             case situation.Player_Hit:
                 plusstate ph = new plusstate();
                 ph.state = new state();
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "분노":
                         // Counts up to 20 hits, each adding +1 attack to all units, for a total
@@ -1458,7 +1458,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Synergy:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "상인의 가계부":
                         GameManager.Instance.Item_Merchant = true;
@@ -1532,7 +1532,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.Unit_Attack:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "간식":
                         GameManager.Instance.snackCount();
@@ -1542,7 +1542,7 @@ public class ItemManager : MonoBehaviour
                 break;
 
             case situation.WaveStart:
-                switch (items.Name)
+                switch (thisitem.Name)
                 {
                     case "보호막":
                         GameManager.Instance.player.shild.SetActive(true);
@@ -1575,23 +1575,22 @@ public class ItemManager : MonoBehaviour
                         });
                         break;
                     case "괴물소환":
-                        mobstate moblist = new mobstate();
+                        mobstate ghoulstate = new mobstate();
                         // Uses the mob at index 4 × stageCount, so the mobs list needs that entry
                         // for every stage reached, or the lookup throws.
-                        moblist.hp = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].hp * 2f;
-                        moblist.attackdamage = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].attackdamage * 2f;
-                        moblist.speed = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].speed * 1.5f;
-                        moblist.attackcool = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].attackcool;
-                        moblist.name = "ghoul";
-                        moblist.scale = 3f;
-                        moblist.prefab = ghoul;
-                        moblist.T_state = "문";
-                        moblist.A_state = "문";
-                        moblist.dis = 0.9f;
+                        ghoulstate.hp = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].hp * 2f;
+                        ghoulstate.attackdamage = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].attackdamage * 2f;
+                        ghoulstate.speed = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].speed * 1.5f;
+                        ghoulstate.attackcool = GameManager.Instance.mobs[(4 * GameManager.Instance.stageCount)].attackcool;
+                        ghoulstate.name = "ghoul";
+                        ghoulstate.scale = 3f;
+                        ghoulstate.prefab = ghoul;
+                        ghoulstate.T_state = "문";
+                        ghoulstate.A_state = "문";
+                        ghoulstate.dis = 0.9f;
                         // Passes a null GameObject to mobSpawn; only the mobstate describes what
                         // gets spawned.
-                        GameObject mobs = null!;
-                        GameManager.Instance.mobSpawn(mobs, moblist, false);
+                        GameManager.Instance.mobSpawn(null, ghoulstate, false);
                         break;
                     case "보석주머니":
                         GameManager.Instance.JamSet(2);
@@ -1633,10 +1632,10 @@ public class ItemManager : MonoBehaviour
     }
 
     //------------------------직업---------------------------
-    public IEnumerator lastarrow(item items)
+    public IEnumerator lastarrow(item thisitem)
     {
         yield return new WaitForSecondsRealtime(0.1f);
-        haveitems.Remove(items);
+        haveitems.Remove(thisitem);
         invenset();
     }
 
