@@ -205,9 +205,9 @@ public class Unit : MonoBehaviour
 
         
 
-        foreach (synergyteam team in GameManager.Instance.synergyteams)
+        foreach (synergyteam synergy in GameManager.Instance.synergyteams)
         {
-            if (team.team == US.team && team.check)
+            if (synergy.team == US.team && synergy.check)
             {
                 // Multiplies once per matching active synergy entry, so two matching entries give
                 // 1.2 * 1.2 = 1.44x.
@@ -215,9 +215,9 @@ public class Unit : MonoBehaviour
             }
         }
 
-        foreach (synergyJob Job in GameManager.Instance.synergyJobs)
+        foreach (synergyJob sJob in GameManager.Instance.synergyJobs)
         {
-            if (Job.job == US.Job && Job.check)
+            if (sJob.job == US.Job && sJob.check)
             {
                 Now_state.attackdamage = Now_state.attackdamage * 1.2f;
             }
@@ -294,11 +294,11 @@ public class Unit : MonoBehaviour
 
     public void thisTranscendent()
     {
-        foreach (synergyJob Job in GameManager.Instance.synergyJobs)
+        foreach (synergyJob sJob in GameManager.Instance.synergyJobs)
         {
             // Compares the loop variable's own job with Job.초월자, so the buff is granted while the
             // matching synergy entry is checked, whatever this unit's own job is.
-            if (Job.job == global::Job.초월자 && Job.check)
+            if (sJob.job == Job.초월자 && sJob.check)
             {
                 Xstate xstate = new Xstate();
                 xstate.state = new state();
@@ -666,11 +666,11 @@ public class Unit : MonoBehaviour
         {
             GameObject knight = Instantiate(GameManager.Instance.Knight_P, transform.position, transform.rotation * Quaternion.Euler(0, UnityEngine.Random.Range(0, 360), 0));
 
-            foreach (Unit player in GameManager.Instance.nowunits_Pre)
+            foreach (Unit unit in GameManager.Instance.nowunits_Pre)
             {
-                if (player.GetComponent<Unit>().US.team == team.기사)
+                if (unit.GetComponent<Unit>().US.team == team.기사)
                 {
-                    knight.transform.GetComponent<attack_enemy>().damage += player.GetComponent<Unit>().Now_state.attackdamage;
+                    knight.transform.GetComponent<attack_enemy>().damage += unit.GetComponent<Unit>().Now_state.attackdamage;
                 }
             }
 
@@ -682,28 +682,28 @@ public class Unit : MonoBehaviour
 
     public IEnumerator Attack_Co()
     {
-        Transform TFtemp = null;
+        Transform target = null;
 
-        TFtemp = FindClosestEnemyInRange();
+        target = FindClosestEnemyInRange();
 
         // A ready skill may retarget to the player when skilltarget_Player is set, even if no
         // enemy is in range.
         if (skilltarget_Player && mana >= Now_state.mana)
         {
-            TFtemp = GameManager.Instance.player.transform;
+            target = GameManager.Instance.player.transform;
         }
 
         if (thisCannon)
         {
-            TFtemp = this.transform;
+            target = this.transform;
         }
 
-        if (TFtemp != null)
+        if (target != null)
         {
             attacking = true;
 
             if (thisCannon == false && thisPotty == false && thisSD == false)
-                transform.LookAt(new Vector3(TFtemp.position.x, 0, TFtemp.position.z));
+                transform.LookAt(new Vector3(target.position.x, 0, target.position.z));
 
             attackcool = 0;
 
@@ -713,17 +713,17 @@ public class Unit : MonoBehaviour
                 {
                     if (US.team == team.판타지)
                     {
-                        foreach (Unit player in GameManager.Instance.nowunits_Pre)
+                        foreach (Unit unit in GameManager.Instance.nowunits_Pre)
                         {
-                            if (player.US.team != team.판타지)
+                            if (unit.US.team != team.판타지)
                             {
-                                player.mana += 10;
+                                unit.mana += 10;
                             }
                         }
                     }
                 }
 
-                Skill(TFtemp.gameObject);
+                Skill(target.gameObject);
 
                 // Mana is zeroed after the skill fires, so mana gained during Skill is discarded.
                 mana = 0;
@@ -741,17 +741,17 @@ public class Unit : MonoBehaviour
             {
                 // There is a 50% chance to attack and otherwise a one-second self-stun; Item_potty
                 // always takes the attack branch.
-                float PoppyV = Random.value;
+                float roll = Random.value;
 
                 if (GameManager.Instance.Item_potty)
                 {
-                    PoppyV = 1f;
+                    roll = 1f;
                 }
 
-                if (PoppyV >= 0.5f)
+                if (roll >= 0.5f)
                 {
-                    transform.LookAt(new Vector3(TFtemp.position.x, 0, TFtemp.position.z));
-                    Attack(TFtemp.gameObject);
+                    transform.LookAt(new Vector3(target.position.x, 0, target.position.z));
+                    Attack(target.gameObject);
 
                     foreach (item item in ItemManager.Instance.haveitems)
                     {
@@ -782,7 +782,7 @@ public class Unit : MonoBehaviour
             }
             else
             {
-                Attack(TFtemp.gameObject);
+                Attack(target.gameObject);
 
                 if (GetComponent<AudioSource>() != null)
                 {
