@@ -53,13 +53,13 @@ public class Boom : Unit
     {
         // Every ally gets 5 percent mana once for each checked fantasy synergy entry, so duplicate
         // entries stack.
-        foreach(synergyteam i in GameManager.Instance.synergyteams)
+        foreach(synergyteam synergy in GameManager.Instance.synergyteams)
         {
-            if (i.team == team.판타지 && i.check)
+            if (synergy.team == team.판타지 && synergy.check)
             {
-                foreach(Unit o in GameManager.Instance.nowunits_Pre)
+                foreach(Unit unit in GameManager.Instance.nowunits_Pre)
                 {
-                    GameManager.Instance.ManaPlus(o, 0.05f);
+                    GameManager.Instance.ManaPlus(unit, 0.05f);
                 }
             }
         }

@@ -71,7 +71,7 @@ public class Peyote : Unit
                 skilleff.GetComponent<Rigidbody>().AddForce(direction.normalized * 600f);
                 skilleff.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
                 // The level 2 projectile is removed after 1.5 seconds whether or not it hit.
-                Destroy(skilleff.gameObject, 1.5f);
+                Destroy(skilleff, 1.5f);
                 break;
         }
 

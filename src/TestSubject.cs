@@ -25,9 +25,9 @@ public class TestSubject : Unit
         xstate.bufftimeMax = 10;
         xstate.buffname = "PrimeDemon";
 
-        foreach (Unit i in GameManager.Instance.nowunits_Pre)
+        foreach (Unit unit in GameManager.Instance.nowunits_Pre)
         {
-            i.buff(null, xstate);
+            unit.buff(null, xstate);
         }
         GameManager.Instance.allUnitXstate.Add(xstate.state);
         GameManager.Instance.player.buff(null, xstate);

@@ -38,7 +38,7 @@ public class this_Pet : MonoBehaviour
             attackspeed = 0;
             GameObject pr = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
             anim.SetTrigger("attack");
-            Vector3 shootingDir =  (Vector3)(target.position - transform.position);
+            Vector3 shootingDir = target.position - transform.position;
             pr.GetComponent<Rigidbody>().AddForce(shootingDir.normalized * 500);
             // Damage is read from the player's current state at firing time, so later buffs do not
             // change a shot already fired.
@@ -78,7 +78,7 @@ public class this_Pet : MonoBehaviour
 
         if (!attacking)
         {
-            attackspeed = attackspeed += Time.deltaTime;
+            attackspeed += Time.deltaTime;
             if (attackspeed > attackspeedMax)
             {
                 StartCoroutine("attack_Co");

@@ -82,10 +82,10 @@ public class Tower : MonoBehaviour
         // Damage comes from the player's current attack at the moment of firing: e.g. attack 10
         // gives 20, and 40 for the dark tower.
         AttackDamage = GameManager.Instance.player.Now_state.attackdamage*2;
-        Vector3 attackpos= (target.transform.position - this.transform.position).normalized;
+        Vector3 attackdir= (target.transform.position - this.transform.position).normalized;
         // The direction is normalised before y is zeroed, so the force used below shrinks for
         // targets above or below the tower.
-        attackpos = new Vector3(attackpos.x, 0, attackpos.z);
+        attackdir = new Vector3(attackdir.x, 0, attackdir.z);
         if (thisname == "어둠의 첨탑")
         {
             AttackDamage *= 2;
@@ -118,7 +118,7 @@ public class Tower : MonoBehaviour
                 case "마법의 첨탑":
                     GameObject c = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
                     c.GetComponent<attack_enemy>().damage = AttackDamage;
-                    c.GetComponent<Rigidbody>().AddForce(attackpos*800);
+                    c.GetComponent<Rigidbody>().AddForce(attackdir*800);
                     attacknow = false;
                     break;
                 case "천문학자의 첨탑":
@@ -160,13 +160,13 @@ public class Tower : MonoBehaviour
                 case "귀환의 첨탑":
                     GameObject d1 = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
                     d1.GetComponent<attack_enemy>().damage = AttackDamage;
-                    d1.GetComponent<Rigidbody>().AddForce(attackpos * 800);
+                    d1.GetComponent<Rigidbody>().AddForce(attackdir * 800);
                     attacknow = false;
                     break;
                 case "결속의 첨탑":
                     GameObject d2 = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
                     d2.GetComponent<attack_enemy>().damage = AttackDamage;
-                    d2.GetComponent<Rigidbody>().AddForce(attackpos * 800);
+                    d2.GetComponent<Rigidbody>().AddForce(attackdir * 800);
                     attacknow = false;
                     break;
                 case "은하의 첨탑":

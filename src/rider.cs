@@ -194,9 +194,9 @@ public class rider : Unit
     /// </summary>
     public Vector3 reflection_da(Vector3 incidentVector, Vector3 collisionVector, Collision col)
     {
-        Vector3 ReflectVector = transform.forward;
-        ReflectVector = new Vector3(ReflectVector.x, 0, ReflectVector.z);
-        Vector3 reflectVector = Vector3.Reflect(ReflectVector.normalized, col.contacts[0].normal);
+        Vector3 heading = transform.forward;
+        heading = new Vector3(heading.x, 0, heading.z);
+        Vector3 reflectVector = Vector3.Reflect(heading.normalized, col.contacts[0].normal);
         return reflectVector.normalized;
     }
     protected override void Skill(GameObject target)
