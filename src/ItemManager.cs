@@ -1261,7 +1261,7 @@ public class ItemManager : MonoBehaviour
                         // Puts a second copy of the unit just bought on the board, then removes
                         // the one-use item from the inventory.
                         Unit_Board.Instance.Setting(Unitstate.DeepCopy());
-                        StartCoroutine(lastarrow(thisitem));
+                        StartCoroutine(removeitem(thisitem));
                         break;
                 }
 
@@ -1335,7 +1335,7 @@ public class ItemManager : MonoBehaviour
                             // then the item is consumed.
                             g.GetComponent<Homing>().damage = mob.HP * 0.5f;
                             g.GetComponent<Homing>().moveDuration = 0.2f;
-                            StartCoroutine(lastarrow(thisitem));
+                            StartCoroutine(removeitem(thisitem));
                         }
 
                         break;
@@ -1632,7 +1632,7 @@ public class ItemManager : MonoBehaviour
     }
 
     //------------------------직업---------------------------
-    public IEnumerator lastarrow(item thisitem)
+    public IEnumerator removeitem(item thisitem)
     {
         yield return new WaitForSecondsRealtime(0.1f);
         haveitems.Remove(thisitem);
