@@ -82,7 +82,7 @@ public class Unitget : MonoBehaviour
 
         selectbtn.interactable = false;
 
-        List<Unitstate> newUnitstate = new List<Unitstate>();
+        List<Unitstate> candidates = new List<Unitstate>();
 
         Unitgetstate.Clear();
 
@@ -94,18 +94,18 @@ public class Unitget : MonoBehaviour
             {
                 if (newrere == unitstate.rare)
                 {
-                    newUnitstate.Add(unitstate);
+                    candidates.Add(unitstate);
                 }
             }
 
-            Unitstate ransUnit = newUnitstate[UnityEngine.Random.Range(0, newUnitstate.Count)].DeepCopy();
+            Unitstate ransUnit = candidates[UnityEngine.Random.Range(0, candidates.Count)].DeepCopy();
 
             // Rerolls until the name is not already offered. This needs at least UUU.Length
             // distinct names of that rarity, otherwise it never ends; with no candidates, the
             // indexing fails.
             while (Unitgetstate.Find(obj => obj.name == ransUnit.name) != null)
             {
-                ransUnit = newUnitstate[UnityEngine.Random.Range(0, newUnitstate.Count)].DeepCopy();
+                ransUnit = candidates[UnityEngine.Random.Range(0, candidates.Count)].DeepCopy();
             }
 
             Unitgetstate.Add(ransUnit);

@@ -237,7 +237,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (Unit_Board.Instance.Eqstart)
         {
 
-                bool vezezezeze = false;
+                bool swapped = false;
             unitUI save = null;
             if (thisUnit.name != string.Empty)
             {
@@ -280,7 +280,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
                     // Marks a swap. The hidden outgoing unit is handed to the inventory slot at
                     // the end instead of being cleared.
-                    vezezezeze = true;
+                    swapped = true;
             }
                     // Runs after an occupied slot was emptied, so the count has already dropped by
                     // one. A swap at full capacity still passes: with max 5 and count 5, it drops
@@ -305,7 +305,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                         {
                             save = Unit_Board.Instance.select_unitUI.C_unitUI;
                         }
-                        if (!vezezezeze)
+                        if (!swapped)
                         {
                             Unit_Board.Instance.select_unitUI.UIReset();
                         }
@@ -387,7 +387,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                             // After a swap, the inventory slot keeps the outgoing unit's hidden
                             // instance. Otherwise it is cleared, because its instance now belongs
                             // to this slot.
-                            if (vezezezeze)
+                            if (swapped)
                             {
                                 Unit_Board.Instance.select_unitUI.unit_pre = unitsave;
                                 
@@ -424,7 +424,7 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     dragstartchecktime  = 0;
                     // The range indicator scales with the unit's dis, for example dis 10 gives a
                     // scale of 1.5.
-                    float siz = (float)unit_pre.GetComponent<Unit>().Now_state.dis*0.15f;
+                    float siz = unit_pre.GetComponent<Unit>().Now_state.dis*0.15f;
                     Unit_Board.Instance.disui.transform.localScale = new Vector3(siz, siz, siz);
                     Unit_Board.Instance.disui.gameObject.SetActive(true);
                     Unit_Board.Instance.disui.transform.position = this.transform.position;
