@@ -103,49 +103,49 @@ public class storemanager : MonoBehaviour
     {
         List<item> itemlist = new List<item>();
         var itemRare = itemGetWeightedRandom(itemsrare);
-        foreach (var items in ItemManager.Instance.items)
+        foreach (var candidate in ItemManager.Instance.items)
         {
             // An item is eligible only if it is neither owned nor reserved by a current risk
             // offer, so the same item is never granted twice.
-            if (itemRare == items.Rare && ItemManager.Instance.haveitems.Find(obj => obj.Name == items.Name) == null
-                && riskhave_item.Find(obj=> obj.Name == items.Name) == null)
+            if (itemRare == candidate.Rare && ItemManager.Instance.haveitems.Find(obj => obj.Name == candidate.Name) == null
+                && riskhave_item.Find(obj=> obj.Name == candidate.Name) == null)
             {
-                itemlist.Add(items);
+                itemlist.Add(candidate);
             }
         }
         // Random.Range on an int is max-exclusive and gives 0 for an empty list, so indexing
         // throws if the drawn rarity has no item left that is unowned and not held by a risk
         // offer.
-        item item2 = itemlist[UnityEngine.Random.Range(0, itemlist.Count)];
-        ItemManager.Instance.GetItem(item2);
+        item picked = itemlist[UnityEngine.Random.Range(0, itemlist.Count)];
+        ItemManager.Instance.GetItem(picked);
         ItemManager.Instance.ItemExuiUI.SetActive(false);
         // Synergy-type powers are applied before None-type ones, in the same order realbuy uses
         // for a purchased item.
-        foreach (var items in ItemManager.Instance.haveitems)
+        foreach (var owned in ItemManager.Instance.haveitems)
         {
-            if (items.situation == situation.Synergy)
+            if (owned.situation == situation.Synergy)
             {
-                if (items.Name == item2.Name)
+                if (owned.Name == picked.Name)
                 {
-                    ItemManager.Instance.itemPower(items, situation.Synergy, null, null, 0, null);
+                    ItemManager.Instance.itemPower(owned, situation.Synergy, null, null, 0, null);
                 }
             }
         }
-        foreach (var items in ItemManager.Instance.haveitems)
+        foreach (var owned in ItemManager.Instance.haveitems)
         {
-            if (items.situation == situation.None)
+            if (owned.situation == situation.None)
             {
-                if (items.Name == item2.Name)
+                if (owned.Name == picked.Name)
                 {
-                    ItemManager.Instance.itemPower(items, situation.None, null, null, 0, null);
+                    ItemManager.Instance.itemPower(owned, situation.None, null, null, 0, null);
                 }
             }
         }
         // Unit stats are recalculated after the item's powers apply, so the new item counts right
         // away.
-        foreach (var units in GameManager.Instance.nowunits_Pre)
+        foreach (var unit in GameManager.Instance.nowunits_Pre)
         {
-            units.Statesetting();
+            unit.Statesetting();
         }
     }
     private bool Gamestart;
@@ -173,11 +173,11 @@ public class storemanager : MonoBehaviour
                 {
                     List<Unitstate> states = new List<Unitstate>();
                     var rare = GetWeightedRandom(items);
-                    foreach (var art in UnitManager.Instance.Unitystate)
+                    foreach (var unit in UnitManager.Instance.Unitystate)
                     {
-                        if (rare == art.rare)
+                        if (rare == unit.rare)
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
                     }
                     // DeepCopy keeps the board unit from sharing state with the template in
@@ -396,29 +396,29 @@ public class storemanager : MonoBehaviour
             if (L_store)
             {
                 var rare2 = rare.전설;
-                foreach (var art in units)
+                foreach (var unit in units)
                 {
-                    if (art.rare == rare2)
+                    if (unit.rare == rare2)
                     {
                         // A unit matching both its job and its team is added twice, which doubles
                         // its chance of being picked.
-                        if (S_check(true,art.Job,false,art.team))
+                        if (S_check(true,unit.Job,false,unit.team))
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
-                        if (S_check(false,art.Job,true,art.team))
+                        if (S_check(false,unit.Job,true,unit.team))
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
                     }
                 }
                 if (states.Count <= 0)
                 {
-                    foreach (var art in units)
+                    foreach (var unit in units)
                     {
-                        if (art.rare == rare2)
+                        if (unit.rare == rare2)
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
                     }
                 }
@@ -427,24 +427,24 @@ public class storemanager : MonoBehaviour
             else
             {
 
-                foreach (var art in units)
+                foreach (var unit in units)
                 {
-                    if (rare == art.rare)
+                    if (rare == unit.rare)
                     {
-                        if (art.rare == rare.전설)
+                        if (unit.rare == rare.전설)
                         {
-                            if (S_check(true, art.Job, false, art.team))
+                            if (S_check(true, unit.Job, false, unit.team))
                             {
-                                states.Add(art);
+                                states.Add(unit);
                             }
-                            if (S_check(false, art.Job, true, art.team))
+                            if (S_check(false, unit.Job, true, unit.team))
                             {
-                                states.Add(art);
+                                states.Add(unit);
                             }
                         }
                         else
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
                     }
                 }
@@ -452,11 +452,11 @@ public class storemanager : MonoBehaviour
                 // slot falls back to any legendary.
                 if (states.Count <= 0)
                 {
-                    foreach (var art in units)
+                    foreach (var unit in units)
                     {
-                        if (art.rare == rare.전설)
+                        if (unit.rare == rare.전설)
                         {
-                            states.Add(art);
+                            states.Add(unit);
                         }
                     }
                 }
@@ -530,11 +530,11 @@ public class storemanager : MonoBehaviour
         if (L_store)
         {
             L_store = false;
-            foreach (var unit in ItemManager.Instance.haveitems)
+            foreach (var owned in ItemManager.Instance.haveitems)
             {
-                if (unit.Name == "전설상점")
+                if (owned.Name == "전설상점")
                 {
-                    ItemManager.Instance.haveitems.Remove(unit);
+                    ItemManager.Instance.haveitems.Remove(owned);
                     ItemManager.Instance.invenset();
                     return;
                 }
@@ -573,18 +573,18 @@ public class storemanager : MonoBehaviour
     {
         if (job)
         {
-            foreach (var unit in GameManager.Instance.synergyJobs)
+            foreach (var synergy in GameManager.Instance.synergyJobs)
             {
-                if (unit.job == thisjob&&unit.check)
+                if (synergy.job == thisjob&&synergy.check)
                     return true;
             }
 
         }
         if (team)
         {
-            foreach (var unit in GameManager.Instance.synergyteams)
+            foreach (var synergy in GameManager.Instance.synergyteams)
             {
-                if (unit.team == thisteam&&unit.check)
+                if (synergy.team == thisteam&&synergy.check)
                     return true;
             }
         }
@@ -853,20 +853,20 @@ public class storemanager : MonoBehaviour
                     }
                 }
             }
-            item ransUnit = new item();
+            item ransItem = new item();
             if (states.Count>0)
             {
-                int y = 0;
-                ransUnit = states[UnityEngine.Random.Range(0, states.Count)].DeepCopy();
+                int tries = 0;
+                ransItem = states[UnityEngine.Random.Range(0, states.Count)].DeepCopy();
                 // Duplicate offers are rerolled at most 500 times, then "작은 고기" is used so a small
                 // pool cannot hang the loop.
-                while (storehave_state.Find(obj => obj.Name == ransUnit.Name) != null)
+                while (storehave_state.Find(obj => obj.Name == ransItem.Name) != null)
                 {
-                    ransUnit = states[UnityEngine.Random.Range(0, states.Count)].DeepCopy();
-                    y++;
-                    if (y>500)
+                    ransItem = states[UnityEngine.Random.Range(0, states.Count)].DeepCopy();
+                    tries++;
+                    if (tries>500)
                     {
-                        ransUnit = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
+                        ransItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
                         break;
                     }
                 }
@@ -875,11 +875,11 @@ public class storemanager : MonoBehaviour
             {
                 // With no eligible item the slot shows "작은 고기"; this depends on that item existing
                 // in the list.
-                ransUnit = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
+                ransItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
             }
             // Item prices are in gems, 2 to 5 by rarity, and are not changed by the sale or
             // priceUP flags.
-            switch (ransUnit.Rare)
+            switch (ransItem.Rare)
             {
                 case ItemRare.Normal:
                     artifactUIs[i].price = 2;
@@ -912,9 +912,9 @@ public class storemanager : MonoBehaviour
             }
             else
             {
-                artifactUIs[i].thisitem = ransUnit;
+                artifactUIs[i].thisitem = ransItem;
                 artifactUIs[i].setting();
-                storehave_state.Add(ransUnit);
+                storehave_state.Add(ransItem);
             }
         }
     }
@@ -1036,9 +1036,9 @@ public class storemanager : MonoBehaviour
                     }
                 }
             }
-            foreach (var units in GameManager.Instance.nowunits_Pre)
+            foreach (var unit in GameManager.Instance.nowunits_Pre)
             {
-                units.Statesetting();
+                unit.Statesetting();
             }
 
         }
