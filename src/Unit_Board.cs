@@ -521,9 +521,9 @@ public class Unit_Board : MonoBehaviour
             {
                 if (S_Char[i].gameObject.activeSelf == true)
                 {
-                    foreach (var j in GameManager.Instance.nowUnits)
+                    foreach (var owned in GameManager.Instance.nowUnits)
                     {
-                        if (S_Char[i].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text == LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", j.name, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]))
+                        if (S_Char[i].transform.GetChild(0).GetComponent<TextMeshProUGUI>().text == LocalizationSettings.StringDatabase.GetLocalizedString("MyTable", owned.name, LocalizationSettings.AvailableLocales.Locales[EscManager.Instance.localcount]))
                         {
                             S_Char[i].transform.GetChild(1).GetComponent<Image>().color = Color.white;
                             S_Char[i].transform.GetChild(0).GetComponent<TextMeshProUGUI>().color = Color.white;
@@ -568,20 +568,19 @@ public class Unit_Board : MonoBehaviour
     public void invenarray()
     {
 
-        List<unitUI> equippedUnits = unitUIs ;
 
         // A slot whose thisUnit is non-null but has an empty name still passes this filter and is
         // sorted among the filled ones, and it is also added by the empty-name query below.
-        List<unitUI> sortedUnits = equippedUnits.Where(ui => ui.thisUnit != null) // null 체크
+        List<unitUI> sortedUnits = unitUIs.Where(ui => ui.thisUnit != null) // null 체크
     .OrderByDescending(ui => ui.thisUnit.rare)   // rare 기준 내림차순
     .ThenBy(ui => ui.thisUnit.name)              // 이름 기준 오름차순
     .ThenByDescending(ui => ui.thisUnit.Lv)      // lv 기준 내림차순
     .ToList();
-        List<unitUI> sortedUnits2 =  unitUIs.Where(ui => ui.thisUnit.name ==string.Empty).ToList();
+        List<unitUI> emptySlots =  unitUIs.Where(ui => ui.thisUnit.name ==string.Empty).ToList();
 
         List<unitUI> sortedUI = new List<unitUI>();
         sortedUI.AddRange(sortedUnits);
-        sortedUI.AddRange(sortedUnits2);
+        sortedUI.AddRange(emptySlots);
         for (int i = 0; i < sortedUI.Count; i++)
         {
             // Sibling index equals list position, so the layout group's child order is the display
@@ -820,13 +819,13 @@ public class Unit_Board : MonoBehaviour
     {
         selectunit = select_unitUI.thisUnit;
         Eqstart = true;
-        foreach (var i in equnitUIs)
+        foreach (var slot in equnitUIs)
         {
 
 
-            UnityEngine.UI.ColorBlock colorBlock = i.GetComponent<Button>().colors;
+            UnityEngine.UI.ColorBlock colorBlock = slot.GetComponent<Button>().colors;
             colorBlock.highlightedColor = new UnityEngine.Color(1, 1, 1, 1); // 완전히 불투명한 흰색
-            i.GetComponent<Button>().colors = colorBlock;
+            slot.GetComponent<Button>().colors = colorBlock;
         }
         invenarray();
     }
@@ -1086,12 +1085,12 @@ public class Unit_Board : MonoBehaviour
                 pointerEventData.position = Input.mousePosition;
                 List<RaycastResult> results = new List<RaycastResult>();
                 graphicRaycaster.Raycast(pointerEventData, results);
-                unitUI itemUI = null;
+                unitUI targetUI = null;
                 // The first raycast hit that carries a unitUI becomes the target.
                 foreach (RaycastResult result in results)
                 {
-                    itemUI = result.gameObject.GetComponent<unitUI>();
-                    if (itemUI != null)
+                    targetUI = result.gameObject.GetComponent<unitUI>();
+                    if (targetUI != null)
                     {
                         break;
                     }
@@ -1102,62 +1101,62 @@ public class Unit_Board : MonoBehaviour
                 {
                     if (result.gameObject.name == "Lock")
                     {
-                        itemUI = null;
+                        targetUI = null;
                         break;
                     }
                 }
                 // Drops only onto a board slot that is not the source; anything else just ends the
                 // drag.
-                if (itemUI != null && itemUI.thisboard_IN && itemUI.gameObject != dragUI.gameObject)
+                if (targetUI != null && targetUI.thisboard_IN && targetUI.gameObject != dragUI.gameObject)
                 {
                     // Empty target: the unit moves into it and the source slot is reset.
-                    if (itemUI.thisUnit.name == string.Empty)
+                    if (targetUI.thisUnit.name == string.Empty)
                     {
 
-                        itemUI.thisUnit = dragUI.thisUnit.DeepCopy();
-                        itemUI.icon.enabled = true;
-                        itemUI.icon.sprite = itemUI.thisUnit.img;
-                        itemUI.unit_pre = dragUI.unit_pre;
-                        itemUI.unit_pre.SetActive(true);
-                        itemUI.unit_pre.transform.position = itemUI.spawnpos;
-                        itemUI.unit_pre.GetComponent<Unit>().savepos = itemUI.spawnpos;
+                        targetUI.thisUnit = dragUI.thisUnit.DeepCopy();
+                        targetUI.icon.enabled = true;
+                        targetUI.icon.sprite = targetUI.thisUnit.img;
+                        targetUI.unit_pre = dragUI.unit_pre;
+                        targetUI.unit_pre.SetActive(true);
+                        targetUI.unit_pre.transform.position = targetUI.spawnpos;
+                        targetUI.unit_pre.GetComponent<Unit>().savepos = targetUI.spawnpos;
                         // Units always face 45 degrees yaw at their slot; savepos and the rider
                         // spawnpos are kept equal to the slot's spawn position.
-                        itemUI.unit_pre.transform.rotation = Quaternion.Euler(0, 45, 0);
-                        itemUI.C_unitUI = dragUI.C_unitUI;
-                        itemUI.C_unitUI.C_unitUI = itemUI;
-                        itemUI.starSet();
-                        itemUI.C_unitUI.starSet();
-                        if (itemUI.unit_pre.GetComponent<rider>() != null)
+                        targetUI.unit_pre.transform.rotation = Quaternion.Euler(0, 45, 0);
+                        targetUI.C_unitUI = dragUI.C_unitUI;
+                        targetUI.C_unitUI.C_unitUI = targetUI;
+                        targetUI.starSet();
+                        targetUI.C_unitUI.starSet();
+                        if (targetUI.unit_pre.GetComponent<rider>() != null)
                         {
-                            itemUI.unit_pre.GetComponent<rider>().spawnpos = itemUI.spawnpos;
+                            targetUI.unit_pre.GetComponent<rider>().spawnpos = targetUI.spawnpos;
                         }
                         // Wall buffs belong to the slot, not the unit, so they are applied or
                         // removed again after every move.
-                        if (itemUI.wallpowerup_one)
+                        if (targetUI.wallpowerup_one)
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_one);
+                            targetUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_one);
                         }
                         else
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_one);
+                            targetUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_one);
                         }
-                        if (itemUI.wallpowerup_two)
+                        if (targetUI.wallpowerup_two)
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_two);
+                            targetUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_two);
                         }
                         else
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_two);
+                            targetUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_two);
 
                         }
                         // nowUnits holds the deep copy stored in the slot, so the old entry is
                         // swapped for the new copy to keep references matching.
                         GameManager.Instance.nowUnits.Remove(dragUI.thisUnit);
-                        GameManager.Instance.nowUnits.Add(itemUI.thisUnit);
+                        GameManager.Instance.nowUnits.Add(targetUI.thisUnit);
                         dragUI.UIReset();
-                        GameManager.Instance.uieff_one.AnimateScaleTarget = itemUI.transform;
-                        GameManager.Instance.uieff_two.BoundImage = itemUI.GetComponent<Image>();
+                        GameManager.Instance.uieff_one.AnimateScaleTarget = targetUI.transform;
+                        GameManager.Instance.uieff_two.BoundImage = targetUI.GetComponent<Image>();
                         GameManager.Instance.uieff.PlayFeedbacks();
                         GameManager.Instance.uitwo.PlayFeedbacks();
                     }
@@ -1170,55 +1169,55 @@ public class Unit_Board : MonoBehaviour
                         // prefab are saved in temps first because the target is overwritten before
                         // the source is refilled.
                         GameManager.Instance.nowUnits.Remove(dragUI.thisUnit);
-                        GameManager.Instance.nowUnits.Remove(itemUI.thisUnit);
+                        GameManager.Instance.nowUnits.Remove(targetUI.thisUnit);
 
-                        var temp = itemUI.C_unitUI;
-                        var temp2 = itemUI.thisUnit.DeepCopy();
-                        var temp3 = itemUI.unit_pre;
+                        var targetLink = targetUI.C_unitUI;
+                        var targetUnit = targetUI.thisUnit.DeepCopy();
+                        var targetPrefab = targetUI.unit_pre;
 
-                        itemUI.thisUnit = dragUI.thisUnit.DeepCopy();
-                        itemUI.icon.enabled = true;
-                        itemUI.icon.sprite = itemUI.thisUnit.img;
-                        itemUI.unit_pre = dragUI.unit_pre;
-                        itemUI.unit_pre.SetActive(true);
-                        itemUI.unit_pre.transform.position = itemUI.spawnpos;
-                        itemUI.unit_pre.GetComponent<Unit>().savepos = itemUI.spawnpos;
-                        itemUI.unit_pre.transform.rotation = Quaternion.Euler(0, 45, 0);
-                        itemUI.C_unitUI = dragUI.C_unitUI;
-                        itemUI.C_unitUI.C_unitUI = itemUI;
-                        itemUI.starSet();
-                        itemUI.C_unitUI.starSet();
-                        if (itemUI.unit_pre.GetComponent<rider>() != null)
+                        targetUI.thisUnit = dragUI.thisUnit.DeepCopy();
+                        targetUI.icon.enabled = true;
+                        targetUI.icon.sprite = targetUI.thisUnit.img;
+                        targetUI.unit_pre = dragUI.unit_pre;
+                        targetUI.unit_pre.SetActive(true);
+                        targetUI.unit_pre.transform.position = targetUI.spawnpos;
+                        targetUI.unit_pre.GetComponent<Unit>().savepos = targetUI.spawnpos;
+                        targetUI.unit_pre.transform.rotation = Quaternion.Euler(0, 45, 0);
+                        targetUI.C_unitUI = dragUI.C_unitUI;
+                        targetUI.C_unitUI.C_unitUI = targetUI;
+                        targetUI.starSet();
+                        targetUI.C_unitUI.starSet();
+                        if (targetUI.unit_pre.GetComponent<rider>() != null)
                         {
-                            itemUI.unit_pre.GetComponent<rider>().spawnpos = itemUI.spawnpos;
+                            targetUI.unit_pre.GetComponent<rider>().spawnpos = targetUI.spawnpos;
                         }
-                        if (itemUI.wallpowerup_one)
+                        if (targetUI.wallpowerup_one)
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_one);
+                            targetUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_one);
                         }
                         else
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_one);
+                            targetUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_one);
                         }
-                        if (itemUI.wallpowerup_two)
+                        if (targetUI.wallpowerup_two)
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_two);
+                            targetUI.unit_pre.GetComponent<Unit>().buff(null,Wallbuff_two);
                         }
                         else
                         {
-                            itemUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_two);
+                            targetUI.unit_pre.GetComponent<Unit>().Desbuff(null,Wallbuff_two);
 
                         }
 
-                        dragUI.thisUnit = temp2.DeepCopy();
+                        dragUI.thisUnit = targetUnit.DeepCopy();
                         dragUI.icon.enabled = true;
-                        dragUI.icon.sprite = temp2.img;
-                        dragUI.unit_pre = temp3;
+                        dragUI.icon.sprite = targetUnit.img;
+                        dragUI.unit_pre = targetPrefab;
                         dragUI.unit_pre.SetActive(true);
                         dragUI.unit_pre.transform.position = dragUI.spawnpos;
                         dragUI.unit_pre.GetComponent<Unit>().savepos = dragUI.spawnpos;
                         dragUI.unit_pre.transform.rotation = Quaternion.Euler(0, 45, 0);
-                        dragUI.C_unitUI = temp;
+                        dragUI.C_unitUI = targetLink;
                         dragUI.C_unitUI.C_unitUI = dragUI;
                         dragUI.starSet();
                         dragUI.C_unitUI.starSet();
@@ -1247,7 +1246,7 @@ public class Unit_Board : MonoBehaviour
                         // Both new copies are added back after being removed above, so nowUnits
                         // keeps the same number of entries.
                         GameManager.Instance.nowUnits.Add(dragUI.thisUnit);
-                        GameManager.Instance.nowUnits.Add(itemUI.thisUnit);
+                        GameManager.Instance.nowUnits.Add(targetUI.thisUnit);
 
                     }
                 }
