@@ -42,7 +42,7 @@ public class UnitManager : MonoBehaviour
     /// The lists are cleared first so a second call does not add units twice; Unitystate itself is
     /// never cleared, only overwritten.
     /// </summary>
-    public void resetdate()
+    public void resetdata()
     {
         // 모든 리스트 초기화
         The_afterlife.Clear();
@@ -150,6 +150,6 @@ public class UnitManager : MonoBehaviour
     }
     private void Start()
     {
-        resetdate();
+        resetdata();
     }
 }

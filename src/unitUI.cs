@@ -319,11 +319,11 @@ public class unitUI : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                         C_unitUI.C_unitUI = this;
 
                         Unit_Board.Instance.Eqstart = false;
-                        foreach (unitUI b in Unit_Board.Instance.equnitUIs)
+                        foreach (unitUI slot in Unit_Board.Instance.equnitUIs)
                         {
-                            ColorBlock cb = b.GetComponent<Button>().colors;
+                            ColorBlock cb = slot.GetComponent<Button>().colors;
                             cb.highlightedColor = new Color(1f, 1f, 1f, 1.7f);
-                            b.GetComponent<Button>().colors = cb;
+                            slot.GetComponent<Button>().colors = cb;
                         }
 
                         // The inventory slot may still hold a hidden instance from an earlier
