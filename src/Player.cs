@@ -520,11 +520,11 @@ public class Player : MonoBehaviour
         // building or clear screens are open.
         if (!hit && !GameManager.Instance.cutstart && !GameManager.Instance.buildingGet.gameObject.activeSelf && !GameManager.Instance.Clear_state.activeSelf)
         {
-            foreach (var _ in GameManager.Instance.synergyJobs)
+            foreach (var synergy in GameManager.Instance.synergyJobs)
             {
                 // Each checked warrior job entry spawns its own effect facing the damage source at
                 // ground height.
-                if (_.job == Job.전사 && _.check)
+                if (synergy.job == Job.전사 && synergy.check)
                 {
                     var w = Instantiate(warrior_P, transform.position, Quaternion.identity);
                     w.transform.LookAt(new Vector3(damageobj.transform.position.x,0,damageobj.transform.position.z));
@@ -578,9 +578,9 @@ public class Player : MonoBehaviour
         {
             playerHit.PlayFeedbacks();
         }
-        foreach (var _ in GameManager.Instance.synergyJobs)
+        foreach (var synergy in GameManager.Instance.synergyJobs)
         {
-            if (_.job == Job.전사 && _.check)
+            if (synergy.job == Job.전사 && synergy.check)
             {
                 // The halving comes after the shield check, and each checked warrior entry halves
                 // again. Two entries turn 100 into 25.
@@ -599,11 +599,11 @@ public class Player : MonoBehaviour
         // zeroed hits do not count as hits here.
         if (damage > 0)
         {
-            foreach (item _ in ItemManager.Instance.haveitems)
+            foreach (item haveitem in ItemManager.Instance.haveitems)
             {
-                if (_.situation == situation.Player_Hit)
+                if (haveitem.situation == situation.Player_Hit)
                 {
-                    ItemManager.Instance.itemPower(_, situation.Player_Hit);
+                    ItemManager.Instance.itemPower(haveitem, situation.Player_Hit);
                 }
             }
 
@@ -699,21 +699,21 @@ public class Player : MonoBehaviour
     {
         if (GameManager.Instance.NowSpawnmobs.Count > 0)
         {
-            GameObject count = GameManager.Instance.NowSpawnmobs[0];
+            GameObject nearest = GameManager.Instance.NowSpawnmobs[0];
 
-            foreach (var _ in GameManager.Instance.NowSpawnmobs)
+            foreach (var mob in GameManager.Instance.NowSpawnmobs)
             {
                 // The test compares the current best against obj, not the candidate. After any
                 // swap, a closer candidate equal to obj can still be picked.
-                if (count != obj)
+                if (nearest != obj)
                 {
-                    if (Vector3.Distance(transform.position, count.transform.position) > Vector3.Distance(transform.position, _.transform.position))
+                    if (Vector3.Distance(transform.position, nearest.transform.position) > Vector3.Distance(transform.position, mob.transform.position))
                     {
-                        count = _;
+                        nearest = mob;
                     }
                 }
             }
-            return count;
+            return nearest;
         }
         else
             return gameObject;
@@ -1133,11 +1133,11 @@ public class Player : MonoBehaviour
                             }
                         }
                         Luna_Mouseskill_cool = 0;
-                        foreach (item _ in ItemManager.Instance.haveitems)
+                        foreach (item haveitem in ItemManager.Instance.haveitems)
                         {
-                            if (_.situation == situation.Skill)
+                            if (haveitem.situation == situation.Skill)
                             {
-                                ItemManager.Instance.itemPower(_, situation.Skill);
+                                ItemManager.Instance.itemPower(haveitem, situation.Skill);
                             }
                         }
                     }
@@ -1650,9 +1650,9 @@ public class Player : MonoBehaviour
             main.simulationSpeed = 2.5f - Now_state.attackcool * 2.5f;
         }
 
-        foreach (var _ in GameManager.Instance.synergyJobs)
+        foreach (var synergy in GameManager.Instance.synergyJobs)
         {
-            if (_.job == Job.속도광 && _.check)
+            if (synergy.job == Job.속도광 && synergy.check)
             {
                 Xstate qq = new Xstate();
                 qq.state = new state();
@@ -1706,11 +1706,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -1790,11 +1790,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
                 attackeff.GetComponent<Animator>().SetTrigger("Attack");
@@ -1873,11 +1873,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -1952,11 +1952,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -2049,11 +2049,11 @@ public class Player : MonoBehaviour
         if (dashcount != Now_state.dashcount_Max)
             Dash_manager.transform.GetChild((int)(Now_state.dashcount_Max - 1) - dashcount).GetChild(2).GetComponent<Image>().fillAmount = 1;
 
-        foreach (item _ in ItemManager.Instance.haveitems)
+        foreach (item haveitem in ItemManager.Instance.haveitems)
         {
-            if (_.situation == situation.Dash)
+            if (haveitem.situation == situation.Dash)
             {
-                ItemManager.Instance.itemPower(_, situation.Dash);
+                ItemManager.Instance.itemPower(haveitem, situation.Dash);
             }
         }
         if (GameManager.Instance.conquerors.Count > 0)
