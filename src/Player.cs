@@ -307,8 +307,8 @@ public class Player : MonoBehaviour
         {
             yield return new WaitForSeconds(30);
 
-            GameObject _ = Instantiate(meteor_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*5;
+            GameObject meteor = Instantiate(meteor_pre, transform.position, Quaternion.identity);
+            meteor.GetComponent<attack_enemy>().damage = Now_state.attackdamage*5;
         }
     }
 
@@ -403,25 +403,25 @@ public class Player : MonoBehaviour
                 namedesbuff(plusstates.Find((plusstate f) => f.buffname == plusstate.buffname).buffname);
                 // The incoming template is deep-copied so its own bufftime stays untouched and it
                 // can be reused for later buffs.
-                var _ = plusstate.Deepcopy();
+                var copy = plusstate.Deepcopy();
 
-                plusstates.Add(_);
+                plusstates.Add(copy);
                 if (plusstate.buffeff != null)
                 {
                     // The effect object is parented to the player, and the copy keeps the instance
                     // so expiry or removal can destroy it.
-                    _.buffeff = Instantiate(plusstate.buffeff, transform);
+                    copy.buffeff = Instantiate(plusstate.buffeff, transform);
                 }
             }
             else
             {
-                var _ = plusstate.Deepcopy();
+                var copy = plusstate.Deepcopy();
 
-                plusstates.Add(_);
+                plusstates.Add(copy);
 
                 if (plusstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(plusstate.buffeff, transform);
+                    copy.buffeff = Instantiate(plusstate.buffeff, transform);
                 }
             }
 
@@ -433,25 +433,25 @@ public class Player : MonoBehaviour
             {
                 namedesbuff(xstates.Find((Xstate f) => f.buffname == xstate.buffname).buffname);
 
-                var _ = xstate.Deepcopy();
+                var copy = xstate.Deepcopy();
 
-                xstates.Add(_);
+                xstates.Add(copy);
 
 
                 if (xstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(xstate.buffeff, transform);
+                    copy.buffeff = Instantiate(xstate.buffeff, transform);
                 }
             }
             else
             {
-                var _ = xstate.Deepcopy();
+                var copy = xstate.Deepcopy();
 
-                xstates.Add(_);
+                xstates.Add(copy);
 
                 if (xstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(xstate.buffeff, transform);
+                    copy.buffeff = Instantiate(xstate.buffeff, transform);
                 }
             }
         }
@@ -620,7 +620,7 @@ public class Player : MonoBehaviour
             shild.SetActive(false);
         }
         var _Dir = transform.position - damageobj.transform.position;
-        var _spantxt = Instantiate(GameManager.Instance.playerhiteff, transform.position, Quaternion.LookRotation(_Dir));
+        Instantiate(GameManager.Instance.playerhiteff, transform.position, Quaternion.LookRotation(_Dir));
 
         // The death check uses 0.9 rather than 0 because the health display truncates to int, so
         // 0.5 health would read 0.
@@ -742,8 +742,8 @@ public class Player : MonoBehaviour
         heal(Now_state.hp * 0.2f);
         for (int i = 0; i < 5; i++)
         {
-            GameObject _ = Instantiate(weapon_1_pre, targetfind(gameObject).transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage; ;
+            GameObject weapon = Instantiate(weapon_1_pre, targetfind(gameObject).transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage; ;
 
             yield return new WaitForSeconds(0.7f);
         }
@@ -757,9 +757,9 @@ public class Player : MonoBehaviour
         {
             weapontwoCount = 0;
 
-            GameObject _ = Instantiate(weapon_2_pre, transform.position, transform.rotation);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
-            _.GetComponent<Rigidbody>().AddForce(transform.forward * 1000);
+            GameObject weapon = Instantiate(weapon_2_pre, transform.position, transform.rotation);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            weapon.GetComponent<Rigidbody>().AddForce(transform.forward * 1000);
         }
     }
     public void weapon_3()
@@ -770,8 +770,8 @@ public class Player : MonoBehaviour
     {
         while (true)
         {
-            GameObject _ = Instantiate(weapon_3_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            GameObject weapon = Instantiate(weapon_3_pre, transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
 
             yield return new WaitForSeconds(10);
         }
@@ -784,8 +784,8 @@ public class Player : MonoBehaviour
     {
         while (true)
         {
-            GameObject _ = Instantiate(weapon_4_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
+            GameObject weapon = Instantiate(weapon_4_pre, transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
 
             yield return new WaitForSeconds(2);
         }
@@ -800,23 +800,23 @@ public class Player : MonoBehaviour
         yield return new WaitForSeconds(1);
 
         // Weapon 5 spawns once at the castle after 1 s, not at the player.
-        GameObject _ = Instantiate(weapon_5_pre, GameManager.Instance.castle.transform.position, Quaternion.Euler(0, 45, 0));
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 0.5f;
+        GameObject weapon = Instantiate(weapon_5_pre, GameManager.Instance.castle.transform.position, Quaternion.Euler(0, 45, 0));
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 0.5f;
     }
 
     public void weapon_6()
     {
-        GameObject _ = Instantiate(weapon_6_pre, transform.position, transform.rotation);
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
-        _.GetComponent<Rigidbody>().AddForce(transform.forward * 3000);
+        GameObject weapon = Instantiate(weapon_6_pre, transform.position, transform.rotation);
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+        weapon.GetComponent<Rigidbody>().AddForce(transform.forward * 3000);
     }
     public void weapon_7()
     {
-        GameObject _ = Instantiate(weapon_7_pre, transform.position, transform.rotation);
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
+        GameObject weapon = Instantiate(weapon_7_pre, transform.position, transform.rotation);
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
 
-        _.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
-        _.GetComponent<Rigidbody>().AddForce(_.transform.forward * 2500);
+        weapon.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
+        weapon.GetComponent<Rigidbody>().AddForce(weapon.transform.forward * 2500);
 
     }
 
@@ -831,9 +831,9 @@ public class Player : MonoBehaviour
         {
             weapon_8Count = 0;
 
-            GameObject _ = Instantiate(weapon_8_pre, targetfind(gameObject).transform.position, Quaternion.identity);
+            GameObject weapon = Instantiate(weapon_8_pre, targetfind(gameObject).transform.position, Quaternion.identity);
 
-            _.transform.GetChild(0).GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+            weapon.transform.GetChild(0).GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
         }
     }
 
@@ -843,8 +843,8 @@ public class Player : MonoBehaviour
         // 0.1 s.
         if(Random.value <= 0.1f)
         {
-            GameObject _ = Instantiate(weapon_9_pre, transform.position, transform.rotation);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            GameObject weapon = Instantiate(weapon_9_pre, transform.position, transform.rotation);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
             StartCoroutine("weapon_9_co");
         }
 
@@ -859,7 +859,7 @@ public class Player : MonoBehaviour
     }
     public void weapon_10()
     {
-        GameObject _ = Instantiate(weapon_10_pre, transform.position, transform.rotation);
+        Instantiate(weapon_10_pre, transform.position, transform.rotation);
     }
 
     public bool star_use;
@@ -1037,8 +1037,8 @@ public class Player : MonoBehaviour
             {
                 if (Luna_Qskill_cool >= qcoolmax)
                 {
-                    GameObject _ = Instantiate(Luna_Qskillpre, transform.position, Quaternion.identity);
-                    _.GetComponent<des>().damage = Now_state.attackdamage * 3;
+                    GameObject qskill = Instantiate(Luna_Qskillpre, transform.position, Quaternion.identity);
+                    qskill.GetComponent<des>().damage = Now_state.attackdamage * 3;
 
                     if (charmanager.Instance != null)
                     {
@@ -1230,10 +1230,10 @@ public class Player : MonoBehaviour
 
                         tower.sliverha();
                     }
-                    GameObject _ = Instantiate(Solar_Qskillpre_real, transform.position, transform.rotation);
-                    _.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
+                    GameObject qskill = Instantiate(Solar_Qskillpre_real, transform.position, transform.rotation);
+                    qskill.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
 
-                    _.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 3;
+                    qskill.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 3;
                     Solar_Qskill_cool = 0;
                     foreach (item haveitem in ItemManager.Instance.haveitems)
                     {
@@ -1261,7 +1261,7 @@ public class Player : MonoBehaviour
 
                         tower.sliverha();
                     }
-                    GameObject _ = Instantiate(Solar_Mskillpre_real, transform.position, transform.rotation);
+                    GameObject mskill = Instantiate(Solar_Mskillpre_real, transform.position, transform.rotation);
                     if (charmanager.Instance != null)
                     {
                         if (charmanager.Instance.myweapon == 8)
@@ -1276,15 +1276,15 @@ public class Player : MonoBehaviour
                             weapon_10();
                         }
                     }
-                    _.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                    mskill.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
 
                     // The mouse skill also spawns one copy at each friendly unit in nowunits_Pre,
                     // each with twice attack damage.
-                    foreach (var _mob in GameManager.Instance.nowunits_Pre)
+                    foreach (var unit in GameManager.Instance.nowunits_Pre)
                     {
-                        GameObject __ = Instantiate(Solar_Mskillpre_real, _mob.transform.position, transform.rotation);
+                        GameObject copy = Instantiate(Solar_Mskillpre_real, unit.transform.position, transform.rotation);
 
-                        __.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                        copy.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
                     }
                     Solar_Mouseskill_cool = 0;
                     foreach (item haveitem in ItemManager.Instance.haveitems)
@@ -1678,7 +1678,6 @@ public class Player : MonoBehaviour
             }
         }
 
-        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
         switch (attackcombocount)
         {
             case 0:
