@@ -215,7 +215,6 @@ public class Player : MonoBehaviour
         {
             if (job.job == default(Job) && job.check)
             {
-                test++;
                 if (GameManager.Instance.Item_Curse)
                 {
                     // The curse triple is applied after every multiplier, once per matching job
@@ -552,7 +551,6 @@ public class Player : MonoBehaviour
     }
 
     private float speed_Attackdamage;
-    private int test;
 
     public bool star;
 
@@ -1157,20 +1155,20 @@ public class Player : MonoBehaviour
         anim.SetInteger("attackRansint", 0);
 
         yield return new WaitForSeconds(0.3f);
-        int _ = 1;
+        int shotCount = 1;
         {
             // The loop count is fixed at 1, so the per-index 25 degree turn has no effect for now.
-            for (int i = 0; i < _; i++)
+            for (int i = 0; i < shotCount; i++)
             {
-                GameObject count = Instantiate(Luna_Mouseskillpre, transform.position, transform.rotation);
-                count.GetComponent<lunaskill>().player = transform;
-                count.transform.rotation *= Quaternion.Euler(0, i * 25, 0);
-                count.GetComponent<Rigidbody>().AddForce(count.transform.forward * 1500);
+                GameObject shot = Instantiate(Luna_Mouseskillpre, transform.position, transform.rotation);
+                shot.GetComponent<lunaskill>().player = transform;
+                shot.transform.rotation *= Quaternion.Euler(0, i * 25, 0);
+                shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 1500);
 
                 // The projectile scales with the attack effect's x scale, so attackscale and
                 // afterlife bonuses enlarge it too.
-                count.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
-                count.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                shot.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
+                shot.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
             }
         }
         anim.SetTrigger("Stop");
@@ -1300,13 +1298,11 @@ public class Player : MonoBehaviour
     }
 
     float power;
-    private Sequence sequence;
     public float light_wartime;
 
     public bool light_warOn;
 
     private bool padattack;
-    private int cheats;
 
     // Update is called once per frame
     void Update()
@@ -1488,7 +1484,7 @@ public class Player : MonoBehaviour
             float Runvertical = Input.GetAxisRaw("Vertical");
             // The dash direction is built before the dead-zone zeroing below, so small raw inputs
             // still steer the dash.
-            Vector3 _ = new Vector3(RunHorizonia, 0, Runvertical);
+            Vector3 dashdir = new Vector3(RunHorizonia, 0, Runvertical);
             if (Mathf.Abs(RunHorizonia) < 0.1f)
             {
                 RunHorizonia = 0;
@@ -1505,7 +1501,7 @@ public class Player : MonoBehaviour
                     {
                         if (dashcount > 0)
                         {
-                            StartCoroutine(dashstart(_.normalized));
+                            StartCoroutine(dashstart(dashdir.normalized));
                         }
                     }
                 }
@@ -1644,9 +1640,9 @@ public class Player : MonoBehaviour
             var main = part.main;
             main.simulationSpeed = 2.5f - Now_state.attackcool * 2.5f;
         }
-        foreach (var qq in twos)
+        foreach (var part in twos)
         {
-            var main = qq.main;
+            var main = part.main;
             main.simulationSpeed = 2.5f - Now_state.attackcool * 2.5f;
         }
 
@@ -1654,10 +1650,10 @@ public class Player : MonoBehaviour
         {
             if (synergy.job == Job.속도광 && synergy.check)
             {
-                Xstate qq = new Xstate();
-                qq.state = new state();
-                qq.buffname = "Player";
-                qq.bufftimeMax = Mathf.Infinity;
+                Xstate speedbuff = new Xstate();
+                speedbuff.state = new state();
+                speedbuff.buffname = "Player";
+                speedbuff.bufftimeMax = Mathf.Infinity;
                 speedcount++;
                 // Stacks cap at 200. Each stack multiplies the attack cooldown by 0.99, so 200
                 // stacks give about 0.134.
@@ -1665,16 +1661,16 @@ public class Player : MonoBehaviour
                 {
                     speedcount = 200;
                 }
-                qq.state.attackcool = 1;
+                speedbuff.state.attackcool = 1;
                 for (int i = 0; i < speedcount; i++)
                 {
 
-                    qq.state.attackcool *= 0.99f;
+                    speedbuff.state.attackcool *= 0.99f;
                 }
 
                 // The shared name "Player" makes each new stack replace the last buff instead of
                 // adding another.
-                buff(xstate: qq);
+                buff(xstate: speedbuff);
             }
         }
 
