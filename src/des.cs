@@ -164,68 +164,68 @@ public class des : MonoBehaviour
         {
             if (tower)
             {
-                GameObject fairy = Instantiate(despre, transform.position, Quaternion.identity);
+                GameObject followup = Instantiate(despre, transform.position, Quaternion.identity);
                 // The tower follow-ups take 30% (tower) or 60% (towertwo) of this object's Homing
                 // damage. Both need a Homing here and an attack_enemy on despre.
-                fairy.GetComponent<attack_enemy>().damage = GetComponent<Homing>().damage * 0.3f;
+                followup.GetComponent<attack_enemy>().damage = GetComponent<Homing>().damage * 0.3f;
             }
             else if (towertwo)
             {
-                GameObject fairy = Instantiate(despre, transform.position, Quaternion.identity);
-                fairy.GetComponent<attack_enemy>().damage = GetComponent<Homing>().damage * 0.6f;
+                GameObject followup = Instantiate(despre, transform.position, Quaternion.identity);
+                followup.GetComponent<attack_enemy>().damage = GetComponent<Homing>().damage * 0.6f;
             }
             else if (!playerposSpawn)
             {
                 if (!seven_mob && !tenmob)
                 {
                     
-                    GameObject fairy = Instantiate(despre, transform.position, Quaternion.identity);
+                    GameObject followup = Instantiate(despre, transform.position, Quaternion.identity);
                     if (thishal)
                     {
-                        fairy.transform.rotation = GameManager.Instance.player.transform.rotation;
+                        followup.transform.rotation = GameManager.Instance.player.transform.rotation;
                         if (GameManager.Instance.NewItem_Dungeon)
-                            fairy.transform.localScale *= 3;
+                            followup.transform.localScale *= 3;
                     }
                     if (thisweapon)
                     {
-                        fairy.transform.GetChild(0).GetChild(weaponcount).gameObject.SetActive(true);
+                        followup.transform.GetChild(0).GetChild(weaponcount).gameObject.SetActive(true);
                         if (GameManager.Instance.NewItem_Dungeon)
-                            fairy.transform.localScale *= 3;
+                            followup.transform.localScale *= 3;
                     }
                     // Scale multipliers stack. For example, thishal with NewItem_Dungeon (×3),
                     // The_afterlife (×2) and desprescale 1.5 give ×9.
-                    if (fairy.GetComponent<attack_enemy>() != null)
+                    if (followup.GetComponent<attack_enemy>() != null)
                     {
-                        if (The_afterlife) fairy.transform.localScale *= 2f;
-                        fairy.transform.localScale *= desprescale;
-                        fairy.GetComponent<attack_enemy>().damage = damage;
+                        if (The_afterlife) followup.transform.localScale *= 2f;
+                        followup.transform.localScale *= desprescale;
+                        followup.GetComponent<attack_enemy>().damage = damage;
                         if (dungun)
                         {
                             // Damage doubles once for each checked team.던전 entry, so two such
                             // entries give ×4.
-                            foreach (synergyteam item in GameManager.Instance.synergyteams)
+                            foreach (synergyteam synergy in GameManager.Instance.synergyteams)
                             {
-                                if (item.team == team.던전)
+                                if (synergy.team == team.던전)
                                 {
-                                    if (item.check)
+                                    if (synergy.check)
                                     {
-                                        fairy.GetComponent<attack_enemy>().damage *= 2f;
+                                        followup.GetComponent<attack_enemy>().damage *= 2f;
                                     }
                                 }
                             }
                         }
                     }
-                    else if (fairy.GetComponent<Attack_Player>() != null)
+                    else if (followup.GetComponent<Attack_Player>() != null)
                     {
                         if (four_mob)
-                            fairy.GetComponent<Attack_Player>().damage = icedamage;
+                            followup.GetComponent<Attack_Player>().damage = icedamage;
                     }
                     else
                     {
                         if (tenmob)
                         {
-                            GameObject fairy2 = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
-                            fairy2.GetComponent<Attack_Player>().damage = GetComponent<monster>().Now_state.attackdamage;
+                            GameObject followup2 = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.identity);
+                            followup2.GetComponent<Attack_Player>().damage = GetComponent<monster>().Now_state.attackdamage;
                         }
                     }
                 }
@@ -235,10 +235,10 @@ public class des : MonoBehaviour
                 {
                     for (int i = 0; i < 4; i++)
                     {
-                        GameObject fairy = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.Euler(0, 90 * i, 0));
+                        GameObject followup = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.Euler(0, 90 * i, 0));
 
-                        fairy.GetComponent<Attack_Player>().damage = GetComponent<monster>().Now_state.attackdamage;
-                        fairy.GetComponent<Rigidbody>().AddForce(fairy.transform.forward * 200);
+                        followup.GetComponent<Attack_Player>().damage = GetComponent<monster>().Now_state.attackdamage;
+                        followup.GetComponent<Rigidbody>().AddForce(followup.transform.forward * 200);
                     }
 
                 }
@@ -255,21 +255,21 @@ public class des : MonoBehaviour
         {
             Vector3 nearpos = targetfind(gameObject);
             // LookRotation is given a direction here, which is what targetfind returns.
-            GameObject fairy = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(nearpos));
-            fairy.GetComponent<Rigidbody>().AddForce(fairy.transform.forward * 2500);
-            fairy.GetComponent<attack_enemy>().damage = damage;
+            GameObject followup = Instantiate(despre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(nearpos));
+            followup.GetComponent<Rigidbody>().AddForce(followup.transform.forward * 2500);
+            followup.GetComponent<attack_enemy>().damage = damage;
             // The ×3 applies to the fired object on top of its prefab scale.
             if (GameManager.Instance.NewItem_Dungeon)
-                fairy.transform.localScale *= 3;
+                followup.transform.localScale *= 3;
             if (dungun)
             {
-                foreach (synergyteam item in GameManager.Instance.synergyteams)
+                foreach (synergyteam synergy in GameManager.Instance.synergyteams)
                 {
-                    if (item.team == team.던전)
+                    if (synergy.team == team.던전)
                     {
-                        if (item.check)
+                        if (synergy.check)
                         {
-                            fairy.GetComponent<attack_enemy>().damage *= 2f;
+                            followup.GetComponent<attack_enemy>().damage *= 2f;
                         }
                     }
                 }
@@ -286,11 +286,11 @@ public class des : MonoBehaviour
         {
             GameObject nearobj = GameManager.Instance.NowSpawnmobs[0];
 
-            foreach (GameObject item in GameManager.Instance.NowSpawnmobs)
+            foreach (GameObject mob in GameManager.Instance.NowSpawnmobs)
             {
-                if (nearobj != obj && Vector3.Distance(transform.position, nearobj.transform.position) > Vector3.Distance(transform.position, item.transform.position))
+                if (nearobj != obj && Vector3.Distance(transform.position, nearobj.transform.position) > Vector3.Distance(transform.position, mob.transform.position))
                 {
-                    nearobj = item;
+                    nearobj = mob;
                 }
             }
             return (nearobj.transform.position - transform.position).normalized;
