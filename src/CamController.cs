@@ -5,11 +5,11 @@ public class CamController : MonoBehaviour
     public float speed = 1f;
     public float rotSpeed = 1f;
 
-    Vector3 currentPosition = Vector3.zero;
+    Vector3 step = Vector3.zero;
     // Start is called before the first frame update
     void Start()
     {
-        currentPosition = this.transform.position;
+        step = this.transform.position;
     }
 
     // Update is called once per frame
@@ -17,11 +17,11 @@ public class CamController : MonoBehaviour
     {
         // Each frame this vector is overwritten with just this frame's step, so it holds a delta,
         // not a position; the start height is no step.
-        currentPosition.z = Input.GetAxis("Horizontal") * -speed * Time.deltaTime;
-        currentPosition.x = Input.GetAxis("Vertical") * speed * Time.deltaTime;
-        currentPosition.y = 0;
+        step.z = Input.GetAxis("Horizontal") * -speed * Time.deltaTime;
+        step.x = Input.GetAxis("Vertical") * speed * Time.deltaTime;
+        step.y = 0;
 
-        this.transform.Translate(currentPosition, Space.Self);
+        this.transform.Translate(step, Space.Self);
 
         // Holding both keys cancels the rotation.
         if (Input.GetKey("q"))

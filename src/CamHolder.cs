@@ -7,10 +7,10 @@ public class CamHolder : MonoBehaviour
     public float smooth = 0.5f;
     public float rotSpeed = 50f;
     public float zoomSpeed = 3f;
-    Vector3 start_angle; 
+    Vector3 start_pos; 
     void Start()
     {
-        start_angle = this.transform.position;
+        start_pos = this.transform.position;
     }
 
     void FixedUpdate()
@@ -21,17 +21,16 @@ public class CamHolder : MonoBehaviour
 
             // Using smooth times deltaTime as the lerp factor closes a fixed fraction of the gap
             // per step, so the camera eases in and never overshoots.
-            Vector3 pos_change = Vector3.Lerp(this.transform.position, target_pos, smooth * Time.deltaTime);
-            this.transform.position = pos_change;
+            this.transform.position = Vector3.Lerp(this.transform.position, target_pos, smooth * Time.deltaTime);
 
             // Scrolling down widens the field of view and zooms out; no limits are applied to it.
             if (Input.mouseScrollDelta.y < 0)
             {
-                cam.GetComponent<Camera>().fieldOfView += zoomSpeed * Time.deltaTime;
+                cam.fieldOfView += zoomSpeed * Time.deltaTime;
             }
             if (Input.mouseScrollDelta.y > 0)
             {
-                cam.GetComponent<Camera>().fieldOfView -= zoomSpeed * Time.deltaTime;
+                cam.fieldOfView -= zoomSpeed * Time.deltaTime;
             }
         }
     }

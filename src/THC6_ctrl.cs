@@ -16,7 +16,6 @@ public class THC6_ctrl : MonoBehaviour
     private CharacterController controller;
 
     private int battle_state;
-    private float w_sp;
     private float r_sp;
 
     // Use this for initialization
@@ -24,7 +23,6 @@ public class THC6_ctrl : MonoBehaviour
     {
         anim = GetComponent<Animator>();
         controller = GetComponent<CharacterController>();
-        w_sp = speed;
         r_sp = runSpeed;
         battle_state = 0;
         // The inspector runSpeed is kept in r_sp and the start state runs at idle speed 1.
