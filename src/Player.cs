@@ -215,7 +215,6 @@ public class Player : MonoBehaviour
         {
             if (job.job == default(Job) && job.check)
             {
-                test++;
                 if (GameManager.Instance.Item_Curse)
                 {
                     // The curse triple is applied after every multiplier, once per matching job
@@ -307,8 +306,8 @@ public class Player : MonoBehaviour
         {
             yield return new WaitForSeconds(30);
 
-            GameObject _ = Instantiate(meteor_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*5;
+            GameObject meteor = Instantiate(meteor_pre, transform.position, Quaternion.identity);
+            meteor.GetComponent<attack_enemy>().damage = Now_state.attackdamage*5;
         }
     }
 
@@ -403,25 +402,25 @@ public class Player : MonoBehaviour
                 namedesbuff(plusstates.Find((plusstate f) => f.buffname == plusstate.buffname).buffname);
                 // The incoming template is deep-copied so its own bufftime stays untouched and it
                 // can be reused for later buffs.
-                var _ = plusstate.Deepcopy();
+                var copy = plusstate.Deepcopy();
 
-                plusstates.Add(_);
+                plusstates.Add(copy);
                 if (plusstate.buffeff != null)
                 {
                     // The effect object is parented to the player, and the copy keeps the instance
                     // so expiry or removal can destroy it.
-                    _.buffeff = Instantiate(plusstate.buffeff, transform);
+                    copy.buffeff = Instantiate(plusstate.buffeff, transform);
                 }
             }
             else
             {
-                var _ = plusstate.Deepcopy();
+                var copy = plusstate.Deepcopy();
 
-                plusstates.Add(_);
+                plusstates.Add(copy);
 
                 if (plusstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(plusstate.buffeff, transform);
+                    copy.buffeff = Instantiate(plusstate.buffeff, transform);
                 }
             }
 
@@ -433,25 +432,25 @@ public class Player : MonoBehaviour
             {
                 namedesbuff(xstates.Find((Xstate f) => f.buffname == xstate.buffname).buffname);
 
-                var _ = xstate.Deepcopy();
+                var copy = xstate.Deepcopy();
 
-                xstates.Add(_);
+                xstates.Add(copy);
 
 
                 if (xstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(xstate.buffeff, transform);
+                    copy.buffeff = Instantiate(xstate.buffeff, transform);
                 }
             }
             else
             {
-                var _ = xstate.Deepcopy();
+                var copy = xstate.Deepcopy();
 
-                xstates.Add(_);
+                xstates.Add(copy);
 
                 if (xstate.buffeff != null)
                 {
-                    _.buffeff = Instantiate(xstate.buffeff, transform);
+                    copy.buffeff = Instantiate(xstate.buffeff, transform);
                 }
             }
         }
@@ -520,11 +519,11 @@ public class Player : MonoBehaviour
         // building or clear screens are open.
         if (!hit && !GameManager.Instance.cutstart && !GameManager.Instance.buildingGet.gameObject.activeSelf && !GameManager.Instance.Clear_state.activeSelf)
         {
-            foreach (var _ in GameManager.Instance.synergyJobs)
+            foreach (var synergy in GameManager.Instance.synergyJobs)
             {
                 // Each checked warrior job entry spawns its own effect facing the damage source at
                 // ground height.
-                if (_.job == Job.전사 && _.check)
+                if (synergy.job == Job.전사 && synergy.check)
                 {
                     var w = Instantiate(warrior_P, transform.position, Quaternion.identity);
                     w.transform.LookAt(new Vector3(damageobj.transform.position.x,0,damageobj.transform.position.z));
@@ -552,7 +551,6 @@ public class Player : MonoBehaviour
     }
 
     private float speed_Attackdamage;
-    private int test;
 
     public bool star;
 
@@ -578,9 +576,9 @@ public class Player : MonoBehaviour
         {
             playerHit.PlayFeedbacks();
         }
-        foreach (var _ in GameManager.Instance.synergyJobs)
+        foreach (var synergy in GameManager.Instance.synergyJobs)
         {
-            if (_.job == Job.전사 && _.check)
+            if (synergy.job == Job.전사 && synergy.check)
             {
                 // The halving comes after the shield check, and each checked warrior entry halves
                 // again. Two entries turn 100 into 25.
@@ -599,11 +597,11 @@ public class Player : MonoBehaviour
         // zeroed hits do not count as hits here.
         if (damage > 0)
         {
-            foreach (item _ in ItemManager.Instance.haveitems)
+            foreach (item haveitem in ItemManager.Instance.haveitems)
             {
-                if (_.situation == situation.Player_Hit)
+                if (haveitem.situation == situation.Player_Hit)
                 {
-                    ItemManager.Instance.itemPower(_, situation.Player_Hit);
+                    ItemManager.Instance.itemPower(haveitem, situation.Player_Hit);
                 }
             }
 
@@ -620,7 +618,7 @@ public class Player : MonoBehaviour
             shild.SetActive(false);
         }
         var _Dir = transform.position - damageobj.transform.position;
-        var _spantxt = Instantiate(GameManager.Instance.playerhiteff, transform.position, Quaternion.LookRotation(_Dir));
+        Instantiate(GameManager.Instance.playerhiteff, transform.position, Quaternion.LookRotation(_Dir));
 
         // The death check uses 0.9 rather than 0 because the health display truncates to int, so
         // 0.5 health would read 0.
@@ -699,21 +697,21 @@ public class Player : MonoBehaviour
     {
         if (GameManager.Instance.NowSpawnmobs.Count > 0)
         {
-            GameObject count = GameManager.Instance.NowSpawnmobs[0];
+            GameObject nearest = GameManager.Instance.NowSpawnmobs[0];
 
-            foreach (var _ in GameManager.Instance.NowSpawnmobs)
+            foreach (var mob in GameManager.Instance.NowSpawnmobs)
             {
                 // The test compares the current best against obj, not the candidate. After any
                 // swap, a closer candidate equal to obj can still be picked.
-                if (count != obj)
+                if (nearest != obj)
                 {
-                    if (Vector3.Distance(transform.position, count.transform.position) > Vector3.Distance(transform.position, _.transform.position))
+                    if (Vector3.Distance(transform.position, nearest.transform.position) > Vector3.Distance(transform.position, mob.transform.position))
                     {
-                        count = _;
+                        nearest = mob;
                     }
                 }
             }
-            return count;
+            return nearest;
         }
         else
             return gameObject;
@@ -742,8 +740,8 @@ public class Player : MonoBehaviour
         heal(Now_state.hp * 0.2f);
         for (int i = 0; i < 5; i++)
         {
-            GameObject _ = Instantiate(weapon_1_pre, targetfind(gameObject).transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage; ;
+            GameObject weapon = Instantiate(weapon_1_pre, targetfind(gameObject).transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage; ;
 
             yield return new WaitForSeconds(0.7f);
         }
@@ -757,9 +755,9 @@ public class Player : MonoBehaviour
         {
             weapontwoCount = 0;
 
-            GameObject _ = Instantiate(weapon_2_pre, transform.position, transform.rotation);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
-            _.GetComponent<Rigidbody>().AddForce(transform.forward * 1000);
+            GameObject weapon = Instantiate(weapon_2_pre, transform.position, transform.rotation);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            weapon.GetComponent<Rigidbody>().AddForce(transform.forward * 1000);
         }
     }
     public void weapon_3()
@@ -770,8 +768,8 @@ public class Player : MonoBehaviour
     {
         while (true)
         {
-            GameObject _ = Instantiate(weapon_3_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            GameObject weapon = Instantiate(weapon_3_pre, transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
 
             yield return new WaitForSeconds(10);
         }
@@ -784,8 +782,8 @@ public class Player : MonoBehaviour
     {
         while (true)
         {
-            GameObject _ = Instantiate(weapon_4_pre, transform.position, Quaternion.identity);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
+            GameObject weapon = Instantiate(weapon_4_pre, transform.position, Quaternion.identity);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
 
             yield return new WaitForSeconds(2);
         }
@@ -800,23 +798,23 @@ public class Player : MonoBehaviour
         yield return new WaitForSeconds(1);
 
         // Weapon 5 spawns once at the castle after 1 s, not at the player.
-        GameObject _ = Instantiate(weapon_5_pre, GameManager.Instance.castle.transform.position, Quaternion.Euler(0, 45, 0));
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 0.5f;
+        GameObject weapon = Instantiate(weapon_5_pre, GameManager.Instance.castle.transform.position, Quaternion.Euler(0, 45, 0));
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 0.5f;
     }
 
     public void weapon_6()
     {
-        GameObject _ = Instantiate(weapon_6_pre, transform.position, transform.rotation);
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
-        _.GetComponent<Rigidbody>().AddForce(transform.forward * 3000);
+        GameObject weapon = Instantiate(weapon_6_pre, transform.position, transform.rotation);
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+        weapon.GetComponent<Rigidbody>().AddForce(transform.forward * 3000);
     }
     public void weapon_7()
     {
-        GameObject _ = Instantiate(weapon_7_pre, transform.position, transform.rotation);
-        _.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
+        GameObject weapon = Instantiate(weapon_7_pre, transform.position, transform.rotation);
+        weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage*0.2f;
 
-        _.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
-        _.GetComponent<Rigidbody>().AddForce(_.transform.forward * 2500);
+        weapon.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
+        weapon.GetComponent<Rigidbody>().AddForce(weapon.transform.forward * 2500);
 
     }
 
@@ -831,9 +829,9 @@ public class Player : MonoBehaviour
         {
             weapon_8Count = 0;
 
-            GameObject _ = Instantiate(weapon_8_pre, targetfind(gameObject).transform.position, Quaternion.identity);
+            GameObject weapon = Instantiate(weapon_8_pre, targetfind(gameObject).transform.position, Quaternion.identity);
 
-            _.transform.GetChild(0).GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+            weapon.transform.GetChild(0).GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
         }
     }
 
@@ -843,8 +841,8 @@ public class Player : MonoBehaviour
         // 0.1 s.
         if(Random.value <= 0.1f)
         {
-            GameObject _ = Instantiate(weapon_9_pre, transform.position, transform.rotation);
-            _.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
+            GameObject weapon = Instantiate(weapon_9_pre, transform.position, transform.rotation);
+            weapon.GetComponent<attack_enemy>().damage = Now_state.attackdamage;
             StartCoroutine("weapon_9_co");
         }
 
@@ -859,7 +857,7 @@ public class Player : MonoBehaviour
     }
     public void weapon_10()
     {
-        GameObject _ = Instantiate(weapon_10_pre, transform.position, transform.rotation);
+        Instantiate(weapon_10_pre, transform.position, transform.rotation);
     }
 
     public bool star_use;
@@ -1037,8 +1035,8 @@ public class Player : MonoBehaviour
             {
                 if (Luna_Qskill_cool >= qcoolmax)
                 {
-                    GameObject _ = Instantiate(Luna_Qskillpre, transform.position, Quaternion.identity);
-                    _.GetComponent<des>().damage = Now_state.attackdamage * 3;
+                    GameObject qskill = Instantiate(Luna_Qskillpre, transform.position, Quaternion.identity);
+                    qskill.GetComponent<des>().damage = Now_state.attackdamage * 3;
 
                     if (charmanager.Instance != null)
                     {
@@ -1133,11 +1131,11 @@ public class Player : MonoBehaviour
                             }
                         }
                         Luna_Mouseskill_cool = 0;
-                        foreach (item _ in ItemManager.Instance.haveitems)
+                        foreach (item haveitem in ItemManager.Instance.haveitems)
                         {
-                            if (_.situation == situation.Skill)
+                            if (haveitem.situation == situation.Skill)
                             {
-                                ItemManager.Instance.itemPower(_, situation.Skill);
+                                ItemManager.Instance.itemPower(haveitem, situation.Skill);
                             }
                         }
                     }
@@ -1157,20 +1155,20 @@ public class Player : MonoBehaviour
         anim.SetInteger("attackRansint", 0);
 
         yield return new WaitForSeconds(0.3f);
-        int _ = 1;
+        int shotCount = 1;
         {
             // The loop count is fixed at 1, so the per-index 25 degree turn has no effect for now.
-            for (int i = 0; i < _; i++)
+            for (int i = 0; i < shotCount; i++)
             {
-                GameObject count = Instantiate(Luna_Mouseskillpre, transform.position, transform.rotation);
-                count.GetComponent<lunaskill>().player = transform;
-                count.transform.rotation *= Quaternion.Euler(0, i * 25, 0);
-                count.GetComponent<Rigidbody>().AddForce(count.transform.forward * 1500);
+                GameObject shot = Instantiate(Luna_Mouseskillpre, transform.position, transform.rotation);
+                shot.GetComponent<lunaskill>().player = transform;
+                shot.transform.rotation *= Quaternion.Euler(0, i * 25, 0);
+                shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 1500);
 
                 // The projectile scales with the attack effect's x scale, so attackscale and
                 // afterlife bonuses enlarge it too.
-                count.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
-                count.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                shot.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
+                shot.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
             }
         }
         anim.SetTrigger("Stop");
@@ -1230,10 +1228,10 @@ public class Player : MonoBehaviour
 
                         tower.sliverha();
                     }
-                    GameObject _ = Instantiate(Solar_Qskillpre_real, transform.position, transform.rotation);
-                    _.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
+                    GameObject qskill = Instantiate(Solar_Qskillpre_real, transform.position, transform.rotation);
+                    qskill.transform.localScale *= GameManager.Instance.player.attackeff.transform.localScale.x;
 
-                    _.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 3;
+                    qskill.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 3;
                     Solar_Qskill_cool = 0;
                     foreach (item haveitem in ItemManager.Instance.haveitems)
                     {
@@ -1261,7 +1259,7 @@ public class Player : MonoBehaviour
 
                         tower.sliverha();
                     }
-                    GameObject _ = Instantiate(Solar_Mskillpre_real, transform.position, transform.rotation);
+                    GameObject mskill = Instantiate(Solar_Mskillpre_real, transform.position, transform.rotation);
                     if (charmanager.Instance != null)
                     {
                         if (charmanager.Instance.myweapon == 8)
@@ -1276,15 +1274,15 @@ public class Player : MonoBehaviour
                             weapon_10();
                         }
                     }
-                    _.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                    mskill.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
 
                     // The mouse skill also spawns one copy at each friendly unit in nowunits_Pre,
                     // each with twice attack damage.
-                    foreach (var _mob in GameManager.Instance.nowunits_Pre)
+                    foreach (var unit in GameManager.Instance.nowunits_Pre)
                     {
-                        GameObject __ = Instantiate(Solar_Mskillpre_real, _mob.transform.position, transform.rotation);
+                        GameObject copy = Instantiate(Solar_Mskillpre_real, unit.transform.position, transform.rotation);
 
-                        __.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
+                        copy.transform.GetComponent<attack_enemy>().damage = Now_state.attackdamage * 2;
                     }
                     Solar_Mouseskill_cool = 0;
                     foreach (item haveitem in ItemManager.Instance.haveitems)
@@ -1300,13 +1298,11 @@ public class Player : MonoBehaviour
     }
 
     float power;
-    private Sequence sequence;
     public float light_wartime;
 
     public bool light_warOn;
 
     private bool padattack;
-    private int cheats;
 
     // Update is called once per frame
     void Update()
@@ -1488,7 +1484,7 @@ public class Player : MonoBehaviour
             float Runvertical = Input.GetAxisRaw("Vertical");
             // The dash direction is built before the dead-zone zeroing below, so small raw inputs
             // still steer the dash.
-            Vector3 _ = new Vector3(RunHorizonia, 0, Runvertical);
+            Vector3 dashdir = new Vector3(RunHorizonia, 0, Runvertical);
             if (Mathf.Abs(RunHorizonia) < 0.1f)
             {
                 RunHorizonia = 0;
@@ -1505,7 +1501,7 @@ public class Player : MonoBehaviour
                     {
                         if (dashcount > 0)
                         {
-                            StartCoroutine(dashstart(_.normalized));
+                            StartCoroutine(dashstart(dashdir.normalized));
                         }
                     }
                 }
@@ -1644,20 +1640,20 @@ public class Player : MonoBehaviour
             var main = part.main;
             main.simulationSpeed = 2.5f - Now_state.attackcool * 2.5f;
         }
-        foreach (var qq in twos)
+        foreach (var part in twos)
         {
-            var main = qq.main;
+            var main = part.main;
             main.simulationSpeed = 2.5f - Now_state.attackcool * 2.5f;
         }
 
-        foreach (var _ in GameManager.Instance.synergyJobs)
+        foreach (var synergy in GameManager.Instance.synergyJobs)
         {
-            if (_.job == Job.속도광 && _.check)
+            if (synergy.job == Job.속도광 && synergy.check)
             {
-                Xstate qq = new Xstate();
-                qq.state = new state();
-                qq.buffname = "Player";
-                qq.bufftimeMax = Mathf.Infinity;
+                Xstate speedbuff = new Xstate();
+                speedbuff.state = new state();
+                speedbuff.buffname = "Player";
+                speedbuff.bufftimeMax = Mathf.Infinity;
                 speedcount++;
                 // Stacks cap at 200. Each stack multiplies the attack cooldown by 0.99, so 200
                 // stacks give about 0.134.
@@ -1665,20 +1661,19 @@ public class Player : MonoBehaviour
                 {
                     speedcount = 200;
                 }
-                qq.state.attackcool = 1;
+                speedbuff.state.attackcool = 1;
                 for (int i = 0; i < speedcount; i++)
                 {
 
-                    qq.state.attackcool *= 0.99f;
+                    speedbuff.state.attackcool *= 0.99f;
                 }
 
                 // The shared name "Player" makes each new stack replace the last buff instead of
                 // adding another.
-                buff(xstate: qq);
+                buff(xstate: speedbuff);
             }
         }
 
-        AnimatorStateInfo stateInfo = anim.GetCurrentAnimatorStateInfo(0);
         switch (attackcombocount)
         {
             case 0:
@@ -1706,11 +1701,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -1790,11 +1785,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
                 attackeff.GetComponent<Animator>().SetTrigger("Attack");
@@ -1873,11 +1868,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -1952,11 +1947,11 @@ public class Player : MonoBehaviour
                 }
 
 
-                foreach (item _ in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (_.situation == situation.Player_Attack)
+                    if (haveitem.situation == situation.Player_Attack)
                     {
-                        ItemManager.Instance.itemPower(_, situation.Player_Attack);
+                        ItemManager.Instance.itemPower(haveitem, situation.Player_Attack);
                     }
                 }
 
@@ -2049,11 +2044,11 @@ public class Player : MonoBehaviour
         if (dashcount != Now_state.dashcount_Max)
             Dash_manager.transform.GetChild((int)(Now_state.dashcount_Max - 1) - dashcount).GetChild(2).GetComponent<Image>().fillAmount = 1;
 
-        foreach (item _ in ItemManager.Instance.haveitems)
+        foreach (item haveitem in ItemManager.Instance.haveitems)
         {
-            if (_.situation == situation.Dash)
+            if (haveitem.situation == situation.Dash)
             {
-                ItemManager.Instance.itemPower(_, situation.Dash);
+                ItemManager.Instance.itemPower(haveitem, situation.Dash);
             }
         }
         if (GameManager.Instance.conquerors.Count > 0)
