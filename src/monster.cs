@@ -555,13 +555,13 @@ public class monster : MonoBehaviour
             transform.LookAt(target);
             yield return new WaitForSeconds(0.3f);
             longsign.SetActive(false);
-            Vector3 understandingFoward = target.position - transform.position;
+            Vector3 targetdir = target.position - transform.position;
             // The three-shot variant fires at -35, 0 and +35 degrees off the current facing with a
             // fixed force of 700, and ignores attackfoace.
             if (!tenmob_three)
             {
-                GameObject longattakpre = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(understandingFoward));
-                longattakpre.GetComponent<Rigidbody>().AddForce(understandingFoward.normalized * attackfoace);
+                GameObject longattakpre = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(targetdir));
+                longattakpre.GetComponent<Rigidbody>().AddForce(targetdir.normalized * attackfoace);
                 longattakpre.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             }
             else
@@ -638,8 +638,8 @@ public class monster : MonoBehaviour
                     // Crusher executes when HP after the hit would fall below 30% of max (10% for
                     // bosses). For example, 100 max HP, 40 HP and a hit of 15 leave 25%, so the
                     // hit becomes 9999999.
-                    float Hp = (HP - damage < 0 ? 0 : HP - damage) / Now_state.hp;
-                    if (Hp < (boss ? 0.1f : 0.3f))
+                    float hpratio = (HP - damage < 0 ? 0 : HP - damage) / Now_state.hp;
+                    if (hpratio < (boss ? 0.1f : 0.3f))
                     {
                         damage = 9999999;
                         crusherB = true;
@@ -657,7 +657,7 @@ public class monster : MonoBehaviour
                 else
                 {
                     GameManager.Instance.dn.Spawn(this.transform.position, "Smash!!");
-                    GameObject crushereff = Instantiate(GameManager.Instance.crushereff, this.transform.position, this.transform.rotation);
+                    Instantiate(GameManager.Instance.crushereff, this.transform.position, this.transform.rotation);
                 }
 
 
@@ -767,8 +767,8 @@ public class monster : MonoBehaviour
             }
             if (Crusher)
             {
-                float Hp = (HP - tickdamage < 0 ? 0 : HP - tickdamage) / Now_state.hp;
-                if (Hp < 0.1f)
+                float hpratio = (HP - tickdamage < 0 ? 0 : HP - tickdamage) / Now_state.hp;
+                if (hpratio < 0.1f)
                 {
                     tickdamage = 9999999;
                 }
@@ -834,8 +834,8 @@ public class monster : MonoBehaviour
 
             if (Crusher)
             {
-                float Hp = (HP - cal < 0 ? 0 : HP - cal) / Now_state.hp;
-                if (Hp < (boss ? 0.1f : 0.3f))
+                float hpratio = (HP - cal < 0 ? 0 : HP - cal) / Now_state.hp;
+                if (hpratio < (boss ? 0.1f : 0.3f))
                 {
                     cal = 9999999;
                 }
@@ -920,15 +920,15 @@ public class monster : MonoBehaviour
         {
             if (A_state == targetstate.유닛)
             {
-                GameObject target = (GameObject)castle.gameObject;
+                GameObject attacktarget = castle.gameObject;
                 if (!GameManager.Instance.wallbreak.activeSelf)
-                    target = GameManager.Instance.wallbreak;
+                    attacktarget = GameManager.Instance.wallbreak;
 
                 stop = true;
 
                 anim.SetBool("Run", false);
 
-                this.target = target.transform;
+                target = attacktarget.transform;
                 if (three_mob1)
                 {
                     transform.GetChild(2).gameObject.SetActive(false);
@@ -1100,10 +1100,8 @@ public class monster : MonoBehaviour
             {
                 GameManager.Instance.Allwavecount--;
 
-                string s = GameManager.Instance.Allwavecount.ToString();
 
-
-                GameManager.Instance.mobcounttext.text = " " + s;
+                GameManager.Instance.mobcounttext.text = " " + GameManager.Instance.Allwavecount.ToString();
                 GameManager.Instance.mobcounttext.GetComponent<Febucci.UI.TextAnimator_TMP>().ShowAllCharacters(true);
                 if (!thisseven)
                 {
