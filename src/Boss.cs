@@ -56,10 +56,10 @@ public class Boss : monster
         backbar.fillAmount = 1;
 
         dis = transform.Find("dis").GetComponent<ParticleSystem>();
-        Vector3 aa = dis.transform.parent.lossyScale;
+        Vector3 parentScale = dis.transform.parent.lossyScale;
         // Divides by the parent's world scale so the range ring keeps a world size of disCount
         // regardless of how the boss model is scaled.
-        dis.transform.localScale = new Vector3(disCount / aa.x, 1 / aa.y, disCount / aa.z);
+        dis.transform.localScale = new Vector3(disCount / parentScale.x, 1 / parentScale.y, disCount / parentScale.z);
         boss = true;
     }
 
@@ -162,9 +162,9 @@ public class Boss : monster
 
             // Cooldowns keep ticking during combos and stuns, but a combo resets its own cooldown
             // only after its last skill.
-            foreach (bossCombo skill in bosscombos)
+            foreach (bossCombo combo in bosscombos)
             {
-                skill.cooltime += Time.deltaTime;
+                combo.cooltime += Time.deltaTime;
             }
         }
     }
@@ -178,58 +178,58 @@ public class Boss : monster
 
         List<bossCombo> list = new List<bossCombo>();
 
-        foreach (bossCombo h in bosscombos)
+        foreach (bossCombo combo in bosscombos)
         {
             // Eligible combos must be off cooldown and within their range dis of the target.
-            if (h.cooltime >= h.cooltime_Max && Vector3.Distance(target.position,transform.position) <= h.dis)
+            if (combo.cooltime >= combo.cooltime_Max && Vector3.Distance(target.position,transform.position) <= combo.dis)
             {
-                list.Add(h);
+                list.Add(combo);
              }
         }
 
         if (list.Count > 0)
         {
-            bossCombo nowskill = list[UnityEngine.Random.Range(0, list.Count)];
+            bossCombo nowcombo = list[UnityEngine.Random.Range(0, list.Count)];
 
             // A short attack combo overrides the random pick; with several, the last one in the
             // array wins.
-            foreach (bossCombo h in list)
+            foreach (bossCombo combo in list)
             {
-                if (h.shortAttack)
+                if (combo.shortAttack)
                 {
-                   nowskill = h;
+                   nowcombo = combo;
                 }
             }
 
-            for (int i = 0; i < nowskill.bossskills.Count; i++)
+            for (int i = 0; i < nowcombo.bossskills.Count; i++)
             {
                 // Each skill shows its own sign, or the shared Sign, from the trigger until the
                 // skill event fires after fowardelay.
-                anim.SetTrigger(nowskill.bossskills[i].name);
-                if (nowskill.bossskills[i].sign != null)
+                anim.SetTrigger(nowcombo.bossskills[i].name);
+                if (nowcombo.bossskills[i].sign != null)
                 {
-                    nowskill.bossskills[i].sign.SetActive(true);
+                    nowcombo.bossskills[i].sign.SetActive(true);
                 }
                 else
                 {
                     Sign.SetActive(true);
                 }
                 transform.LookAt(GameManager.Instance.player.transform.position);
-                yield return new WaitForSeconds(nowskill.bossskills[i].fowardelay);
-                nowskill.bossskills[i].SKillevent.Invoke();
-                if (nowskill.bossskills[i].sign != null)
+                yield return new WaitForSeconds(nowcombo.bossskills[i].fowardelay);
+                nowcombo.bossskills[i].SKillevent.Invoke();
+                if (nowcombo.bossskills[i].sign != null)
                 {
-                    nowskill.bossskills[i].sign.SetActive(false);
+                    nowcombo.bossskills[i].sign.SetActive(false);
                 }
                 else
                 {
                     Sign.SetActive(false);
                 }
-                yield return new WaitForSeconds(nowskill.bossskills[i].backdelay);
+                yield return new WaitForSeconds(nowcombo.bossskills[i].backdelay);
                 rb.linearVelocity = Vector3.zero;
             }
-            nowskill.cooltime = 0;
-            yield return new WaitForSeconds(nowskill.backdelay);
+            nowcombo.cooltime = 0;
+            yield return new WaitForSeconds(nowcombo.backdelay);
            
         }
 

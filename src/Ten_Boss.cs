@@ -180,9 +180,9 @@ public class Ten_Boss : Boss
             GameObject pre = Instantiate(skillthreepre_two, transform.position, transform.rotation);
             pre.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             // Only the x scale is kept, so the grow tween ends with all three axes equal to x.
-            float a = pre.transform.localScale.x;
+            float fullsize = pre.transform.localScale.x;
             pre.transform.localScale = Vector3.zero;
-            pre.transform.DOScale(a, 1).OnComplete(() =>
+            pre.transform.DOScale(fullsize, 1).OnComplete(() =>
             {
                 pre.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
@@ -193,9 +193,9 @@ public class Ten_Boss : Boss
             // The second blade faces the opposite way, so the two sweeps cover both sides.
             pres.transform.rotation *= Quaternion.Euler(0f, 180f, 0f);
             pres.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-            float a2 = pres.transform.localScale.x;
+            float fullsize2 = pres.transform.localScale.x;
             pres.transform.localScale = Vector3.zero;
-            pres.transform.DOScale(a2, 1).OnComplete(() =>
+            pres.transform.DOScale(fullsize2, 1).OnComplete(() =>
             {
                 pres.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
@@ -208,9 +208,9 @@ public class Ten_Boss : Boss
             transform.LookAt(target);
             GameObject pre = Instantiate(skillthreepre, transform.position, transform.rotation);
             pre.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-            float a = pre.transform.localScale.x;
+            float fullsize = pre.transform.localScale.x;
             pre.transform.localScale = Vector3.zero;
-            pre.transform.DOScale(a, 1).OnComplete(() =>
+            pre.transform.DOScale(fullsize, 1).OnComplete(() =>
             {
                 pre.transform.DORotate(new Vector3(0, 180, 0), 2, RotateMode.LocalAxisAdd).OnComplete(() =>
                 {
@@ -251,7 +251,7 @@ public class Ten_Boss : Boss
 
                 // Constraints are saved here and restored only when the black hole closes, so the
                 // boss stays frozen for the whole change.
-                RigidbodyConstraints rid = rb.constraints;
+                RigidbodyConstraints savedConstraints = rb.constraints;
                 rb.constraints = RigidbodyConstraints.FreezeAll;
                 // HP drops to 0 and is tweened back to Now_state.hp over 1 s below, so the bar
                 // visibly refills.
@@ -279,8 +279,8 @@ public class Ten_Boss : Boss
 
                 // Two colour tweens of 3 s each: the outer particles go to white, the inner ones
                 // to a pale translucent tint.
-                var av = blackhole.transform.GetChild(0).GetComponent<ParticleSystem>().main;
-                Color currentColor = av.startColor.color;
+                var outerMain = blackhole.transform.GetChild(0).GetComponent<ParticleSystem>().main;
+                Color currentColor = outerMain.startColor.color;
 
                 DOTween.To(() => currentColor,
                            x => {
@@ -308,7 +308,7 @@ public class Ten_Boss : Boss
                     // frozen for about 4 s in all.
                     blackhole.transform.DOScale(new Vector3(0, 0, 0), 1).OnComplete(() =>
                     {
-                        rb.constraints = rid; 
+                        rb.constraints = savedConstraints; 
 
                         Mujua = false;
                         // die is cleared so the phase-two death can run later.
@@ -342,11 +342,11 @@ public class Ten_Boss : Boss
                 rb.linearVelocity = Vector3.zero;
 
                 // Items with the enemy_death trigger fire once for this kill.
-                foreach (item i in ItemManager.Instance.haveitems)
+                foreach (item haveitem in ItemManager.Instance.haveitems)
                 {
-                    if (i.situation == situation.enemy_death)
+                    if (haveitem.situation == situation.enemy_death)
                     {
-                        ItemManager.Instance.itemPower(i, situation.enemy_death, null, this, 0, null);
+                        ItemManager.Instance.itemPower(haveitem, situation.enemy_death, null, this, 0, null);
                     }
                 }
                 ring.SetActive(false);
