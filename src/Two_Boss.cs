@@ -50,12 +50,12 @@ public class Two_Boss : Boss
     {
         for(int i = 0; i < 10; i++)
         {
-            GameObject gameObject = Instantiate(skillonepre, transform.position, transform.rotation);
-            gameObject.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
-            gameObject.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            GameObject skillobj = Instantiate(skillonepre, transform.position, transform.rotation);
+            skillobj.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
+            skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             // Random.value makes the launch force random, from 0 up to 400.
-            gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 400 * Random.value);
-            gameObject.GetComponent<Player_Addfoce_Homing>().target = GameManager.Instance.player.gameObject;
+            skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 400 * Random.value);
+            skillobj.GetComponent<Player_Addfoce_Homing>().target = GameManager.Instance.player.gameObject;
         }
     }
     public void skilltwo()
@@ -70,31 +70,31 @@ public class Two_Boss : Boss
         // Five shots, 0.055 s apart, about 0.28 s in all, trailing the dash.
         while (i < 5)
         {
-            GameObject gameObject = Instantiate(skillonepre, transform.position, transform.rotation);
-            gameObject.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
-            gameObject.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-            gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 50 * Random.value);
-            gameObject.GetComponent<Player_Addfoce_Homing>().target = GameManager.Instance.player.gameObject;
-            gameObject.GetComponent<Player_Addfoce_Homing>().homingtime = 0.3f;
+            GameObject skillobj = Instantiate(skillonepre, transform.position, transform.rotation);
+            skillobj.transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
+            skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 50 * Random.value);
+            skillobj.GetComponent<Player_Addfoce_Homing>().target = GameManager.Instance.player.gameObject;
+            skillobj.GetComponent<Player_Addfoce_Homing>().homingtime = 0.3f;
             yield return new WaitForSeconds(0.055f);
             i++;
         }
     }
     public void skillthree()
     {
-        GameObject gameObject = Instantiate(skillthreepre, transform.position, transform.rotation);
-        gameObject.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-        gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 150);
+        GameObject skillobj = Instantiate(skillthreepre, transform.position, transform.rotation);
+        skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+        skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 150);
     }
     public void skillfour()
     {
         // Three shots spread at −45, 0 and +45 degrees.
         for (int i = -1; i < 2; i++)
         {
-            GameObject gameObject = Instantiate(skillfourpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
-            gameObject.transform.rotation = gameObject.transform.rotation * Quaternion.Euler(0, i * 45, 0);
-            gameObject.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-            gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 500);
+            GameObject skillobj = Instantiate(skillfourpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
+            skillobj.transform.rotation = skillobj.transform.rotation * Quaternion.Euler(0, i * 45, 0);
+            skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 500);
         }
         Dash.SetActive(true);
     }

@@ -15,17 +15,17 @@ public class Twojinskilltwo_1 : MonoBehaviour
             Vector3 dir = transform.position - GameManager.Instance.player.transform.position;
             dir = new Vector3(dir.x, 0, dir.z);
             Quaternion quaternion = Quaternion.LookRotation(dir) * Quaternion.Euler(0, Random.Range(-30, 30), 0);
-            GameObject gameObject = Instantiate(pre, new Vector3(transform.position.x, 1, transform.position.z), quaternion);
+            GameObject shot = Instantiate(pre, new Vector3(transform.position.x, 1, transform.position.z), quaternion);
             if (The_afterlife)
             {
-                gameObject.transform.localScale = gameObject.transform.localScale * 2;
+                shot.transform.localScale = shot.transform.localScale * 2;
             }
-            gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 250);
-            gameObject.GetComponent<twojinawl>().damage = damage;
-            gameObject.GetComponent<bounceObj>().notbounce = true;
+            shot.GetComponent<Rigidbody>().AddForce(shot.transform.forward * 250);
+            shot.GetComponent<twojinawl>().damage = damage;
+            shot.GetComponent<bounceObj>().notbounce = true;
             if (GameManager.Instance.NewItem_JealousSoul)
             {
-                gameObject.GetComponent<bounceObj>().jealous_Newitem(GameManager.Instance.player.gameObject);
+                shot.GetComponent<bounceObj>().jealous_Newitem(GameManager.Instance.player.gameObject);
             }
             Destroy(this.gameObject);
         }

@@ -70,7 +70,7 @@ public class twojin : Unit
     {
         anim.SetTrigger("Attack");
         Vector3 dir = target.transform.position - transform.position;
-        GameObject gameObject = null;
+        GameObject skillobj = null;
         // The level picks the pattern: 0 is a single shot at 120%, 1 is a fan of three at −45, 0
         // and +45 degrees, and 2 is a 200% object at the player that splits.
         switch (US.Lv)
@@ -78,36 +78,36 @@ public class twojin : Unit
             case 0:
                 // The height is flattened so the shot flies level.
                 dir = new Vector3(dir.x, 0, dir.z);
-                gameObject = Instantiate(skillpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(dir));
+                skillobj = Instantiate(skillpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(dir));
                 if (The_afterlife)
                 {
-                    gameObject.transform.localScale = gameObject.transform.localScale * 2;
+                    skillobj.transform.localScale = skillobj.transform.localScale * 2;
                 }
-                gameObject.GetComponent<Rigidbody>().AddForce(dir.normalized * 250);
-                gameObject.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 1.2f;
+                skillobj.GetComponent<Rigidbody>().AddForce(dir.normalized * 250);
+                skillobj.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 1.2f;
                 break;
             case 1:
                 for(int i = -1; i < 2; i++)
                 {
                     dir = new Vector3(dir.x, 0, dir.z);
-                    gameObject = Instantiate(skillpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(dir) * Quaternion.Euler(0, 45 * i, 0));
+                    skillobj = Instantiate(skillpre, transform.position + new Vector3(0, 1, 0), Quaternion.LookRotation(dir) * Quaternion.Euler(0, 45 * i, 0));
                     if (The_afterlife)
                     {
-                        gameObject.transform.localScale = gameObject.transform.localScale * 2;
+                        skillobj.transform.localScale = skillobj.transform.localScale * 2;
                     }
-                    gameObject.GetComponent<Rigidbody>().AddForce(gameObject.transform.forward * 250);
-                    gameObject.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 1.2f;
+                    skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 250);
+                    skillobj.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 1.2f;
                 }
                 break;
             case 2:
-                gameObject = Instantiate(skilltwo, GameManager.Instance.player.transform.position + new Vector3(0,1,0), Quaternion.LookRotation(dir));
+                skillobj = Instantiate(skilltwo, GameManager.Instance.player.transform.position + new Vector3(0,1,0), Quaternion.LookRotation(dir));
                 if (The_afterlife)
                 {
-                    gameObject.transform.localScale = gameObject.transform.localScale * 2;
+                    skillobj.transform.localScale = skillobj.transform.localScale * 2;
                 }
-                gameObject.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 2f;
+                skillobj.GetComponent<twojinawl>().damage = (criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage) * 2f;
                 // The split pieces need the afterlife flag to scale what they spawn.
-                gameObject.GetComponent<twojinskilltwo>().The_afterlife = The_afterlife;
+                skillobj.GetComponent<twojinskilltwo>().The_afterlife = The_afterlife;
                 break;
         }
     }
