@@ -84,9 +84,9 @@ public class Five_Boss : Boss
         // copy's first child.
         for(int i = -1; i<2; i++)
         {
-            GameObject _skill01 = Instantiate(skilltwopre, this.transform.position, this.transform.rotation);
-            _skill01.transform.rotation *= Quaternion.Euler(0, i * 45, 0);
-            _skill01.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;           
+            GameObject skillobj = Instantiate(skilltwopre, this.transform.position, this.transform.rotation);
+            skillobj.transform.rotation *= Quaternion.Euler(0, i * 45, 0);
+            skillobj.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;           
         }
     }
 

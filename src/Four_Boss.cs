@@ -33,7 +33,7 @@ public class Four_Boss : Boss
             {
             Vector3 _position = GameManager.Instance.player.transform.position;
             Quaternion _quaternion = GameManager.Instance.player.transform.rotation;
-            GameObject _skill01 = Instantiate(P_patton, _position +GameManager.Instance.player.transform.forward, _quaternion * Quaternion.Euler(0, Random.Range(0,360), 0));_skill01.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            GameObject skillobj = Instantiate(P_patton, _position +GameManager.Instance.player.transform.forward, _quaternion * Quaternion.Euler(0, Random.Range(0,360), 0));skillobj.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             }
         }
         
@@ -88,23 +88,23 @@ public class Four_Boss : Boss
         // land along its path.
         for(int i=0; i<4; i++)
         {
-            GameObject _skill01 = Instantiate(skillonepre, this.transform.position, this.transform.rotation);
-            _skill01.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+            GameObject skillobj = Instantiate(skillonepre, this.transform.position, this.transform.rotation);
+            skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             yield return new WaitForSeconds(0.06f);
         }
         
     }
     public void skilltwo()
     {
-        GameObject _skill01 = Instantiate(skilltwopre, this.transform.position, this.transform.rotation);
-        _skill01.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
-        _skill01.GetComponent<Rigidbody>().AddForce(_skill01.transform.forward * 1500);
+        GameObject skillobj = Instantiate(skilltwopre, this.transform.position, this.transform.rotation);
+        skillobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+        skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * 1500);
     }
 
 	public void skillthree()
 	{
-        GameObject _skill01 = Instantiate(skillthreepre, this.transform.position, this.transform.rotation);
-        _skill01.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+        GameObject skillobj = Instantiate(skillthreepre, this.transform.position, this.transform.rotation);
+        skillobj.transform.GetChild(0).GetComponent<Attack_Player>().damage = Now_state.attackdamage;
     }
     public void skillfour()
     {

@@ -16,9 +16,9 @@ public class Four_Boss_skillone : MonoBehaviour
         if (!gameObject.scene.isLoaded) return;
         for(int i = 0; i<8; i++)
         {
-            GameObject _skill01 = Instantiate(skillpre, this.transform.position +  new Vector3(0, 1, 0), Quaternion.Euler(0, 45 * i, 0));
-            _skill01.GetComponent<Attack_Player>().damage = GetComponent<Attack_Player>().damage;
-            _skill01.GetComponent<Rigidbody>().AddForce(_skill01.transform.forward * addpower);
+            GameObject skillobj = Instantiate(skillpre, this.transform.position +  new Vector3(0, 1, 0), Quaternion.Euler(0, 45 * i, 0));
+            skillobj.GetComponent<Attack_Player>().damage = GetComponent<Attack_Player>().damage;
+            skillobj.GetComponent<Rigidbody>().AddForce(skillobj.transform.forward * addpower);
         }
     }
 }

@@ -17,14 +17,14 @@ public class four_mob1 : monster
     {
         while (true)
         {
-            GameObject _skill01 = Instantiate(ice, this.transform.position, this.transform.rotation);
+            GameObject iceobj = Instantiate(ice, this.transform.position, this.transform.rotation);
             if(!nine)
             {
-                _skill01.GetComponent<des>().icedamage = Now_state.attackdamage;
+                iceobj.GetComponent<des>().icedamage = Now_state.attackdamage;
             }
             else
             {
-                _skill01.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
+                iceobj.GetComponent<Attack_Player>().damage = Now_state.attackdamage;
             }
             yield return new WaitForSeconds(1.2f);
         }
