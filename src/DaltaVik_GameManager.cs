@@ -432,15 +432,15 @@ public class GameManager : MonoBehaviour
         Button[] allbutton = Resources.FindObjectsOfTypeAll<Button>();
 
 
-        foreach (Button item in allbutton)
+        foreach (Button button in allbutton)
         {
-            if (item.name != "Castleheal") 
+            if (button.name != "Castleheal") 
             {
                 // ColorBlock is a struct, so it must be copied, edited and assigned back for the
                 // change to take effect.
-                var bl  = item.colors;
+                var bl  = button.colors;
                 bl.selectedColor = new Color(0.6f, 1f, 0.6f, 1f);
-                item.colors = bl;
+                button.colors = bl;
 
             }
         }

@@ -176,22 +176,22 @@ public class RiskUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                     }
                 }
             }
-            item ranItem = new item();
+            item ransItem = new item();
             if (state.Count > 0)
             {
                 int k = 0;
-                ranItem = state[Random.Range(0, state.Count)].DeepCopy();
+                ransItem = state[Random.Range(0, state.Count)].DeepCopy();
                 // The pool already excludes riskhave_item entries, so this retry loop only runs if
                 // the list changes meanwhile; after 500 tries it falls back.
-                while (storemanager.Instance.riskhave_item.Find(obj => obj.Name == ranItem.Name) != null)
+                while (storemanager.Instance.riskhave_item.Find(obj => obj.Name == ransItem.Name) != null)
                 {
-                    ranItem = state[Random.Range(0, state.Count)].DeepCopy();
+                    ransItem = state[Random.Range(0, state.Count)].DeepCopy();
                     k++;
                     if (k > 500)
                     {
                         // The fallback is taken from the list itself, not DeepCopy'd like the
                         // normal pick.
-                        ranItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
+                        ransItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
                         break;
                     }
                 }
@@ -199,7 +199,7 @@ public class RiskUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             else
             {
                 // Empty pool: every slot falls back to the same item.
-                ranItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
+                ransItem = ItemManager.Instance.items.Find(obj => obj.Name == "작은 고기");
             }
             // The slot's frame colour follows the rarity; an unlisted rarity keeps the previous
             // colour.
@@ -218,10 +218,10 @@ public class RiskUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
                     artifactUI_Risks[j].transform.GetChild(2).GetComponent<Image>().color = GameManager.Instance.ColorHex("#FF9600");
                     break;
             }
-            artifactUI_Risks[j].thisitem = ranItem;
+            artifactUI_Risks[j].thisitem = ransItem;
             artifactUI_Risks[j].setting();
             // Recorded so other cards and later slots don't offer the same item.
-            storemanager.Instance.riskhave_item.Add(ranItem);
+            storemanager.Instance.riskhave_item.Add(ransItem);
         }
     }
 

@@ -9,7 +9,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
-using Player = Unit;
 
 /// <summary>
 /// Board screen: owns the equipped-slot list (equnitUIs) and inventory list (unitUIs), the
