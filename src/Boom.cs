@@ -31,11 +31,11 @@ public class Boom : Unit
     protected override void Attack(GameObject target)
     {
         anim.SetTrigger("Attack");
-        GameObject a = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
-        a.GetComponent<Homing>().target = target.transform;
-        // cridamage is a percent, so 150 means a crit deals 1.5 times attackdamage.
-        a.GetComponent<des>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
-        if (GameManager.Instance.Item_boom) { a.GetComponent<des>().The_afterlife = true;}
+        GameObject shot = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
+        shot.GetComponent<Homing>().target = target.transform;
+        // cridamage is shot percent, so 150 means shot crit deals 1.5 times attackdamage.
+        shot.GetComponent<des>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+        if (GameManager.Instance.Item_boom) { shot.GetComponent<des>().The_afterlife = true;}
     }
 
     public override void Statesetting()

@@ -32,7 +32,7 @@ public class Conqueror : Unit
     public void skill()
     {
         Transform player = GameManager.Instance.player.transform;
-        GameObject s = Instantiate(skillpre, player.position, player.rotation);
-        s.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+        GameObject skillobj = Instantiate(skillpre, player.position, player.rotation);
+        skillobj.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
     }
 }

@@ -458,9 +458,9 @@ public class ItemManager : MonoBehaviour
 
                             // If no unit has the drawn rarity, the list is empty and indexing it
                             // throws.
-                            var b = unitstates[Random.Range(0, unitstates.Count())].DeepCopy();
+                            var unit = unitstates[Random.Range(0, unitstates.Count())].DeepCopy();
                             storemanager.Instance.Unit_board.GetComponent<Unit_Board>()
-                                .Setting(b);
+                                .Setting(unit);
                         }
 
                         break;
@@ -477,9 +477,9 @@ public class ItemManager : MonoBehaviour
                                     unitstates.Add(unitstate);
                             }
 
-                            var b = unitstates[Random.Range(0, unitstates.Count())].DeepCopy();
+                            var unit = unitstates[Random.Range(0, unitstates.Count())].DeepCopy();
                             storemanager.Instance.Unit_board.GetComponent<Unit_Board>()
-                                .Setting(b);
+                                .Setting(unit);
                         }
 
                         break;
@@ -506,17 +506,17 @@ public class ItemManager : MonoBehaviour
                         break;
 
                     case "화염구":
-                        var c = Instantiate(fire_item, GameManager.Instance.player.transform.position,
+                        var fireball = Instantiate(fire_item, GameManager.Instance.player.transform.position,
                             Quaternion.identity);
-                        c.GetComponent<follow>().target = GameManager.Instance.player.gameObject;
-                        c.GetComponent<follow>().damage_Per = 0.3f;
+                        fireball.GetComponent<follow>().target = GameManager.Instance.player.gameObject;
+                        fireball.GetComponent<follow>().damage_Per = 0.3f;
                         break;
 
                     case "푸른 불":
-                        var d = Instantiate(bluefire_item, GameManager.Instance.player.transform.position,
+                        var blueFire = Instantiate(bluefire_item, GameManager.Instance.player.transform.position,
                             Quaternion.identity);
-                        d.GetComponent<follow>().target = GameManager.Instance.player.gameObject;
-                        d.GetComponent<follow>().damage_Per = 0.6f;
+                        blueFire.GetComponent<follow>().target = GameManager.Instance.player.gameObject;
+                        blueFire.GetComponent<follow>().damage_Per = 0.6f;
                         break;
 
                     case "방출기":
@@ -524,23 +524,23 @@ public class ItemManager : MonoBehaviour
                         break;
 
                     case "마법사":
-                        var f = Instantiate(wizard, GameManager.Instance.player.transform.position, Quaternion.identity);
-                        GameManager.Instance.pets.Add(f);
+                        var wizardPet = Instantiate(wizard, GameManager.Instance.player.transform.position, Quaternion.identity);
+                        GameManager.Instance.pets.Add(wizardPet);
                         // Follow distance equals the pet count after adding, so each new pet
                         // trails one step farther than the last: 1, 2, 3 and so on.
-                        f.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
+                        wizardPet.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
                         break;
 
                     case "검사":
-                        var g = Instantiate(warrior, GameManager.Instance.player.transform.position, Quaternion.identity);
-                        GameManager.Instance.pets.Add(g);
-                        g.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
+                        var warriorPet = Instantiate(warrior, GameManager.Instance.player.transform.position, Quaternion.identity);
+                        GameManager.Instance.pets.Add(warriorPet);
+                        warriorPet.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
                         break;
 
                     case "드루이드":
-                        var h = Instantiate(druid, GameManager.Instance.player.transform.position, Quaternion.identity);
-                        GameManager.Instance.pets.Add(h);
-                        h.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
+                        var druidPet = Instantiate(druid, GameManager.Instance.player.transform.position, Quaternion.identity);
+                        GameManager.Instance.pets.Add(druidPet);
+                        druidPet.GetComponent<this_Pet>().followdis = GameManager.Instance.pets.Count;
                         break;
 
                     case "세일":
@@ -870,10 +870,10 @@ public class ItemManager : MonoBehaviour
                                 {
                                     if (unit.GetComponent<Unit>().US.Job == Job.전사)
                                     {
-                                        GameObject s1 = Instantiate(warrior_skill,
+                                        GameObject skillobj = Instantiate(warrior_skill,
                                             unit.transform.position + new Vector3(0, 1f, 0),
                                             unit.transform.rotation);
-                                        s1.GetComponent<attack_enemy>().damage =
+                                        skillobj.GetComponent<attack_enemy>().damage =
                                             GameManager.Instance.player.Now_state.attackdamage;
                                     }
                                 }
@@ -1328,13 +1328,13 @@ public class ItemManager : MonoBehaviour
                     case "회심의 일격":
                         if (mob.boss)
                         {
-                            var g = Instantiate(Last_Arrow, GameManager.Instance.player.transform.position,
+                            var arrow = Instantiate(Last_Arrow, GameManager.Instance.player.transform.position,
                                 Quaternion.identity);
-                            g.GetComponent<Homing>().target = mob.gameObject.transform;
+                            arrow.GetComponent<Homing>().target = mob.gameObject.transform;
                             // Fires once when a boss spawns, for half its HP at that moment, and
                             // then the item is consumed.
-                            g.GetComponent<Homing>().damage = mob.HP * 0.5f;
-                            g.GetComponent<Homing>().moveDuration = 0.2f;
+                            arrow.GetComponent<Homing>().damage = mob.HP * 0.5f;
+                            arrow.GetComponent<Homing>().moveDuration = 0.2f;
                             StartCoroutine(removeitem(thisitem));
                         }
 
@@ -1348,12 +1348,12 @@ public class ItemManager : MonoBehaviour
                 switch (thisitem.Name)
                 {
                     case "검기 마법":
-                        var s = Instantiate(sword_item, GameManager.Instance.player.transform.position,
+                        var sword = Instantiate(sword_item, GameManager.Instance.player.transform.position,
                             GameManager.Instance.player.transform.rotation);
-                        s.GetComponent<attack_enemy>().damage =
+                        sword.GetComponent<attack_enemy>().damage =
                             GameManager.Instance.player.Now_state.attackdamage * 0.5f;
-                        s.GetComponent<Rigidbody>().AddForce(s.transform.forward * 2000f);
-                        s.transform.localScale = new Vector3(
+                        sword.GetComponent<Rigidbody>().AddForce(sword.transform.forward * 2000f);
+                        sword.transform.localScale = new Vector3(
                             GameManager.Instance.player.attackeff.transform.localScale.x,
                             GameManager.Instance.player.attackeff.transform.localScale.x,
                             GameManager.Instance.player.attackeff.transform.localScale.x);
@@ -1363,11 +1363,11 @@ public class ItemManager : MonoBehaviour
                         // Has about a 30% chance per attack, because Random.value is in [0, 1].
                         if (Random.value > 0.7f)
                         {
-                            var a = Instantiate(arrow_item,
+                            var arrow = Instantiate(arrow_item,
                                 GameManager.Instance.player.transform.position +
                                 GameManager.Instance.player.transform.forward * 5,
                                 GameManager.Instance.player.transform.rotation);
-                            a.GetComponent<attack_enemy>().damage =
+                            arrow.GetComponent<attack_enemy>().damage =
                                 GameManager.Instance.player.Now_state.attackdamage * 0.3f;
                         }
 
@@ -1379,9 +1379,9 @@ public class ItemManager : MonoBehaviour
                         // resets to 0.
                         if (GameManager.Instance.player.splashcount > 10)
                         {
-                            var a = Instantiate(splash_item, GameManager.Instance.player.transform.position,
+                            var wave = Instantiate(splash_item, GameManager.Instance.player.transform.position,
                                 GameManager.Instance.player.transform.rotation);
-                            a.transform.GetChild(0).GetComponent<attack_enemy>().damage =
+                            wave.transform.GetChild(0).GetComponent<attack_enemy>().damage =
                                 GameManager.Instance.player.Now_state.attackdamage;
                             GameManager.Instance.player.splashcount = 0;
                         }
@@ -1395,18 +1395,18 @@ public class ItemManager : MonoBehaviour
                             // and +90 degrees, so there is one wave to each side.
                             for (int i = -1; i < 1; i++)
                             {
-                                var a = Instantiate(splash_item, GameManager.Instance.player.transform.position,
+                                var wave = Instantiate(splash_item, GameManager.Instance.player.transform.position,
                                     GameManager.Instance.player.transform.rotation *
                                     Quaternion.Euler(0, 90 * (i == 0 ? 1 : i), 0));
-                                var particles = a.GetComponentsInChildren<ParticleSystem>();
+                                var particles = wave.GetComponentsInChildren<ParticleSystem>();
                                 foreach (ParticleSystem p in particles)
                                 {
                                     // Uses startColor, which is obsolete in newer Unity versions.
                                     p.startColor = Color.red;
                                 }
 
-                                a.transform.localScale *= 2f;
-                                a.transform.GetChild(0).GetComponent<attack_enemy>().damage =
+                                wave.transform.localScale *= 2f;
+                                wave.transform.GetChild(0).GetComponent<attack_enemy>().damage =
                                     GameManager.Instance.player.Now_state.attackdamage;
                             }
 
@@ -1418,13 +1418,13 @@ public class ItemManager : MonoBehaviour
                         // The same -90/+90 pair as above, so two swords fly out to the sides.
                         for (int i = -1; i < 1; i++)
                         {
-                            var s1 = Instantiate(sword_item, GameManager.Instance.player.transform.position,
+                            var sideSword = Instantiate(sword_item, GameManager.Instance.player.transform.position,
                                 GameManager.Instance.player.transform.rotation *
                                 Quaternion.Euler(0, 90 * (i == 0 ? 1 : i), 0));
-                            s1.GetComponent<attack_enemy>().damage =
+                            sideSword.GetComponent<attack_enemy>().damage =
                                 GameManager.Instance.player.Now_state.attackdamage * 0.5f;
-                            s1.GetComponent<Rigidbody>().AddForce(s1.transform.forward * 2000f);
-                            s1.transform.localScale = new Vector3(
+                            sideSword.GetComponent<Rigidbody>().AddForce(sideSword.transform.forward * 2000f);
+                            sideSword.transform.localScale = new Vector3(
                                 GameManager.Instance.player.attackeff.transform.localScale.x,
                                 GameManager.Instance.player.attackeff.transform.localScale.x,
                                 GameManager.Instance.player.attackeff.transform.localScale.x);
@@ -1645,8 +1645,8 @@ public class ItemManager : MonoBehaviour
     /// </summary>
     public IEnumerator samaskill(int count)
     {
-        int a = 0;
-        while (a < count * 10)
+        int shots = 0;
+        while (shots < count * 10)
         {
             GameObject skillob = Instantiate(samaskill_pre,
                 GameManager.Instance.player.transform.position + new Vector3(0, 1f, 0),
@@ -1658,7 +1658,7 @@ public class ItemManager : MonoBehaviour
             skillob.GetComponent<Rigidbody>()
                 .AddForce(skillob.transform.forward * 800f);
             yield return new WaitForSecondsRealtime(0.05f);
-            a++;
+            shots++;
         }
     }
 

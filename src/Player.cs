@@ -525,8 +525,8 @@ public class Player : MonoBehaviour
                 // ground height.
                 if (synergy.job == Job.전사 && synergy.check)
                 {
-                    var w = Instantiate(warrior_P, transform.position, Quaternion.identity);
-                    w.transform.LookAt(new Vector3(damageobj.transform.position.x,0,damageobj.transform.position.z));
+                    var warrior = Instantiate(warrior_P, transform.position, Quaternion.identity);
+                    warrior.transform.LookAt(new Vector3(damageobj.transform.position.x,0,damageobj.transform.position.z));
                 }
             }
 

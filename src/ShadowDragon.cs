@@ -26,9 +26,9 @@ public class ShadowDragon : Unit
     protected override void Attack(GameObject target)
     {
         anim.SetTrigger("Attack");
-        GameObject a = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
-        a.GetComponent<Homing>().target = target.transform;
-        a.GetComponent<Homing>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+        GameObject shot = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
+        shot.GetComponent<Homing>().target = target.transform;
+        shot.GetComponent<Homing>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
     }
 
     protected override void Skill(GameObject target)
@@ -39,7 +39,7 @@ public class ShadowDragon : Unit
     public void skill()
     {
         Transform player = GameManager.Instance.player.transform;
-        GameObject s = Instantiate(skillpre, player.position, player.rotation);
-        s.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+        GameObject skillobj = Instantiate(skillpre, player.position, player.rotation);
+        skillobj.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
     }
 }

@@ -25,9 +25,9 @@ public class SkullDragon : Unit
     protected override void Attack(GameObject target)
     {
         anim.SetTrigger("Attack");
-        GameObject a = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
-        a.GetComponent<Homing>().target = target.transform;
-        a.GetComponent<Homing>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+        GameObject shot = Instantiate(attackpre, transform.position + new Vector3(0, 1, 0), transform.rotation);
+        shot.GetComponent<Homing>().target = target.transform;
+        shot.GetComponent<Homing>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
     }
 
     protected override void Skill(GameObject target)

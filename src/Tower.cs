@@ -73,8 +73,8 @@ public class Tower : MonoBehaviour
     }
     public void sliverha()
     {
-        GameObject a = Instantiate(towerboom, this.transform.position, Quaternion.identity);
-        a.GetComponent<attack_enemy>().damage = GameManager.Instance.player.Now_state.attackdamage;
+        GameObject boom = Instantiate(towerboom, this.transform.position, Quaternion.identity);
+        boom.GetComponent<attack_enemy>().damage = GameManager.Instance.player.Now_state.attackdamage;
     }
     public void Attack(Transform target)
     {
@@ -98,35 +98,35 @@ public class Tower : MonoBehaviour
             switch (thisname)
             {
                 case "첨탑":
-                    GameObject a = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    a.GetComponent<Homing>().target = target.transform;
-                    a.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject spireShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    spireShot.GetComponent<Homing>().target = target.transform;
+                    spireShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "어둠의 첨탑":
-                    GameObject b = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    b.GetComponent<Homing>().target = target.transform;
-                    b.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject darkShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    darkShot.GetComponent<Homing>().target = target.transform;
+                    darkShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "용의 첨탑":
-                    GameObject Y = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    Y.GetComponent<Homing>().target = target.transform;
-                    Y.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject dragonShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    dragonShot.GetComponent<Homing>().target = target.transform;
+                    dragonShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "마법의 첨탑":
-                    GameObject c = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
-                    c.GetComponent<attack_enemy>().damage = AttackDamage;
-                    c.GetComponent<Rigidbody>().AddForce(attackdir*800);
+                    GameObject magicShot = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
+                    magicShot.GetComponent<attack_enemy>().damage = AttackDamage;
+                    magicShot.GetComponent<Rigidbody>().AddForce(attackdir*800);
                     attacknow = false;
                     break;
                 case "천문학자의 첨탑":
-                    GameObject z1 = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    z1.GetComponent<Homing>().target = target.transform;
-                    z1.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject astronomerShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    astronomerShot.GetComponent<Homing>().target = target.transform;
+                    astronomerShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
-                    // These towers add to the hero's skill cooldown fields on every shot (+1 here,
+                    // These towers add to the hero'deepSeaShot skill cooldown fields on every shot (+1 here,
                     // +2 for the star tower).
                     GameManager.Instance.player.Solar_Qskill_cool+=1;
                     GameManager.Instance.player.Solar_Mouseskill_cool += 1;
@@ -134,45 +134,45 @@ public class Tower : MonoBehaviour
                     GameManager.Instance.player.Luna_Mouseskill_cool += 1;
                     break;
                 case "악몽의 첨탑":
-                    GameObject A = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    A.GetComponent<Homing>().target = target.transform;
-                    A.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject nightmareShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    nightmareShot.GetComponent<Homing>().target = target.transform;
+                    nightmareShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "심해의 첨탑":
-                    GameObject s = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
-                    s.GetComponent<attack_enemy>().damage = AttackDamage;
+                    GameObject deepSeaShot = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
+                    deepSeaShot.GetComponent<attack_enemy>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "고룡의 첨탑":
                     // Spawns directly on the target rather than at Spawnpos, so it hits regardless
                     // of line of flight.
-                    GameObject d = Instantiate(Towerpre, target.transform.position, Quaternion.identity);
-                    d.GetComponent<attack_enemy>().damage = AttackDamage;
+                    GameObject elderDragonShot = Instantiate(Towerpre, target.transform.position, Quaternion.identity);
+                    elderDragonShot.GetComponent<attack_enemy>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "비룡의 첨탑":
-                    GameObject s1 = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    s1.GetComponent<Homing>().target = target.transform;
-                    s1.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject wyvernShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    wyvernShot.GetComponent<Homing>().target = target.transform;
+                    wyvernShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     break;
                 case "귀환의 첨탑":
-                    GameObject d1 = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
-                    d1.GetComponent<attack_enemy>().damage = AttackDamage;
-                    d1.GetComponent<Rigidbody>().AddForce(attackdir * 800);
+                    GameObject returnShot = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
+                    returnShot.GetComponent<attack_enemy>().damage = AttackDamage;
+                    returnShot.GetComponent<Rigidbody>().AddForce(attackdir * 800);
                     attacknow = false;
                     break;
                 case "결속의 첨탑":
-                    GameObject d2 = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
-                    d2.GetComponent<attack_enemy>().damage = AttackDamage;
-                    d2.GetComponent<Rigidbody>().AddForce(attackdir * 800);
+                    GameObject bondShot = Instantiate(Towerpre, Spawnpos.transform.position, thePo.transform.rotation);
+                    bondShot.GetComponent<attack_enemy>().damage = AttackDamage;
+                    bondShot.GetComponent<Rigidbody>().AddForce(attackdir * 800);
                     attacknow = false;
                     break;
                 case "은하의 첨탑":
-                    GameObject d3 = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
-                    d3.GetComponent<Homing>().target = target.transform;
-                    d3.GetComponent<Homing>().damage = AttackDamage;
+                    GameObject galaxyShot = Instantiate(Towerpre, Spawnpos.transform.position, transform.rotation);
+                    galaxyShot.GetComponent<Homing>().target = target.transform;
+                    galaxyShot.GetComponent<Homing>().damage = AttackDamage;
                     attacknow = false;
                     GameManager.Instance.player.Solar_Qskill_cool += 1;
                     GameManager.Instance.player.Solar_Mouseskill_cool += 1;

@@ -109,16 +109,16 @@ public class trap_S : Unit
     {
         for (int i = 0; i < GameManager.Instance.nowunits_Pre.Count; i++)
         {
-            GameObject a = Instantiate(skillpre, GameManager.Instance.nowunits_Pre[i].transform.position, Quaternion.Euler(0, 45, 0));
-            a.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
+            GameObject skillobj = Instantiate(skillpre, GameManager.Instance.nowunits_Pre[i].transform.position, Quaternion.Euler(0, 45, 0));
+            skillobj.GetComponent<attack_enemy>().damage = criper_C() ? Now_state.attackdamage * (Now_state.cridamage * 0.01f) : Now_state.attackdamage;
             if (GameManager.Instance.NewItem_ThornTrap)
             {
-                a.transform.localScale = new Vector3(2, 2,2);
+                skillobj.transform.localScale = new Vector3(2, 2,2);
             }
-            a.GetComponent<attack_enemy>().newcurse = GameManager.Instance.NewItem_Curse;
+            skillobj.GetComponent<attack_enemy>().newcurse = GameManager.Instance.NewItem_Curse;
             if (GameManager.Instance.Item_Trap)
             {
-                a.GetComponent<Animator>().SetFloat("Speed", 3);
+                skillobj.GetComponent<Animator>().SetFloat("Speed", 3);
             }
         }
     }
