@@ -179,15 +179,15 @@ public class RiskUI : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             item ransItem = new item();
             if (state.Count > 0)
             {
-                int k = 0;
+                int tries = 0;
                 ransItem = state[Random.Range(0, state.Count)].DeepCopy();
                 // The pool already excludes riskhave_item entries, so this retry loop only runs if
                 // the list changes meanwhile; after 500 tries it falls back.
                 while (storemanager.Instance.riskhave_item.Find(obj => obj.Name == ransItem.Name) != null)
                 {
                     ransItem = state[Random.Range(0, state.Count)].DeepCopy();
-                    k++;
-                    if (k > 500)
+                    tries++;
+                    if (tries > 500)
                     {
                         // The fallback is taken from the list itself, not DeepCopy'd like the
                         // normal pick.
